@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using QWhale.Common;
-using QWhale.Controls;
 using QWhale.Editor;
 using QWhale.Syntax;
 using JallaRel.DbTools;

@@ -175,7 +175,9 @@ namespace JallaRel.DbTools
         ShowStartupPage,
         LoadLastProject,
         CreateNewSqlDoc,
-        ShowEmptyEnvironment
+        ShowEmptyEnvironment,
+        Welcome = ShowStartupPage,
+        Nothing = ShowEmptyEnvironment
     }
 
     /// <summary>

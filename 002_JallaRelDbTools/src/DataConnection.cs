@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.Properties;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Controls;
 

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.DbObjects;
-using QueryBuilderSupport = JallaRel.DbTools.QueryBuilder.QueryBuilderSupport;
 using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Wizards;
 using JallaRel.DbTools.Wizards.SchemaExport;
@@ -482,6 +481,16 @@ namespace JallaRel.DbTools
     /// </summary>
     internal abstract class DataConnectionSupport : IDataConnectionSupport, IHierarchyDropSource
     {
+        protected DataConnectionSupport(IDatabaseProviderObjectFactory factory)
+        {
+            providerObjectFactory = factory;
+            multiConnection = new MultiConnection(this);
+            multiConnection.StateChange += new StateChangeEventHandler(OnConnectionStateChange);
+            multiConnection.BeforeClose += new EventHandler(IDataConnectionSupport_CancelBeforeClose);
+            completionProvider = new JallaRel.DbTools.IntelliSense.CompletionProviderReference(this);
+            Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
+        }
+
         [Browsable(false)]
         public IDataConnection DataConnection
         {
@@ -1051,6 +1060,7 @@ namespace JallaRel.DbTools
         protected bool useUnicode;
 
         internal MultiConnection multiConnection;
+        internal MultiConnection MainConnection { get { return multiConnection; } }
         private string connectionString = "";
         private IDatabaseProviderObjectFactory providerObjectFactory;
 

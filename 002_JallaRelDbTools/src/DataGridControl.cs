@@ -18,10 +18,6 @@ using DevExpress.XtraGrid.Views.Card;
 using DevExpress.XtraGrid.Views.Grid;
 
 using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Export;
-using DevExpress.XtraPrinting.Export.Html;
-using DevExpress.XtraPrinting.Export.Text;
-using DevExpress.XtraPrinting.Export.RichText;
 
 using DevExpress.Data;
 using DevExpress.XtraGrid.Views.Base;

@@ -5,7 +5,6 @@ using JallaRel.DbTools.Utils;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Data;
-using JallaRel.DbTools.Data.Tuning;
 
 namespace JallaRel.DbTools
 {

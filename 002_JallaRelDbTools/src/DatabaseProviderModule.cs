@@ -4,7 +4,6 @@ using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.UI;
 
 namespace JallaRel.DbTools
 {
@@ -15,7 +14,7 @@ namespace JallaRel.DbTools
     public abstract class DatabaseProviderModule : CommandTargetHelper, 
         IDatabaseProviderObjectFactory, IModule, ICommandTarget, IModuleServiceProvider, IOptionProvider
     {
-        protected ModuleInfo info;
+        protected ModuleInfo info = new ModuleInfo();
         /// <summary>
         /// Every command registered here is prefixed with this value; GetCommand also looks for the
         /// bare name so shared commands such as transactions still resolve.

@@ -4,16 +4,11 @@ using System;
 using System.Drawing;
 
 using JallaRel.Common;
-using JallaRel.Utils.Collections;
 using JallaRel.DbTools.Utils;
-using JallaRel.Controls;
 using JallaRel.DbTools;
-using JallaRel.DbObjects;
-using JallaRel.DbEditors;
 
 using JallaRel.DbTools.Controls;
 
-using JallaRel.Printing;
 using DevExpress.XtraEditors.Repository;
 
 

@@ -4,11 +4,7 @@ using System.Drawing;
 
 using JallaRel.Common;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbEditors;
-using JallaRel.DbObjects;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbEditors.DdlGeneration.Options;
-using JallaRel.XUtils.Collections;
 
 namespace JallaRel.DbTools
 {

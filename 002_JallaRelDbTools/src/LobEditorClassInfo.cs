@@ -7,7 +7,6 @@ using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.Utils.Drawing;
 
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CommonRes;
 
 namespace JallaRel.DbTools
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools

@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using JallaRel.Common;
-using JallaRel.CommonRes;
 using JallaRel.DbTools.Utils;
 
 #endregion

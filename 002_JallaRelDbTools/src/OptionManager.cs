@@ -11,8 +11,6 @@ using System.Resources;
 using System.Globalization;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using JallaRel.XData;
-using JallaRel.DbTools.CommonRes;
 
 namespace JallaRel.DbTools
 {

@@ -334,7 +334,7 @@ namespace JallaRel.DbTools
             // window owns dialogs, which keeps them from firing under a modal dialog.
             userActivated = userActivated && !((DevExpress.XtraBars.BarManager)ServiceManager.Globals[ConfigRes.BarManager]).IsCustomizing;
 			if (userActivated)
-			   userActivated = ServiceManager.Windows.DialogOwner != null && ServiceManager.MainWindow != null && ServiceManager.MainWindow.Handle == ServiceManager.Windows.DialogOwner.Handle;
+			   userActivated = ServiceManager.MainWindow != null && ServiceManager.Windows.DialogOwner != null && ServiceManager.MainWindow.Handle == ServiceManager.Windows.DialogOwner.Handle;
 			if (userActivated && !handled && !modifierKey)
 			{
 				ShortcutContext activeContext = GetActiveContext() as ShortcutContext;

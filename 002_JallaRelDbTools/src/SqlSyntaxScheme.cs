@@ -67,7 +67,7 @@ namespace JallaRel.DbTools
 
     public static SqlSyntaxScheme Instance
     {
-      get { return instance; }
+      get { if (instance == null) { instance = new SqlSyntaxScheme(); instance.Load(); } return instance; }
     }
 
     public string Name
@@ -320,6 +320,21 @@ namespace JallaRel.DbTools
       }
       reader.Close();
       statements.Sort(NestedStatement.Comparer);
+      FillCharTable();
+    }
+
+    private void FillCharTable()
+    {
+      varascii = new ushort[128];
+      for (int ch = 0; ch < 128; ch++)
+      {
+        char c = (char)ch;
+        if (char.IsLetter(c)) varascii[ch] |= char.IsLower(c) ? (ushort)(UPPERLETTER | LOWERLETTER) : UPPERLETTER;
+        else if (char.IsDigit(c)) varascii[ch] |= NUMBERSIGN;
+        else if (idAllowsFirst != null && idAllowsFirst.IndexOf(c) >= 0) varascii[ch] |= (ushort)(MARKSIGN | LOWERLETTER);
+        else if (idAllows != null && idAllows.IndexOf(c) >= 0) varascii[ch] |= LOWERLETTER;
+        else if (char.IsPunctuation(c) || char.IsSymbol(c)) varascii[ch] |= (ushort)(DELIMITER | (SqlKeywords.Delimiters[c] == null ? 0 : (int)SqlKeywords.Delimiters[c]));
+      }
     }
 
     private void LoadTokenStyles(XmlTextReader reader)

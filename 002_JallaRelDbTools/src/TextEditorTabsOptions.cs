@@ -218,13 +218,13 @@ namespace JallaRel.DbTools
             // indent button ends up checked.
             switch (srv.IndentStyle)
             {
-                case JallaRel.TextEditor.IndentStyle.Block:
+                case IndentStyle.Block:
                     rbBlockIndent.Checked = true;
                     break;
-                case JallaRel.TextEditor.IndentStyle.Smart:
+                case IndentStyle.Smart:
                     rbSmartIndent.Checked = true;
                     break;
-                case JallaRel.TextEditor.IndentStyle.None:
+                case IndentStyle.None:
                 default:
                     rbNoneIndent.Checked = true;
                     break;
@@ -251,11 +251,11 @@ namespace JallaRel.DbTools
             OptionService srv = (OptionService)ServiceManager.Options;
 
             if (rbBlockIndent.Checked)
-                srv.IndentStyle = JallaRel.TextEditor.IndentStyle.Block;
+                srv.IndentStyle = IndentStyle.Block;
             else if (rbSmartIndent.Checked)
-                srv.IndentStyle = JallaRel.TextEditor.IndentStyle.Smart;
+                srv.IndentStyle = IndentStyle.Smart;
             else
-                srv.IndentStyle = JallaRel.TextEditor.IndentStyle.None;
+                srv.IndentStyle = IndentStyle.None;
 
             // Convert.ToInt32 throws on non-numeric text, and this line performs no range check of
             // its own.

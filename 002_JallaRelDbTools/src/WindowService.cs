@@ -279,7 +279,7 @@ namespace JallaRel.DbTools
 				string errorMessage = String.Empty;
 
 				// Any failure to read the theme gives an empty string rather than an exception.
-				bool res = Win32.GetCurrentTheme(ref currentTheme, ref nettierSettingsFile, ref errorMessage);
+				bool res = JallaRel.Common.Win32.GetCurrentTheme(ref currentTheme, ref nettierSettingsFile, ref errorMessage);
 
 				if (! res)
 				{

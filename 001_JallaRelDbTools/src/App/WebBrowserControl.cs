@@ -8,7 +8,6 @@ using JallaRel.DbTools.WebBrowser;
 using JallaRel.DbTools.Win32;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.Forms;
 
 namespace JallaRel.DbTools.App
 {

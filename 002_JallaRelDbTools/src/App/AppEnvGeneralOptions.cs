@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using JallaRel.XUtils;
 using JallaRel.DbTools;
 
 namespace JallaRel.DbTools.App
@@ -43,6 +42,8 @@ namespace JallaRel.DbTools.App
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			InitializeResources();
+			cbStart.Items.AddRange(new object[] { SR.StartUp_ShowStartPage, SR.StartUp_LoadLastProject, SR.StartUp_CreateSql, SR.StartUp_ShowEmpty });
 		}
 
 		public override void LoadToControls()

@@ -42,6 +42,8 @@ namespace JallaRel.DbTools.App
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			InitializeResources();
+			optionService = (OptionService)ServiceManager.Options;
 		}
 
 		private string DefaultHomePage

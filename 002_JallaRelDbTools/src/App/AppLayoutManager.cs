@@ -820,7 +820,7 @@ namespace JallaRel.DbTools.App
             winContent.Tabbed = newContent.Tabbed;
             // A window whose default is AlwaysHidden is never shown or made tab-visible, whatever
             // the file says.
-            if (((IToolWindow) winContent.Control).DefaultVisibility == WindowVisibility.AlwaysHidden)
+            if (((IToolWindow) winContent.Tag).DefaultVisibility == WindowVisibility.AlwaysHidden)
               winContent.TabbedVisible = false;
             else
               winContent.TabbedVisible = newContent.TabbedVisible;
@@ -828,7 +828,7 @@ namespace JallaRel.DbTools.App
 
             if (newContent.Visible)
             {
-              if (((IToolWindow) winContent.Control).DefaultVisibility
+              if (((IToolWindow) winContent.Tag).DefaultVisibility
                 != WindowVisibility.AlwaysHidden)
                 dockingManager.ShowContent(winContent);
             }

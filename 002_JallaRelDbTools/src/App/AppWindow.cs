@@ -3,14 +3,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Reflection;
-using Crownwood.DotNetMagic.Interfaces;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Menus;
 using JallaRel.Common;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Data;
-using JallaRel.DbTools.CommonRes;
 
 namespace JallaRel.DbTools.App
 {
@@ -63,7 +61,7 @@ namespace JallaRel.DbTools.App
 		{
 			// This holds true when documentPage was not already the active tab page. Only in that
 			// case is the page-got-focus handler called below.
-			bool wasActive = !(DocumentManager.ActiveTabPage == documentPage);
+			bool wasActive = !(DocumentManager.ActiveTab == documentPage);
 
 			// This walks the leaves from the focused one until it finds the leaf whose tab control
 			// hosts documentPage. The loop does not stop on its own, so the page must already be
@@ -174,7 +172,7 @@ namespace JallaRel.DbTools.App
 			if (DocumentManager.ContentGroup.Control.TabPages.Count == 0)
 				DocumentManager.Visible = false;
 				
-			windows.Unregister(documentPage.Tag as IWindow);
+			windows.RemoveWindow(documentPage.Tag as IWindow);
 			
 			RemoveRef();
 		}
@@ -646,7 +644,7 @@ namespace JallaRel.DbTools.App
 				documentPage.Controls.Remove(hostedControl);
 			
 			RemoveTabWindow();
-			windows.RemoveFromWindowStack(this);
+			windows.RemoveWindow(this);
 		}
 
 		private void ShowTabbed()
@@ -834,6 +832,7 @@ namespace JallaRel.DbTools.App
 			documentHost.TabStop = true;
 			
 			documentHostViewActivatedHandler = new EventHandler(documentHost_Activated);
+			documentHost.Activated += documentHostViewActivatedHandler;
 
 			// Only views that are visible and have a control are opened. The view named by
 			// InitialView becomes the active one.
@@ -1009,7 +1008,7 @@ namespace JallaRel.DbTools.App
 		private IDocument document;
 	}
 
-    class StudioDockingManager : DockingManager
+    class StudioDockingManager : JallaRel.DbTools.Controls.Docking.AppDockingManager
     {
         public StudioDockingManager(ContainerControl container, VisualStyle vs) : base(container, vs)
         {

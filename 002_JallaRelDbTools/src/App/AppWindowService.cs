@@ -47,6 +47,49 @@ namespace JallaRel.DbTools.App
         private Hashtable windowTable;
         #endregion
 
+        #region Constructor
+        /// <summary>
+        /// Creates the docking manager on the main form's docking container and the tab context
+        /// menu items, and hooks the handlers that Unload detaches.
+        /// </summary>
+        public AppWindowService(Form mainForm, BarManager barManager, JallaRel.DbTools.Controls.VisualStyle paintStyle, ToolTip toolTip)
+            : base(paintStyle)
+        {
+            this.mainForm = mainForm;
+            this.barManager = barManager;
+            this.toolTip = toolTip;
+            windowTable = new Hashtable();
+
+            imageList = new ImageList();
+            imageList.ColorDepth = ColorDepth.Depth32Bit;
+            imageList.ImageSize = new Size(16, 16);
+
+            dockingManager = new StudioDockingManager(MainForm.DockingContainer, WinUtils.GetDotNetMagicStyle(paintStyle));
+            dockingManager.InnerControl = MainForm.DockingInnerControl;
+            dockingManager.OuterControl = MainForm.DockingOuterControl;
+            dockingManager.ImageList = imageList;
+            dockingManager.ContentHidden += dockingManager_ContentHidden;
+            dockingManager.ControlDrawerAutoHide += dockingManager_ControlHidden;
+            dockingManager.ActiveContentChanged += dockingManager_ActiveContentChanged;
+            dockingManager.FloatingFormAdded += dockingManager_FloatingFormAdded;
+            dockingManager.WindowStateChanged += dockingManager_WindowStateChanged;
+
+            miPog = new MenuCommand(SR.FreezeView, new EventHandler(miPog_Click));
+            miSaveFileFromDocuments = new MenuCommand(SR.SaveFileCmdText, new EventHandler(miSaveFile_Click));
+            miFloat = new MenuCommand(SR.AppWindowService_Dockable, new EventHandler(miFloat_Click));
+            miClose = new MenuCommand(SR.CloseCmdText, new EventHandler(miClose_Click));
+            autoHideMenuItem = new MenuCommand(SR.AppWindowService_AutoHide, delegate(object sender, EventArgs e)
+            {
+                AppToolWindow window = (AppToolWindow)documentManager.ActiveTab.Tag;
+                window.Linkable = true;
+                window.AutoHides = true;
+            });
+
+            ServiceManager.CommandBars.ShortcutManager.KeyDown += widnowService_KeyDown;
+            ServiceManager.CommandBars.ShortcutManager.KeyUp += widnowService_KeyUp;
+        }
+        #endregion
+
         #region Properties
         public override IWindow ActiveDocumentWindow
         {

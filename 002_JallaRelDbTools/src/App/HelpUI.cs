@@ -6,7 +6,7 @@ namespace JallaRel.DbTools.App
 {
 	public class HelpUI
 	{
-		private static ModuleInfo moduleInfo;
+		private static ModuleInfo moduleInfo = new ModuleInfo(new System.Guid("{5B0E8C1D-3F47-4A2E-9C61-7D2A4E8B1F03}"), "Help", ConfigRes.GroupHelp, typeof(HelpUI).Assembly.GetName().Name, "JallaRel.DbTools.Help.HelpService");
 
 		public static ModuleInfo ModuleInfo
 		{

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using JallaRel.XBars;
-using JallaRel.XBars.Interop;
 
 using JallaRel.DbTools.App.StartPage;
 using JallaRel.DbTools.Debugging;

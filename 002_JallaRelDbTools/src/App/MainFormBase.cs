@@ -17,15 +17,11 @@ namespace JallaRel.DbTools.App
     using Microsoft.Win32;
     using DevExpress.LookAndFeel;
     using DevExpress.XtraBars;
-    using DevExpress.XtraBars.Docking;
     using JallaRel.Common;
     using JallaRel.DbTools.Utils;
-    using JallaRel.DbTools.CommonRes;
-    using JallaRel.DbTools.Xml;
     using System.ComponentModel;
     using JallaRel.DbTools;
     using Utils;
-    using JallaRel.DbTools.Documents;
     using JallaRel.DbTools.Projects;
     using JallaRel.DbTools.Data;
 
@@ -1256,7 +1252,7 @@ namespace JallaRel.DbTools.App
                     }
 
                     windowService.PrepareToSave();
-                    AppLayoutManager.SaveLayoutToFile((DockingManager)windowService.DockingManager, 
+                    AppLayoutManager.SaveLayoutToFile((JallaRel.DbTools.Controls.Docking.AppDockingManager)windowService.DockingManager, 
                         barManager, LayoutFileName, windowToActivate);
                 }
                 else

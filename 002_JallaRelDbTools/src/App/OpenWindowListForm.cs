@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using JallaRel.DbTools;
-using JallaRel.DbTools.Const;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Utils;

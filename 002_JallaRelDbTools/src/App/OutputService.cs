@@ -112,9 +112,9 @@ namespace JallaRel.DbTools.App
 			paneHash.Add(name, new Pane(name, caption, iconIndex, paneHash.Count, showTime));
 		}
 		
-		public object GetPane(string name)
+		public Pane GetPane(string name)
 		{
-			return paneHash[name];
+			return (Pane)paneHash[name];
 		}
 
 		public void OutputString(string paneName, string text)

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using JallaRel.DbTools;
-using JallaRel.DbTools.Const;
 using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.App {

@@ -8,21 +8,15 @@ using System.Runtime.InteropServices;
 
 using Microsoft.Win32;
 using JallaRel.Common;
-using JallaRel.XBars;
-using JallaRel.XBars.Interop;
 using JallaRel.DbTools.CodeTemplates;
-using JallaRel.DbTools.Common;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Help;
-using JallaRel.DbTools.Lexer;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Security;
-using JallaRel.DbTools.Preferences;
 using JallaRel.DbTools.Projects;
 using JallaRel.DbTools.Textual.UI;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.App.StartPage;
 using JallaRel.DbTools.Debugging;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -233,7 +227,7 @@ namespace JallaRel.DbTools.App {
       // Any stored layout older than version 6 is dropped in favour of the default layout and
       // toolbars.
       if (mainForm.HasStoredLayout) {
-        layoutVersion =  AppLayoutManager.LoadLayoutFromFile((global::pe)
+        layoutVersion =  AppLayoutManager.LoadLayoutFromFile((JallaRel.DbTools.Controls.Docking.AppDockingManager)
           windowService.DockingManager, mainForm.barManager, mainForm.LayoutFileName);
         if (layoutVersion < 6) {
           AppLayoutManager.LoadDefaultLayout();

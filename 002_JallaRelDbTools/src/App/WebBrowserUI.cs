@@ -6,7 +6,7 @@ namespace JallaRel.DbTools.App
 {
 	internal class WebBrowserUI
 	{
-		private static ModuleInfo moduleInfo;
+		private static ModuleInfo moduleInfo = new ModuleInfo(new System.Guid("{9E3D6A52-1C8B-4F70-B2D4-6A1E5C9F0B27}"), "Web Browser", ConfigRes.GroupWebBrowser, typeof(WebBrowserUI).Assembly.GetName().Name, "JallaRel.DbTools.App.WebBrowserService");
 
 		public static ModuleInfo ModuleInfo
 		{
@@ -94,6 +94,7 @@ namespace JallaRel.DbTools.App
 
 			//Service
 			ServiceManager.RegisterService(typeof(IWebBrowserService), moduleInfo.Id);
+			WebBrowserControl.RegisterCommands(CommandTargetHelper.Default);
 		}
 	}
 }

@@ -4,10 +4,8 @@ using System.Text;
 using System.ComponentModel;
 using System.Xml;
 using QWhale.Syntax;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Utils;
-using JallaRel.XData;
 
 namespace JallaRel.DbTools.CodeTemplates
 {

@@ -429,7 +429,7 @@ namespace JallaRel.DbTools.CodeTemplates
         public override void GetContextMenuItems(System.Collections.IList menuItems)
         {
             if (CheckDocument())
-                menuItems.Add(new ContextMenuItem(SR.InsertIntoDocument, ServiceManager.ImageRepository.GetImage((int)IconIndex.SqlText), false, new EventHandler(this.insertCodeItem_Click)));
+                menuItems.Add(new ContextMenuItem(SR.InsertIntoDocument, ServiceManager.ImageRepository.GetImage((int)ImageEnum.SqlText), false, new EventHandler(this.insertCodeItem_Click)));
         }
 
         /// <summary>

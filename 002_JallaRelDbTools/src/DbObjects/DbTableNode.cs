@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Utils;
-using JallaRel.XGrid;
-using JallaRel.XData;
 using System.Data;
 
 namespace JallaRel.DbTools.DbObjects

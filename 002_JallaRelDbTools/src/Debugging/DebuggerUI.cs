@@ -1,5 +1,4 @@
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.CommonRes;
 
 namespace JallaRel.DbTools.Debugging
 {
@@ -7,7 +6,7 @@ namespace JallaRel.DbTools.Debugging
 
 	internal class DebuggerUI
 	{
-		private static ModuleInfo fModuleInfo = null;
+		private static ModuleInfo fModuleInfo = new ModuleInfo(new System.Guid("{C4A17E90-6B2F-4D83-A5E1-2F9B7C3D8E46}"), "Debugger", ConfigRes.GroupDebugger, typeof(DebuggerUI).Assembly.GetName().Name, "JallaRel.DbTools.Debugging.DebuggerModule");
 
 		public static ModuleInfo ModuleInfo
 		{

@@ -145,7 +145,7 @@ namespace JallaRel.DbTools.IntelliSense
                     }
                     else
                     {
-                        groupKeywords = CompletionContext.h(group);
+                        groupKeywords = CompletionContext.GetListMembers(group);
                     }
                     if (groupKeywords != null)
                     {

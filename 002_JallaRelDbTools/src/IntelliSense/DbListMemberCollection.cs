@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using JallaRel.XBars;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Utils;
 

@@ -24,7 +24,7 @@ namespace JallaRel.DbTools.IntelliSense
     /// <summary>
     /// A class, not a struct: every holder shares one instance and sees each change.
     /// </summary>
-    public class ParamInfo
+    public partial class ParamInfo
     {
         public string Method;
         public int ParamIndex;

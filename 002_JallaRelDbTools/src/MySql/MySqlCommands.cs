@@ -2,7 +2,6 @@ using System;
 using JallaRel.DbTools;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Utils;
-using JallaRel.MySql.Studio.MySql;
 
 namespace JallaRel.DbTools.MySql
 {

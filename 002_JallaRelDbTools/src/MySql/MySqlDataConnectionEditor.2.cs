@@ -9,21 +9,16 @@ using System.IO;
 using JallaRel.MySql;
 using JallaRel.MySql.Configuration;
 
-using DevExpress.Design;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors;
 
 using Crownwood.DotNetMagic.Common;
-using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Controls;
 using Microsoft.Win32;
 
-using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.DbObjects;
-using JallaRel.DbTools.DbEditors;
 using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.MySql

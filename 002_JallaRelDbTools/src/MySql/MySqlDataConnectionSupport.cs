@@ -10,20 +10,14 @@ using System.Text;
 using System.Windows.Forms;
 
 using JallaRel.MySql;
-using JallaRel.MySql.TextEditor;
-using JallaRel.MySql.Design;
-using JallaRel.MySql.IntelliSense;
 
 using JallaRel.DbTools;
 using JallaRel.DbTools.Wizards;
 using JallaRel.DbTools.Wizards.TableMaintenance;
-using JallaRel.DbTools.Wizards.InsertGenerating;
 using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Security.MySql;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
-using JallaRel.DbTools.QueryBuilder;
-using JallaRel.DbTools.Routines;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.DbTools.IntelliSense;
@@ -128,6 +122,13 @@ namespace JallaRel.DbTools.MySql
 		#endregion
 
 		#region Constructor
+
+		public MySqlDataConnectionSupport( IDatabaseProviderObjectFactory factory ) : base( factory )
+		{
+			_databases = new DbObjectCollection( "Databases", new CreateChildrenHandler( CreateChildren ) );
+			_databases.DbObjectTypeName = "Database";
+			_databaseConnections = new ArrayList();
+		}
 
 		/// <summary>
 		/// Opens the connection.

@@ -4,6 +4,8 @@ namespace JallaRel.DbTools.MySql
 {
     internal class MySqlDocumentFactory : DocumentFactory
     {
+        public MySqlDocumentFactory(System.Guid provider, string extension) : base(provider, extension) { }
+
         protected override IDocument InternalCreateDocument(string moniker, string view, bool createNew, IHierarchy hierarchy, INode item)
         {
             // Script files (.sql, .qry) open as SQL documents, and a moniker with no extension

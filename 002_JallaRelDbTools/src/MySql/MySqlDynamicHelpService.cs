@@ -10,11 +10,8 @@ using System.Xml;
 
 using JallaRel.MySql;
 
-using JallaRel.XGrid;
 
 using JallaRel.DbTools;
-using JallaRel.DbTools.Commands;
-using JallaRel.DbTools.Components;
 using JallaRel.DbTools.QueryBuilder;
 using JallaRel.DbTools.Utils;
 

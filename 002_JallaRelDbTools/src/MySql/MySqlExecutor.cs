@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using JallaRel.Common;
+using DbParameter = JallaRel.Common.DbParameter;
+using DbParameterCollection = JallaRel.Common.DbParameterCollection;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.DbObjects;

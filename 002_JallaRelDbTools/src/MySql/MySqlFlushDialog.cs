@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CommonRes;
 using System.Text;
 
 namespace JallaRel.DbTools.MySql

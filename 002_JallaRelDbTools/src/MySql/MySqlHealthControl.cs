@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.CommonRes;
 
 namespace JallaRel.DbTools.MySql
 {

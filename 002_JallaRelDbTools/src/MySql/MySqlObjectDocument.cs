@@ -7,6 +7,11 @@ namespace JallaRel.DbTools.MySql
 {
     internal class MySqlObjectDocument : DbObjectDocument
     {
+        public MySqlObjectDocument(IDatabaseProviderObjectFactory factory, IHierarchy hierarchy, INode item, string initialView)
+            : base(factory, hierarchy, item, initialView)
+        {
+        }
+
         public override bool CanLaunchDebug
         {
             get { return base.CanLaunchDebug && (DbObject is MySqlProcedure); }

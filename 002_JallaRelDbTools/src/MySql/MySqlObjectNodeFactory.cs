@@ -13,6 +13,10 @@ namespace JallaRel.DbTools.MySql
     /// </summary>
     internal class MySqlObjectNodeFactory : DbObjectNodeFactory
     {
+        public MySqlObjectNodeFactory(IDataConnectionSupport connectionSupport) : base(connectionSupport)
+        {
+        }
+
         public override INode CreateNode(object dbObject)
         {
             // The cast yields null for leaf objects such as columns, triggers, UDFs, events,

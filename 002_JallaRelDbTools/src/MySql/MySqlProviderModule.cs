@@ -6,7 +6,6 @@ using System.IO;
 using Microsoft.Win32;
 using mySql = JallaRel.MySql;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.DbTools.DbObjects;
@@ -49,6 +48,11 @@ namespace JallaRel.DbTools.MySql
 		}
 		#endregion
 
+		private MySqlProviderModule()
+		{
+			FillModuleInfo("MySQL", "MySQL database provider");
+		}
+
 		#region Methods And Functions
 		/// <summary>
 		/// The trial settings are assigned before base initialization runs.
@@ -84,7 +88,7 @@ namespace JallaRel.DbTools.MySql
 			// create and initialize MySQL commands
 			MySqlCommands.SetupUI(this, Info.CommandGroup);
 
-			RegisterCommandHandlers(MySqlCommands.Variables, Info.CommandGroup, new CommandHandler(OnToggleVariables), null);
+			RegisterCommandHandlers(MySqlConfigRes.CmdDatabaseHealth, Info.CommandGroup, new CommandHandler(OnToggleVariables), null);
 			ICommand cmd = ServiceManager.Commands.AddCommand(ConfigRes.CmdHelpDymanicHelp, Info.CommandGroup, ConfigRes.CategoryHelp, SR.DynamicHelpCmdText, SR.DynamicHelpCmdToolTip, 
 			   810, true, true);
 			RegisterCommandHandlers(ConfigRes.CmdHelpDymanicHelp, Info.CommandGroup, new CommandHandler(OnToggleDynamicHelp), null);

@@ -7,7 +7,6 @@ using DevExpress.XtraGrid.Columns;
 using JallaRel.DbTools;
 using JallaRel.DbTools.MySql;
 using DevExpress.XtraBars;
-using JallaRel.MySql.Studio.MySql;
 
 namespace JallaRel.DbTools.MySql
 {
@@ -37,6 +36,12 @@ namespace JallaRel.DbTools.MySql
       columnsSessions.Add("Time");
       columnsSessions.Add("State");
     }
+    public MySqlSessionManager()
+    {
+      InitializeComponent();
+      ResourceManagerReset();
+    }
+
     #region Component Designer generated code
     private DevExpress.XtraBars.BarButtonItem btKillQuery;
     private DevExpress.XtraBars.BarButtonItem miKillQuery;

@@ -162,7 +162,7 @@ namespace JallaRel.DbTools.MySql
         private MySqlDatabase GetDatabase(string databaseName)
         {
             MySqlDataConnectionSupport connectionSupport = (MySqlDataConnectionSupport)this.connectionSupport;
-            return connectionSupport.QueryDatabase(databaseName);
+            return connectionSupport.GetDatabase(databaseName);
         }
 
         /// <summary>

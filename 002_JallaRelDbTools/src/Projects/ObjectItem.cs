@@ -9,22 +9,12 @@ using System.Windows.Forms;
 using System.Security.Cryptography;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.DbEditors;
-using JallaRel.DbTools.DbEditors.MySql;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Data.MySql;
-using JallaRel.DbTools.QueryBuilder;
 using JallaRel.DbTools.Security;
-using JallaRel.XBars;
-using JallaRel.XData;
-using JallaRel.XEditors;
-using JallaRel.XGrid;
-using JallaRel.XPrinting;
-using JallaRel.DbTools.TextEditor;
 using JallaRel.DbTools.Utils;
-using JallaRel.XUtils;
 
 namespace JallaRel.DbTools.Projects
 {
@@ -38,6 +28,15 @@ namespace JallaRel.DbTools.Projects
     private string owner;
 
     protected string type;
+
+    public ObjectItem(string type, string owner, string name)
+      : base(null)
+    {
+      this.type = type;
+      this.owner = owner;
+      this.objectName = name;
+      this.NodeObject = this;
+    }
 
     #region Properties
 

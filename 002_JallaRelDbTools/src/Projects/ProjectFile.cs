@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Collections;
+using JallaRel.DbTools.IntelliSense;
 
 namespace JallaRel.DbTools.Projects
 {
@@ -18,6 +19,15 @@ namespace JallaRel.DbTools.Projects
         bool excludePerform = false;
         bool deletePerform = false;
 		bool deployable;
+
+		public ProjectFile(string filePath, ProjectNode project)
+			: base(filePath, 134)
+		{
+			this.project = project;
+			this.objectType = "ProjectFile";
+			this.deployable = true;
+			ServiceManager.Documents.DocumentClosed += new DocumentEventHandler(Document_Closed);
+		}
 
 		public bool Deployable
 		{

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
+using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.Projects
 {

@@ -24,7 +24,7 @@ namespace JallaRel.DbTools.Projects
 
 			HelpKeyword = CommonHelpKeywords.ProjectExplorer;
 
-			Hashtable styleParams = ServiceManager.Windows.Style;
+			VisualStyle styleParams = ServiceManager.Windows.Style;
 			this.projectManager = ServiceManager.ProjectManager as ProjectManager;
 
 			// Projects already open when the panel is built are added here; later ones arrive

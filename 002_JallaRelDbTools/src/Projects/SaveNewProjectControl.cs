@@ -7,7 +7,6 @@ namespace JallaRel.DbTools.Projects
 	using System.Windows.Forms;
 	using System.Drawing;
 	using JallaRel.DbTools.Controls;
-	using JallaRel.DbTools.CommonRes;
 
 	public class SaveNewProjectControl : ScalableControl
 	{

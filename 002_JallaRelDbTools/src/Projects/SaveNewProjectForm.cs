@@ -5,7 +5,6 @@ namespace JallaRel.DbTools.Projects
 	using System.Drawing;
 	using JallaRel.DbTools.Utils;
 	using JallaRel.DbTools.Controls;
-	using JallaRel.DbTools.CommonRes;
 
 	internal class SaveNewProjectForm : SizeableDialog
 	{

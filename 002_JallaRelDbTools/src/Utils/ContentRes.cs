@@ -3,11 +3,7 @@ using System.Security.Cryptography;
 using System.Reflection;
 using Microsoft.Win32;
 
-using QWhale.XPrinting;
 
-using JallaRel.DbTools.Configuration;
-using JallaRel.DbTools.Registration;
-using JallaRel.DbTools.Reporting;
 using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.Utils

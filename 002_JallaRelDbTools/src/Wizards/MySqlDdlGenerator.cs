@@ -58,7 +58,7 @@ namespace JallaRel.DbTools.Wizards
 			base.BringToConformity(list, criteria);
 		}
 
-		protected override JallaRel.DbTools.DbObjects.IDbObject GetRootObject(string groupName, string ownerName)
+		protected override IDbObject GetRootObject(string groupName, string ownerName)
 		{
 			if(groupName == "User")
 			{

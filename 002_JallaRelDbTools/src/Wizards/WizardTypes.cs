@@ -55,7 +55,7 @@ namespace JallaRel.DbTools.Wizards
     {
         IDataConnectionSupport ConnectionSupport { get; set; }
 
-        SchemaType SchemaType { get; set; }
+        JallaRel.DbTools.SchemaType SchemaType { get; set; }
 
         IDbConnection Connection { get; set; }
 

@@ -112,7 +112,7 @@ namespace JallaRel.DbTools.Data.MySql
 			return base.Fill(dataSet);
 		}
 
-		DataTable[] IDataAdapter.FillSchema(DataSet dataSet, SchemaType schemaType)
+		DataTable[] IDataAdapter.FillSchema(DataSet dataSet, System.Data.SchemaType schemaType)
 		{
 			return base.FillSchema(dataSet, schemaType);
 		}

@@ -99,7 +99,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 		public override bool ConfirmDeleteNode()
 		{
-			return DataConnectionSupport.ConfirmDelete(MySqlDatabase, 
+			return DataConnectionSupport.CheckDependences(MySqlDatabase, 
 				SR.ConfirmDropDatabase, SR.ConfirmDropDatabaseOpenObject);
 		}
 
@@ -203,7 +203,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 			// A blank default name, for example all spaces, means nothing is created.
 			if (objName.Trim() != String.Empty)
-				NewMySqlObjectForm.CreateNewObject(objName, ((MySqlDataConnectionSupport)connectionSupport).FormatObjectName(owner), type);
+				NewMySqlObjectForm.CreateNewObject(objName, ((MySqlDataConnectionSupport)connectionSupport).GetDatabase(owner), type);
 		}
 		#endregion
 		#region Event Handlers

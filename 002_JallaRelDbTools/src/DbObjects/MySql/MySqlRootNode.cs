@@ -5,8 +5,6 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Security;
-using JallaRel.DbTools.QueryBuilder;
-using JallaRel.DbTools.ExportImport;
 
 namespace JallaRel.DbTools.DbObjects.MySql {
     /// <summary>
@@ -16,6 +14,9 @@ namespace JallaRel.DbTools.DbObjects.MySql {
     internal class MySqlRootNode : Node {
 
         MySqlDatabaseNode databaseNode;
+
+        public MySqlRootNode(MySqlDataConnectionSupport connectionSupport) : base(connectionSupport) {
+        }
 
         public override IList Nodes {
             get {

@@ -64,6 +64,35 @@ namespace JallaRel.DbTools.Debugging.MySql
         public int StackDepth;
         public int InterpreterDepth;
         public ProgramInfo ProgramInfo;
+
+        /// <summary>
+        /// Reads the output parameters of cr_debug.SYNCHRONIZE.
+        /// </summary>
+        public void GetRuntimeInfo(System.Data.IDataParameterCollection parameters)
+        {
+            Reason = GetInt(parameters, "out_break_reason");
+            StackDepth = GetInt(parameters, "out_stack_depth");
+            InterpreterDepth = StackDepth;
+            ProgramInfo.Name = GetString(parameters, "out_module_name");
+            ProgramInfo.Owner = GetString(parameters, "out_module_owner");
+            ProgramInfo.NameSpace = NameSpace.None;
+            ProgramInfo.Type = (UnitType)GetInt(parameters, "out_module_type");
+            int line1 = GetInt(parameters, "out_line1"), line2 = GetInt(parameters, "out_line2");
+            int col1 = GetInt(parameters, "out_col1"), col2 = GetInt(parameters, "out_col2");
+            ProgramInfo.Range = new Rectangle(col1, line1, col2 - col1, line2 - line1);
+        }
+
+        private static int GetInt(System.Data.IDataParameterCollection parameters, string name)
+        {
+            object value = ((System.Data.IDataParameter)parameters[name]).Value;
+            return value == null || value == System.DBNull.Value ? 0 : System.Convert.ToInt32(value);
+        }
+
+        private static string GetString(System.Data.IDataParameterCollection parameters, string name)
+        {
+            object value = ((System.Data.IDataParameter)parameters[name]).Value;
+            return value == null || value == System.DBNull.Value ? string.Empty : value.ToString();
+        }
     }
 
     public delegate void ShowParametersInvoker();

@@ -1,7 +1,6 @@
 using System.Drawing;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.MySql;
-using JallaRel.DbTools.CommonRes;
 
 namespace JallaRel.DbTools.Debugging.MySql
 {

@@ -8,7 +8,6 @@ using System.Threading;
 using JallaRel.MySql;
 using JallaRel.Common;
 using JallaRel.DbTools;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.MySql;
 
@@ -93,7 +92,7 @@ namespace JallaRel.DbTools.Debugging.MySql
             return marshalControl.Invoke(function);
         }
 
-        public static object Invoke(Delegate function, object[] parameters)
+        public static object Invoke(Delegate function, params object[] parameters)
         {
             Control marshalControl = (Control)ServiceManager.Globals[ConfigRes.MarshalControl];
             return marshalControl.Invoke(function, parameters);

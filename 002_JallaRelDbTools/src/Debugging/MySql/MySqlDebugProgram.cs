@@ -5,7 +5,6 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using JallaRel.Common;
 using JallaRel.DbTools;
-using JallaRel.DbTools.CommonRes;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.MySql;

@@ -286,6 +286,45 @@ namespace JallaRel.DbTools.Debugging.MySql
 			}
 		}
 
+		/// <summary>
+		/// The frames of the attached run from depth 1 up to depth, pushed deepest first so that
+		/// the outermost frame is popped first.
+		/// </summary>
+		public System.Collections.Stack GetCallStack(int depth)
+		{
+			Lock();
+			MySqlDataReader reader = null;
+			try
+			{
+				System.Collections.Stack stack = new System.Collections.Stack();
+				dbCommand.Parameters.Clear();
+				dbCommand.CommandType = CommandType.Text;
+				dbCommand.CommandText = "SELECT * FROM cr_debug.callstack WHERE debug_id = @debug_id ORDER BY stack_depth DESC";
+				reader = dbCommand.ExecuteReader();
+				while (reader.Read())
+				{
+					if (Convert.ToInt32(reader["stack_depth"]) > depth)
+						continue;
+					ProgramInfo info = new ProgramInfo();
+					info.Name = reader["module_name"].ToString();
+					info.Owner = reader["module_owner"].ToString();
+					info.NameSpace = NameSpace.None;
+					info.Type = (UnitType)Convert.ToInt32(reader["module_type"]);
+					int line1 = Convert.ToInt32(reader["line1"]), col1 = Convert.ToInt32(reader["col1"]);
+					info.Range = new System.Drawing.Rectangle(col1, line1, Convert.ToInt32(reader["col2"]) - col1, Convert.ToInt32(reader["line2"]) - line1);
+					ProcessOwnerAndName(ref info);
+					stack.Push(info);
+				}
+				return stack;
+			}
+			finally
+			{
+				if (reader != null && !reader.IsClosed)
+					reader.Close();
+				Unlock();
+			}
+		}
+
 		public void SetTimeout(int timeout)
 		{
 			// Seconds are converted to milliseconds, for example 100 becomes 100000.

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Data;
 using System.Runtime.CompilerServices;
-using JallaRel.DbTools.Queries;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.MySql;
 using JallaRel.DbTools.MySql;

@@ -12,7 +12,6 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.DbTools.IntelliSense;
-using JallaRel.DbTools.Registration;
 using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.IntelliSense.MySql

@@ -9,6 +9,11 @@ namespace JallaRel.DbTools.Security.MySql
 {
 	internal class MySqlSecurityHierarchy : SecurityHierarchy
 	{
+		public MySqlSecurityHierarchy(IDataConnectionSupport connectionSupport) : base(connectionSupport)
+		{
+			securityObject = new MySqlSecurity(connectionSupport);
+		}
+
 		#region Methods
 
 		public override object GetProperty(string propertyName)

@@ -19,6 +19,11 @@ namespace JallaRel.DbTools.Security.MySql
 	internal class MySqlSecurityManager : DbSecurityManager
 	{
 		private IContainer components;
+
+		public MySqlSecurityManager()
+		{
+			InitializeComponent();
+		}
 		#region Methods
 		protected override void Dispose(bool disposing)
 		{
@@ -137,6 +142,10 @@ namespace JallaRel.DbTools.Security.MySql
 	#region MySqlObjectPrivilegesHierarchy - Container for Row of the database objects
 	internal class MySqlObjectPrivilegesHierarchy : DbObjectPrivilegesHierarchy
 	{
+		public MySqlObjectPrivilegesHierarchy(IDataConnectionSupport connectionSupport) : base(connectionSupport)
+		{
+		}
+
 		protected override IList CreateChildren(object nodeObject,
 						   bool force, IAsyncOperation asyncOperation)
 		{

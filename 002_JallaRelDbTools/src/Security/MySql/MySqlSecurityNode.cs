@@ -10,6 +10,10 @@ namespace JallaRel.DbTools.Security.MySql
 {
 	internal class MySqlSecurityNode : DbSecurityNode
 	{
+		public MySqlSecurityNode(IContainerObject containerObject) : base(containerObject)
+		{
+		}
+
 		#region Propetties
 		/// <summary>
 		/// Casts without a check, so NodeObject must be a MySqlSecurity.

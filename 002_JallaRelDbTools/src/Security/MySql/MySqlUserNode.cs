@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JallaRel.DbTools.Wizards.Types;
 
 namespace JallaRel.DbTools.Security.MySql
 {
@@ -10,6 +9,10 @@ namespace JallaRel.DbTools.Security.MySql
 	/// </summary>
 	internal class MySqlUserNode : DbUserNode
 	{
+		public MySqlUserNode(object nodeObject) : base(nodeObject)
+		{
+		}
+
 		private MySqlUser MySqlUser
 		{
 			get

@@ -12,7 +12,6 @@ using DevExpress.XtraExport;
 using DevExpress.XtraGrid.Export;
 using DevExpress.XtraGrid.Views.Base;
 using System.Diagnostics;
-using JallaRel.DbTools.UI;
 using DevExpress.XtraGrid;
 
 

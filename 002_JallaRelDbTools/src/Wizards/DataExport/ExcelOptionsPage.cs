@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 
-using JallaRel.DbTools.Handler;
 
 namespace JallaRel.DbTools.Wizards.DataExport
 {
@@ -36,7 +35,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
     /// </summary>
     public string HelpKeyword
     {
-      get { return JallaRel.DbTools.Utils.CommonHelpKeywords.ExportXlsOptionsPage; }
+      get { return CommonHelpKeywords.ExportXlsOptionsPage; }
     }
     //--------------------------------------------------------------------------
     /// <summary>

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.Utils;
-using JallaRel.DbTools.Handler;
 
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
@@ -49,7 +48,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
     /// </summary>
     public string HelpKeyword
     {
-      get { return JallaRel.DbTools.Utils.CommonHelpKeywords.ExportColumnsPage; }
+      get { return CommonHelpKeywords.ExportColumnsPage; }
     }
     //--------------------------------------------------------------------------
     public bool CanContinue

@@ -36,7 +36,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
     /// </summary>
     public string HelpKeyword
     {
-      get { return JallaRel.DbTools.Utils.CommonHelpKeywords.ExportFinishPage; }
+      get { return CommonHelpKeywords.ExportFinishPage; }
     }
     //--------------------------------------------------------------------------
     /// <summary>

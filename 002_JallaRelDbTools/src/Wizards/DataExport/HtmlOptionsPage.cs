@@ -46,7 +46,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
 
 		public string HelpKeyword
 		{
-			get { return JallaRel.DbTools.Utils.CommonHelpKeywords.ExportHtmlOptionsPage; }
+			get { return CommonHelpKeywords.ExportHtmlOptionsPage; }
 		}
 
 		public void LoadState(IWizard wizard)

@@ -2,7 +2,6 @@ namespace JallaRel.DbTools.Wizards.DataExport
 {
     using JallaRel.DbTools;
     using JallaRel.DbTools.Controls;
-    using JallaRel.DbTools.Grids;
     using JallaRel.DbTools.Utils;
     using System;
     using System.Windows.Forms;

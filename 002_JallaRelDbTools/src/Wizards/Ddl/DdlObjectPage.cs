@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
 using JallaRel.DbTools;
-using JallaRel.DbTools.Wizards.Types;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Utils;
@@ -429,7 +428,7 @@ namespace JallaRel.DbTools.Wizards.Ddl
 
 		private void InitializeComponent()
 		{
-			this.objSelect = new JallaRel.DbTools.Wizards.ObjectSelectControl();
+			this.objSelect = new JallaRel.DbTools.ObjectSelectControl();
 			this.chkShowAll = new System.Windows.Forms.CheckBox();
 			this.SuspendLayout();
 			// 

@@ -9,8 +9,8 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Security;
 using JallaRel.DbTools.Wizards;
-using JallaRel.DbTools.Wizards.Types;
 using JallaRel.DbTools.Wizards.SchemaExport;
 
 using JallaRel.DbTools.Wizards.Ddl;

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Collections;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using JallaRel.XUtils;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Wizards;

@@ -1,7 +1,6 @@
 using System.Collections;
 
 using JallaRel.DbTools;
-using JallaRel.DbTools.Wizards.Types;
 
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Security;
@@ -82,7 +81,7 @@ namespace JallaRel.DbTools.Wizards.Ddl
 				// types.
 				l.Clear();
 
-				connectionSupport.SecurityHierarchy.SecurityObject
+				((DataConnectionSupport)connectionSupport).SecurityHierarchy.SecurityObject
 					.CreateChildren(l, command, force, schemaType, asyncOperation);
 			}
 

@@ -4,7 +4,6 @@ using System.Xml;
 
 using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CommonRes;
 
 using cfg = JallaRel.DbTools.Utils.ConfigRes;
 

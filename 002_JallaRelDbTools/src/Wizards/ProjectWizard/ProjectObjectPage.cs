@@ -186,7 +186,7 @@ namespace JallaRel.DbTools.Wizards.ProjectWizard
 		#region Designer generated code
 		void InitializeComponent()
 		{
-			this.ocSelect = new JallaRel.DbTools.Controls.ObjectSelectControl();
+			this.ocSelect = new JallaRel.DbTools.ObjectSelectControl();
 			this.SuspendLayout();
 			// 
 			// ocSelect

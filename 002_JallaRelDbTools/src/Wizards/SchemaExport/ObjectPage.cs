@@ -5,12 +5,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using JallaRel.DbTools.Controls;
-using JallaRel.DbTools.CustomEditors;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.App;
-using JallaRel.DbTools.DbEditors;
 using JallaRel.DbTools.Utils;
-using DescriptionAttribute = JallaRel.DbTools.DbObjects.DescriptionAttribute;
 
 namespace JallaRel.DbTools.Wizards.SchemaExport
 {
@@ -262,7 +259,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.ocSelect = new JallaRel.DbTools.CustomEditors.ObjectSelectControl();
+			this.ocSelect = new JallaRel.DbTools.ObjectSelectControl();
 			this.SuspendLayout();
 
 			// 

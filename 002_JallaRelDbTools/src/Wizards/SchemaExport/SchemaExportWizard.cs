@@ -6,7 +6,6 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 	using JallaRel.DbTools.Data;
 	using JallaRel.DbTools.Data.MySql;
 	using JallaRel.DbTools.DbObjects;
-	using JallaRel.DbTools.DbEditors;
 	using JallaRel.DbTools.Utils;
 	using System.IO;
 	using JallaRel.DbTools.App;

@@ -7,10 +7,8 @@ using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Data.MySql;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
-using JallaRel.DbTools.Interfaces;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Utils;
-using DescriptionAttribute = JallaRel.DbTools.DbObjects.DescriptionAttribute;
 
 namespace JallaRel.DbTools.Wizards.SchemaExport
 {

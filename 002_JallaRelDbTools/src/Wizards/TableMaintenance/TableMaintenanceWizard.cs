@@ -386,9 +386,9 @@ namespace JallaRel.DbTools.Wizards.TableMaintenance
 			string objectsString = sb.ToString();
 			sb.Length = 0;
 
-			if (this.operation == MaintenanceOperation.Analyze || this.operation == MaintenanceOperation.Optimize)
+			if (this.operation == MaintenanceOperation.Analyse || this.operation == MaintenanceOperation.Optimize)
 			{
-				if (this.operation == MaintenanceOperation.Analyze)
+				if (this.operation == MaintenanceOperation.Analyse)
 					tableName = "ANALYZE";
 				else
 					tableName = "OPTIMIZE";

@@ -1,0 +1,27 @@
+using System;
+
+namespace JallaRel.DbTools.CodeTemplates
+{
+    /// <summary>
+    /// Construction of a template file node: the node reads its snippet file lazily through
+    /// CheckDocument.
+    /// </summary>
+    internal partial class CodeTemplateNode
+    {
+        /// <summary>
+        /// Image of snippet files in the template tree.
+        /// </summary>
+        private const int SnippetFileImage = 1200;
+
+        private const string confirmDropText = "Delete the code template \"{0}\"?";
+
+        private int overlayIndex = -1;
+
+        public CodeTemplateNode(string filePath)
+            : base(filePath, SnippetFileImage)
+        {
+            template = new CodeTemplate(filePath);
+            objectType = "CodeTemplateNode";
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace JallaRel.DbTools
+{
+	public enum CommandBarType
+	{
+		MenuBar,
+		ToolBar,
+		/// <summary>
+		/// A combo box placed on a bar.
+		/// </summary>
+		ComboBox
+	}
+}

@@ -1,0 +1,571 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using JallaRel.DbTools.Debugging;
+using JallaRel.DbTools.Utils;
+
+namespace JallaRel.DbTools
+{
+	public delegate void ShowDataEventHandler(DataSet dataSet);
+
+	/// <summary>
+	/// A document bound to a database connection: SQL text in a text editor ("Text" view) that
+	/// runs through the provider's SQL executor, with the results in the "Data" view and the
+	/// failures in the error list.
+	/// </summary>
+	internal abstract class ConnectedDocument : Document, IConnectable, IDebugDocument, IErrorProvider
+	{
+		#region Fields
+
+		protected IDatabaseProviderObjectFactory factory;
+		protected ITextEditor textEditor;
+		protected SqlExecutor sqlExecutor;
+		protected bool loading;
+		protected bool firstTextViewOpen = true;
+		protected bool textModifiedByUser;
+		protected bool createErrorMarkers;
+
+		private IDataConnectionSupport connectionSupport;
+		private bool connectOnActivate = true;
+		private string text = string.Empty;
+		private bool lockWindowUpdate;
+		private SqlResultsControl resultsControl;
+		private int pageLength;
+
+		#endregion
+
+		protected ConnectedDocument(IDatabaseProviderObjectFactory factory, IHierarchy hierarchy, INode item, string initialView)
+			: base(hierarchy, item, initialView)
+		{
+			this.factory = factory;
+			if (ServiceManager.Connections != null && ServiceManager.Connections.CurrentConnection != null &&
+				ServiceManager.Connections.CurrentConnection.ConnectionSupport != null &&
+				(factory == null || ServiceManager.Connections.CurrentConnection.ConnectionSupport.Provider == factory.Guid))
+				connectionSupport = ServiceManager.Connections.CurrentConnection.ConnectionSupport;
+		}
+
+		#region IConnectable
+
+		public virtual IDataConnectionSupport ConnectionSupport
+		{
+			get { return connectionSupport; }
+			set
+			{
+				connectionSupport = value;
+				if (sqlExecutor != null)
+					sqlExecutor.ConnectionSupport = value;
+				SqlSyntaxParser parser = textEditor == null ? null : textEditor.Parser as SqlSyntaxParser;
+				if (parser != null && value != null)
+					((IDbCompletionRepository)parser.CompletionRepository).CodeCompletionProvider = value.CompletionProvider;
+			}
+		}
+
+		public bool ConnectOnActivate
+		{
+			get { return connectOnActivate; }
+			set { connectOnActivate = value; }
+		}
+
+		public virtual bool AllowChangeConnection
+		{
+			get { return sqlExecutor == null || sqlExecutor.IsDone; }
+		}
+
+		public Guid Provider
+		{
+			get { return factory == null ? Guid.Empty : factory.Guid; }
+		}
+
+		public virtual void OnConnectionChanging(bool deleting)
+		{
+			if (sqlExecutor != null && !sqlExecutor.IsDone)
+				sqlExecutor.Cancel();
+			if (deleting)
+				ConnectionSupport = null;
+		}
+
+		public virtual void OnClosing()
+		{
+			if (sqlExecutor != null && !sqlExecutor.IsDone)
+				sqlExecutor.Cancel();
+		}
+
+		#endregion
+
+		#region Properties
+
+		/// <summary>
+		/// The executor of this document, made by the provider on first use.
+		/// </summary>
+		public virtual SqlExecutor SqlExecutor
+		{
+			get
+			{
+				if (sqlExecutor == null)
+				{
+					sqlExecutor = (SqlExecutor)factory.CreateObject("SqlExecutor");
+					sqlExecutor.ConnectionSupport = connectionSupport;
+					sqlExecutor.ErrorProvider = this;
+					sqlExecutor.Moniker = Moniker;
+					sqlExecutor.Name = Name;
+					sqlExecutor.ExecutionStarted += new EventHandler(OnExecutionStarted);
+					sqlExecutor.StatementExecuted += new SqlExecutorEventHandler(OnStatementExecuted);
+					sqlExecutor.ExecutionFinished += new EventHandler(OnExecutionFinished);
+				}
+				sqlExecutor.Target = (textEditor as Control) ?? resultsControl;
+				return sqlExecutor;
+			}
+		}
+
+		public string Text
+		{
+			get { return textEditor != null ? textEditor.Text : text; }
+			set
+			{
+				if (textEditor != null)
+				{
+					bool saved = loading;
+					loading = true;
+					try
+					{
+						textEditor.Text = value;
+					}
+					finally
+					{
+						loading = saved;
+					}
+				}
+				else
+					text = value == null ? string.Empty : value;
+			}
+		}
+
+		public new bool IsNew
+		{
+			get { return isNew; }
+			set { isNew = value; }
+		}
+
+		public override bool Modified
+		{
+			get { return base.Modified; }
+			set
+			{
+				base.Modified = value;
+				if (!value && textEditor != null)
+					textEditor.Modified = false;
+			}
+		}
+
+		public virtual bool CanLaunchDebug
+		{
+			get { return false; }
+		}
+
+		public virtual bool Debuggable
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// While true, changes of the document do not repaint its window.
+		/// </summary>
+		public bool LockWindowUpdate
+		{
+			get { return lockWindowUpdate; }
+			set
+			{
+				lockWindowUpdate = value;
+				Control editor = textEditor as Control;
+				if (editor != null)
+				{
+					if (value)
+						editor.SuspendLayout();
+					else
+						editor.ResumeLayout();
+				}
+			}
+		}
+
+		public ITextEditor TextEditor
+		{
+			get { return textEditor; }
+		}
+
+		public override bool CanUndo
+		{
+			get { return textEditor != null && textEditor.CanUndo; }
+		}
+
+		public override bool CanRedo
+		{
+			get { return textEditor != null && textEditor.CanRedo; }
+		}
+
+		#endregion
+
+		#region Views
+
+		/// <summary>
+		/// Creates the control of a view: the SQL editor for "Text", the results for "Data".
+		/// </summary>
+		protected virtual void CreateViewControl(IDocumentView view)
+		{
+			DocumentView documentView = view as DocumentView;
+			if (documentView == null || view.Control != null)
+				return;
+			if (view.Name == ConfigRes.Text)
+			{
+				textEditor = (ITextEditor)ServiceManager.TextEditors.CreateEditor("SqlEditor");
+				textEditor.Document = this;
+				textEditor.Text = text;
+				textEditor.Modified = false;
+				textEditor.TextChanged += new EventHandler(OnEditorTextChanged);
+				SqlSyntaxParser parser = factory == null ? null : factory.CreateObject("SyntaxParser") as SqlSyntaxParser;
+				if (parser != null)
+				{
+					parser.DocumentMoniker = Moniker;
+					if (connectionSupport != null)
+						((IDbCompletionRepository)parser.CompletionRepository).CodeCompletionProvider = connectionSupport.CompletionProvider;
+					textEditor.Parser = parser;
+				}
+				documentView.Control = (Control)textEditor;
+			}
+			else if (view.Name == ConfigRes.Data)
+			{
+				resultsControl = new SqlResultsControl();
+				resultsControl.Dock = DockStyle.Fill;
+				documentView.Control = resultsControl;
+			}
+		}
+
+		public override void OpenView(IDocumentView view)
+		{
+			if (view.Control == null)
+				CreateViewControl(view);
+			base.OpenView(view);
+		}
+
+		private SqlResultsControl Results
+		{
+			get
+			{
+				if (resultsControl == null)
+				{
+					IDocumentView dataView = views[ConfigRes.Data];
+					if (dataView != null)
+					{
+						CreateViewControl(dataView);
+						dataView.Visible = true;
+					}
+				}
+				return resultsControl;
+			}
+		}
+
+		private void OnEditorTextChanged(object sender, EventArgs e)
+		{
+			if (loading)
+				return;
+			textModifiedByUser = true;
+			if (!Modified)
+			{
+				Modified = true;
+				if (ServiceManager.Documents != null)
+					ServiceManager.Documents.OnDocumentChanged(new DocumentEventArgs(this));
+				if (Window != null)
+					Window.OnDocumentStateChanged();
+			}
+		}
+
+		#endregion
+
+		#region Execution
+
+		protected virtual bool CanShowData()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// Reads the paging options (rows fetched per query when paging is on).
+		/// </summary>
+		protected void GetPaginalOptions()
+		{
+			pageLength = 0;
+			try
+			{
+				if (ServiceManager.Options != null && Convert.ToBoolean(ServiceManager.Options.GetValue("DefaultPaginalMode")))
+					pageLength = Convert.ToInt32(ServiceManager.Options.GetValue("DefaultPageLength"));
+			}
+			catch (Exception e)
+			{
+				Tracer.WriteException(e);
+			}
+		}
+
+		/// <summary>
+		/// Runs the selected text, or the whole text when nothing is selected.
+		/// </summary>
+		public virtual void StartExecution()
+		{
+			if (connectionSupport == null)
+			{
+				ServiceManager.Messages.ShowError(null, SR.NoConnection);
+				return;
+			}
+			if (!SqlExecutor.IsDone)
+				return;
+			string sql = Text;
+			Point origin = Point.Empty;
+			bool fragment = false;
+			if (textEditor != null && textEditor.SelectedText.Length > 0)
+			{
+				sql = textEditor.SelectedText;
+				origin = textEditor.Selection.Location;
+				fragment = true;
+			}
+			if (sql.Trim().Length == 0)
+			{
+				ServiceManager.Messages.ShowError(null, SR.NothingToExecute);
+				return;
+			}
+			if (ServiceManager.ErrorList != null)
+				ServiceManager.ErrorList.RemoveErrors(this);
+			GetPaginalOptions();
+			SqlExecutor.Name = Name;
+			SqlExecutor.Moniker = Moniker;
+			SqlExecutor.Sql = sql;
+			SqlExecutor.ScriptOrigin = origin;
+			SqlExecutor.IsFragmentaryExecute = fragment;
+			SqlExecutor.SqlType = SqlType.Sql;
+			SqlExecutor.Invoke();
+		}
+
+		/// <summary>
+		/// Compiles the document's source: for a plain SQL document that is saving it.
+		/// </summary>
+		public virtual void Compile(bool debug, bool showMessage)
+		{
+			if (Modified && ServiceManager.Documents != null)
+				ServiceManager.Documents.SaveDocument(this, false, null);
+		}
+
+		/// <summary>
+		/// Shows the execution plan of the statement at the caret (or of the selection).
+		/// </summary>
+		public void ShowExecutionPlan()
+		{
+			if (connectionSupport == null || factory == null)
+			{
+				ServiceManager.Messages.ShowError(null, SR.NoConnection);
+				return;
+			}
+			string sql = null;
+			if (textEditor != null && textEditor.SelectedText.Trim().Length > 0)
+				sql = textEditor.SelectedText;
+			else
+			{
+				Point caret = textEditor == null ? Point.Empty : textEditor.CaretPosition;
+				SqlScript script = new SqlScript(Text);
+				foreach (SqlStatement statement in script.Statements)
+				{
+					if (sql == null || statement.StartPoint.Y < caret.Y || statement.StartPoint.Y == caret.Y && statement.StartPoint.X <= caret.X)
+						sql = statement.Text;
+				}
+			}
+			if (sql == null || sql.Trim().Length == 0)
+			{
+				ServiceManager.Messages.ShowError(null, SR.NothingToExecute);
+				return;
+			}
+			ExecutionPlan plan = factory.CreateObject("ExecutionPlan") as ExecutionPlan;
+			if (plan == null)
+			{
+				ServiceManager.Messages.ShowError(null, SR.CannotGenerateExecutionPlan);
+				return;
+			}
+			Form form = new Form();
+			form.Text = SR.Plan + " - " + Name;
+			form.Size = new Size(700, 400);
+			ExecutionPlanControl control = new ExecutionPlanControl(this);
+			control.Dock = DockStyle.Fill;
+			form.Controls.Add(control);
+			try
+			{
+				control.ShowPlan(plan, sql);
+			}
+			catch (Exception e)
+			{
+				form.Dispose();
+				if (!(e is OperationAbortedException))
+					ServiceManager.Messages.ShowError(null, e);
+				return;
+			}
+			form.Show(ServiceManager.MainWindow);
+		}
+
+		/// <summary>
+		/// Stops a running script.
+		/// </summary>
+		public void StopExecution()
+		{
+			if (sqlExecutor != null && !sqlExecutor.IsDone)
+				sqlExecutor.Cancel();
+		}
+
+		public bool IsExecuting
+		{
+			get { return sqlExecutor != null && !sqlExecutor.IsDone; }
+		}
+
+		private void OnExecutionStarted(object sender, EventArgs e)
+		{
+			SqlResultsControl results = Results;
+			if (results != null)
+			{
+				results.Clear();
+				try
+				{
+					results.TextMode = ServiceManager.Options != null && Convert.ToBoolean(ServiceManager.Options.GetValue("TextDataViewMode"));
+				}
+				catch (Exception ex)
+				{
+					Tracer.WriteException(ex);
+				}
+				results.AddMessage(SR.SqlDocument_ExecutionStarted);
+			}
+			if (ServiceManager.StatusBar != null)
+				ServiceManager.StatusBar.SetText(SR.SqlDocument_Executing);
+		}
+
+		private void OnStatementExecuted(object sender, SqlExecutorEventArgs e)
+		{
+			SqlResultsControl results = Results;
+			if (results == null)
+				return;
+			if (e.Statement != null)
+				results.AddMessage(e.Statement.Text);
+			if (e.StatusText != null && e.StatusText.Length > 0)
+				results.AddMessage(e.StatusText);
+			results.AddMessage(string.Empty);
+			if (e.DataSet != null && e.DataSet.Tables.Count > 0 && CanShowData())
+			{
+				if (pageLength > 0)
+					foreach (DataTable table in e.DataSet.Tables)
+						while (table.Rows.Count > pageLength)
+							table.Rows.RemoveAt(table.Rows.Count - 1);
+				results.AddData(e.DataSet, connectionSupport);
+			}
+		}
+
+		private void OnExecutionFinished(object sender, EventArgs e)
+		{
+			SqlResultsControl results = Results;
+			bool failed = sqlExecutor.StatementInfo.HasError;
+			if (results != null)
+			{
+				string status = sqlExecutor.CancelRequested ? SR.SqlDocument_ExecutionStopped :
+					failed ? SR.SqlDocument_ScriptFailed : SR.SqlDocument_ScriptSucceded;
+				results.AddMessage(status);
+				if (results.TableCount == 0)
+					results.ShowMessages();
+				IDocumentView dataView = views[ConfigRes.Data];
+				if (Window != null && dataView != null)
+					Window.ActiveView = dataView;
+			}
+			if (ServiceManager.StatusBar != null)
+				ServiceManager.StatusBar.SetText(SR.SqlDocument_Done);
+		}
+
+		/// <summary>
+		/// Shows result tables (from the debugger) in the data view.
+		/// </summary>
+		public void ShowData(DataSet dataSet)
+		{
+			SqlResultsControl results = Results;
+			if (results == null)
+				return;
+			results.Clear();
+			results.AddData(dataSet, connectionSupport);
+			IDocumentView dataView = views[ConfigRes.Data];
+			if (Window != null && dataView != null)
+				Window.ActiveView = dataView;
+		}
+
+		#endregion
+
+		#region Errors
+
+		public IError AddError(ErrorCategory category, string description, string moniker, int line, int column, int character)
+		{
+			IError error = new Error(this, category, description, moniker, line, column, character);
+			if (ServiceManager.ErrorList != null)
+				ServiceManager.ErrorList.AddError(error);
+			if (createErrorMarkers)
+				CreateErrorMarker(error);
+			return error;
+		}
+
+		/// <summary>
+		/// Moves the editor to the position of an error of this document.
+		/// </summary>
+		public void NavigateToError(IError error)
+		{
+			if (error == null)
+				return;
+			if (Window != null)
+			{
+				Window.Activate();
+				IDocumentView textView = views[ConfigRes.Text];
+				if (textView != null)
+					Window.ActiveView = textView;
+			}
+			CreateErrorMarker(error);
+		}
+
+		public void OnRemoveError(IError error)
+		{
+		}
+
+		/// <summary>
+		/// Selects the line of an error in the editor.
+		/// </summary>
+		public void CreateErrorMarker(IError error)
+		{
+			if (error == null || textEditor == null || error.Line <= 0)
+				return;
+			if (error.Moniker != null && Moniker != null && string.Compare(error.Moniker, Moniker, true) != 0)
+				return;
+			textEditor.CaretPosition = new Point(Math.Max(0, error.Column - 1), error.Line - 1);
+		}
+
+		#endregion
+
+		#region Editing
+
+		public override void Undo()
+		{
+			if (textEditor != null)
+				textEditor.Undo();
+			if (textEditor != null && !textEditor.CanUndo && !IsNew)
+				Modified = false;
+		}
+
+		public override void Redo()
+		{
+			if (textEditor != null)
+				textEditor.Redo();
+		}
+
+		public override void Dispose()
+		{
+			if (sqlExecutor != null && !sqlExecutor.IsDone)
+				sqlExecutor.Cancel();
+			base.Dispose();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+
+namespace JallaRel.DbTools.DbObjects
+{
+	/// <summary>
+	/// A column of a table, view or index.
+	/// </summary>
+	public class DbColumn : DbObject
+	{
+		private string dataType = string.Empty;
+		private bool nullable = true;
+		private string defaultValue;
+		private string comment = string.Empty;
+
+		public DbColumn(string name, DbObject ownerObject, IDataConnectionSupport connectionSupport)
+			: base(name, ownerObject == null ? string.Empty : ownerObject.Owner, connectionSupport)
+		{
+			this.ownerObject = ownerObject;
+		}
+
+		public override string ObjectType
+		{
+			get { return "Column"; }
+		}
+
+		public override string FullName
+		{
+			get { return ownerObject == null ? Name : ownerObject.FullName + "." + MySqlNameConverter.Instance.Validate(Name); }
+		}
+
+		public string DataType
+		{
+			get { return dataType; }
+			set { dataType = value; }
+		}
+
+		public bool Nullable
+		{
+			get { return nullable; }
+			set { nullable = value; }
+		}
+
+		public string DefaultValue
+		{
+			get { return defaultValue; }
+			set { defaultValue = value; }
+		}
+
+		public string Comment
+		{
+			get { return comment; }
+			set { comment = value; }
+		}
+
+		protected override string GetCollectionName()
+		{
+			return "Columns";
+		}
+
+		public override string GetDropText(object options)
+		{
+			return string.Format("ALTER TABLE {0} DROP COLUMN {1}", ownerObject.FullName, MySqlNameConverter.Instance.Validate(Name));
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace JallaRel.DbTools.Debugging
+{
+	public enum BreakpointStatus
+	{
+		Bound,
+		Deleted,
+		Invalid
+	}
+}

@@ -1,0 +1,10 @@
+namespace JallaRel.DbTools.Debugging
+{
+	public enum StepKind
+	{
+		StepInto,
+		StepOver,
+		StepReturn,
+		StepCursor
+	}
+}

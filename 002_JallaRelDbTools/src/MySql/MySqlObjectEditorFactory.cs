@@ -1,0 +1,39 @@
+using System;
+using JallaRel.DbTools.DbObjects;
+
+namespace JallaRel.DbTools.MySql
+{
+	/// <summary>
+	/// The MySQL object editor factory (provider object "ObjectEditorFactory"): every object type
+	/// is edited in the object editor, which shows the object's properties and puts its DDL on
+	/// the server.
+	/// </summary>
+	internal class MySqlObjectEditorFactory : IDbObjectEditorFactory
+	{
+		private static MySqlObjectEditorFactory instance = new MySqlObjectEditorFactory();
+
+		private MySqlObjectEditorFactory()
+		{
+		}
+
+		public static MySqlObjectEditorFactory Instance
+		{
+			get { return instance; }
+		}
+
+		public object CreateEditor(string objectType)
+		{
+			return new DbObjectEditor();
+		}
+
+		public IDbObjectEditorForm CreateEditorForm(string objectType, INode node)
+		{
+			return new DbObjectEditorForm();
+		}
+
+		public object CreateSecurityEditor(string objectType, object manager)
+		{
+			return new DbObjectEditor();
+		}
+	}
+}

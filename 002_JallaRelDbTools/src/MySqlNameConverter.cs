@@ -1,0 +1,29 @@
+using System;
+
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// MySQL names: backquoted identifiers, single-quoted strings with backslash escapes.
+	/// </summary>
+	public class MySqlNameConverter : SchemaObjectNameConverter
+	{
+		private static MySqlNameConverter instance = new MySqlNameConverter();
+
+		public static MySqlNameConverter Instance
+		{
+			get { return instance; }
+		}
+
+		public override char IdentQuote
+		{
+			get { return '`'; }
+		}
+
+		public override string Validate(string name, ValidateOptions options)
+		{
+			if ((options & ValidateOptions.DoubleQuoteIfRequired) != 0)
+				options = (options & ~ValidateOptions.DoubleQuoteIfRequired) | ValidateOptions.Backquote;
+			return base.Validate(name, options);
+		}
+	}
+}

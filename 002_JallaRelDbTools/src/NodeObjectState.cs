@@ -1,0 +1,12 @@
+namespace JallaRel.DbTools
+{
+	/// <summary>
+	/// Tells a hierarchy whether the children of a node object are already loaded.
+	/// </summary>
+	public enum NodeObjectState
+	{
+		NotLoaded,
+		Loaded,
+		Invalid
+	}
+}

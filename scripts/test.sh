@@ -1,0 +1,20 @@
+#!/bin/bash
+# Installs what is missing, starts a private MariaDB, builds, runs the tests under Xvfb and Mono.
+cd "$(dirname "$0")/.."
+bash scripts/install.sh || exit 1
+source scripts/mariadb.sh
+dotnet build MyDeveloper.sln -nologo -v:q -clp:ErrorsOnly || { source scripts/mariadb.sh stop; echo "0 passed, 1 failed"; exit 1; }
+export MONO_IOMAP=all
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Tests.dll -noshadow -xml /tmp/mydev-tests.xml
+rc=$?
+[ "$MYDEV_DB_STARTED" = 1 ] && source scripts/mariadb.sh stop
+python3 - <<'PY'
+import xml.etree.ElementTree as ET
+try:
+    a = ET.parse('/tmp/mydev-tests.xml').getroot().find('assembly')
+    print('%s passed, %s failed' % (a.get('passed'), int(a.get('failed')) + int(a.get('errors', 0))))
+except Exception:
+    print('0 passed, 1 failed')
+PY
+exit $rc

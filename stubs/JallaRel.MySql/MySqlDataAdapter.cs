@@ -1,0 +1,75 @@
+// Stand-in for the maker's JallaRel.MySql data provider: fills data sets from MySqlCommands and
+// writes changed rows back, raising MySqlRowUpdating/MySqlRowUpdated for each row.
+using System.Data;
+using System.Data.Common;
+
+namespace JallaRel.MySql
+{
+	public partial class MySqlDataAdapter : DbDataAdapter
+	{
+		public MySqlDataAdapter()
+		{
+		}
+
+		public MySqlDataAdapter(MySqlCommand selectCommand)
+		{
+			SelectCommand = selectCommand;
+		}
+
+		public MySqlDataAdapter(string selectCommandText, MySqlConnection connection)
+		{
+			SelectCommand = new MySqlCommand(selectCommandText, connection);
+		}
+
+		public event MySqlRowUpdatingEventHandler RowUpdating;
+		public event MySqlRowUpdatedEventHandler RowUpdated;
+
+		public new MySqlCommand SelectCommand
+		{
+			get { return (MySqlCommand)base.SelectCommand; }
+			set { base.SelectCommand = value; }
+		}
+
+		public new MySqlCommand InsertCommand
+		{
+			get { return (MySqlCommand)base.InsertCommand; }
+			set { base.InsertCommand = value; }
+		}
+
+		public new MySqlCommand UpdateCommand
+		{
+			get { return (MySqlCommand)base.UpdateCommand; }
+			set { base.UpdateCommand = value; }
+		}
+
+		public new MySqlCommand DeleteCommand
+		{
+			get { return (MySqlCommand)base.DeleteCommand; }
+			set { base.DeleteCommand = value; }
+		}
+
+		protected override RowUpdatingEventArgs CreateRowUpdatingEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
+		{
+			return new MySqlRowUpdatingEventArgs(dataRow, command, statementType, tableMapping);
+		}
+
+		protected override RowUpdatedEventArgs CreateRowUpdatedEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)
+		{
+			return new MySqlRowUpdatedEventArgs(dataRow, command, statementType, tableMapping);
+		}
+
+		protected override void OnRowUpdating(RowUpdatingEventArgs value)
+		{
+			MySqlRowUpdatingEventHandler handler = RowUpdating;
+			if (handler != null)
+				handler(this, (MySqlRowUpdatingEventArgs)value);
+		}
+
+		protected override void OnRowUpdated(RowUpdatedEventArgs value)
+		{
+			MySqlRowUpdatedEventHandler handler = RowUpdated;
+			if (handler != null)
+				handler(this, (MySqlRowUpdatedEventArgs)value);
+		}
+	}
+}

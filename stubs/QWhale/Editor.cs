@@ -1,0 +1,311 @@
+// Stand-in for the QWhale syntax editor control (QWhale.Editor.SyntaxEdit), built on a plain
+// Windows Forms RichTextBox: text, lines, caret as (column, line), selection, undo/redo and
+// colouring of the text by the styles of an ILexer.
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using QWhale.Syntax;
+
+namespace QWhale.Editor
+{
+    public partial class SyntaxEdit : RichTextBox
+    {
+        private ILexer lexer;
+        private bool colouring;
+        private bool settingText;
+        private readonly Stack undoStack = new Stack();
+        private readonly Stack redoStack = new Stack();
+        private string lastText = string.Empty;
+        private readonly Timer colourTimer;
+        private bool modified;
+        private Color defaultForeColor = SystemColors.WindowText;
+
+        /// <summary>Colouring of very large texts is skipped to keep the editor responsive.</summary>
+        public const int MaxColouredLength = 200000;
+
+        public SyntaxEdit()
+        {
+            AcceptsTab = true;
+            WordWrap = false;
+            DetectUrls = false;
+            HideSelection = false;
+            ScrollBars = RichTextBoxScrollBars.Both;
+            Font = new Font(FontFamily.GenericMonospace, 10f);
+            colourTimer = new Timer();
+            colourTimer.Interval = 300;
+            colourTimer.Tick += new EventHandler(OnColourTimer);
+        }
+
+        /// <summary>The lexer whose tokens and styles colour the text.</summary>
+        public ILexer Lexer
+        {
+            get { return lexer; }
+            set
+            {
+                lexer = value;
+                Recolour();
+            }
+        }
+
+        public override string Text
+        {
+            get { return base.Text; }
+            set
+            {
+                settingText = true;
+                try
+                {
+                    base.Text = value ?? string.Empty;
+                    lastText = base.Text;
+                    undoStack.Clear();
+                    redoStack.Clear();
+                }
+                finally
+                {
+                    settingText = false;
+                }
+                OnTextSet();
+                Recolour();
+            }
+        }
+
+        /// <summary>Called after the whole text was replaced from code.</summary>
+        protected virtual void OnTextSet()
+        {
+        }
+
+        public new bool Modified
+        {
+            get { return modified; }
+            set { modified = value; }
+        }
+
+        public int LinesCount
+        {
+            get { return Math.Max(1, base.Lines.Length); }
+        }
+
+        public string GetLine(int index)
+        {
+            string[] lines = base.Lines;
+            return index >= 0 && index < lines.Length ? lines[index] : string.Empty;
+        }
+
+        /// <summary>Caret as (column, line).</summary>
+        public Point Position
+        {
+            get { return CharIndexToPoint(SelectionStart); }
+            set
+            {
+                SelectionLength = 0;
+                SelectionStart = PointToCharIndex(value);
+                ScrollToCaret();
+            }
+        }
+
+        /// <summary>Character index of a (column, line) point; past the end clamps to the end.</summary>
+        public int PointToCharIndex(Point point)
+        {
+            if (point.Y < 0)
+                return 0;
+            string text = base.Text;
+            int line = 0, index = 0;
+            while (line < point.Y)
+            {
+                int next = text.IndexOf('\n', index);
+                if (next < 0)
+                    return text.Length;
+                index = next + 1;
+                line++;
+            }
+            int end = text.IndexOf('\n', index);
+            if (end < 0)
+                end = text.Length;
+            return Math.Min(index + Math.Max(0, point.X), end);
+        }
+
+        public Point CharIndexToPoint(int index)
+        {
+            string text = base.Text;
+            index = Math.Max(0, Math.Min(index, text.Length));
+            int line = 0, lineStart = 0;
+            for (int i = 0; i < index; i++)
+            {
+                if (text[i] == '\n')
+                {
+                    line++;
+                    lineStart = i + 1;
+                }
+            }
+            return new Point(index - lineStart, line);
+        }
+
+        /// <summary>Selection as a rectangle: Location = start (column, line), Width/Height = extent in columns/lines.</summary>
+        public Rectangle SelectionRect
+        {
+            get
+            {
+                Point start = CharIndexToPoint(SelectionStart);
+                Point end = CharIndexToPoint(SelectionStart + SelectionLength);
+                return new Rectangle(start.X, start.Y, end.X - start.X, end.Y - start.Y);
+            }
+            set
+            {
+                int start = PointToCharIndex(value.Location);
+                int end = PointToCharIndex(new Point(value.Right, value.Bottom));
+                SelectionStart = Math.Min(start, end);
+                SelectionLength = Math.Abs(end - start);
+            }
+        }
+
+        /// <summary>The word around the caret.</summary>
+        public string GetCurrentWord()
+        {
+            string text = base.Text;
+            int pos = Math.Min(SelectionStart, text.Length);
+            int start = pos, end = pos;
+            while (start > 0 && IsWordChar(text[start - 1]))
+                start--;
+            while (end < text.Length && IsWordChar(text[end]))
+                end++;
+            return text.Substring(start, end - start);
+        }
+
+        private static bool IsWordChar(char ch)
+        {
+            return char.IsLetterOrDigit(ch) || ch == '_' || ch == '$' || ch == '@';
+        }
+
+        /// <summary>Replaces the text between two (column, line) points.</summary>
+        public void ReplaceText(Point start, Point end, string text)
+        {
+            int s = PointToCharIndex(start);
+            int e = PointToCharIndex(end);
+            SelectionStart = Math.Min(s, e);
+            SelectionLength = Math.Abs(e - s);
+            SelectedText = text ?? string.Empty;
+        }
+
+        public new bool CanUndo { get { return undoStack.Count > 0; } }
+        public new bool CanRedo { get { return redoStack.Count > 0; } }
+
+        public new void Undo()
+        {
+            if (undoStack.Count == 0)
+                return;
+            redoStack.Push(new object[] { base.Text, SelectionStart });
+            object[] state = (object[])undoStack.Pop();
+            RestoreState(state);
+        }
+
+        public new void Redo()
+        {
+            if (redoStack.Count == 0)
+                return;
+            undoStack.Push(new object[] { base.Text, SelectionStart });
+            object[] state = (object[])redoStack.Pop();
+            RestoreState(state);
+        }
+
+        private void RestoreState(object[] state)
+        {
+            settingText = true;
+            try
+            {
+                base.Text = (string)state[0];
+                lastText = base.Text;
+                SelectionStart = Math.Min((int)state[1], base.Text.Length);
+            }
+            finally
+            {
+                settingText = false;
+            }
+            modified = true;
+            base.OnTextChanged(EventArgs.Empty);
+            Recolour();
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            if (colouring)
+                return;
+            if (!settingText)
+            {
+                if (base.Text != lastText)
+                {
+                    undoStack.Push(new object[] { lastText, Math.Min(SelectionStart, lastText.Length) });
+                    redoStack.Clear();
+                    lastText = base.Text;
+                    modified = true;
+                }
+                colourTimer.Stop();
+                colourTimer.Start();
+            }
+            base.OnTextChanged(e);
+        }
+
+        private void OnColourTimer(object sender, EventArgs e)
+        {
+            colourTimer.Stop();
+            Recolour();
+        }
+
+        /// <summary>Colours every token of the text with its lexer style.</summary>
+        public void Recolour()
+        {
+            if (lexer == null || colouring || !IsHandleCreated && base.Text.Length == 0)
+                return;
+            string text = base.Text;
+            if (text.Length > MaxColouredLength)
+                return;
+            colouring = true;
+            int selStart = SelectionStart, selLength = SelectionLength;
+            try
+            {
+                SelectAll();
+                SelectionColor = defaultForeColor;
+                SelectionFont = Font;
+                int state = 0;
+                int offset = 0;
+                ArrayList tokens = new ArrayList();
+                foreach (string line in text.Split('\n'))
+                {
+                    string plain = line.TrimEnd('\r');
+                    tokens.Clear();
+                    state = lexer.ParseText(state, plain, tokens);
+                    foreach (LexToken token in tokens)
+                    {
+                        ILexStyle style = lexer.GetStyle(token.Token);
+                        if (style == null || style.ForeColor.IsEmpty || token.Length <= 0)
+                            continue;
+                        Select(offset + token.Start, token.Length);
+                        SelectionColor = style.ForeColor;
+                        if (style.FontStyle != FontStyle.Regular)
+                            SelectionFont = new Font(Font, style.FontStyle);
+                    }
+                    offset += line.Length + 1;
+                }
+            }
+            finally
+            {
+                Select(selStart, selLength);
+                colouring = false;
+            }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            // formatting applied before the window existed may be lost
+            Recolour();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                colourTimer.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -6,8 +6,12 @@ source scripts/mariadb.sh
 dotnet build MyDeveloper.sln -nologo -v:q -clp:ErrorsOnly || { source scripts/mariadb.sh stop; echo "0 passed, 1 failed"; exit 1; }
 export MONO_IOMAP=all
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Tests.dll -noshadow -xml /tmp/mydev-tests.xml
+# The program keeps its registry and settings under $HOME: the tests get a fresh one.
+home=$(mktemp -d)
+HOME=$home XDG_CONFIG_HOME=$home/.config xvfb-run -a -s "-screen 0 1280x1024x24" \
+  mono "$runner" tests/bin/Tests.dll -noshadow -xml /tmp/mydev-tests.xml
 rc=$?
+rm -rf "$home"
 [ "$MYDEV_DB_STARTED" = 1 ] && source scripts/mariadb.sh stop
 python3 - <<'PY'
 import xml.etree.ElementTree as ET

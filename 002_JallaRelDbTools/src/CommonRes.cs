@@ -30,9 +30,9 @@ namespace JallaRel.DbTools
 		public const string TrialForm_lbOrderText = "Order the full version now";
 		public const string TrialForm_lbProductNameText = "Product";
 		public const string TrialForm_lbSecondsText = "Closing after 6 seconds.";
-		public const string TrialForm_lbTrialCenterText = "days";
+		public const string TrialForm_lbTrialCenterText = "trial version";
 		public const string TrialForm_lbTrialFinishedText = "The trial period has ended.";
-		public const string TrialForm_lbTrialLeftText = "You have";
-		public const string TrialForm_lbTrialRightText = "left in your trial period.";
+		public const string TrialForm_lbTrialLeftText = "This is a";
+		public const string TrialForm_lbTrialRightText = "of the product.";
 	}
 }

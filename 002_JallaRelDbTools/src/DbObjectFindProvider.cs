@@ -124,9 +124,14 @@ namespace JallaRel.DbTools
 		/// </summary>
 		protected virtual void SearchOperation()
 		{
-			ddlGenerator = (IDdlGenerator)connectionSupport.Factory.CreateObject("DdlGenerator");
-			ddlGenerator.ConnectionSupport = connectionSupport;
-			ddlGenerator.ClearObjectInfo();
+			// Only a search in the source text needs the DDL of the objects.
+			ddlGenerator = null;
+			if (operation != null && operation.SearchMode == SR.FindObjectForm_ObjectType_Source)
+			{
+				ddlGenerator = (IDdlGenerator)connectionSupport.Factory.CreateObject("DdlGenerator");
+				ddlGenerator.ConnectionSupport = connectionSupport;
+				ddlGenerator.ClearObjectInfo();
+			}
 		}
 
 		#endregion
@@ -188,6 +193,7 @@ namespace JallaRel.DbTools
 
 		internal void RunSearch(FindObjectOperation op)
 		{
+			operation = op;
 			SearchOperation();
 		}
 
@@ -224,7 +230,7 @@ namespace JallaRel.DbTools
 		/// </summary>
 		protected void FullTextSearch()
 		{
-			if (operation != null && operation.CancelRequested)
+			if (ddlGenerator == null || (operation != null && operation.CancelRequested))
 				return;
 			IDdlCollection ddl = ddlGenerator.GenerateDDL();
 			RegexOptions options = findOptions.MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase;

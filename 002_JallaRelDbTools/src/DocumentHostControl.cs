@@ -16,6 +16,7 @@ namespace JallaRel.DbTools
 		private Hashtable pages = new Hashtable();
 		private IDocumentView activeView;
 		private bool changingView;
+		private bool activating;
 
 		public DocumentHostControl(IDocument document)
 		{
@@ -162,8 +163,20 @@ namespace JallaRel.DbTools
 		protected override void OnEnter(EventArgs e)
 		{
 			base.OnEnter(e);
-			if (Activated != null)
-				Activated(this, EventArgs.Empty);
+			// Activating the window moves the focus inside this control; that must not raise
+			// Activated again.
+			if (Activated != null && !activating)
+			{
+				activating = true;
+				try
+				{
+					Activated(this, EventArgs.Empty);
+				}
+				finally
+				{
+					activating = false;
+				}
+			}
 		}
 	}
 }

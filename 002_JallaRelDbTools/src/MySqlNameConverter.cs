@@ -21,8 +21,8 @@ namespace JallaRel.DbTools
 
 		public override string Validate(string name, ValidateOptions options)
 		{
-			if ((options & ValidateOptions.DoubleQuoteIfRequired) != 0)
-				options = (options & ~ValidateOptions.DoubleQuoteIfRequired) | ValidateOptions.Backquote;
+			// MySQL quotes with backquotes only, and its names keep their case.
+			options &= ~(ValidateOptions.DoubleQuoteIfRequired | ValidateOptions.UpperCaseIdentifier);
 			return base.Validate(name, options);
 		}
 	}

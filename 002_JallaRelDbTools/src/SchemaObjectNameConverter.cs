@@ -60,22 +60,22 @@ namespace JallaRel.DbTools
 			return string.Join(".", parts);
 		}
 
+		/// <summary>
+		/// The name as an SQL identifier: quotes around the input are taken off, and the name
+		/// is quoted again only when it needs it (not a plain identifier, a reserved word, or
+		/// with Singlequote, holding a single quote). NoBrackets gives the bare name.
+		/// </summary>
 		public virtual string Validate(string name, ValidateOptions options)
 		{
 			if (name == null)
 				return null;
-			if ((options & (ValidateOptions.MakeCoherentName | ValidateOptions.DequoteIfValid | ValidateOptions.RemoveDuplicateQuotes)) != 0)
-				name = ClearQuotes(name);
-			if ((options & ValidateOptions.NoBrackets) != 0)
+			name = ClearQuotes(name);
+			if ((options & ValidateOptions.NoBrackets) != 0 || name.Length == 0)
 				return name;
-			if ((options & ValidateOptions.Singlequote) != 0)
-				return "'" + DoubleStringQuote(name) + "'";
 
 			char quote = (options & ValidateOptions.DoubleQuoteIfRequired) != 0 ? '"' : IdentQuote;
-			bool quoted = (options & ValidateOptions.Quoted) != 0 && (options & ValidateOptions.DequoteIfValid) == 0 ||
-				!IsRegularIdentifier(name, true);
-			if (name.Length == 0)
-				return name;
+			bool quoted = !IsRegularIdentifier(name, true) ||
+				((options & ValidateOptions.Singlequote) != 0 && name.IndexOf('\'') >= 0);
 			if (quoted)
 				return quote + name.Replace(quote.ToString(), new string(quote, 2)) + quote;
 			if ((options & ValidateOptions.UpperCaseIdentifier) != 0)

@@ -3,17 +3,17 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// Which objects a connection shows and how they are grouped. The values carry the names
 	/// the several parts of the product use for the same choice: None/Default (only the
-	/// connection's own schema), AllObjects/Full (all objects, not grouped) and GroupedAll/Subset
-	/// (all schemata, grouped per schema).
+	/// connection's own schema), GroupedAll/Full/Subset (all schemata, each with its folders)
+	/// and AllObjects (all objects, not grouped by schema).
 	/// </summary>
 	public enum SchemaType
 	{
 		None = 0,
 		Default = 0,
-		AllObjects = 1,
+		GroupedAll = 1,
 		Full = 1,
-		GroupedAll = 2,
-		Subset = 2,
+		Subset = 1,
+		AllObjects = 2,
 		Owned = 3,
 		Own = 3,
 		CurrentSchema = 3,

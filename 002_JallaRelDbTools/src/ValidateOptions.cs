@@ -12,7 +12,7 @@ namespace JallaRel.DbTools
 		None = 0,
 		/// <summary>Quote only when the name needs it.</summary>
 		Default = 0,
-		/// <summary>Always quote.</summary>
+		/// <summary>The input may be quoted.</summary>
 		Quoted = 1,
 		/// <summary>Upper-case an unquoted identifier.</summary>
 		UpperCaseIdentifier = 2,
@@ -20,7 +20,7 @@ namespace JallaRel.DbTools
 		NoBrackets = 4,
 		/// <summary>Quote with backquotes.</summary>
 		Backquote = 8,
-		/// <summary>Quote with single quotes (string literal).</summary>
+		/// <summary>A single quote in the name also asks for quoting.</summary>
 		Singlequote = 16,
 		/// <summary>The name is a database name.</summary>
 		Database = 32,
@@ -36,8 +36,8 @@ namespace JallaRel.DbTools
 		DoubleQuoteIfRequired = 2048,
 		/// <summary>Collapse doubled quote characters.</summary>
 		RemoveDuplicateQuotes = 4096,
-		/// <summary>Quote keywords too.</summary>
+		/// <summary>Reserved words are quoted (always done).</summary>
 		Keywords = 8192,
-		All = Quoted | Keywords
+		All = Quoted | Keywords | Database
 	}
 }

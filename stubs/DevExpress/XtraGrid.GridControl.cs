@@ -651,7 +651,16 @@ namespace DevExpress.XtraGrid
 				if (ke.KeyCode == Keys.Escape) { ke.Handled = true; WriteCell(cell, value); CloseInplace(false); grid.Focus(); }
 				else if (ke.KeyCode == Keys.Enter) { ke.Handled = true; CloseInplace(true); grid.Focus(); }
 			};
-			edit.Leave += delegate { if (inplace == edit) BeginInvoke((MethodInvoker)delegate { CloseInplace(true); }); };
+			// Focus going to the editor's own drop-down does not end the edit.
+			edit.Leave += delegate
+			{
+				if (inplace != edit) return;
+				BeginInvoke((MethodInvoker)delegate
+				{
+					PopupBaseEdit pe = edit as PopupBaseEdit;
+					if (inplace == edit && !edit.ContainsFocus && (pe == null || !pe.IsPopupOpen)) CloseInplace(true);
+				});
+			};
 			grid.Controls.Add(edit);
 			edit.BringToFront();
 			edit.Focus();

@@ -64,7 +64,7 @@ namespace JallaRel.DbTools.App {
     protected override void Dispose(bool disposing) {
       if (disposing) {
         // The bitmap loaded in the constructor belongs to this form and is released here.
-        splashPictureBox.Image.Dispose();
+        if (splashPictureBox.Image != null) splashPictureBox.Image.Dispose();
         if (components != null) {
           components.Dispose();
         }

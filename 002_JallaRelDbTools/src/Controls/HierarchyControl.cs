@@ -822,7 +822,15 @@ namespace JallaRel.DbTools.Controls
 				return;
 			ContextMenu menu = new ContextMenu();
 			foreach (MenuItem item in items)
+			{
+				// An item that begins a group is set off by a separator line.
+				ContextMenuItem contextItem = item as ContextMenuItem;
+				if (contextItem != null && contextItem.BeginGroup && menu.MenuItems.Count > 0)
+					menu.MenuItems.Add(new MenuItem("-"));
+				if (item.Parent != null)
+					item.Parent.MenuItems.Remove(item);
 				menu.MenuItems.Add(item);
+			}
 			menu.Show(tree, location);
 		}
 

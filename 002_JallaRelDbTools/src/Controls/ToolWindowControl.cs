@@ -16,6 +16,11 @@ namespace JallaRel.DbTools.Controls
 		private Size floatingSize = Size.Empty;
 		private string helpKeyword = string.Empty;
 		private CommandHandlerTable handlers = new CommandHandlerTable();
+		/// <summary>
+		/// Set while Activated runs: activating the window moves the focus inside this control,
+		/// which must not raise Activated again.
+		/// </summary>
+		private bool activating;
 
 		public ToolWindowControl()
 		{
@@ -85,8 +90,18 @@ namespace JallaRel.DbTools.Controls
 		protected override void OnEnter(EventArgs e)
 		{
 			base.OnEnter(e);
-			if (Activated != null)
-				Activated(this, EventArgs.Empty);
+			if (Activated != null && !activating)
+			{
+				activating = true;
+				try
+				{
+					Activated(this, EventArgs.Empty);
+				}
+				finally
+				{
+					activating = false;
+				}
+			}
 		}
 
 		protected override void OnHelpRequested(HelpEventArgs hevent)

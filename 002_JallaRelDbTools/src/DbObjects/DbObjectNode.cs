@@ -40,7 +40,9 @@ namespace JallaRel.DbTools.DbObjects
 			get
 			{
 				DbObject dbObject = NodeObject as DbObject;
-				return dbObject != null ? dbObject.Name : base.Text;
+				if (dbObject == null)
+					return base.Text;
+				return dbObject.Name.Length > 0 ? dbObject.Name : dbObject.ToString();
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace JallaRel.DbTools.DbObjects
 
 		public override string ToString()
 		{
-			return Name.Length == 0 ? dataType : Name + " " + dataType;
+			return Name.Length == 0 ? "RETURNS " + dataType : Name + " " + dataType;
 		}
 	}
 }

@@ -65,6 +65,8 @@ namespace JallaRel.DbTools.MySql
                 return new MySqlSecurityNode(containerObject);
             else if (dbObject is MySqlUser)
                 return new MySqlUserNode(dbObject);
+            else if (dbObject is DbCheckConstraint)
+                return new DbCheckConstraintNode(dbObject);
             else
                 return null;
         }

@@ -57,7 +57,7 @@ namespace JallaRel.DbTools.Projects
 			{
 				if (projects.Count == 0)
 					return null;
-				ProjectManagerControl control = window == null ? null : window.HostedControl as ProjectManagerControl;
+				ProjectManagerControl control = window == null || !window.IsControlCreated ? null : window.HostedControl as ProjectManagerControl;
 				if (control != null && control.HierarchyWindow != null)
 				{
 					INode node = control.HierarchyWindow.FocusedNode;

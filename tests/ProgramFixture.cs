@@ -1,0 +1,78 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.App;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MyDeveloper.Tests
+{
+	/// <summary>
+	/// Starts the program once, through Startup.Main as a user starts it, on its own UI thread. The
+	/// trial check runs as written; the first idle handler, added before the program's own, then sets
+	/// the days left, so that the tests begin behind the check.
+	/// </summary>
+	public sealed class ProgramFixture : IDisposable
+	{
+		private readonly Thread uiThread;
+		private Exception startError;
+
+		public ProgramFixture()
+		{
+			ManualResetEvent ready = new ManualResetEvent(false);
+			uiThread = new Thread(() =>
+			{
+				EventHandler first = null, second = null;
+				first = (s, e) => { Application.Idle -= first; TrialForm.DaysLeft = TrialForm.TrialPeriod; Application.Idle += second; };
+				second = (s, e) => { Application.Idle -= second; ready.Set(); };
+				Application.Idle += first;
+				try
+				{
+					typeof(Startup).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
+				}
+				catch (Exception ex)
+				{
+					startError = ex;
+					ready.Set();
+				}
+			});
+			uiThread.SetApartmentState(ApartmentState.STA);
+			uiThread.IsBackground = true;
+			uiThread.Start();
+			if (!ready.WaitOne(TimeSpan.FromMinutes(2)))
+				throw new TimeoutException("The main window did not come up.");
+			if (startError != null)
+				throw startError;
+		}
+
+		public MainForm MainForm
+		{
+			get { return Startup.mainForm; }
+		}
+
+		/// <summary>Runs the call on the program's UI thread.</summary>
+		public T Run<T>(Func<T> call)
+		{
+			return (T)MainForm.Invoke(call);
+		}
+
+		public void Run(Action call)
+		{
+			MainForm.Invoke(call);
+		}
+
+		public void Dispose()
+		{
+			Run(() => MainForm.Close());
+			uiThread.Join(TimeSpan.FromMinutes(1));
+		}
+	}
+
+	[CollectionDefinition("Program")]
+	public class ProgramCollection : ICollectionFixture<ProgramFixture>
+	{
+	}
+}

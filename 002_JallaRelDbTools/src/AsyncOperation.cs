@@ -120,13 +120,17 @@ namespace JallaRel.DbTools
 				if (service != null)
 					service.Remove(this);
 			}
+			// Waiters are released before the events run, so a UI thread waiting for the
+			// operation cannot block the events it marshals to that thread.
+			doneEvent.Set();
 			try
 			{
 				RaiseEvents(error);
 			}
-			finally
+			catch (Exception e)
 			{
-				doneEvent.Set();
+				// A failing handler must not end the process from this worker thread.
+				Tracer.WriteException(e);
 			}
 		}
 
@@ -154,7 +158,7 @@ namespace JallaRel.DbTools
 	}
 
 	/// <summary>
-	/// An async operation whose events are raised on the UI thread.
+	/// An async operation whose events are raised on the UI thread, after the operation is done.
 	/// </summary>
 	internal abstract class AsyncUIOperation : AsyncOperation
 	{
@@ -170,7 +174,7 @@ namespace JallaRel.DbTools
 			{
 				try
 				{
-					target.Invoke(new FinishedDelegate(OnFinished), new object[] { error });
+					target.BeginInvoke(new FinishedDelegate(OnFinished), new object[] { error });
 					return;
 				}
 				catch (InvalidOperationException e)

@@ -89,6 +89,36 @@ namespace JallaRel.DbTools
 		public event EventHandler CurrentConnectionChanged;
 		public event EventHandler ConnectionsChanged;
 
+		private IDataConnection lastSelected;
+
+		/// <summary>
+		/// The explorer window; its selection decides the current connection.
+		/// </summary>
+		public override IHierarchyWindow HierarchyWindow
+		{
+			get { return base.HierarchyWindow; }
+			set
+			{
+				if (base.HierarchyWindow != null)
+					base.HierarchyWindow.SelectionChanged -= new EventHandler(HierarchyWindow_SelectionChanged);
+				base.HierarchyWindow = value;
+				if (value != null)
+					value.SelectionChanged += new EventHandler(HierarchyWindow_SelectionChanged);
+			}
+		}
+
+		private void HierarchyWindow_SelectionChanged(object sender, EventArgs e)
+		{
+			IDataConnection selected = GetSelectedConnection();
+			if (selected != null && selected != lastSelected)
+			{
+				lastSelected = selected;
+				currentConnection = selected;
+				if (CurrentConnectionChanged != null)
+					CurrentConnectionChanged(this, EventArgs.Empty);
+			}
+		}
+
 		/// <summary>
 		/// Adds a connection for the connection support and saves the list.
 		/// </summary>

@@ -177,7 +177,8 @@ namespace JallaRel.DbTools
 			{
 				bool hasWildcards = searchText.IndexOf('*') >= 0 || searchText.IndexOf('?') >= 0;
 				objectSearchPattern = MaskToRegex(searchText, hasWildcards || findOptions.WholeWord);
-				dataSearchPattern = string.Empty;
+				// The provider matches the names it reads against the data pattern as well.
+				dataSearchPattern = objectSearchPattern;
 			}
 			else
 			{

@@ -42,6 +42,13 @@ namespace JallaRel.DbTools
 		public const string CmdViewProjectManager = "ViewProjectManager";
 		#endregion
 
+		/// <summary>
+		/// Commands that other parts of the application add after the menus are built, by name:
+		/// each gets its place when it is added.
+		/// </summary>
+		private static readonly string[] laterCommands = new string[] {
+			ConfigRes.CmdNewSqlEditor, "Execute", "ExecuteSelection", "StopExecution", "ExecutionPlan" };
+
 		private StandardCommandBar()
 		{
 		}
@@ -145,9 +152,40 @@ namespace JallaRel.DbTools
 			cmd = Add(commandTarget, ConfigRes.CmdWindowWindows, ConfigRes.CategoryView, SR.WindowWindowsCmdText, SR.WindowWindowsCmdTooltip, -1, new CommandHandler(Windows_Execute), null);
 			windowMenu.AddControl(cmd, CommandBarControlType.Command, 9010);
 
+			((CommandService)commands).CommandAdded += new EventHandler(Commands_CommandAdded);
+
 			// Panes every part of the application writes to.
 			ServiceManager.Output.AddPane("General", SR.OutputControlPaneGeneral, 112, true);
 			ServiceManager.Output.AddPane("SQL Log", SR.OutputControlPaneSQLLog, 112, true);
+		}
+
+		/// <summary>
+		/// Puts the SQL editor commands, which the provider module adds later, on the File and
+		/// Database menus and the Standard toolbar.
+		/// </summary>
+		private static void Commands_CommandAdded(object sender, EventArgs e)
+		{
+			ICommand command = (ICommand)sender;
+			string name = command.Name.Substring(DatabaseProviderModule.ContextPrefix.Length > 0 &&
+				command.Name.StartsWith(DatabaseProviderModule.ContextPrefix) ? DatabaseProviderModule.ContextPrefix.Length : 0);
+			int index = Array.IndexOf(laterCommands, name);
+			if (index < 0)
+				return;
+
+			ICommandBar standardBar = ServiceManager.CommandBars[StandardToolBar];
+			if (index == 0)
+			{
+				if (command.Group != ConfigRes.GroupStandard)
+					return;
+				ServiceManager.CommandBars[FileMenuBar].AddControl(command, CommandBarControlType.Command, 505);
+				standardBar.AddControl(command, true);
+			}
+			else
+			{
+				ServiceManager.CommandBars[ConfigRes.DatabaseMenuBar].AddControl(command, CommandBarControlType.Command, 4000 + index * 10);
+				if (name != "ExecutionPlan")
+					standardBar.AddControl(command, index == 1);
+			}
 		}
 
 		private static ICommand Add(ICommandTarget commandTarget, string name, string category, string text, string toolTip,

@@ -199,6 +199,7 @@ namespace Crownwood.DotNetMagic.Docking
 				content.dockState = content.lastDockedState;
 			UpdateLayout();
 			content.OnDockStateChanged(content.autoHidden ? DockContent.ContentState.AutoHide : DockContent.ContentState.Docked);
+			RaiseActiveContentChanged(content);
 		}
 
 		internal void ToggleFloating(Content content)
@@ -510,6 +511,7 @@ namespace Crownwood.DotNetMagic.Docking
 			WindowHandler handler = WindowStateChanged;
 			if (handler != null && window != null && content.visible)
 				handler(this, window);
+			RaiseActiveContentChanged(content);
 		}
 
 		internal void ReplaceControl(Content content, Control old, Control value)
@@ -539,9 +541,19 @@ namespace Crownwood.DotNetMagic.Docking
 			return list;
 		}
 
+		/// <summary>
+		/// Records the content whose window has the focus. The focus moving between windows is the
+		/// host's business (its controls report it); ActiveContentChanged is raised only when the
+		/// manager itself moves a content (docking, floating, auto-hiding), see RaiseActiveContentChanged.
+		/// </summary>
 		internal void SetActiveContent(Content content)
 		{
-			if (activeContent == content)
+			activeContent = content;
+		}
+
+		void RaiseActiveContentChanged(Content content)
+		{
+			if (content == null || !content.visible || content.RemovedFromDockingManager)
 				return;
 			activeContent = content;
 			DockingManagerHandler handler = ActiveContentChanged;

@@ -21,6 +21,10 @@ namespace JallaRel.DbTools.App
 		private Hashtable commandItems = new Hashtable();
 		private ShortcutManager shortcutManager;
 		private DateTime lastUpdate = DateTime.MinValue;
+		/// <summary>
+		/// Commands whose update handler failed; each failure is traced once.
+		/// </summary>
+		private Hashtable failedUpdates = new Hashtable();
 		#endregion
 
 		#region Constructor
@@ -232,7 +236,11 @@ namespace JallaRel.DbTools.App
 				}
 				catch (Exception e)
 				{
-					Tracer.WriteException(e);
+					if (!failedUpdates.Contains(command))
+					{
+						failedUpdates[command] = e;
+						Tracer.WriteException(e);
+					}
 				}
 			}
 			lastUpdate = DateTime.Now;

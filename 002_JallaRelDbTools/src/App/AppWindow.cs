@@ -747,7 +747,7 @@ namespace JallaRel.DbTools.App
 		private void toolWindowControl_Activated(object sender, EventArgs e)
 		{
 			if (windows.ActiveWindow != this)
-				SetFocus();
+				Activate();
 		}
 
 		private void toolWindowControl_FloatingSizeChanged(object sender, EventArgs e)

@@ -58,7 +58,6 @@ namespace JallaRel.DbTools.App
             this.mainForm = mainForm;
             this.barManager = barManager;
             this.toolTip = toolTip;
-            windowTable = new Hashtable();
 
             imageList = new ImageList();
             imageList.ColorDepth = ColorDepth.Depth32Bit;

@@ -8,7 +8,7 @@ namespace JallaRel.DbTools.CodeTemplates
     /// The "Code Templates" tool window: the template tree of a database provider (chosen in the
     /// combo box). Double-clicking a template inserts it into the active SQL editor.
     /// </summary>
-    internal class CodeTemplatesControl : UserControl
+    internal class CodeTemplatesControl : JallaRel.DbTools.Controls.ToolWindowControl
     {
         private ComboBox cbProvider;
         private TreeView tvTemplates;

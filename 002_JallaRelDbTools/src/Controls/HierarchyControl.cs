@@ -14,7 +14,7 @@ namespace JallaRel.DbTools.Controls
 	/// Handles the node actions: double click, context menu, delete, rename, drag and checks.
 	/// </summary>
 	[ToolboxItem(false)]
-	public class HierarchyControl : UserControl, IHierarchyWindow
+	public class HierarchyControl : ToolWindowControl, IHierarchyWindow
 	{
 		#region Fields
 
@@ -557,13 +557,60 @@ namespace JallaRel.DbTools.Controls
 			{
 				if (impl.Hierarchy == hierarchy)
 				{
-					RebuildTree();
+					if (rootImpl == null || rootImpl == impl)
+						SyncTopNodes(impl);
 					return;
 				}
 			}
 			TreeNode owner = FindOwnerOfHierarchy(hierarchy);
 			if (owner != null)
 				ReloadChildren(owner);
+		}
+
+		/// <summary>
+		/// Brings the top nodes of the hierarchy up to date, keeping the nodes (and their
+		/// expanded children) that are still there.
+		/// </summary>
+		private void SyncTopNodes(ImplHolder impl)
+		{
+			IList nodes;
+			try
+			{
+				nodes = impl.Hierarchy.GetChildren(null);
+			}
+			catch (Exception e)
+			{
+				ServiceManager.HandleException(this, e);
+				return;
+			}
+			if (nodes == null)
+				nodes = new ArrayList();
+			BeginUpdate();
+			try
+			{
+				for (int i = tree.Nodes.Count - 1; i >= 0; i--)
+				{
+					INode node = tree.Nodes[i].Tag as INode;
+					if (node != null && node.ParentHierarchy == impl.Hierarchy && !nodes.Contains(node))
+					{
+						ForgetChildren(tree.Nodes[i]);
+						treeNodes.Remove(node);
+						tree.Nodes.RemoveAt(i);
+					}
+				}
+				foreach (INode node in nodes)
+				{
+					TreeNode treeNode = FindTreeNode(node);
+					if (treeNode == null)
+						tree.Nodes.Add(CreateTreeNode(node));
+					else
+						SetNodeAppearance(treeNode, node);
+				}
+			}
+			finally
+			{
+				EndUpdate();
+			}
 		}
 
 		public void SetTopNode(INode node)
@@ -741,8 +788,12 @@ namespace JallaRel.DbTools.Controls
 			{
 				try
 				{
-					IToolWindow window = ServiceManager.Explorer == null ? null : ServiceManager.Explorer.Window;
-					if (window != null && window.HostedControl == this)
+					// The window hosting this tree (the explorer or another tool window) shows the
+					// node's browse object in the property browser.
+					IToolWindow window = Window;
+					if (window == null && ServiceManager.Explorer != null && ServiceManager.Explorer.HierarchyWindow == this)
+						window = ServiceManager.Explorer.Window;
+					if (window != null)
 						window.SelectedObject = node.GetBrowseObject();
 				}
 				catch (Exception ex)

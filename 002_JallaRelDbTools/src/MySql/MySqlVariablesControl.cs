@@ -73,6 +73,21 @@ namespace JallaRel.DbTools.MySql
 			LoadLayout();
 		}
 
+		/// <summary>
+		/// Placed by its host with anchors only and no size, the grid fills the free area of the
+		/// host (below its tool bars).
+		/// </summary>
+		protected override void OnParentChanged(EventArgs e)
+		{
+			base.OnParentChanged(e);
+			AnchorStyles all = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			if (Parent != null && Dock == DockStyle.None && Anchor == all)
+			{
+				Dock = DockStyle.Fill;
+				BringToFront();
+			}
+		}
+
 		#region Properties
 
 		public IDataConnectionSupport ConnectionSupport

@@ -239,8 +239,13 @@ namespace JallaRel.DbTools.Projects
 			SelectProject(project);
 		}
 
+		/// <summary>
+		/// Shows the project manager (its tree takes the open projects) and selects the project.
+		/// </summary>
 		private void SelectProject(IProject project)
 		{
+			if (window != null)
+				window.Activate();
 			IHierarchy hierarchy = project as IHierarchy;
 			if (hierarchy != null && hierarchy.HierarchyWindow != null)
 			{
@@ -248,8 +253,6 @@ namespace JallaRel.DbTools.Projects
 				if (node != null)
 					hierarchy.HierarchyWindow.SelectNode(node, true);
 			}
-			if (window != null)
-				window.Activate();
 		}
 
 		/// <summary>

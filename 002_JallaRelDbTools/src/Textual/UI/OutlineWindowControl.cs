@@ -8,7 +8,7 @@ namespace JallaRel.DbTools.Textual.UI
 	/// The "Document Outline" tool window: shows the syntax outline of the editor of the active
 	/// document, one outline tree per editor.
 	/// </summary>
-	internal class OutlineWindowControl : UserControl
+	internal class OutlineWindowControl : JallaRel.DbTools.Controls.ToolWindowControl
 	{
 		private Hashtable outlines = new Hashtable();
 		private Label emptyLabel;

@@ -15,7 +15,7 @@ namespace JallaRel.DbTools
 		/// <summary>
 		/// Id of the explorer's tool window in the window layout.
 		/// </summary>
-		public const string ExplorerWindowId = "ExplorerWindow";
+		public const string ExplorerWindowId = "{0697233A-2C56-42EB-B1FF-397061C95BAB}";
 
 		private HierarchyControl hierarchyControl;
 		private IToolWindow window;

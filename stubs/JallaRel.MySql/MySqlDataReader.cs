@@ -168,8 +168,9 @@ namespace JallaRel.MySql
 		public override string GetString(int ordinal)
 		{
 			object v = GetValue(ordinal);
+			// The program's callers test for null to skip NULL columns.
 			if (v is DBNull)
-				throw new InvalidCastException("Column " + ordinal + " is NULL.");
+				return null;
 			string s = v as string;
 			if (s != null)
 				return s;

@@ -118,7 +118,8 @@ namespace JallaRel.DbTools.Debugging
 			{
 				foreach (IStackFrame frame in program.CallStack)
 				{
-					if (frame.DocumentContext != null && frame.DocumentContext.Document == moniker)
+					if (frame.DocumentContext != null && (frame.DocumentContext.Document == moniker ||
+						StripConnection(frame.DocumentContext.Document) == moniker))
 						return true;
 				}
 			}
@@ -321,7 +322,9 @@ namespace JallaRel.DbTools.Debugging
 			try
 			{
 				IDocumentContext context = frame.DocumentContext;
-				IDocument document = ServiceManager.Documents.FindDocument(context.Document);
+				IDocument document = FindFrameDocument(context.Document);
+				if (document == null)
+					document = OpenFrameObject(context.Document);
 				if (document == null)
 					document = ServiceManager.Documents.CreateDocument(context.Document, context.Provider, ConfigRes.Text, false, null, null);
 				if (document == null)
@@ -344,11 +347,58 @@ namespace JallaRel.DbTools.Debugging
 			}
 		}
 
+		/// <summary>
+		/// A frame's moniker names the object and its connection: "Procedure:`db`.`p`(connection)";
+		/// the object's document is named without the connection part.
+		/// </summary>
+		private static string StripConnection(string moniker)
+		{
+			if (moniker == null || DocumentUtils.IsDocumentFileBased(moniker) || !moniker.EndsWith(")"))
+				return moniker;
+			int open = moniker.LastIndexOf('(');
+			return open > 0 ? moniker.Substring(0, open) : moniker;
+		}
+
+		private static string ConnectionOf(string moniker)
+		{
+			if (moniker == null || !moniker.EndsWith(")"))
+				return null;
+			int open = moniker.LastIndexOf('(');
+			return open > 0 ? moniker.Substring(open + 1, moniker.Length - open - 2) : null;
+		}
+
+		private static IDocument FindFrameDocument(string moniker)
+		{
+			IDocument document = ServiceManager.Documents.FindDocument(moniker);
+			if (document == null)
+				document = ServiceManager.Documents.FindDocument(StripConnection(moniker));
+			return document;
+		}
+
+		/// <summary>
+		/// Opens the text of the routine a frame stands in, found on the frame's connection.
+		/// </summary>
+		private static IDocument OpenFrameObject(string moniker)
+		{
+			string[] parts = DocumentUtils.IsDocumentFileBased(moniker) ? null : DocumentUtils.SplitMoniker(StripConnection(moniker), '`');
+			string connectionName = ConnectionOf(moniker);
+			if (parts == null || connectionName == null)
+				return null;
+			foreach (IDataConnection connection in ServiceManager.Connections)
+			{
+				if (connection.Name != connectionName || connection.ConnectionSupport == null)
+					continue;
+				IDbObject dbObject = connection.ConnectionSupport.DescribeDatabaseObject(parts[1], false, parts[0]);
+				return dbObject == null ? null : DocumentUtils.ShowDocument((IDbObjectNode)null, dbObject);
+			}
+			return null;
+		}
+
 		private static void SetStatementMark(IStackFrame frame, Rectangle range)
 		{
 			if (frame == null || frame.DocumentContext == null)
 				return;
-			ConnectedDocument document = ServiceManager.Documents.FindDocument(frame.DocumentContext.Document) as ConnectedDocument;
+			ConnectedDocument document = FindFrameDocument(frame.DocumentContext.Document) as ConnectedDocument;
 			if (document != null && document.TextEditor is IBreakpointMarkers)
 				((IBreakpointMarkers)document.TextEditor).SetCurrentStatement(range);
 		}

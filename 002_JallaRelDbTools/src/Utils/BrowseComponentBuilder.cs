@@ -9,7 +9,8 @@ namespace JallaRel.DbTools.Utils
 	/// <summary>
 	/// Builds the objects the property browser shows for tree nodes: a component whose
 	/// properties are the browsable properties of one or two source objects, each named by its
-	/// display name ("Connection String"). The values are read when the component is built;
+	/// display name or its name split into words ("Connection String"); the first source wins
+	/// when both have a property of that name. The values are read when the component is built;
 	/// a change made in the browser is passed on to the source unless the property is read-only.
 	/// </summary>
 	public sealed class BrowseComponentBuilder
@@ -66,6 +67,22 @@ namespace JallaRel.DbTools.Utils
 			public string Name;
 		}
 
+		/// <summary>
+		/// "ServerVersion" -> "Server Version": the name the property browser shows.
+		/// </summary>
+		private static string SplitWords(string name)
+		{
+			System.Text.StringBuilder result = new System.Text.StringBuilder(name.Length + 4);
+			for (int i = 0; i < name.Length; i++)
+			{
+				if (i > 0 && char.IsUpper(name[i]) && (char.IsLower(name[i - 1]) ||
+					(i + 1 < name.Length && char.IsLower(name[i + 1]) && char.IsUpper(name[i - 1]))))
+					result.Append(' ');
+				result.Append(name[i]);
+			}
+			return result.ToString();
+		}
+
 		private static ArrayList GetEntries(object source, ArrayList entries, Hashtable names)
 		{
 			if (source == null)
@@ -78,7 +95,7 @@ namespace JallaRel.DbTools.Utils
 				if (browsable != null && !browsable.Browsable)
 					continue;
 				DisplayNameAttribute display = (DisplayNameAttribute)Attribute.GetCustomAttribute(property, typeof(DisplayNameAttribute));
-				string name = display != null && display.DisplayName.Length > 0 ? display.DisplayName : property.Name;
+				string name = display != null && display.DisplayName.Length > 0 ? display.DisplayName : SplitWords(property.Name);
 				if (names.Contains(name))
 					continue;
 				names[name] = name;

@@ -56,6 +56,24 @@ namespace JallaRel.DbTools.Security.MySql
 			}
 		}
 
+		/// <summary>
+		/// A copy named after this account: a name that extends this one ("user@host_copy")
+		/// extends the user part and keeps the host.
+		/// </summary>
+		public override DbObject Duplicate(string newOwner, string newName)
+		{
+			MySqlUser copy = (MySqlUser)base.Duplicate(newOwner, newName);
+			string current = Name;
+			if (newName != null && newName.Length > current.Length && newName.StartsWith(current))
+			{
+				copy.userName = userName + newName.Substring(current.Length);
+				copy.host = host;
+			}
+			else if (newName != null)
+				copy.Name = newName;
+			return copy;
+		}
+
 		protected override bool Exists()
 		{
 			return MySqlObjectQuery.Select(connectionSupport,

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.App;
+using JallaRel.DbTools.Controls.Docking;
+using JallaRel.DbTools.Utils;
+using Xunit;
+
+namespace MyDeveloper.Tests
+{
+	[Collection("Program")]
+	public class StartupTests
+	{
+		private readonly ProgramFixture program;
+
+		public StartupTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
+		{
+			foreach (ToolStripItem item in items)
+			{
+				yield return item;
+				ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
+				if (dropDown != null)
+				{
+					dropDown.ShowDropDown();
+					foreach (ToolStripItem child in Items(dropDown.DropDownItems))
+						yield return child;
+					dropDown.HideDropDown();
+				}
+			}
+		}
+
+		private static IEnumerable<Control> AllControls(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		private static string Plain(string text)
+		{
+			return (text ?? string.Empty).Replace("&", string.Empty);
+		}
+
+		[Fact]
+		public void MainWindowHoldsTheRegisteredMenusAndTheDefaultLayoutsToolWindows()
+		{
+			program.Run(() =>
+			{
+				MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
+				List<string> top = menu.Items.Cast<ToolStripItem>().Select(i => Plain(i.Text)).ToList();
+				Assert.Equal(new[] { "File", "Edit", "View", "Database", "Debug", "Tools", "Window", "Help" }, top);
+
+				ICommand newSqlEditor = ServiceManager.Commands.FindCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard);
+				Assert.NotNull(newSqlEditor);
+				Assert.Contains(Plain(newSqlEditor.Text), Items(menu.Items).Select(i => Plain(i.Text)));
+
+				foreach (string id in new[] { ExplorerService.ExplorerWindowId, ConfigRes.OutputWindowId, ConfigRes.PropertyBrowserWindowId })
+				{
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(id);
+					Assert.NotNull(window);
+					Assert.True(window.Visible, id);
+				}
+			});
+		}
+
+		[Fact]
+		public void LayoutSavedAtCloseComesBackAtTheNextStart()
+		{
+			string file = Path.GetTempFileName();
+			program.Run(() =>
+			{
+				AppDockingManager docking = (AppDockingManager)((AppWindowService)ServiceManager.Windows).DockingManager;
+				IToolWindow output = ServiceManager.Windows.FindToolWindow(ConfigRes.OutputWindowId);
+				output.Visible = false;
+				AppLayoutManager.SaveLayoutToFile(docking, program.MainForm.barManager, file, null);
+				output.Visible = true;
+
+				// Startup keeps a stored layout only when at least six of its sections load.
+				Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, program.MainForm.barManager, file) >= 6);
+				Assert.False(output.Visible);
+				output.Visible = true;
+			});
+			File.Delete(file);
+		}
+	}
+}

@@ -8,7 +8,7 @@ export MONO_IOMAP=all
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 # The program keeps its registry and settings under $HOME: the tests get a fresh one.
 home=$(mktemp -d)
-HOME=$home XDG_CONFIG_HOME=$home/.config xvfb-run -a -s "-screen 0 1280x1024x24" \
+HOME=$home XDG_CONFIG_HOME=$home/.config timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" \
   mono "$runner" tests/bin/Tests.dll -noshadow -xml /tmp/mydev-tests.xml
 rc=$?
 rm -rf "$home"

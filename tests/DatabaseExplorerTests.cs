@@ -1,11 +1,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
 using MyDeveloper.Tests;
 using Xunit;
 
@@ -73,6 +79,95 @@ namespace Tests
 			foreach (INode node in hierarchy.GetChildren(parent))
 				texts.Add(node.Text);
 			return texts;
+		}
+
+		private static long Count(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return Convert.ToInt64(command.ExecuteScalar());
+			}
+		}
+
+		/// <summary>
+		/// Runs the call while a timer on the UI thread hands the topmost modal window it opens to
+		/// the answer (one window at a time, again on later ticks while it stays open). After 30 s
+		/// every modal window is cancelled, so that a failing test cannot hang the run.
+		/// </summary>
+		private static void AnswerDialogs(Action<Form> answer, Action call)
+		{
+			List<Form> answering = new List<Form>();
+			DateTime end = DateTime.Now.AddSeconds(30);
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 250;
+			timer.Tick += delegate
+			{
+				Form top = null;
+				foreach (Form form in Application.OpenForms)
+					if (form.Modal && form.Visible)
+						top = form;
+				if (top == null || answering.Contains(top))
+					return;
+				if (DateTime.Now > end)
+				{
+					Close(top, DialogResult.Cancel);
+					return;
+				}
+				answering.Add(top);
+				top.BeginInvoke((MethodInvoker)delegate
+				{
+					try
+					{
+						answer(top);
+					}
+					finally
+					{
+						answering.Remove(top);
+					}
+				});
+			};
+			timer.Start();
+			try
+			{
+				call();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+		}
+
+		/// <summary>Ends a modal window with the result, as its buttons do.</summary>
+		private static void Close(Form form, DialogResult result)
+		{
+			form.DialogResult = result;
+			form.Close();
+		}
+
+		/// <summary>The text of a message box of the runtime, or null for other windows.</summary>
+		private static string MessageText(Form form)
+		{
+			FieldInfo field = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			return field == null ? null : (string)field.GetValue(form);
+		}
+
+		private static T FormField<T>(Form form, string name)
+		{
+			return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+		}
+
+		private static int ClosedPort()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
 		}
 
 		[Fact]
@@ -182,6 +277,265 @@ namespace Tests
 					ServiceManager.Connections.RemoveConnection(connection);
 				}
 			});
+		}
+
+		[Fact]
+		public void LoginPromptReportsWrongPasswordAndUnreachableHostAndGivesUpAfterThreeTries()
+		{
+			program.Run(() =>
+			{
+				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				support.ConnectionString = ConnectionString("mysql");
+				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+				string saved = support.ConnectionString;
+				try
+				{
+					connection.SavePassword = false;
+					List<string> errors = new List<string>();
+					List<string> focused = new List<string>();
+					int tries = 0;
+					string port = null;
+					Form prompt = null;
+					// three failed tries: a wrong password, an unreachable host, a wrong password
+					AnswerDialogs(form =>
+					{
+						if (form is MySqlConnectForm)
+						{
+							prompt = form;
+							tries++;
+							FormField<TextBox>(form, "edPassword").Text = "wrong";
+							Control portBox = FormField<Control>(form, "edPort");
+							if (tries == 1)
+								port = portBox.Text;
+							portBox.Text = tries == 2 ? ClosedPort().ToString() : port;
+							((Button)form.AcceptButton).PerformClick();
+						}
+						else if (MessageText(form) != null)
+						{
+							errors.Add(MessageText(form));
+							focused.Add(prompt.ActiveControl.Name);
+							Close(form, DialogResult.OK);
+						}
+					}, () => Assert.Throws<OperationAbortedException>(() => connection.Open()));
+
+					Assert.True(errors.Count == 3 && tries == 3, tries + " tries: " + string.Join(" | ", errors.ToArray()));
+					Assert.Contains("Access denied", errors[0]);
+					Assert.Contains("Access denied", errors[2]);
+					Assert.DoesNotContain("Access denied", errors[1]);
+					// the password box gets the focus after error 1045, the host box after 2003
+					Assert.Equal(new string[] { "edPassword", "edHost", "edPassword" }, focused.ToArray());
+					Assert.False(connection.IsOpen);
+					// the string from before the prompt is restored
+					Assert.Equal(saved, support.ConnectionString);
+
+					// the right password (none for root) opens the connection
+					AnswerDialogs(form =>
+					{
+						if (form is MySqlConnectForm)
+						{
+							FormField<TextBox>(form, "edPassword").Text = "";
+							((Button)form.AcceptButton).PerformClick();
+						}
+						else
+							Close(form, DialogResult.Cancel);
+					}, () => connection.Open());
+					Assert.True(connection.IsOpen);
+				}
+				finally
+				{
+					connection.Close();
+					ServiceManager.Connections.RemoveConnection(connection);
+				}
+			});
+		}
+
+		[Fact]
+		public void RefreshShowsNewTablesAndDropAsksFirst()
+		{
+			CreateSampleDatabase();
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ConnectionString(Database);
+					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+					try
+					{
+						connection.SavePassword = true;
+						connection.Open();
+						IHierarchy hierarchy = connection.GetNestedHierarchy();
+						INode tables = Child(hierarchy, null, "Tables");
+						Assert.DoesNotContain("later", Texts(hierarchy, tables));
+
+						// a table made elsewhere shows after a refresh of the folder
+						Execute("CREATE TABLE " + Database + ".later (id INT)");
+						Assert.DoesNotContain("later", Texts(hierarchy, tables));
+						hierarchy.StartRefresh(tables);
+						tables = Child(hierarchy, null, "Tables");
+						INode later = Child(hierarchy, tables, "later");
+						Assert.NotNull(later);
+
+						// drop: "No" keeps the table, "Yes" drops it on the server and in the tree
+						List<string> questions = new List<string>();
+						DialogResult reply = DialogResult.No;
+						Action<Form> answer = form =>
+						{
+							questions.Add(MessageText(form));
+							Close(form, reply);
+						};
+						AnswerDialogs(answer, () => Assert.False(hierarchy.RemoveNode(later)));
+						Assert.Single(questions);
+						Assert.Contains("later", questions[0]);
+						Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = '" + Database + "' AND table_name = 'later'"));
+
+						reply = DialogResult.Yes;
+						AnswerDialogs(answer, () => Assert.True(hierarchy.RemoveNode(later)));
+						Assert.Equal(2, questions.Count);
+						Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = '" + Database + "' AND table_name = 'later'"));
+						Assert.DoesNotContain("later", Texts(hierarchy, tables));
+					}
+					finally
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+			}
+			finally
+			{
+				Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
+		public void NewDatabaseIsCreatedOnTheServerAndShownInTheTree()
+		{
+			const string name = "dbexplorer_new";
+			Execute("DROP DATABASE IF EXISTS " + name);
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ConnectionString(null);
+					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+					try
+					{
+						connection.SavePassword = true;
+						connection.ShowAllObjects = true;
+						connection.Open();
+						IHierarchy hierarchy = connection.GetNestedHierarchy();
+						Assert.Contains("mysql", Texts(hierarchy, null));
+
+						// the editor opens on the new database: named, with a character set, then OK
+						List<string> errors = new List<string>();
+						AnswerDialogs(form =>
+						{
+							if (form is DbObjectEditorForm)
+							{
+								PropertyGrid grid = FindGrid(form);
+								MySqlDatabase database = (MySqlDatabase)grid.SelectedObject;
+								database.Name = name;
+								database.CharacterSet = "utf8mb4";
+								((Button)form.AcceptButton).PerformClick();
+							}
+							else
+							{
+								errors.Add(MessageText(form));
+								Close(form, DialogResult.OK);
+								Close(FindEditorForm(), DialogResult.Cancel);
+							}
+						}, () => ((MySqlDataConnectionSupport)support).CreateDatabase());
+
+						Assert.Empty(errors);
+						Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.schemata WHERE schema_name = '" + name + "' AND default_character_set_name = 'utf8mb4'"));
+						// the tree of all databases shows it after a refresh
+						hierarchy.StartRefresh(null);
+						Assert.Contains(name, Texts(hierarchy, null));
+					}
+					finally
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+			}
+			finally
+			{
+				Execute("DROP DATABASE IF EXISTS " + name);
+			}
+		}
+
+		private static PropertyGrid FindGrid(Control parent)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				PropertyGrid grid = control as PropertyGrid ?? FindGrid(control);
+				if (grid != null)
+					return grid;
+			}
+			return null;
+		}
+
+		private static Form FindEditorForm()
+		{
+			foreach (Form form in Application.OpenForms)
+				if (form is DbObjectEditorForm)
+					return form;
+			return null;
+		}
+
+		[Fact]
+		public void TransactionCommandsActOnTheCurrentConnection()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = null;
+			try
+			{
+				IDataConnectionSupport support = program.Run(() =>
+				{
+					IDataConnectionSupport s = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					s.ConnectionString = ConnectionString(Database);
+					connection = ServiceManager.Connections.AddConnection(s);
+					connection.SavePassword = true;
+					connection.Open();
+					ServiceManager.Explorer.HierarchyWindow.SelectNode(connection, false);
+					Assert.Same(connection, ServiceManager.Connections.CurrentConnection);
+					return s;
+				});
+
+				// each command runs as from the menu: after the program was idle, which enables it
+				Invoke(ConfigRes.CmdBeginTrans);
+				Assert.True(program.Run(() => support.InTransaction));
+				program.Run(() => support.ExecuteNonQuery("INSERT INTO " + Database + ".parent (name) VALUES ('rolled back')"));
+				Invoke(ConfigRes.CmdRollbackTrans);
+				Assert.False(program.Run(() => support.InTransaction));
+				Assert.Equal(0L, Count("SELECT COUNT(*) FROM " + Database + ".parent"));
+
+				Invoke(ConfigRes.CmdBeginTrans);
+				program.Run(() => support.ExecuteNonQuery("INSERT INTO " + Database + ".parent (name) VALUES ('committed')"));
+				Assert.Equal(0L, Count("SELECT COUNT(*) FROM " + Database + ".parent"));
+				Invoke(ConfigRes.CmdCommitTrans);
+				Assert.False(program.Run(() => support.InTransaction));
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".parent"));
+			}
+			finally
+			{
+				if (connection != null)
+					program.Run(() =>
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					});
+				Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		private void Invoke(string command)
+		{
+			Thread.Sleep(500);
+			Assert.Equal(CommandStatus.Handled, program.Run(() => ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupStandard)));
 		}
 	}
 }

@@ -32,6 +32,8 @@ namespace JallaRel.DbTools
 		private bool lockWindowUpdate;
 		private SqlResultsControl resultsControl;
 		private int pageLength;
+		private EventHandler currentConnectionChanged;
+		private bool wholeScript;
 
 		#endregion
 
@@ -43,6 +45,36 @@ namespace JallaRel.DbTools
 				ServiceManager.Connections.CurrentConnection.ConnectionSupport != null &&
 				(factory == null || ServiceManager.Connections.CurrentConnection.ConnectionSupport.Provider == factory.Guid))
 				connectionSupport = ServiceManager.Connections.CurrentConnection.ConnectionSupport;
+			if (ServiceManager.Connections != null)
+			{
+				currentConnectionChanged = new EventHandler(OnCurrentConnectionChanged);
+				ServiceManager.Connections.CurrentConnectionChanged += currentConnectionChanged;
+			}
+		}
+
+		/// <summary>
+		/// A document without a connection takes the current connection (of its provider) when
+		/// it is activated or, while it is the active document, when one becomes current.
+		/// </summary>
+		private void TakeCurrentConnection()
+		{
+			if (connectionSupport != null || !connectOnActivate || ServiceManager.Connections == null)
+				return;
+			IDataConnection current = ServiceManager.Connections.CurrentConnection;
+			if (current != null && current.ConnectionSupport != null && (factory == null || current.ConnectionSupport.Provider == factory.Guid))
+				ConnectionSupport = current.ConnectionSupport;
+		}
+
+		private void OnCurrentConnectionChanged(object sender, EventArgs e)
+		{
+			if (ServiceManager.Documents != null && ServiceManager.Documents.ActiveDocument == this)
+				TakeCurrentConnection();
+		}
+
+		public override void OnActivate()
+		{
+			base.OnActivate();
+			TakeCurrentConnection();
 		}
 
 		#region IConnectable
@@ -320,7 +352,7 @@ namespace JallaRel.DbTools
 			string sql = Text;
 			Point origin = Point.Empty;
 			bool fragment = false;
-			if (textEditor != null && textEditor.SelectedText.Length > 0)
+			if (!wholeScript && textEditor != null && textEditor.SelectedText.Length > 0)
 			{
 				sql = textEditor.SelectedText;
 				origin = textEditor.Selection.Location;
@@ -340,7 +372,54 @@ namespace JallaRel.DbTools
 			SqlExecutor.ScriptOrigin = origin;
 			SqlExecutor.IsFragmentaryExecute = fragment;
 			SqlExecutor.SqlType = SqlType.Sql;
-			SqlExecutor.Invoke();
+			try
+			{
+				SqlExecutor.Invoke();
+			}
+			catch (OperationAbortedException)
+			{
+				// the user cancelled the login
+			}
+			catch (Exception e)
+			{
+				ServiceManager.Messages.ShowError(null, e);
+			}
+		}
+
+		/// <summary>
+		/// Runs the whole text, whatever is selected (the Execute command).
+		/// </summary>
+		public void ExecuteScript()
+		{
+			wholeScript = true;
+			try
+			{
+				StartExecution();
+			}
+			finally
+			{
+				wholeScript = false;
+			}
+		}
+
+		/// <summary>
+		/// Runs the selection or, without one, the statement at the caret (which is selected
+		/// first, so that errors and the run keep their place in the text).
+		/// </summary>
+		public void ExecuteCurrentStatement()
+		{
+			if (textEditor != null && textEditor.SelectedText.Trim().Length == 0)
+			{
+				Point caret = textEditor.CaretPosition;
+				SqlStatement current = null;
+				foreach (SqlStatement statement in new SqlScript(Text).Statements)
+					if (current == null || statement.StartPoint.Y < caret.Y || statement.StartPoint.Y == caret.Y && statement.StartPoint.X <= caret.X)
+						current = statement;
+				if (current != null)
+					textEditor.Selection = new Rectangle(current.StartPoint.X, current.StartPoint.Y,
+						current.EndPoint.X - current.StartPoint.X, current.EndPoint.Y - current.StartPoint.Y);
+			}
+			StartExecution();
 		}
 
 		/// <summary>
@@ -448,7 +527,11 @@ namespace JallaRel.DbTools
 			if (e.Statement != null)
 				results.AddMessage(e.Statement.Text);
 			if (e.StatusText != null && e.StatusText.Length > 0)
+			{
 				results.AddMessage(e.StatusText);
+				if (ServiceManager.StatusBar != null)
+					ServiceManager.StatusBar.SetText(e.StatusText.Split('\r', '\n')[0]);
+			}
 			results.AddMessage(string.Empty);
 			if (e.DataSet != null && e.DataSet.Tables.Count > 0 && CanShowData())
 			{
@@ -464,10 +547,10 @@ namespace JallaRel.DbTools
 		{
 			SqlResultsControl results = Results;
 			bool failed = sqlExecutor.StatementInfo.HasError;
+			string status = sqlExecutor.CancelRequested ? SR.SqlDocument_ExecutionStopped :
+				failed ? SR.SqlDocument_ScriptFailed : SR.SqlDocument_ScriptSucceded;
 			if (results != null)
 			{
-				string status = sqlExecutor.CancelRequested ? SR.SqlDocument_ExecutionStopped :
-					failed ? SR.SqlDocument_ScriptFailed : SR.SqlDocument_ScriptSucceded;
 				results.AddMessage(status);
 				if (results.TableCount == 0)
 					results.ShowMessages();
@@ -476,7 +559,13 @@ namespace JallaRel.DbTools
 					Window.ActiveView = dataView;
 			}
 			if (ServiceManager.StatusBar != null)
-				ServiceManager.StatusBar.SetText(SR.SqlDocument_Done);
+				ServiceManager.StatusBar.SetText(status);
+			if (failed && ServiceManager.Windows != null)
+			{
+				IToolWindow errorList = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+				if (errorList != null)
+					errorList.ShowNoActivate();
+			}
 		}
 
 		/// <summary>
@@ -503,6 +592,9 @@ namespace JallaRel.DbTools
 			IError error = new Error(this, category, description, moniker, line, column, character);
 			if (ServiceManager.ErrorList != null)
 				ServiceManager.ErrorList.AddError(error);
+			if (ServiceManager.Output != null)
+				ServiceManager.Output.OutputErrorString("SQL Log", string.Format("{0}({1},{2}): {3}: {4}",
+					moniker == null ? Name : System.IO.Path.GetFileName(moniker), line, column, category, description), error);
 			if (createErrorMarkers)
 				CreateErrorMarker(error);
 			return error;
@@ -561,6 +653,11 @@ namespace JallaRel.DbTools
 
 		public override void Dispose()
 		{
+			if (currentConnectionChanged != null && ServiceManager.Connections != null)
+				ServiceManager.Connections.CurrentConnectionChanged -= currentConnectionChanged;
+			// the errors of a closed document lead nowhere
+			if (ServiceManager.ErrorList != null)
+				ServiceManager.ErrorList.RemoveErrors(this);
 			if (sqlExecutor != null && !sqlExecutor.IsDone)
 				sqlExecutor.Cancel();
 			base.Dispose();

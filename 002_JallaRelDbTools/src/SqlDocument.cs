@@ -67,6 +67,34 @@ namespace JallaRel.DbTools
 
 		#region Load and save
 
+		private bool byteOrderMark;
+
+		private static bool HasPreamble(string fileName, Encoding encoding)
+		{
+			byte[] preamble = encoding.GetPreamble();
+			byte[] start = new byte[preamble.Length];
+			using (FileStream stream = File.OpenRead(fileName))
+				if (stream.Read(start, 0, start.Length) < start.Length)
+					return false;
+			for (int i = 0; i < preamble.Length; i++)
+				if (start[i] != preamble[i])
+					return false;
+			return true;
+		}
+
+		/// <summary>
+		/// The system code page, as files are read; a UTF-8 file keeps (or goes without) its
+		/// byte order mark as it was read.
+		/// </summary>
+		private Encoding SaveEncoding
+		{
+			get
+			{
+				Encoding encoding = Encoding.Default;
+				return encoding.CodePage == Encoding.UTF8.CodePage ? new UTF8Encoding(byteOrderMark) : encoding;
+			}
+		}
+
 		/// <summary>
 		/// Reads the script (system code page, like text documents).
 		/// </summary>
@@ -76,7 +104,10 @@ namespace JallaRel.DbTools
 			{
 				string fileText;
 				using (StreamReader reader = new StreamReader(fileName, Encoding.Default))
+				{
 					fileText = reader.ReadToEnd();
+					byteOrderMark = reader.CurrentEncoding.GetPreamble().Length > 0 && HasPreamble(fileName, reader.CurrentEncoding);
+				}
 				if (!CanOpenText(fileText))
 				{
 					ServiceManager.Messages.ShowError(null, SR.SqlDocument_WrongFileFormat);
@@ -111,7 +142,7 @@ namespace JallaRel.DbTools
 		{
 			if (fileName == null || fileName.Length == 0)
 				fileName = this.fileName;
-			using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.Default))
+			using (StreamWriter writer = new StreamWriter(fileName, false, SaveEncoding))
 				writer.Write(Text.Replace("\r\n", "\n").Replace("\n", Environment.NewLine));
 			isNew = false;
 			if (fileName != this.fileName)
@@ -148,7 +179,7 @@ namespace JallaRel.DbTools
 
 			cmd = commands.AddCommand(DatabaseProviderModule.ContextPrefix + CmdExecuteSelection, group, ConfigRes.CategoryDatabase,
 				SR.ExecuteSelectionCmdText, SR.ExecuteSelectionCmdToolTip, -1, true, false);
-			module.RegisterCommandHandlers(cmd.Name, cmd.Group, new CommandHandler(Execute_Execute), new CommandHandler(Execute_UpdateStatus));
+			module.RegisterCommandHandlers(cmd.Name, cmd.Group, new CommandHandler(ExecuteSelection_Execute), new CommandHandler(Execute_UpdateStatus));
 
 			cmd = commands.AddCommand(DatabaseProviderModule.ContextPrefix + CmdStopExecution, group, ConfigRes.CategoryDatabase,
 				SR.SqlDocument_StopAttempt, SR.SqlDocument_StopAttempt, -1, true, false);
@@ -176,7 +207,19 @@ namespace JallaRel.DbTools
 			ConnectedDocument document = ActiveConnectedDocument;
 			if (document == null)
 				return;
-			document.StartExecution();
+			document.ExecuteScript();
+			status = CommandStatus.Handled;
+		}
+
+		/// <summary>
+		/// Runs the selection, or the statement at the caret.
+		/// </summary>
+		private static void ExecuteSelection_Execute(ICommand command, ref CommandStatus status)
+		{
+			ConnectedDocument document = ActiveConnectedDocument;
+			if (document == null)
+				return;
+			document.ExecuteCurrentStatement();
 			status = CommandStatus.Handled;
 		}
 

@@ -69,6 +69,8 @@ namespace JallaRel.DbTools
 		private Thread worker;
 		private DataSet lastDataSet;
 		private Hashtable commandParameters;
+		private Hashtable scriptParameters = new Hashtable(StringComparer.OrdinalIgnoreCase);
+		private ArrayList usedScriptParameters = new ArrayList();
 
 		protected IDbCommand command;
 		protected bool syncInvoke;
@@ -222,7 +224,12 @@ namespace JallaRel.DbTools
 				throw new DbToolsException(SR.NoConnection);
 			if (!isDone)
 				return;
+			// opening may ask for the password: that happens here, on the caller's thread
+			if (!connectionSupport.IsOpen)
+				connectionSupport.Open();
 			script = new SqlScript(sql, scriptOrigin);
+			if (commandParameters == null && !AskScriptParameters())
+				throw new OperationAbortedException();
 			isDone = false;
 			cancelRequested = false;
 			hasInfoMessage = false;
@@ -299,7 +306,15 @@ namespace JallaRel.DbTools
 					}
 					if (statementData.Tables.Count > 0)
 					{
-						SetAdditionalProperies(statementData);
+						try
+						{
+							SetAdditionalProperies(statementData);
+						}
+						catch (Exception e)
+						{
+							// grid editors are a nicety: a table read in part (stopped) may not take them
+							Tracer.WriteException(e);
+						}
 						dataSet = statementData;
 					}
 					Report(statement, statementData, failure);
@@ -353,6 +368,7 @@ namespace JallaRel.DbTools
 			command = connection.CreateCommand();
 			command.CommandText = statement.Text;
 			AddCommandParameters(command, statement.Text);
+			BindScriptParameters(command);
 			if (connectionSupport.ExecutionTimeout > 0)
 				command.CommandTimeout = connectionSupport.ExecutionTimeout;
 			if (connectionSupport.InTransaction)
@@ -404,6 +420,203 @@ namespace JallaRel.DbTools
 				target.Parameters.Add(parameter);
 			}
 		}
+
+		#region :name parameters
+
+		/// <summary>
+		/// The :name parameters of text (outside strings, quoted names and comments), in order,
+		/// each once.
+		/// </summary>
+		public static ArrayList FindParameters(string text, char parameterStart)
+		{
+			ArrayList names = new ArrayList();
+			int i = 0;
+			while (i < text.Length)
+			{
+				char c = text[i];
+				if (c == '\'' || c == '"' || c == '`')
+				{
+					for (i++; i < text.Length && text[i] != c; i++)
+						if (text[i] == '\\' && c != '`')
+							i++;
+					i++;
+				}
+				else if (c == '#' || c == '-' && i + 2 < text.Length && text[i + 1] == '-' && char.IsWhiteSpace(text[i + 2]))
+				{
+					while (i < text.Length && text[i] != '\n')
+						i++;
+				}
+				else if (c == '/' && i + 1 < text.Length && text[i + 1] == '*')
+				{
+					int end = text.IndexOf("*/", i + 2);
+					i = end < 0 ? text.Length : end + 2;
+				}
+				else if (c == parameterStart && (i == 0 || text[i - 1] != parameterStart) && i + 1 < text.Length &&
+					(char.IsLetter(text[i + 1]) || text[i + 1] == '_'))
+				{
+					int start = ++i;
+					while (i < text.Length && (char.IsLetterOrDigit(text[i]) || text[i] == '_'))
+						i++;
+					string name = text.Substring(start, i - start);
+					bool known = false;
+					foreach (string n in names)
+						known |= string.Compare(n, name, true) == 0;
+					if (!known)
+						names.Add(name);
+				}
+				else
+					i++;
+			}
+			return names;
+		}
+
+		/// <summary>
+		/// Script parameters are written :name (the scheme's parameter start, @, marks the
+		/// server's user variables, which are no parameters).
+		/// </summary>
+		private const char ParameterStart = ':';
+
+		/// <summary>
+		/// Asks the values of the script's :name parameters in the provider's parameters editor
+		/// (the last values are offered again); false when the user cancels.
+		/// </summary>
+		private bool AskScriptParameters()
+		{
+			usedScriptParameters = FindParameters(script.Text, ParameterStart);
+			if (usedScriptParameters.Count == 0)
+				return true;
+			if (connectionSupport.Factory == null)
+				throw new DbToolsException(SR.NoConnection);
+			IDbConnection connection = connectionSupport.LockIDbConnection();
+			IDbCommand holder;
+			try
+			{
+				holder = connection.CreateCommand();
+			}
+			finally
+			{
+				connectionSupport.UnlockIDbConnection(connection, false);
+			}
+			foreach (string name in usedScriptParameters)
+			{
+				IDbDataParameter parameter = holder.CreateParameter();
+				parameter.ParameterName = name;
+				parameter.Value = scriptParameters.Contains(name) ? scriptParameters[name] : DBNull.Value;
+				holder.Parameters.Add(parameter);
+			}
+			while (true)
+			{
+				// the form disposes its editor: a new one each time it is shown
+				ParametersControl editor = (ParametersControl)connectionSupport.Factory.CreateObject("ParametersEditor");
+				editor.EditableCollection = false;
+				using (ParametersForm form = new ParametersForm(holder.Parameters, editor))
+				{
+					if (form.ShowDialog(ServiceManager.MainWindow) != DialogResult.OK)
+						return false;
+				}
+				string wrong = null;
+				foreach (IDataParameter parameter in holder.Parameters)
+					if (wrong == null && parameter is DbParameter && parameter.Value != DBNull.Value &&
+						!CheckValue((DbParameter)parameter, parameter.Value))
+						wrong = parameter.ParameterName;
+				if (wrong == null)
+					break;
+				ServiceManager.Messages.ShowError(null, SR.InvalidParameterOrValue + " (" + wrong + ")");
+			}
+			foreach (IDataParameter parameter in holder.Parameters)
+				scriptParameters[parameter.ParameterName] = parameter.Value;
+			return true;
+		}
+
+		/// <summary>
+		/// Gives the command the values of the :name parameters its text uses, written in the
+		/// provider's own form (@name).
+		/// </summary>
+		private void BindScriptParameters(IDbCommand target)
+		{
+			if (usedScriptParameters.Count == 0)
+				return;
+			string text = target.CommandText;
+			ArrayList names = FindParameters(text, ParameterStart);
+			if (names.Count == 0)
+				return;
+			System.Text.StringBuilder bound = new System.Text.StringBuilder(text);
+			char start = ParameterStart;
+			foreach (string name in names)
+			{
+				// only the parameter marks found above are rewritten: same length, so positions hold
+				int from = 0;
+				int at;
+				while ((at = IndexOfParameter(bound.ToString(), start, name, from)) >= 0)
+				{
+					bound[at] = '@';
+					from = at + 1;
+				}
+				IDbDataParameter parameter = target.CreateParameter();
+				parameter.ParameterName = "@" + name;
+				parameter.Value = scriptParameters[name] ?? DBNull.Value;
+				target.Parameters.Add(parameter);
+			}
+			target.CommandText = bound.ToString();
+		}
+
+		private static int IndexOfParameter(string text, char start, string name, int from)
+		{
+			foreach (int position in ParameterPositions(text, start))
+				if (position >= from && string.Compare(text, position + 1, name, 0, name.Length, true) == 0 &&
+					(position + 1 + name.Length == text.Length || !(char.IsLetterOrDigit(text[position + 1 + name.Length]) || text[position + 1 + name.Length] == '_')))
+					return position;
+			return -1;
+		}
+
+		/// <summary>Positions of the parameter marks of text (as FindParameters reads them).</summary>
+		private static ArrayList ParameterPositions(string text, char start)
+		{
+			ArrayList positions = new ArrayList();
+			for (int next = text.IndexOf(start); next >= 0; next = text.IndexOf(start, next + 1))
+				if (next + 1 < text.Length && (char.IsLetter(text[next + 1]) || text[next + 1] == '_') &&
+					(next == 0 || text[next - 1] != start) && InCode(text, next))
+					positions.Add(next);
+			return positions;
+		}
+
+		/// <summary>True when position of text is outside strings, quoted names and comments.</summary>
+		private static bool InCode(string text, int position)
+		{
+			int i = 0;
+			while (i < position)
+			{
+				char c = text[i];
+				if (c == '\'' || c == '"' || c == '`')
+				{
+					for (i++; i < text.Length && text[i] != c; i++)
+						if (text[i] == '\\' && c != '`')
+							i++;
+					if (i >= position)
+						return false;
+					i++;
+				}
+				else if (c == '#' || c == '-' && i + 2 < text.Length && text[i + 1] == '-' && char.IsWhiteSpace(text[i + 2]))
+				{
+					while (i < text.Length && text[i] != '\n')
+						i++;
+					if (i >= position)
+						return false;
+				}
+				else if (c == '/' && i + 1 < text.Length && text[i + 1] == '*')
+				{
+					int end = text.IndexOf("*/", i + 2);
+					i = end < 0 ? text.Length : end + 2;
+					if (i > position)
+						return false;
+				}
+				else
+					i++;
+			}
+			return true;
+		}
+
+		#endregion
 
 		private static IDbTransaction GetTransaction(IDbConnection connection)
 		{
@@ -474,7 +687,7 @@ namespace JallaRel.DbTools
 		/// </summary>
 		private void Report(SqlStatement statement, DataSet dataSet, Exception failure)
 		{
-			string status = statementInfo.StatusText;
+			string status = statementInfo.ToString();
 			if (failure != null)
 			{
 				Point position = statement == null ? scriptOrigin : statement.StartPoint;
@@ -561,7 +774,8 @@ namespace JallaRel.DbTools
 		{
 			Point position = statementInfo.SqlStatement == null ? scriptOrigin : statementInfo.SqlStatement.StartPoint;
 			IError error = AddError(ErrorCategory.Message, message, position.Y + 1, position.X + 1);
-			if (ServiceManager.Output != null)
+			// a document writes its entries to the SQL log itself, with their place
+			if (ServiceManager.Output != null && !(errorProvider is IErrorProvider))
 				ServiceManager.Output.OutputString("SQL Log", message);
 			return error;
 		}
@@ -584,7 +798,7 @@ namespace JallaRel.DbTools
 			try
 			{
 				if (ServiceManager.Output != null)
-					ServiceManager.Output.OutputString("SQL Log", text);
+					ServiceManager.Output.OutputString("SQL Log", text, activateOutput);
 			}
 			catch (Exception e)
 			{

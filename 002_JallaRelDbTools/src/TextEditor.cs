@@ -22,6 +22,7 @@ namespace JallaRel.DbTools
 		private string helpKeyword = string.Empty;
 		private readonly Timer reparseTimer;
 		private ListBox completionList;
+		private CodeNavigationBarControl navigationBar;
 
 		#endregion
 
@@ -47,8 +48,44 @@ namespace JallaRel.DbTools
 			{
 				parser = value;
 				Lexer = value;
+				if (navigationBar != null)
+				{
+					navigationBar.Dispose();
+					navigationBar = null;
+				}
+				if (value is SqlSyntaxParser)
+				{
+					navigationBar = new CodeNavigationBarControl(this, new CodeNavigationBar((SqlSyntaxParser)value));
+					PlaceNavigationBar();
+				}
 				Reparse();
 			}
+		}
+
+		/// <summary>
+		/// The code navigation bar shown above the editor (SQL editors only).
+		/// </summary>
+		public CodeNavigationBarControl NavigationBar
+		{
+			get { return navigationBar; }
+		}
+
+		/// <summary>
+		/// The navigation bar sits in the editor's parent, docked above it.
+		/// </summary>
+		private void PlaceNavigationBar()
+		{
+			if (navigationBar == null || Parent == null || navigationBar.Parent == Parent)
+				return;
+			Parent.Controls.Add(navigationBar);
+			Parent.Controls.SetChildIndex(navigationBar, Parent.Controls.GetChildIndex(this) + 1);
+			navigationBar.Visible = Visible;
+		}
+
+		protected override void OnParentChanged(EventArgs e)
+		{
+			base.OnParentChanged(e);
+			PlaceNavigationBar();
 		}
 
 		public string HelpKeyword
@@ -102,6 +139,10 @@ namespace JallaRel.DbTools
 		/// </summary>
 		public void InsertCodeSnippet(ICodeSnippet snippet)
 		{
+			// template nodes read only the header of their file; the code is read on first use
+			CodeTemplates.CodeTemplate template = snippet as CodeTemplates.CodeTemplate;
+			if (template != null)
+				template.Load(false);
 			if (snippet == null || snippet.Code == null || ReadOnly)
 				return;
 			string delimiter = snippet.Code.Delimiter;
@@ -123,6 +164,50 @@ namespace JallaRel.DbTools
 			code.Replace(delimiter + "selected" + delimiter, selected);
 			code.Replace(delimiter + "end" + delimiter, string.Empty);
 			SelectedText = code.ToString().Replace("\r\n", "\n");
+		}
+
+		/// <summary>
+		/// Replaces the word before the caret by the code template whose shortcut it is (Tab
+		/// after a shortcut); false when no template of the document's provider has it.
+		/// </summary>
+		public bool ExpandTemplate()
+		{
+			if (ReadOnly || SelectionLength > 0)
+				return false;
+			int end = SelectionStart;
+			int start = end;
+			while (start > 0 && (char.IsLetterOrDigit(Text[start - 1]) || Text[start - 1] == '_'))
+				start--;
+			if (start == end)
+				return false;
+			IConnectable connectable = document as IConnectable;
+			ICodeTemplateManager manager = ServiceManager.GetService(typeof(ICodeTemplateManager)) as ICodeTemplateManager;
+			if (connectable == null || manager == null)
+				return false;
+			IHierarchy templates = manager[connectable.Provider];
+			CodeTemplates.CodeTemplateNode found = templates == null ? null : FindTemplate(templates, null, Text.Substring(start, end - start));
+			if (found == null || found.Template == null)
+				return false;
+			Select(start, end - start);
+			InsertCodeSnippet(found.Template);
+			return true;
+		}
+
+		private static CodeTemplates.CodeTemplateNode FindTemplate(IHierarchy templates, INode parent, string shortcut)
+		{
+			foreach (INode node in templates.GetChildren(parent))
+			{
+				CodeTemplates.CodeTemplateNode template = node as CodeTemplates.CodeTemplateNode;
+				if (template != null && string.Compare(template.Shortcut, shortcut, true) == 0)
+					return template;
+				if (template == null && node is CodeTemplates.CodeTemplateCollection)
+				{
+					template = FindTemplate(templates, node, shortcut);
+					if (template != null)
+						return template;
+				}
+			}
+			return null;
 		}
 
 		#endregion
@@ -191,6 +276,12 @@ namespace JallaRel.DbTools
 					return;
 				}
 			}
+			if (e.KeyCode == Keys.Tab && !e.Control && !e.Shift && ExpandTemplate())
+			{
+				e.Handled = true;
+				e.SuppressKeyPress = true;
+				return;
+			}
 			if (e.Control && e.KeyCode == Keys.Space)
 			{
 				ShowCompletionList();
@@ -212,26 +303,46 @@ namespace JallaRel.DbTools
 				return;
 			Reparse();
 			string word = GetCurrentWord();
+			bool keywords;
+			long types = GetCompletionTypes(SelectionStart - word.Length, out keywords);
 			ArrayList names = new ArrayList();
 			try
 			{
-				IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(
-					word.Length == 0 ? "*" : word + "*", IntelliSense.CompletionType.AllValidObjects, true);
-				if (found != null)
-					foreach (IntelliSense.ICodeCompletion cc in found)
-						if (cc != null && !names.Contains(cc.DisplayText))
-							names.Add(cc.DisplayText);
+				ArrayList patterns = new ArrayList();
+				IDbCompletionRepository repository = sqlParser.CompletionRepository as IDbCompletionRepository;
+				string database = repository == null || repository.CodeCompletionProvider == null ? null :
+					repository.CodeCompletionProvider.CurrentDatabase;
+				long objects = (long)(IntelliSense.CodeCompletionType.Table | IntelliSense.CodeCompletionType.View |
+					IntelliSense.CodeCompletionType.StoredProcedure);
+				if (!keywords && (types & objects) != 0 && word.IndexOf('.') < 0 && database != null && database.Length > 0)
+				{
+					// unqualified names are those of the connection's database; other databases by name
+					patterns.Add(new object[] { database + "." + word + "*", types | (long)IntelliSense.CodeCompletionType.Database });
+					patterns.Add(new object[] { word + "*", (long)IntelliSense.CodeCompletionType.Database });
+				}
+				else
+					patterns.Add(new object[] { word.Length == 0 ? "*" : word + "*", types });
+				foreach (object[] pattern in patterns)
+				{
+					IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(
+						(string)pattern[0], (long)pattern[1], true);
+					if (found != null)
+						foreach (IntelliSense.ICodeCompletion cc in found)
+							if (cc != null && !names.Contains(cc.DisplayText))
+								names.Add(cc.DisplayText);
+				}
 			}
 			catch (Exception ex)
 			{
 				Utils.Tracer.WriteException(ex);
 			}
-			foreach (DictionaryEntry entry in SqlKeywords.Keywords)
-			{
-				string keyword = (string)entry.Key;
-				if (keyword.StartsWith(word, StringComparison.OrdinalIgnoreCase) && !names.Contains(keyword))
-					names.Add(keyword);
-			}
+			if (keywords)
+				foreach (DictionaryEntry entry in SqlKeywords.Keywords)
+				{
+					string keyword = (string)entry.Key;
+					if (keyword.StartsWith(word, StringComparison.OrdinalIgnoreCase) && !names.Contains(keyword))
+						names.Add(keyword);
+				}
 			if (names.Count == 0)
 				return;
 			names.Sort(StringComparer.OrdinalIgnoreCase);
@@ -250,6 +361,40 @@ namespace JallaRel.DbTools
 			completionList.Location = new Point(caret.X, caret.Y + Font.Height + 2);
 			completionList.Visible = true;
 			completionList.BringToFront();
+		}
+
+		/// <summary>
+		/// The kinds of names that fit before position: after FROM, JOIN, INTO, UPDATE or TABLE
+		/// the tables and views (and databases), after CALL the procedures, after a dot the
+		/// members of the name before it; elsewhere every name and the keywords.
+		/// </summary>
+		private long GetCompletionTypes(int position, out bool keywords)
+		{
+			keywords = false;
+			string text = Text;
+			int end = Math.Min(position, text.Length);
+			if (end > 0 && text[end - 1] == '.')
+				return IntelliSense.CompletionType.AllValidObjects & ~IntelliSense.CompletionType.Keyword;
+			while (end > 0 && char.IsWhiteSpace(text[end - 1]))
+				end--;
+			int start = end;
+			while (start > 0 && (char.IsLetter(text[start - 1]) || text[start - 1] == '_'))
+				start--;
+			switch (text.Substring(start, end - start).ToUpperInvariant())
+			{
+				case "FROM":
+				case "JOIN":
+				case "INTO":
+				case "UPDATE":
+				case "TABLE":
+				case "DESCRIBE":
+				case "DESC":
+					return (long)(IntelliSense.CodeCompletionType.Table | IntelliSense.CodeCompletionType.View | IntelliSense.CodeCompletionType.Database);
+				case "CALL":
+					return (long)(IntelliSense.CodeCompletionType.StoredProcedure | IntelliSense.CodeCompletionType.Database);
+			}
+			keywords = true;
+			return IntelliSense.CompletionType.AllValidObjects;
 		}
 
 		private void OnCompletionDoubleClick(object sender, EventArgs e)

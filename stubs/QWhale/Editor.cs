@@ -294,6 +294,13 @@ namespace QWhale.Editor
             }
         }
 
+        /// <summary>Selecting ranges to colour them is no caret move: no event then.</summary>
+        protected override void OnSelectionChanged(EventArgs e)
+        {
+            if (!colouring)
+                base.OnSelectionChanged(e);
+        }
+
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);

@@ -49,6 +49,8 @@ namespace JallaRel.DbTools.Controls
 			tree.AfterSelect += new TreeViewEventHandler(tree_AfterSelect);
 			tree.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(tree_NodeMouseDoubleClick);
 			tree.NodeMouseClick += new TreeNodeMouseClickEventHandler(tree_NodeMouseClick);
+			tree.MouseDown += new MouseEventHandler(tree_MouseDown);
+			tree.MouseUp += new MouseEventHandler(tree_MouseUp);
 			tree.KeyDown += new KeyEventHandler(tree_KeyDown);
 			tree.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(tree_AfterLabelEdit);
 			tree.AfterCheck += new TreeViewEventHandler(tree_AfterCheck);
@@ -527,13 +529,26 @@ namespace JallaRel.DbTools.Controls
 			if (treeNode == null)
 				return;
 			SetNodeAppearance(treeNode, node);
-			if (!HasChildren(node) && treeNode.Nodes.Count > 0)
+			IDataConnection connection = node as IDataConnection;
+			if (connection != null && !connection.IsOpen && treeNode.Nodes.Count > 0 && !IsDummy(treeNode))
+			{
+				// A closed connection drops the objects it showed; expanding it opens it again.
+				treeNode.Collapse();
+				ForgetChildren(treeNode);
+				treeNode.Nodes.Clear();
+				treeNode.Nodes.Add(new TreeNode(DummyText));
+			}
+			else if (!HasChildren(node) && treeNode.Nodes.Count > 0)
 			{
 				ForgetChildren(treeNode);
 				treeNode.Nodes.Clear();
 			}
 			else if (HasChildren(node) && treeNode.Nodes.Count == 0)
 				treeNode.Nodes.Add(new TreeNode(DummyText));
+			// The property browser shows the selected node's new state (a connection opened or
+			// closed).
+			if (tree.SelectedNode == treeNode)
+				ShowBrowseObject(node);
 		}
 
 		public void RefreshNode(INode node)
@@ -784,6 +799,16 @@ namespace JallaRel.DbTools.Controls
 		private void tree_AfterSelect(object sender, TreeViewEventArgs e)
 		{
 			INode node = e.Node == null ? null : e.Node.Tag as INode;
+			ShowBrowseObject(node);
+			if (SelectionChanged != null)
+				SelectionChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Shows the node's browse object in the property browser.
+		/// </summary>
+		private void ShowBrowseObject(INode node)
+		{
 			if (node != null && ServiceManager.PropertyBrowser != null)
 			{
 				try
@@ -801,8 +826,6 @@ namespace JallaRel.DbTools.Controls
 					Tracer.WriteException(ex);
 				}
 			}
-			if (SelectionChanged != null)
-				SelectionChanged(this, EventArgs.Empty);
 		}
 
 		private void tree_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
@@ -834,6 +857,41 @@ namespace JallaRel.DbTools.Controls
 				ShowContextMenu(e.Node, e.Location);
 		}
 
+		private bool rightPressOnNode;
+
+		private void tree_MouseDown(object sender, MouseEventArgs e)
+		{
+			// A press on a node gets the node's menu; the release may come after that menu
+			// removed the node.
+			rightPressOnNode = e.Button == MouseButtons.Right && tree.GetNodeAt(e.Location) != null;
+		}
+
+		/// <summary>
+		/// A right click below the nodes shows the items the hierarchy offers without a node
+		/// (the explorer's New Connection).
+		/// </summary>
+		private void tree_MouseUp(object sender, MouseEventArgs e)
+		{
+			if (e.Button != MouseButtons.Right || rightPressOnNode || !allowPopupMenu || currentImpl == null || tree.GetNodeAt(e.Location) != null)
+				return;
+			IList items;
+			try
+			{
+				items = currentImpl.Hierarchy.GetContextMenuItems(null);
+			}
+			catch (Exception ex)
+			{
+				ServiceManager.HandleException(this, ex);
+				return;
+			}
+			if (items == null || items.Count == 0)
+				return;
+			ContextMenu menu = new ContextMenu();
+			foreach (MenuItem item in items)
+				menu.MenuItems.Add(item);
+			menu.Show(tree, e.Location);
+		}
+
 		/// <summary>
 		/// The node's own items, then Rename and Delete where the node allows them.
 		/// </summary>
@@ -862,6 +920,12 @@ namespace JallaRel.DbTools.Controls
 				ServiceManager.HandleException(this, e);
 				return;
 			}
+			// Refresh (as F5) where the node's own items do not offer it.
+			bool hasRefresh = false;
+			foreach (MenuItem item in items)
+				hasRefresh |= item.Text == SR.RefreshCmdText;
+			if (!hasRefresh && node.ParentHierarchy != null)
+				items.Add(new MenuItem(SR.RefreshCmdText, new EventHandler(RefreshClick)));
 			if (!readOnly)
 			{
 				if (node.CanEditText)
@@ -883,6 +947,13 @@ namespace JallaRel.DbTools.Controls
 				menu.MenuItems.Add(item);
 			}
 			menu.Show(tree, location);
+		}
+
+		private void RefreshClick(object sender, EventArgs e)
+		{
+			INode node = GetSelectedNode();
+			if (node != null && node.ParentHierarchy != null)
+				node.ParentHierarchy.StartRefresh(node);
 		}
 
 		private void RenameClick(object sender, EventArgs e)

@@ -110,9 +110,20 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				"SELECT SCHEMA_NAME FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = @p0", Name).Rows.Count > 0;
 		}
 
+		/// <summary>
+		/// The server's CREATE statement; a database not yet created gets its statement from the
+		/// name, character set and collation set in the editor.
+		/// </summary>
 		public override string GetDdlText(object options)
 		{
-			return MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE DATABASE " + FullName, "Create Database");
+			if (!isNotCreated)
+				return MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE DATABASE " + FullName, "Create Database");
+			string ddl = "CREATE DATABASE " + FullName;
+			if (characterSet != null && characterSet.Trim().Length > 0)
+				ddl += " CHARACTER SET " + MySqlNameConverter.Instance.Validate(characterSet.Trim());
+			if (collation != null && collation.Trim().Length > 0)
+				ddl += " COLLATE " + MySqlNameConverter.Instance.Validate(collation.Trim());
+			return ddl;
 		}
 
 		public override string GetDropText(object options)

@@ -79,6 +79,10 @@ namespace JallaRel.DbTools.Textual.UI
 				outline.Dock = DockStyle.Fill;
 				outlines[editor] = outline;
 				Controls.Add(outline);
+				// the outline is built from the next parse of the text
+				TextEditor textEditor = editor as TextEditor;
+				if (textEditor != null)
+					textEditor.Reparse();
 			}
 			SetCurrent(outline);
 		}

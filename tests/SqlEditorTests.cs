@@ -1,0 +1,383 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.CodeTemplates;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The SQL editor as the program joins it: SQL documents made by the document service for the
+	/// MySQL provider, their editor and parser, the MySQL executor against the private MariaDB
+	/// (MYDEV_DB_HOST/PORT), the error list, completion and code templates.
+	/// </summary>
+	[Collection("Program")]
+	public class SqlEditorTests
+	{
+		private const string Database = "sqleditor_test";
+		private readonly ProgramFixture program;
+
+		public SqlEditorTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		#region Helpers
+
+		private static string ConnectionString(string database)
+		{
+			string host = Environment.GetEnvironmentVariable("MYDEV_DB_HOST") ?? "127.0.0.1";
+			string port = Environment.GetEnvironmentVariable("MYDEV_DB_PORT") ?? "3306";
+			return "Host=" + host + ";Port=" + port + ";User Id=root" + (database == null ? "" : ";Database=" + database);
+		}
+
+		private static void Execute(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				command.ExecuteNonQuery();
+			}
+		}
+
+		private static long Scalar(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return Convert.ToInt64(command.ExecuteScalar());
+			}
+		}
+
+		private static void CreateDatabase()
+		{
+			Execute("DROP DATABASE IF EXISTS " + Database);
+			Execute("CREATE DATABASE " + Database);
+			Execute("CREATE TABLE " + Database + ".customers (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(40))");
+			Execute("INSERT INTO " + Database + ".customers (name) VALUES ('Ann'), ('Bob')");
+		}
+
+		/// <summary>Adds an open connection to the test database and makes it the current one.</summary>
+		private IDataConnection Connect()
+		{
+			return program.Run(() =>
+			{
+				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				support.ConnectionString = ConnectionString(Database);
+				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+				connection.SavePassword = true;
+				connection.Open();
+				ServiceManager.Connections.CurrentConnection = connection;
+				return connection;
+			});
+		}
+
+		private void Disconnect(IDataConnection connection)
+		{
+			program.Run(() =>
+			{
+				connection.Close();
+				ServiceManager.Connections.RemoveConnection(connection);
+			});
+		}
+
+		/// <summary>A new SQL document opened in its window, as File > New SQL Editor opens it.</summary>
+		private SqlDocument NewSqlDocument(string text)
+		{
+			return program.Run(() =>
+			{
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+				SqlDocument document = (SqlDocument)ServiceManager.Documents.ActiveDocument;
+				document.Sql = text;
+				return document;
+			});
+		}
+
+		private void Close(IDocument document)
+		{
+			program.Run(() =>
+			{
+				document.Modified = false;
+				ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+			});
+		}
+
+		/// <summary>Waits (off the UI thread) until the condition holds on the UI thread.</summary>
+		private void WaitFor(Func<bool> condition, int seconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while (!program.Run(condition))
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				Thread.Sleep(100);
+			}
+		}
+
+		private static IEnumerable<Control> AllControls(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		#endregion
+
+		[Fact]
+		public void ScriptRunsIntoTheResultGridTheStatusAndTheErrorList()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument(
+					"SELECT id, name FROM customers ORDER BY id;\n" +
+					"INSERT INTO customers (name) VALUES ('Cy');\n" +
+					"SELEC wrong FROM customers;\n");
+				// the toolbar's Execute button comes on for a document with a connection, and runs it
+				WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
+				program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
+				WaitFor(() => !document.IsExecuting, 30);
+
+				program.Run(() =>
+				{
+					// the select's rows are in the grid of the Data view
+					Control data = document.Views[ConfigRes.Data].Control;
+					DataGridView grid = AllControls(data).OfType<DataGridView>().First(g => g.Rows.Count > 0);
+					Assert.Equal(2, grid.Rows.Count);
+					Assert.Equal("Bob", Convert.ToString(grid.Rows[1].Cells[1].Value));
+					Assert.Same(document.Views[ConfigRes.Data], document.Window.ActiveView);
+
+					// the insert's row count went to the status line
+					TextBox log = AllControls(data).OfType<TextBox>().First();
+					Assert.Contains("1 row inserted", log.Text);
+
+					// the faulty statement is in the Error List window, on its line
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+					Assert.True(window.Visible);
+					ListViewItem item = ((ErrorListControl)window.HostedControl).List.Items.Cast<ListViewItem>().Single();
+					IError error = (IError)item.Tag;
+					Assert.Equal(ErrorCategory.Error, error.Category);
+					Assert.Equal(3, error.Line);
+					Assert.Equal("3", item.SubItems[1].Text);
+					Assert.Contains("SQL syntax", item.SubItems[2].Text);
+				});
+				Assert.Equal(3L, Scalar("SELECT COUNT(*) FROM " + Database + ".customers"));
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
+		public void NamedParametersAreAskedInTheParametersEditor()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument("SELECT name, ':cid' AS text FROM customers WHERE id = :cid;\n");
+				WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
+				List<string> asked = new List<string>();
+				program.Run(() =>
+				{
+					// the user gives :cid the value 2 in the parameters dialog and presses OK
+					System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+					user.Interval = 200;
+					user.Tick += (s, e) =>
+					{
+						Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is ParametersForm);
+						if (form == null)
+							return;
+						user.Stop();
+						try
+						{
+							ListBox names = AllControls(form).OfType<ListBox>().First();
+							asked.AddRange(names.Items.Cast<object>().Select(i => i.ToString()));
+							AllControls(form).OfType<CheckBox>().First(c => c.Text == "NULL").Checked = false;
+							TextBox value = AllControls(form).OfType<TextBox>().Last(t => !t.ReadOnly);
+							value.Text = "2";
+							form.DialogResult = DialogResult.OK;
+						}
+						finally
+						{
+							if (form.Visible)
+								form.Close();
+						}
+					};
+					user.Start();
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase));
+					user.Dispose();
+				});
+				WaitFor(() => !document.IsExecuting, 30);
+				program.Run(() =>
+				{
+					Assert.Equal(new[] { "cid" }, asked.ToArray());
+					DataGridView grid = AllControls(document.Views[ConfigRes.Data].Control).OfType<DataGridView>().First(g => g.Rows.Count > 0);
+					Assert.Equal(1, grid.Rows.Count);
+					Assert.Equal("Bob", Convert.ToString(grid.Rows[0].Cells[0].Value));
+					Assert.Equal(":cid", Convert.ToString(grid.Rows[0].Cells[1].Value));
+				});
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
+		public void ParserColoursAndOutlinesTheScript()
+		{
+			string script = "-- totals\nSELECT name, 'x' FROM customers;\n/* more */\nDELIMITER //\n" +
+				"CREATE PROCEDURE clean(IN p_id INT)\nBEGIN\n  DELETE FROM orders WHERE id = p_id;\nEND //\nDELIMITER ;\n";
+			SqlDocument document = NewSqlDocument(script);
+			try
+			{
+				program.Run(() =>
+				{
+					RichTextBox editor = (RichTextBox)document.TextEditor;
+					Func<string, Color> colour = word =>
+					{
+						editor.Select(editor.Text.IndexOf(word), word.Length);
+						return editor.SelectionColor;
+					};
+					Color keyword = colour("SELECT");
+					Assert.Equal(keyword, colour("DELETE"));
+					Assert.NotEqual(colour("customers"), keyword);
+					Assert.NotEqual(colour("'x'"), keyword);
+					Assert.NotEqual(colour("'x'"), colour("customers"));
+					Assert.Equal(colour("-- totals"), colour("/* more */"));
+					Assert.NotEqual(colour("-- totals"), colour("customers"));
+
+					// View > Doc Outline shows the outline of the active editor
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(
+						JallaRel.DbTools.Textual.UI.TextEditorUI.CmdViewDocOutline, ConfigRes.GroupStandard));
+				});
+				TreeView outline = null;
+				WaitFor(() =>
+				{
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ConfigRes.OutlineWindowId);
+					outline = AllControls(window.HostedControl).OfType<SyntaxOutlineControl>().FirstOrDefault(c => c.Visible);
+					return outline != null && outline.Nodes.Count == 1 && outline.Nodes[0].Nodes.Count == 2;
+				}, 15);
+				program.Run(() =>
+				{
+					Assert.Equal(new[] { "SELECT", "clean" }, outline.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+
+					// the navigation bar above the editor follows the caret into the procedure
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.Text.IndexOf("DELETE"), 0);
+					Assert.Equal("clean", ((string)editor.NavigationBar.TypesCombo.SelectedItem).Split('(')[0]);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		[Fact]
+		public void CompletionAfterFromOffersTheDatabasesTables()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument("SELECT * FROM ");
+				ListBox list = null;
+				WaitFor(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.TextLength, 0);
+					editor.ShowCompletionList();
+					list = editor.Controls.OfType<ListBox>().FirstOrDefault(l => l.Visible);
+					return list != null && list.Items.Contains("customers");
+				}, 30);
+				// after FROM only names that fit there: the tables of the connection's database and the
+				// databases, no keywords and no tables of other databases
+				program.Run(() =>
+				{
+					List<string> items = list.Items.Cast<string>().ToList();
+					Assert.DoesNotContain("WHERE", items);
+					Assert.Contains(Database, items);
+					Assert.DoesNotContain("user", items);
+				});
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
+		public void TemplateIsFoundAndInserted()
+		{
+			SqlDocument document = NewSqlDocument("SELECT 1;\n");
+			string file = null;
+			try
+			{
+				program.Run(() =>
+				{
+					Guid provider = ServiceManager.Providers[0].Guid;
+					CodeTemplateHierarchy templates = (CodeTemplateHierarchy)((ICodeTemplateManager)ServiceManager.GetService(typeof(ICodeTemplateManager)))[provider];
+					file = Path.Combine(templates.RootFolder, "SelectCount.snippet");
+					File.WriteAllText(file,
+						"<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+						"<CodeSnippets><CodeSnippet Format=\"1.0.0\"><Header><Title>SelectCount</Title><Shortcut>selc</Shortcut>" +
+						"<Description>Count rows</Description></Header><Snippet><Declarations><Literal><ID>table</ID><Default>customers</Default></Literal></Declarations>" +
+						"<Code Language=\"SQL (JallaRel)\"><![CDATA[SELECT COUNT(*) FROM $table$;]]></Code></Snippet></CodeSnippet></CodeSnippets>");
+					templates.StartRefresh(null);
+
+					// the templates window lists it
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ConfigRes.CodeTemplatesWindowId);
+					window.Activate();
+					TreeView tree = AllControls(window.HostedControl).OfType<TreeView>().First();
+					TreeNode node = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "SelectCount");
+
+					// typing its shortcut and Tab in the editor inserts it
+					document.Window.Activate();
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.TextLength, 0);
+					editor.SelectedText = "selc";
+					Assert.True(editor.ExpandTemplate());
+					Assert.Equal("SELECT 1;\nSELECT COUNT(*) FROM customers;", editor.Text);
+				});
+			}
+			finally
+			{
+				if (file != null)
+					File.Delete(file);
+				Close(document);
+			}
+		}
+	}
+}

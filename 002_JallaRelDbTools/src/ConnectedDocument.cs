@@ -558,14 +558,15 @@ namespace JallaRel.DbTools
 				if (Window != null && dataView != null)
 					Window.ActiveView = dataView;
 			}
-			if (ServiceManager.StatusBar != null)
-				ServiceManager.StatusBar.SetText(status);
 			if (failed && ServiceManager.Windows != null)
 			{
 				IToolWindow errorList = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
 				if (errorList != null)
 					errorList.ShowNoActivate();
 			}
+			// last: showing windows puts "Ready" in the status line
+			if (ServiceManager.StatusBar != null)
+				ServiceManager.StatusBar.SetText(status);
 		}
 
 		/// <summary>
@@ -596,7 +597,14 @@ namespace JallaRel.DbTools
 				ServiceManager.Output.OutputErrorString("SQL Log", string.Format("{0}({1},{2}): {3}: {4}",
 					moniker == null ? Name : System.IO.Path.GetFileName(moniker), line, column, category, description), error);
 			if (createErrorMarkers)
-				CreateErrorMarker(error);
+			{
+				// errors come from the executor's worker thread too
+				Control editor = textEditor as Control;
+				if (editor != null && editor.InvokeRequired)
+					editor.BeginInvoke(new Action<IError>(CreateErrorMarker), error);
+				else
+					CreateErrorMarker(error);
+			}
 			return error;
 		}
 
@@ -630,7 +638,11 @@ namespace JallaRel.DbTools
 				return;
 			if (error.Moniker != null && Moniker != null && string.Compare(error.Moniker, Moniker, true) != 0)
 				return;
-			textEditor.CaretPosition = new Point(Math.Max(0, error.Column - 1), error.Line - 1);
+			// the rest of the error's line is selected, so that it shows
+			string[] lines = textEditor.Text.Split('\n');
+			int line = Math.Min(error.Line - 1, lines.Length - 1);
+			int column = Math.Min(Math.Max(0, error.Column - 1), lines[line].TrimEnd('\r').Length);
+			textEditor.Selection = new Rectangle(column, line, lines[line].TrimEnd('\r').Length - column, 0);
 		}
 
 		#endregion

@@ -87,7 +87,7 @@ namespace JallaRel.DbTools
 				text.ScrollBars = ScrollBars.Both;
 				text.Font = new Font(FontFamily.GenericMonospace, 9f);
 				text.Dock = DockStyle.Fill;
-				DataTableReader reader = table.CreateDataReader();
+				DataTableReader reader = WithColumnSizes(table).CreateDataReader();
 				DataFormatter formatter = new DataFormatter(reader);
 				System.Text.StringBuilder sb = new System.Text.StringBuilder();
 				sb.Append(formatter.FormatHeader());
@@ -109,6 +109,40 @@ namespace JallaRel.DbTools
 			}
 			tabs.TabPages.Insert(tabs.TabPages.Count - 1, page);
 			tabs.SelectedTab = page;
+		}
+
+		/// <summary>
+		/// A copy of table whose text columns carry the sizes the server gave (the text form
+		/// is as wide as the columns are).
+		/// </summary>
+		private static DataTable WithColumnSizes(DataTable table)
+		{
+			DataTable schema = table.ExtendedProperties["Schema"] as DataTable;
+			if (schema == null || !schema.Columns.Contains("ColumnSize") || schema.Rows.Count != table.Columns.Count)
+				return table;
+			// a plain table: provider tables need their own construction
+			DataTable copy = new DataTable(table.TableName);
+			foreach (DataColumn column in table.Columns)
+				copy.Columns.Add(column.ColumnName, column.DataType);
+			foreach (DataRow row in table.Rows)
+				copy.Rows.Add(row.ItemArray);
+			for (int i = 0; i < copy.Columns.Count; i++)
+			{
+				if (copy.Columns[i].DataType != typeof(string) || schema.Rows[i]["ColumnSize"] == DBNull.Value)
+					continue;
+				try
+				{
+					int size = Convert.ToInt32(schema.Rows[i]["ColumnSize"]);
+					if (size > 0)
+						copy.Columns[i].MaxLength = size;
+				}
+				catch (Exception e)
+				{
+					// a value longer than the reported size keeps the column unsized
+					Utils.Tracer.WriteException(e);
+				}
+			}
+			return copy;
 		}
 
 		public void ShowData(DataSet dataSet)

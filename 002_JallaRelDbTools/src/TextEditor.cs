@@ -314,7 +314,17 @@ namespace JallaRel.DbTools
 					repository.CodeCompletionProvider.CurrentDatabase;
 				long objects = (long)(IntelliSense.CodeCompletionType.Table | IntelliSense.CodeCompletionType.View |
 					IntelliSense.CodeCompletionType.StoredProcedure);
-				if (!keywords && (types & objects) != 0 && word.IndexOf('.') < 0 && database != null && database.Length > 0)
+				string qualifier = GetQualifier(SelectionStart - word.Length);
+				if (qualifier != null)
+				{
+					// after "name." the members of the table (or alias) or database called so
+					long members = IntelliSense.CompletionType.AllValidObjects & ~IntelliSense.CompletionType.Keyword;
+					string table = ResolveAlias(qualifier);
+					if (database != null && database.Length > 0 && table.IndexOf('.') < 0)
+						AddMembers(sqlParser, database + "." + table, members, word, names);
+					AddMembers(sqlParser, table, members, word, names);
+				}
+				else if (!keywords && (types & objects) != 0 && word.IndexOf('.') < 0 && database != null && database.Length > 0)
 				{
 					// unqualified names are those of the connection's database; other databases by name
 					patterns.Add(new object[] { database + "." + word + "*", types | (long)IntelliSense.CodeCompletionType.Database });
@@ -395,6 +405,56 @@ namespace JallaRel.DbTools
 			}
 			keywords = true;
 			return IntelliSense.CompletionType.AllValidObjects;
+		}
+
+		/// <summary>
+		/// Adds the members (columns of a table, tables of a database) of the object called owner
+		/// that start with word; they are read from the server on first use.
+		/// </summary>
+		private static void AddMembers(SqlSyntaxParser sqlParser, string owner, long types, string word, ArrayList names)
+		{
+			IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(owner, types, false);
+			if (found == null)
+				return;
+			foreach (IntelliSense.ICodeCompletion cc in found)
+				if (cc != null && cc.DisplayText.StartsWith(word, StringComparison.OrdinalIgnoreCase) && !names.Contains(cc.DisplayText))
+					names.Add(cc.DisplayText);
+		}
+
+		/// <summary>
+		/// The name before the dot that ends at position ("c" of "c.na"), or null.
+		/// </summary>
+		private string GetQualifier(int position)
+		{
+			string text = Text;
+			int end = Math.Min(position, text.Length);
+			if (end < 2 || text[end - 1] != '.')
+				return null;
+			int start = end - 1;
+			while (start > 0 && (char.IsLetterOrDigit(text[start - 1]) || text[start - 1] == '_' || text[start - 1] == '$' || text[start - 1] == '.'))
+				start--;
+			string name = text.Substring(start, end - 1 - start).Trim('.');
+			return name.Length == 0 ? null : name;
+		}
+
+		/// <summary>
+		/// The table an alias of the text stands for ("customers" for "FROM customers c"), or the
+		/// name itself.
+		/// </summary>
+		private string ResolveAlias(string name)
+		{
+			if (name.IndexOf('.') >= 0)
+				return name;
+			System.Text.RegularExpressions.Regex alias = new System.Text.RegularExpressions.Regex(
+				@"([A-Za-z_][\w$]*(?:\.[A-Za-z_][\w$]*)?)\s+(?:AS\s+)?" + System.Text.RegularExpressions.Regex.Escape(name) + @"\b",
+				System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			foreach (System.Text.RegularExpressions.Match match in alias.Matches(Text))
+			{
+				string table = match.Groups[1].Value;
+				if (!SqlKeywords.Keywords.ContainsKey(table.ToUpperInvariant()) && string.Compare(table, name, true) != 0)
+					return table;
+			}
+			return name;
 		}
 
 		private void OnCompletionDoubleClick(object sender, EventArgs e)

@@ -339,6 +339,43 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CompletionAfterAnAliasOffersTheColumnsOfItsTable()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				// the alias "c" is declared after the caret's line: the contexts take the columns of
+				// the table it stands for from the connection
+				document = NewSqlDocument("SELECT c.\n  FROM customers c;");
+				ListBox list = null;
+				WaitFor(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.Text.IndexOf("c.") + 2, 0);
+					editor.ShowCompletionList();
+					list = editor.Controls.OfType<ListBox>().FirstOrDefault(l => l.Visible);
+					return list != null && list.Items.Contains("name");
+				}, 30);
+				program.Run(() =>
+				{
+					List<string> items = list.Items.Cast<string>().ToList();
+					Assert.Contains("id", items);
+					Assert.DoesNotContain("customers", items);
+					Assert.DoesNotContain("FROM", items);
+				});
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
 		public void TemplateIsFoundAndInserted()
 		{
 			SqlDocument document = NewSqlDocument("SELECT 1;\n");

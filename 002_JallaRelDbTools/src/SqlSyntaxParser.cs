@@ -1087,10 +1087,16 @@ namespace JallaRel.DbTools
       while (PeekToken() == SqlKeywords.Dot)
       {
         NextToken();
+        // a name being typed ("c." before FROM) ends at the dot: the next word stays unread
+        SaveState();
         NextToken();
         string part = GetSimpleIdentifier();
         if (part == null)
+        {
+          RestoreState();
           break;
+        }
+        savedStates.Pop();
         name += "." + part;
       }
       return name;
@@ -1330,6 +1336,73 @@ namespace JallaRel.DbTools
             return child;
         }
       }
+      return null;
+    }
+
+    /// <summary>
+    /// Runs the completion contexts (Contexts.xml) over the tokens of the statement at position up
+    /// to the caret: members receives the keywords and declared names that fit there, the result
+    /// is the set of object types the repository gives for the name before the caret
+    /// (info.CurrentName, "o" of "o.na") or the word being typed (info.Filter). For parameter
+    /// info, info.Methods holds the calls open at position.
+    /// </summary>
+    internal long CodeCompletion(Point position, CodeCompletionArgs args, IListMembers members, out CodeCompletionInfo info, out string name)
+    {
+      info = new CodeCompletionInfo(this, position, args);
+      CompletionContext.CompletionInfo = info;
+      CompletionContext.UpdateCurrentList(null, false);
+      // past the end of the last node (typing at the end of the text) the node before the caret
+      SqlSyntaxNode root = (SqlSyntaxNode)sqlSyntaxTree.Root;
+      SqlSyntaxNode node = FindNode(position, true) as SqlSyntaxNode ?? FindNodeBefore(root, position, true);
+      CompletionContext context = node == null ? CompletionContext.Root : GetStartContext(ref node);
+      context = context.Start();
+      if (node == null)
+        Reset(0, 0, DefaultLexState);
+      else
+        Reset(node.Range.StartPoint.Y, node.Range.StartPoint.X, DefaultLexState);
+      while (true)
+      {
+        int t = NextToken();
+        CaretPlace place = t == EndOfTextToken ? CaretPlace.BeforeToken : TestCaretPosition(position);
+        if (place == CaretPlace.BeforeToken || place == CaretPlace.OnTokenStart)
+        {
+          // the token at or after the caret is seen but not entered
+          context.ProcessToken(t, place);
+          break;
+        }
+        context = context.GetNextContext(t);
+        context.ProcessToken(t, place);
+        if (place == CaretPlace.OnToken)
+          break;
+      }
+      name = info.CurrentName ?? string.Empty;
+      if (args.CompletionType == CodeCompletionType.ParameterInfo)
+      {
+        info.Finish();
+        return 0;
+      }
+      if (context.ListMode == CompletionListMode.Disabled)
+        return 0;
+      SqlSyntaxNode inner = FindNode(position, false) as SqlSyntaxNode ?? FindNodeBefore(root, position, false) ?? node;
+      return context.GetCompletions(members, inner, completionRepository, ref name);
+    }
+
+    /// <summary>
+    /// The innermost node (statements only when statementsOnly) that starts last before position.
+    /// </summary>
+    private SqlSyntaxNode FindNodeBefore(SqlSyntaxNode parent, Point position, bool statementsOnly)
+    {
+      SqlSyntaxNode found = null;
+      foreach (SqlSyntaxNode child in parent.Childs)
+        if (ComparePoints(child.Range.StartPoint, position) <= 0)
+          found = child;
+      if (found == null)
+        return null;
+      SqlSyntaxNode inner = FindNodeBefore(found, position, statementsOnly);
+      if (inner != null)
+        return inner;
+      if (!statementsOnly || SqlNodeType.Equals(found.NodeType, SqlNodeType.Statement, SqlNodeType.Block, SqlNodeType.Definition, SqlNodeType.Function, SqlNodeType.Declaration))
+        return found;
       return null;
     }
 

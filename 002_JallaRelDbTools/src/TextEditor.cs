@@ -22,6 +22,7 @@ namespace JallaRel.DbTools
 		private string helpKeyword = string.Empty;
 		private readonly Timer reparseTimer;
 		private ListBox completionList;
+		private Label parameterInfo;
 		private CodeNavigationBarControl navigationBar;
 
 		#endregion
@@ -282,6 +283,19 @@ namespace JallaRel.DbTools
 				e.SuppressKeyPress = true;
 				return;
 			}
+			if (e.KeyCode == Keys.Escape && parameterInfo != null && parameterInfo.Visible)
+			{
+				HideParameterInfo();
+				e.Handled = true;
+				return;
+			}
+			if (e.Control && e.Shift && e.KeyCode == Keys.Space)
+			{
+				ShowParameterInfo();
+				e.Handled = true;
+				e.SuppressKeyPress = true;
+				return;
+			}
 			if (e.Control && e.KeyCode == Keys.Space)
 			{
 				ShowCompletionList();
@@ -293,66 +307,38 @@ namespace JallaRel.DbTools
 		}
 
 		/// <summary>
-		/// Lists the names that may follow the word at the caret: names declared in the text,
-		/// the objects of the connection and keywords.
+		/// Lists the names that may follow at the caret, as the completion contexts of the parser
+		/// (Contexts.xml) say: their keywords and the names declared in the text, then the objects
+		/// of the kinds they allow from the completion repository (built-in functions and the
+		/// connection's databases, tables, views, routines and columns).
 		/// </summary>
 		public void ShowCompletionList()
 		{
 			SqlSyntaxParser sqlParser = parser as SqlSyntaxParser;
+			HideCompletionList();
 			if (sqlParser == null)
 				return;
 			Reparse();
-			string word = GetCurrentWord();
-			bool keywords;
-			long types = GetCompletionTypes(SelectionStart - word.Length, out keywords);
+			int wordStart = GetWordStart();
+			string word = Text.Substring(wordStart, SelectionStart - wordStart);
 			ArrayList names = new ArrayList();
 			try
 			{
-				ArrayList patterns = new ArrayList();
-				IDbCompletionRepository repository = sqlParser.CompletionRepository as IDbCompletionRepository;
-				string database = repository == null || repository.CodeCompletionProvider == null ? null :
-					repository.CodeCompletionProvider.CurrentDatabase;
-				long objects = (long)(IntelliSense.CodeCompletionType.Table | IntelliSense.CodeCompletionType.View |
-					IntelliSense.CodeCompletionType.StoredProcedure);
-				string qualifier = GetQualifier(SelectionStart - word.Length);
-				if (qualifier != null)
-				{
-					// after "name." the members of the table (or alias) or database called so
-					long members = IntelliSense.CompletionType.AllValidObjects & ~IntelliSense.CompletionType.Keyword;
-					string table = ResolveAlias(qualifier);
-					if (database != null && database.Length > 0 && table.IndexOf('.') < 0)
-						AddMembers(sqlParser, database + "." + table, members, word, names);
-					AddMembers(sqlParser, table, members, word, names);
-				}
-				else if (!keywords && (types & objects) != 0 && word.IndexOf('.') < 0 && database != null && database.Length > 0)
-				{
-					// unqualified names are those of the connection's database; other databases by name
-					patterns.Add(new object[] { database + "." + word + "*", types | (long)IntelliSense.CodeCompletionType.Database });
-					patterns.Add(new object[] { word + "*", (long)IntelliSense.CodeCompletionType.Database });
-				}
-				else
-					patterns.Add(new object[] { word.Length == 0 ? "*" : word + "*", types });
-				foreach (object[] pattern in patterns)
-				{
-					IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(
-						(string)pattern[0], (long)pattern[1], true);
-					if (found != null)
-						foreach (IntelliSense.ICodeCompletion cc in found)
-							if (cc != null && !names.Contains(cc.DisplayText))
-								names.Add(cc.DisplayText);
-				}
+				// the contexts see the text up to the word being typed, which is the filter
+				IntelliSense.CompletionListMembers members = new IntelliSense.CompletionListMembers();
+				IntelliSense.CodeCompletionInfo info;
+				string name;
+				long types = sqlParser.CodeCompletion(CharIndexToPoint(wordStart),
+					new IntelliSense.CodeCompletionArgs(IntelliSense.CodeCompletionType.ListMember, '\0'), members, out info, out name);
+				for (int i = 0; i < members.Count; i++)
+					AddName(names, members[i].DisplayText, word);
+				if (types != 0)
+					AddObjects(sqlParser, name, types, word, names);
 			}
 			catch (Exception ex)
 			{
 				Utils.Tracer.WriteException(ex);
 			}
-			if (keywords)
-				foreach (DictionaryEntry entry in SqlKeywords.Keywords)
-				{
-					string keyword = (string)entry.Key;
-					if (keyword.StartsWith(word, StringComparison.OrdinalIgnoreCase) && !names.Contains(keyword))
-						names.Add(keyword);
-				}
 			if (names.Count == 0)
 				return;
 			names.Sort(StringComparer.OrdinalIgnoreCase);
@@ -364,97 +350,213 @@ namespace JallaRel.DbTools
 				Controls.Add(completionList);
 			}
 			completionList.Items.Clear();
-			foreach (string name in names)
-				completionList.Items.Add(name);
+			foreach (string item in names)
+				completionList.Items.Add(item);
 			completionList.SelectedIndex = 0;
 			Point caret = GetPositionFromCharIndex(SelectionStart);
-			completionList.Location = new Point(caret.X, caret.Y + Font.Height + 2);
+			completionList.Location = new Point(Math.Max(0, Math.Min(caret.X, ClientSize.Width - completionList.Width)), caret.Y + Font.Height + 2);
 			completionList.Visible = true;
 			completionList.BringToFront();
 		}
 
 		/// <summary>
-		/// The kinds of names that fit before position: after FROM, JOIN, INTO, UPDATE or TABLE
-		/// the tables and views (and databases), after CALL the procedures, after a dot the
-		/// members of the name before it; elsewhere every name and the keywords.
+		/// Adds the objects of the given kinds: the members of the object called name ("o" of
+		/// "o.", a database or table), else those whose names start with word; unqualified names
+		/// are those of the connection's database, other databases by name.
 		/// </summary>
-		private long GetCompletionTypes(int position, out bool keywords)
+		private static void AddObjects(SqlSyntaxParser sqlParser, string name, long types, string word, ArrayList names)
 		{
-			keywords = false;
-			string text = Text;
-			int end = Math.Min(position, text.Length);
-			if (end > 0 && text[end - 1] == '.')
-				return IntelliSense.CompletionType.AllValidObjects & ~IntelliSense.CompletionType.Keyword;
-			while (end > 0 && char.IsWhiteSpace(text[end - 1]))
-				end--;
-			int start = end;
-			while (start > 0 && (char.IsLetter(text[start - 1]) || text[start - 1] == '_'))
-				start--;
-			switch (text.Substring(start, end - start).ToUpperInvariant())
+			IDbCompletionRepository repository = sqlParser.CompletionRepository as IDbCompletionRepository;
+			string database = repository == null || repository.CodeCompletionProvider == null ? null :
+				repository.CodeCompletionProvider.CurrentDatabase;
+			bool hasDatabase = database != null && database.Length > 0;
+			ArrayList queries = new ArrayList();
+			if (name.Length > 0)
+				queries.Add(new object[] { name, types, false });
+			else
 			{
-				case "FROM":
-				case "JOIN":
-				case "INTO":
-				case "UPDATE":
-				case "TABLE":
-				case "DESCRIBE":
-				case "DESC":
-					return (long)(IntelliSense.CodeCompletionType.Table | IntelliSense.CodeCompletionType.View | IntelliSense.CodeCompletionType.Database);
-				case "CALL":
-					return (long)(IntelliSense.CodeCompletionType.StoredProcedure | IntelliSense.CodeCompletionType.Database);
+				// columns are those of the statement's tables, which the contexts add
+				types &= ~(long)(IntelliSense.CodeCompletionType.Column | IntelliSense.CodeCompletionType.Member);
+				long objects = (long)(IntelliSense.CodeCompletionType.Table | IntelliSense.CodeCompletionType.View |
+					IntelliSense.CodeCompletionType.StoredProcedure | IntelliSense.CodeCompletionType.UserDefinedFunction);
+				long databaseKind = (long)IntelliSense.CodeCompletionType.Database;
+				if ((types & objects) != 0 && hasDatabase)
+				{
+					// the search walks down from the database, so its kind is part of the query
+					queries.Add(new object[] { database + "." + word + "*", (types & objects) | databaseKind, true });
+					types &= ~objects;
+				}
+				if ((types & databaseKind) != 0)
+				{
+					queries.Add(new object[] { word + "*", databaseKind, true });
+					types &= ~databaseKind;
+				}
+				if (types != 0)
+					queries.Add(new object[] { word + "*", types, true });
 			}
-			keywords = true;
-			return IntelliSense.CompletionType.AllValidObjects;
+			foreach (object[] query in queries)
+			{
+				IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(
+					(string)query[0], (long)query[1], (bool)query[2]);
+				if (found != null)
+					foreach (IntelliSense.ICodeCompletion cc in found)
+						if (cc != null)
+							AddName(names, cc.DisplayText, word);
+			}
+		}
+
+		private static void AddName(ArrayList names, string text, string word)
+		{
+			if (text != null && text.Length > 0 && text.StartsWith(word, StringComparison.OrdinalIgnoreCase) && !names.Contains(text))
+				names.Add(text);
 		}
 
 		/// <summary>
-		/// Adds the members (columns of a table, tables of a database) of the object called owner
-		/// that start with word; they are read from the server on first use.
+		/// Index where the word before the caret starts.
 		/// </summary>
-		private static void AddMembers(SqlSyntaxParser sqlParser, string owner, long types, string word, ArrayList names)
+		private int GetWordStart()
 		{
-			IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(owner, types, false);
-			if (found == null)
+			return GetWordStart(SelectionStart);
+		}
+
+		/// <summary>
+		/// Index where the word that ends at end starts.
+		/// </summary>
+		private int GetWordStart(int end)
+		{
+			string text = Text;
+			int start = Math.Min(end, text.Length);
+			while (start > 0 && (char.IsLetterOrDigit(text[start - 1]) || text[start - 1] == '_' || text[start - 1] == '$' || text[start - 1] == '@'))
+				start--;
+			return start;
+		}
+
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			base.OnKeyPress(e);
+			// a list shown for a word goes when the word ends
+			if (completionList != null && completionList.Visible && !char.IsLetterOrDigit(e.KeyChar) &&
+				e.KeyChar != '_' && e.KeyChar != '$' && e.KeyChar != '\b')
+				HideCompletionList();
+			// as the IntelliSense options say: the call's parameters appear when its bracket is
+			// typed (and go when it is closed), the members of a name when its dot is typed
+			OptionService options = ServiceManager.Options as OptionService;
+			if (e.KeyChar == '(' && (options == null || options.ShowParameterInfo))
+				BeginInvokeShow(new MethodInvoker(ShowParameterInfo));
+			else if (e.KeyChar == ')' || e.KeyChar == ';')
+				HideParameterInfo();
+			else if (e.KeyChar == '.' && (options == null || options.AutoListMembers) && IsAfterName())
+				BeginInvokeShow(new MethodInvoker(ShowCompletionList));
+		}
+
+		/// <summary>
+		/// Whether the caret follows a name (not a number).
+		/// </summary>
+		private bool IsAfterName()
+		{
+			int end = Math.Min(SelectionStart, TextLength);
+			if (end == 0)
+				return false;
+			char last = Text[end - 1];
+			if (last == '`')
+				return true;
+			int start = GetWordStart(end);
+			return start < end && !char.IsDigit(Text[start]);
+		}
+
+		private void BeginInvokeShow(MethodInvoker show)
+		{
+			if (IsHandleCreated)
+				BeginInvoke(show);
+		}
+
+		/// <summary>
+		/// Shows the parameters of the innermost call open at the caret (a built-in function or a
+		/// routine of the connection), the calls found by the completion contexts of the parser.
+		/// </summary>
+		public void ShowParameterInfo()
+		{
+			SqlSyntaxParser sqlParser = parser as SqlSyntaxParser;
+			if (sqlParser == null)
 				return;
-			foreach (IntelliSense.ICodeCompletion cc in found)
-				if (cc != null && cc.DisplayText.StartsWith(word, StringComparison.OrdinalIgnoreCase) && !names.Contains(cc.DisplayText))
-					names.Add(cc.DisplayText);
-		}
-
-		/// <summary>
-		/// The name before the dot that ends at position ("c" of "c.na"), or null.
-		/// </summary>
-		private string GetQualifier(int position)
-		{
-			string text = Text;
-			int end = Math.Min(position, text.Length);
-			if (end < 2 || text[end - 1] != '.')
-				return null;
-			int start = end - 1;
-			while (start > 0 && (char.IsLetterOrDigit(text[start - 1]) || text[start - 1] == '_' || text[start - 1] == '$' || text[start - 1] == '.'))
-				start--;
-			string name = text.Substring(start, end - 1 - start).Trim('.');
-			return name.Length == 0 ? null : name;
-		}
-
-		/// <summary>
-		/// The table an alias of the text stands for ("customers" for "FROM customers c"), or the
-		/// name itself.
-		/// </summary>
-		private string ResolveAlias(string name)
-		{
-			if (name.IndexOf('.') >= 0)
-				return name;
-			System.Text.RegularExpressions.Regex alias = new System.Text.RegularExpressions.Regex(
-				@"([A-Za-z_][\w$]*(?:\.[A-Za-z_][\w$]*)?)\s+(?:AS\s+)?" + System.Text.RegularExpressions.Regex.Escape(name) + @"\b",
-				System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-			foreach (System.Text.RegularExpressions.Match match in alias.Matches(Text))
+			Reparse();
+			string text = null;
+			try
 			{
-				string table = match.Groups[1].Value;
-				if (!SqlKeywords.Keywords.ContainsKey(table.ToUpperInvariant()) && string.Compare(table, name, true) != 0)
-					return table;
+				IntelliSense.CodeCompletionInfo info;
+				string name;
+				sqlParser.CodeCompletion(Position, new IntelliSense.CodeCompletionArgs(IntelliSense.CodeCompletionType.ParameterInfo, '('),
+					new IntelliSense.CompletionListMembers(), out info, out name);
+				if (info.Methods != null && info.Methods.Length > 0)
+					text = GetParameterText(sqlParser, info.Methods[0].Method);
 			}
-			return name;
+			catch (Exception ex)
+			{
+				Utils.Tracer.WriteException(ex);
+			}
+			if (text == null)
+			{
+				HideParameterInfo();
+				return;
+			}
+			if (parameterInfo == null)
+			{
+				parameterInfo = new Label();
+				parameterInfo.AutoSize = true;
+				parameterInfo.BorderStyle = BorderStyle.FixedSingle;
+				parameterInfo.BackColor = SystemColors.Info;
+				parameterInfo.ForeColor = SystemColors.InfoText;
+				Controls.Add(parameterInfo);
+			}
+			parameterInfo.Text = text;
+			Point caret = GetPositionFromCharIndex(SelectionStart);
+			parameterInfo.Location = new Point(Math.Max(0, Math.Min(caret.X, ClientSize.Width - parameterInfo.Width)), caret.Y + Font.Height + 2);
+			parameterInfo.Visible = true;
+			parameterInfo.BringToFront();
+		}
+
+		/// <summary>
+		/// "NAME(parameters)" of the function or routine called method: a built-in function or a
+		/// function/procedure of the connection; null when none is known.
+		/// </summary>
+		private static string GetParameterText(SqlSyntaxParser sqlParser, string method)
+		{
+			long routines = (long)(IntelliSense.CodeCompletionType.Function | IntelliSense.CodeCompletionType.StoredProcedure |
+				IntelliSense.CodeCompletionType.UserDefinedFunction);
+			IntelliSense.ICodeCompletionCollection found = sqlParser.CompletionRepository.GetCodeCompletions(method, routines, false);
+			if (found != null)
+				foreach (IntelliSense.ICodeCompletion cc in found)
+				{
+					CodeCompletion completion = cc as CodeCompletion;
+					if (completion != null && string.Compare(completion.Name, SqlSyntaxScheme.GetName(method), true) == 0 &&
+						(completion.Parameters != null || (completion.Type & routines) != 0))
+						return completion.DisplayText + completion.ParamText;
+				}
+			// a routine of the connection: its parameters are read from the server
+			IDbCompletionRepository repository = sqlParser.CompletionRepository as IDbCompletionRepository;
+			IDbCompletionProvider provider = repository == null ? null : repository.CodeCompletionProvider;
+			if (provider == null)
+				return null;
+			string fullName = method.IndexOf('.') < 0 && provider.CurrentDatabase != null ? provider.CurrentDatabase + "." + method : method;
+			if (provider.SearchCompletion(fullName, routines) == null)
+				return null;
+			IntelliSense.ICodeCompletionCollection parameters = provider.GetParameterInfo(fullName);
+			StringBuilder result = new StringBuilder(method + "(");
+			for (int i = 0; parameters != null && i < parameters.Count; i++)
+			{
+				CodeCompletion parameter = parameters[i] as CodeCompletion;
+				if (i > 0)
+					result.Append(", ");
+				result.Append(parameter == null ? ((IntelliSense.ICodeCompletion)parameters[i]).DisplayText :
+					(parameter.DisplayText + " " + parameter.DataType).Trim());
+			}
+			return result.Append(")").ToString();
+		}
+
+		private void HideParameterInfo()
+		{
+			if (parameterInfo != null)
+				parameterInfo.Visible = false;
 		}
 
 		private void OnCompletionDoubleClick(object sender, EventArgs e)

@@ -54,6 +54,29 @@ namespace Crownwood.DotNetMagic.Docking
 				autoHideGroups[side] = new AutoHidePanel(this, side);
 			}
 			PlaceControls();
+			EventHandler idle = new EventHandler(Application_Idle);
+			Application.Idle += idle;
+			container.Disposed += delegate { Application.Idle -= idle; };
+		}
+
+		/// <summary>
+		/// Gives the focus back to the form's active control when no window has it: when the focused
+		/// window was destroyed (a modal dialog closed) and no window manager activates the form
+		/// again, keys would reach nothing, and under Mono clicks then move no focus either.
+		/// </summary>
+		void Application_Idle(object sender, EventArgs e)
+		{
+			Form form = container.FindForm();
+			if (form == null || !form.IsHandleCreated || !form.Visible || !form.Enabled || form.InvokeRequired)
+				return;
+			foreach (Form open in Application.OpenForms)
+				if (!open.InvokeRequired && open.ContainsFocus)
+					return;
+			Control active = form.ActiveControl;
+			while (active is ContainerControl && ((ContainerControl)active).ActiveControl != null)
+				active = ((ContainerControl)active).ActiveControl;
+			if (active != null && active.CanFocus)
+				active.Focus();
 		}
 
 		#region Properties
@@ -516,8 +539,16 @@ namespace Crownwood.DotNetMagic.Docking
 
 		internal void ReplaceControl(Content content, Control old, Control value)
 		{
+			// The focus inside the replaced control passes to the new one, so that it is not lost
+			// when the old control goes.
+			bool hadFocus = old != null && old.ContainsFocus;
 			if (content.parentWindowContent != null)
 				content.parentWindowContent.ControlReplaced(content, old);
+			if (hadFocus && value != null && value.CanFocus)
+			{
+				value.Focus();
+				value.SelectNextControl(value, true, true, true, false);
+			}
 		}
 
 		internal void RefreshCaptions(Content content)

@@ -539,13 +539,17 @@ namespace DevExpress.XtraGrid
 			if (c == null || c.ColumnEdit == null) return;
 			DevExpress.XtraEditors.Registrator.EditorClassInfo info = c.ColumnEdit.ClassInfo;
 			if (info == null || info.Painter == null) return;
-			e.PaintBackground(e.CellBounds, true);
+			// The selection background is asked for by name: Mono's PaintBackground(_, true) paints
+			// only Background | Border, so a selected cell got its plain back colour under the
+			// selection fore colour of the text (white on white).
+			bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
+			e.Paint(e.ClipBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.SelectionBackground | DataGridViewPaintParts.Border);
 			DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo vi = c.ColumnEdit.CreateViewInfo();
 			vi.EditValue = e.Value;
 			Rectangle r = e.CellBounds;
 			r.Inflate(-2, -1);
 			vi.Bounds = r;
-			if ((e.State & DataGridViewElementStates.Selected) != 0) vi.PaintAppearance.ForeColor = e.CellStyle.SelectionForeColor;
+			if (selected) vi.PaintAppearance.ForeColor = e.CellStyle.SelectionForeColor;
 			vi.PaintAppearance.Font = e.CellStyle.Font;
 			using (GraphicsCache cache = new GraphicsCache(e.Graphics))
 				info.Painter.Draw(new ControlGraphicsInfoArgs(vi, cache, r));

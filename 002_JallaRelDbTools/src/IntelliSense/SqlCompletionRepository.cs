@@ -31,7 +31,13 @@ namespace JallaRel.DbTools.IntelliSense
 			if (CompletionProviderReference.BuiltInProvider != null)
 				AddFrom(result, CompletionProviderReference.BuiltInProvider, name, types, fullSearch);
 			if (codeCompletionProvider != null)
+			{
+				// an unqualified owner ("orders" of an alias) is an object of the current database
+				string database = codeCompletionProvider.CurrentDatabase;
+				if (!fullSearch && name.Length > 0 && name.IndexOf('.') < 0 && database != null && database.Length > 0)
+					AddFrom(result, codeCompletionProvider, database + "." + name, types, false);
 				AddFrom(result, codeCompletionProvider, name, types, fullSearch);
+			}
 			return result;
 		}
 

@@ -34,35 +34,16 @@ namespace Tests
 			this.program = program;
 		}
 
-		private static string ConnectionString(string database)
-		{
-			string host = Environment.GetEnvironmentVariable("MYDEV_DB_HOST") ?? "127.0.0.1";
-			string port = Environment.GetEnvironmentVariable("MYDEV_DB_PORT") ?? "3306";
-			return "Host=" + host + ";Port=" + port + ";User Id=root" + (database == null ? "" : ";Database=" + database);
-		}
-
-		private static void Execute(string sql)
-		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				command.ExecuteNonQuery();
-			}
-		}
-
 		private static void CreateSampleDatabase()
 		{
-			Execute("DROP DATABASE IF EXISTS " + Database);
-			Execute("CREATE DATABASE " + Database);
-			Execute("CREATE TABLE " + Database + ".parent (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(20) UNIQUE, qty INT) ENGINE=InnoDB");
-			Execute("CREATE TABLE " + Database + ".child (id INT PRIMARY KEY, parent_id INT, FOREIGN KEY (parent_id) REFERENCES " + Database + ".parent(id)) ENGINE=InnoDB");
-			Execute("CREATE VIEW " + Database + ".parent_view AS SELECT id, name FROM " + Database + ".parent");
-			Execute("CREATE PROCEDURE " + Database + ".add_parent(IN p_name VARCHAR(20), OUT p_id INT) BEGIN INSERT INTO " + Database + ".parent(name) VALUES (p_name); SET p_id = LAST_INSERT_ID(); END");
-			Execute("CREATE FUNCTION " + Database + ".twice(x INT) RETURNS INT RETURN x * 2");
-			Execute("CREATE TRIGGER " + Database + ".parent_qty BEFORE INSERT ON " + Database + ".parent FOR EACH ROW SET NEW.qty = 1");
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".parent (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(20) UNIQUE, qty INT) ENGINE=InnoDB");
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".child (id INT PRIMARY KEY, parent_id INT, FOREIGN KEY (parent_id) REFERENCES " + Database + ".parent(id)) ENGINE=InnoDB");
+			ProgramFixture.Execute("CREATE VIEW " + Database + ".parent_view AS SELECT id, name FROM " + Database + ".parent");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_parent(IN p_name VARCHAR(20), OUT p_id INT) BEGIN INSERT INTO " + Database + ".parent(name) VALUES (p_name); SET p_id = LAST_INSERT_ID(); END");
+			ProgramFixture.Execute("CREATE FUNCTION " + Database + ".twice(x INT) RETURNS INT RETURN x * 2");
+			ProgramFixture.Execute("CREATE TRIGGER " + Database + ".parent_qty BEFORE INSERT ON " + Database + ".parent FOR EACH ROW SET NEW.qty = 1");
 		}
 
 		private static INode Child(IHierarchy hierarchy, INode parent, string text)
@@ -85,7 +66,7 @@ namespace Tests
 		{
 			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
 			{
-				connection.ConnectionString = ConnectionString(null);
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
 				connection.Open();
 				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
 				command.CommandText = sql;
@@ -179,7 +160,7 @@ namespace Tests
 				program.Run(() =>
 				{
 					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ConnectionString(Database);
+					support.ConnectionString = ProgramFixture.ConnectionString(Database);
 					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
 					try
 					{
@@ -234,7 +215,7 @@ namespace Tests
 			}
 			finally
 			{
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 
@@ -244,7 +225,7 @@ namespace Tests
 			program.Run(() =>
 			{
 				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ConnectionString("mysql") + ";Password=secret";
+				support.ConnectionString = ProgramFixture.ConnectionString("mysql") + ";Password=secret";
 				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
 				try
 				{
@@ -285,7 +266,7 @@ namespace Tests
 			program.Run(() =>
 			{
 				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ConnectionString("mysql");
+				support.ConnectionString = ProgramFixture.ConnectionString("mysql");
 				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
 				string saved = support.ConnectionString;
 				try
@@ -358,7 +339,7 @@ namespace Tests
 				program.Run(() =>
 				{
 					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ConnectionString(Database);
+					support.ConnectionString = ProgramFixture.ConnectionString(Database);
 					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
 					try
 					{
@@ -369,7 +350,7 @@ namespace Tests
 						Assert.DoesNotContain("later", Texts(hierarchy, tables));
 
 						// a table made elsewhere shows after a refresh of the folder
-						Execute("CREATE TABLE " + Database + ".later (id INT)");
+						ProgramFixture.Execute("CREATE TABLE " + Database + ".later (id INT)");
 						Assert.DoesNotContain("later", Texts(hierarchy, tables));
 						hierarchy.StartRefresh(tables);
 						tables = Child(hierarchy, null, "Tables");
@@ -404,7 +385,7 @@ namespace Tests
 			}
 			finally
 			{
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 
@@ -412,13 +393,13 @@ namespace Tests
 		public void NewDatabaseIsCreatedOnTheServerAndShownInTheTree()
 		{
 			const string name = "dbexplorer_new";
-			Execute("DROP DATABASE IF EXISTS " + name);
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
 			try
 			{
 				program.Run(() =>
 				{
 					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ConnectionString(null);
+					support.ConnectionString = ProgramFixture.ConnectionString(null);
 					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
 					try
 					{
@@ -463,7 +444,7 @@ namespace Tests
 			}
 			finally
 			{
-				Execute("DROP DATABASE IF EXISTS " + name);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
 			}
 		}
 
@@ -496,7 +477,7 @@ namespace Tests
 				IDataConnectionSupport support = program.Run(() =>
 				{
 					IDataConnectionSupport s = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					s.ConnectionString = ConnectionString(Database);
+					s.ConnectionString = ProgramFixture.ConnectionString(Database);
 					connection = ServiceManager.Connections.AddConnection(s);
 					connection.SavePassword = true;
 					connection.Open();
@@ -528,7 +509,7 @@ namespace Tests
 						connection.Close();
 						ServiceManager.Connections.RemoveConnection(connection);
 					});
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 

@@ -48,6 +48,27 @@ namespace MyDeveloper.Tests
 				throw startError;
 		}
 
+		/// <summary>A connection string to the private MariaDB of scripts/mariadb.sh.</summary>
+		public static string ConnectionString(string database)
+		{
+			string host = Environment.GetEnvironmentVariable("MYDEV_DB_HOST") ?? "127.0.0.1";
+			string port = Environment.GetEnvironmentVariable("MYDEV_DB_PORT") ?? "3306";
+			return "Host=" + host + ";Port=" + port + ";User Id=root" + (database == null ? "" : ";Database=" + database);
+		}
+
+		/// <summary>Runs a statement on the server, outside the program.</summary>
+		public static void Execute(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				command.ExecuteNonQuery();
+			}
+		}
+
 		public MainForm MainForm
 		{
 			get { return Startup.mainForm; }

@@ -32,30 +32,11 @@ namespace Tests
 
 		#region Helpers
 
-		private static string ConnectionString(string database)
-		{
-			string host = Environment.GetEnvironmentVariable("MYDEV_DB_HOST") ?? "127.0.0.1";
-			string port = Environment.GetEnvironmentVariable("MYDEV_DB_PORT") ?? "3306";
-			return "Host=" + host + ";Port=" + port + ";User Id=root" + (database == null ? "" : ";Database=" + database);
-		}
-
-		private static void Execute(string sql)
-		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				command.ExecuteNonQuery();
-			}
-		}
-
 		private static long Scalar(string sql)
 		{
 			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
 			{
-				connection.ConnectionString = ConnectionString(null);
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
 				connection.Open();
 				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
 				command.CommandText = sql;
@@ -65,10 +46,10 @@ namespace Tests
 
 		private static void CreateDatabase()
 		{
-			Execute("DROP DATABASE IF EXISTS " + Database);
-			Execute("CREATE DATABASE " + Database);
-			Execute("CREATE TABLE " + Database + ".customers (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(40))");
-			Execute("INSERT INTO " + Database + ".customers (name) VALUES ('Ann'), ('Bob')");
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".customers (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(40))");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".customers (name) VALUES ('Ann'), ('Bob')");
 		}
 
 		/// <summary>Adds an open connection to the test database and makes it the current one.</summary>
@@ -77,7 +58,7 @@ namespace Tests
 			return program.Run(() =>
 			{
 				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ConnectionString(Database);
+				support.ConnectionString = ProgramFixture.ConnectionString(Database);
 				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
 				connection.SavePassword = true;
 				connection.Open();
@@ -186,7 +167,7 @@ namespace Tests
 				if (document != null)
 					Close(document);
 				Disconnect(connection);
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 
@@ -246,7 +227,7 @@ namespace Tests
 				if (document != null)
 					Close(document);
 				Disconnect(connection);
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 
@@ -334,7 +315,7 @@ namespace Tests
 				if (document != null)
 					Close(document);
 				Disconnect(connection);
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 
@@ -371,7 +352,7 @@ namespace Tests
 				if (document != null)
 					Close(document);
 				Disconnect(connection);
-				Execute("DROP DATABASE IF EXISTS " + Database);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			}
 		}
 
@@ -413,6 +394,82 @@ namespace Tests
 			{
 				if (file != null)
 					File.Delete(file);
+				Close(document);
+			}
+		}
+
+		[Fact]
+		public void InsertTemplateListsNestedTemplatesAndInsertsTheChosenOne()
+		{
+			SqlDocument document = NewSqlDocument("SELECT 1;\n");
+			string folder = null;
+			try
+			{
+				program.Run(() =>
+				{
+					Guid provider = ServiceManager.Providers[0].Guid;
+					CodeTemplateHierarchy templates = (CodeTemplateHierarchy)((ICodeTemplateManager)ServiceManager.GetService(typeof(ICodeTemplateManager)))[provider];
+					folder = Path.Combine(templates.RootFolder, "NestedQueries");
+					Directory.CreateDirectory(folder);
+					File.WriteAllText(Path.Combine(folder, "SelectAll.snippet"),
+						"<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+						"<CodeSnippets><CodeSnippet Format=\"1.0.0\"><Header><Title>SelectAll</Title><Shortcut>sela</Shortcut>" +
+						"<Description>All rows</Description></Header><Snippet><Declarations><Literal><ID>table</ID><Default>customers</Default></Literal></Declarations>" +
+						"<Code Language=\"SQL (JallaRel)\"><![CDATA[SELECT * FROM $table$;]]></Code></Snippet></CodeSnippet></CodeSnippets>");
+					templates.StartRefresh(null);
+
+					// Edit > Insert Template lists the templates of the provider, nested ones too
+					document.Window.Activate();
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.TextLength, 0);
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(JallaRel.DbTools.Textual.UI.TextEditorUI.CmdEditInsertTemplate, ConfigRes.GroupStandard));
+					ListBox list = editor.Controls.OfType<ListBox>().Single(l => l.Visible);
+					Assert.Contains("SelectAll", list.Items.Cast<string>());
+
+					// the list's provider gives the chosen template for insertion
+					JallaRel.DbTools.IntelliSense.SnippetsProvider snippets = new JallaRel.DbTools.IntelliSense.SnippetsProvider(null, provider);
+					snippets.SelIndex = list.Items.IndexOf("SelectAll");
+					QWhale.Syntax.ClosingEventArgs e = new QWhale.Syntax.ClosingEventArgs(true, snippets);
+					snippets.OnClosePopup(editor, e);
+					Assert.False(e.Handled);
+					editor.InsertCodeSnippet((QWhale.Syntax.ICodeSnippet)((System.Collections.IList)e.Provider)[e.Provider.SelIndex]);
+					Assert.Equal("SELECT 1;\nSELECT * FROM customers;", editor.Text);
+					list.Visible = false;
+				});
+			}
+			finally
+			{
+				if (folder != null)
+					Directory.Delete(folder, true);
+				Close(document);
+			}
+		}
+
+		[Fact]
+		public void CompleteWordCompletesTheOnlyMatchingName()
+		{
+			SqlDocument document = NewSqlDocument("SELECT 1;\nSELE");
+			try
+			{
+				program.Run(() =>
+				{
+					document.Window.Activate();
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.TextLength, 0);
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(JallaRel.DbTools.Textual.UI.TextEditorUI.CmdEditCompleteWord, ConfigRes.GroupStandard));
+					Assert.Equal("SELECT 1;\nSELECT", editor.Text);
+
+					// more than one name fits "S": the list is shown and the text stays
+					editor.SelectedText = ";\nS";
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(JallaRel.DbTools.Textual.UI.TextEditorUI.CmdEditCompleteWord, ConfigRes.GroupStandard));
+					Assert.Equal("SELECT 1;\nSELECT;\nS", editor.Text);
+					ListBox list = editor.Controls.OfType<ListBox>().Single(l => l.Visible);
+					Assert.Contains("SELECT", list.Items.Cast<string>());
+					list.Visible = false;
+				});
+			}
+			finally
+			{
 				Close(document);
 			}
 		}

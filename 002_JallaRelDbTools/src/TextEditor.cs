@@ -22,6 +22,7 @@ namespace JallaRel.DbTools
 		private string helpKeyword = string.Empty;
 		private readonly Timer reparseTimer;
 		private ListBox completionList;
+		private IntelliSense.SnippetsProvider templates;
 		private Label parameterInfo;
 		private CodeNavigationBarControl navigationBar;
 
@@ -211,6 +212,45 @@ namespace JallaRel.DbTools
 			return null;
 		}
 
+		/// <summary>
+		/// Lists the code templates of the document's provider at the caret (Insert Template);
+		/// the chosen one is inserted.
+		/// </summary>
+		public void ShowTemplates()
+		{
+			IConnectable connectable = document as IConnectable;
+			if (connectable == null || ReadOnly)
+				return;
+			ShowTemplates(new IntelliSense.SnippetsProvider(null, connectable.Provider));
+		}
+
+		private void ShowTemplates(IntelliSense.SnippetsProvider provider)
+		{
+			ArrayList names = new ArrayList();
+			for (int i = 0; i < provider.Count; i++)
+				names.Add(provider.GetText(i));
+			ShowList(names);
+			templates = names.Count == 0 ? null : provider;
+		}
+
+		/// <summary>
+		/// Closes the template list with its selection: the provider inserts a template or
+		/// reopens on the group chosen.
+		/// </summary>
+		private void CommitTemplate()
+		{
+			IntelliSense.SnippetsProvider provider = templates;
+			provider.SelIndex = completionList.SelectedIndex;
+			HideCompletionList();
+			ClosingEventArgs e = new ClosingEventArgs(true, provider);
+			provider.OnClosePopup(this, e);
+			if (e.Handled && e.Provider is IntelliSense.SnippetsProvider)
+				ShowTemplates((IntelliSense.SnippetsProvider)e.Provider);
+			else if (!e.Handled && e.Provider is IList && e.Provider.SelIndex >= 0)
+				InsertCodeSnippet(((IList)e.Provider)[e.Provider.SelIndex] as ICodeSnippet);
+			Focus();
+		}
+
 		#endregion
 
 		#region Parsing
@@ -339,9 +379,18 @@ namespace JallaRel.DbTools
 			{
 				Utils.Tracer.WriteException(ex);
 			}
+			names.Sort(StringComparer.OrdinalIgnoreCase);
+			ShowList(names);
+		}
+
+		/// <summary>
+		/// Shows names in the list under the caret, the first selected; nothing when empty.
+		/// </summary>
+		private void ShowList(ArrayList names)
+		{
+			HideCompletionList();
 			if (names.Count == 0)
 				return;
-			names.Sort(StringComparer.OrdinalIgnoreCase);
 			if (completionList == null)
 			{
 				completionList = new ListBox();
@@ -494,6 +543,14 @@ namespace JallaRel.DbTools
 			{
 				Utils.Tracer.WriteException(ex);
 			}
+			ShowTip(text);
+		}
+
+		/// <summary>
+		/// Shows text in the tip under the caret; hides the tip for null.
+		/// </summary>
+		private void ShowTip(string text)
+		{
 			if (text == null)
 			{
 				HideParameterInfo();
@@ -553,6 +610,63 @@ namespace JallaRel.DbTools
 			return result.Append(")").ToString();
 		}
 
+		/// <summary>
+		/// Shows what the name at the caret is (Quick Info): the parameters of a function or
+		/// routine, else the full name of the database, table or view of the connection it names.
+		/// </summary>
+		public void ShowQuickInfo()
+		{
+			SqlSyntaxParser sqlParser = parser as SqlSyntaxParser;
+			if (sqlParser == null)
+				return;
+			string text = Text;
+			int end = Math.Min(SelectionStart, text.Length);
+			while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_' || text[end] == '$'))
+				end++;
+			int start = end;
+			while (start > 0 && (char.IsLetterOrDigit(text[start - 1]) || text[start - 1] == '_' || text[start - 1] == '$' || text[start - 1] == '.'))
+				start--;
+			string name = text.Substring(start, end - start).Trim('.');
+			string info = null;
+			try
+			{
+				if (name.Length > 0)
+					info = GetParameterText(sqlParser, name) ?? GetObjectText(sqlParser, name);
+			}
+			catch (Exception ex)
+			{
+				Utils.Tracer.WriteException(ex);
+			}
+			ShowTip(info);
+		}
+
+		private static string GetObjectText(SqlSyntaxParser sqlParser, string name)
+		{
+			IDbCompletionRepository repository = sqlParser.CompletionRepository as IDbCompletionRepository;
+			IDbCompletionProvider provider = repository == null ? null : repository.CodeCompletionProvider;
+			if (provider == null)
+				return null;
+			long kinds = (long)(IntelliSense.CodeCompletionType.Database | IntelliSense.CodeCompletionType.Table |
+				IntelliSense.CodeCompletionType.View);
+			IntelliSense.ICodeCompletion found = null;
+			if (name.IndexOf('.') < 0 && provider.CurrentDatabase != null && provider.CurrentDatabase.Length > 0)
+				found = provider.SearchCompletion(provider.CurrentDatabase + "." + name, kinds);
+			if (found == null)
+				found = provider.SearchCompletion(name, kinds);
+			CodeCompletion completion = found as CodeCompletion;
+			return completion != null ? completion.FullName : found == null ? null : found.DisplayText;
+		}
+
+		/// <summary>
+		/// Completes the word at the caret when one name of the list fits it, else shows the list.
+		/// </summary>
+		public void CompleteWord()
+		{
+			ShowCompletionList();
+			if (completionList != null && completionList.Visible && completionList.Items.Count == 1)
+				CommitCompletion();
+		}
+
 		private void HideParameterInfo()
 		{
 			if (parameterInfo != null)
@@ -568,6 +682,11 @@ namespace JallaRel.DbTools
 		{
 			if (completionList == null || completionList.SelectedItem == null)
 				return;
+			if (templates != null)
+			{
+				CommitTemplate();
+				return;
+			}
 			string text = (string)completionList.SelectedItem;
 			string word = GetCurrentWord();
 			int end = SelectionStart;
@@ -584,6 +703,7 @@ namespace JallaRel.DbTools
 		{
 			if (completionList != null)
 				completionList.Visible = false;
+			templates = null;
 		}
 
 		#endregion

@@ -48,6 +48,9 @@ namespace JallaRel.DbTools.CodeTemplates
         protected override IList CreateChildren(object nodeObject, bool force, IAsyncOperation asyncOperation)
         {
             CodeTemplateCollection folder = nodeObject as CodeTemplateCollection;
+            // a template file has no children; only the root has no node object
+            if (folder == null && nodeObject != null)
+                return new ArrayList();
             if (folder == null)
                 folder = RootTemplateCollection;
             folder.CreateChildren(null);

@@ -23,5 +23,15 @@ namespace JallaRel.DbTools.CodeTemplates
             template = new CodeTemplate(filePath);
             objectType = "CodeTemplateNode";
         }
+
+        /// <summary>
+        /// The template of the file: the template list of the editor (SnippetsProvider) lists the
+        /// node objects that are templates.
+        /// </summary>
+        public override object NodeObject
+        {
+            get { return Template; }
+            set { base.NodeObject = value; }
+        }
     }
 }

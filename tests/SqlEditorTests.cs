@@ -420,6 +420,7 @@ namespace Tests
 
 					// Edit > Insert Template lists the templates of the provider, nested ones too
 					document.Window.Activate();
+					((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
 					TextEditor editor = (TextEditor)document.TextEditor;
 					editor.Select(editor.TextLength, 0);
 					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(JallaRel.DbTools.Textual.UI.TextEditorUI.CmdEditInsertTemplate, ConfigRes.GroupStandard));
@@ -454,6 +455,7 @@ namespace Tests
 				program.Run(() =>
 				{
 					document.Window.Activate();
+					((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
 					TextEditor editor = (TextEditor)document.TextEditor;
 					editor.Select(editor.TextLength, 0);
 					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(JallaRel.DbTools.Textual.UI.TextEditorUI.CmdEditCompleteWord, ConfigRes.GroupStandard));

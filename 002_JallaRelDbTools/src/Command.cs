@@ -131,9 +131,12 @@ namespace JallaRel.DbTools
 			get { return controls; }
 		}
 
+		/// <summary>
+		/// The command's unique, searchable name in the shortcut options: "Category.Name".
+		/// </summary>
 		public override string ToString()
 		{
-			return text;
+			return string.IsNullOrEmpty(category) ? name : category + "." + name;
 		}
 	}
 }

@@ -75,7 +75,13 @@ namespace JallaRel.DbTools
 					return dataViewService.DataView;
 				IDocument document = ServiceManager.Documents.ActiveDocument;
 				if (document != null && document.Window != null && document.Window.ActiveView != null)
+				{
+					// A SQL document's data view holds one result page per statement.
+					SqlResultsControl results = document.Window.ActiveView.Control as SqlResultsControl;
+					if (results != null)
+						return results.CurrentDataView;
 					return document.Window.ActiveView.Control as DataViewControl;
+				}
 				return null;
 			}
 		}

@@ -117,8 +117,13 @@ namespace JallaRel.MySql
 				command.ReaderClosed(innerCommand);
 				if ((behavior & CommandBehavior.CloseConnection) != 0 && command.Connection != null)
 					command.Connection.Close();
+				if (Closed != null)
+					Closed(this, EventArgs.Empty);
 			}
 		}
+
+		/// <summary>Raised once the reader has closed (a caller that lent its connection takes it back).</summary>
+		public event EventHandler Closed;
 
 		protected override void Dispose(bool disposing)
 		{

@@ -233,7 +233,7 @@ namespace JallaRel.DbTools.Security
 
 		/// <summary>
 		/// Starts a new object of the type, named "{type}1", "{type}2", ... with the first free
-		/// name.
+		/// name (users "user1@localhost", ...).
 		/// </summary>
 		public void AddNewObject(string objectType)
 		{
@@ -242,10 +242,12 @@ namespace JallaRel.DbTools.Security
 			try
 			{
 				string prefix = objectType.ToLower();
+				// A user's full name is user@host; a new one is for the local host.
+				string suffix = objectType == "User" ? "@localhost" : string.Empty;
 				int number = 1;
-				while (FindNodeByText(prefix + number.ToString()) != null)
+				while (FindNodeByText(prefix + number.ToString() + suffix) != null)
 					number++;
-				DbObject dbObject = (DbObject)connectionSupport.CreateObjectByType(prefix + number.ToString(), false, false, objectType);
+				DbObject dbObject = (DbObject)connectionSupport.CreateObjectByType(prefix + number.ToString() + suffix, false, false, objectType);
 				if (dbObject == null)
 					return;
 				dbObject.IsNotCreated = true;

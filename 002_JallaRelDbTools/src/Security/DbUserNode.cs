@@ -15,6 +15,7 @@ namespace JallaRel.DbTools.Security
 			canAddToProject = true;
 			canDuplicateObject = true;
 			objectDropped = SR.UserDropped;
+			CanDeleteNode = true;
 		}
 
 		#region Protected Methods

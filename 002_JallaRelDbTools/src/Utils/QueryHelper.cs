@@ -89,7 +89,17 @@ namespace JallaRel.DbTools.Utils
 					command.Connection = connection;
 				command.CommandText = commandText;
 				command.CommandType = CommandType.Text;
-				return new LockedReader(command.ExecuteReader(), connectionSupport, connection);
+				IDataReader reader = command.ExecuteReader();
+				// The provider's own reader is handed out as it is (callers read its MySQL-specific
+				// values); it gives the connection back through its Closed event.
+				JallaRel.MySql.MySqlDataReader mySqlReader = reader as JallaRel.MySql.MySqlDataReader;
+				if (mySqlReader != null)
+				{
+					IDbConnection locked = connection;
+					mySqlReader.Closed += delegate { connectionSupport.UnlockIDbConnection(locked, false); };
+					return mySqlReader;
+				}
+				return new LockedReader(reader, connectionSupport, connection);
 			}
 			catch (Exception ex)
 			{

@@ -213,6 +213,8 @@ namespace JallaRel.DbTools.Wizards.Ddl
 				objHierarchy.RefreshStarted += startRefreshHandler;
 				objHierarchy.Refreshed += refreshFinished;
 				objHierarchy.AsyncError += asyncError;
+				// The tree's first load above is synchronous and raises no Refreshed: finish it here.
+				RefreshFinishedHandler(objHierarchy, EventArgs.Empty);
 			}
 
 			OnCanContinueChanged(EventArgs.Empty);

@@ -334,7 +334,15 @@ namespace JallaRel.DbTools.Controls
 
 		private TreeNode FindTreeNode(INode node)
 		{
-			return node == null ? null : (TreeNode)treeNodes[node];
+			if (node == null)
+				return null;
+			TreeNode treeNode = (TreeNode)treeNodes[node];
+			// A hierarchy that loads its children again makes new nodes for the same objects.
+			if (treeNode == null && node.NodeObject != null)
+				foreach (DictionaryEntry entry in treeNodes)
+					if (((INode)entry.Key).NodeObject == node.NodeObject && ((INode)entry.Key).ParentHierarchy == node.ParentHierarchy)
+						return (TreeNode)entry.Value;
+			return treeNode;
 		}
 
 		/// <summary>

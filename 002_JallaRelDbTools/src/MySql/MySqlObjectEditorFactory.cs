@@ -33,6 +33,8 @@ namespace JallaRel.DbTools.MySql
 
 		public object CreateSecurityEditor(string objectType, object manager)
 		{
+			if (objectType == "User")
+				return new JallaRel.DbTools.Security.MySql.MySqlUserEditor((JallaRel.DbTools.Security.DbSecurityManager)manager);
 			return new DbObjectEditor();
 		}
 	}

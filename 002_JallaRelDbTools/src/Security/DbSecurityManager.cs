@@ -24,6 +24,7 @@ namespace JallaRel.DbTools.Security
 		protected PopupMenu pmNewObject;
 		protected BarButtonItem btNewObject;
 		protected BarButtonItem btDelete;
+		protected BarButtonItem btSave;
 		protected BarButtonItem btRefresh;
 		protected BarStaticItem lbConnection;
 		protected HierarchyControl hierarchyControl;
@@ -58,6 +59,7 @@ namespace JallaRel.DbTools.Security
 			pmNewObject = new PopupMenu();
 			btNewObject = new BarButtonItem(barManager, SR.NewObject);
 			btDelete = new BarButtonItem(barManager, "Drop");
+			btSave = new BarButtonItem(barManager, SR.SaveButton);
 			btRefresh = new BarButtonItem(barManager, SR.RefreshDataCmdText);
 			lbConnection = new BarStaticItem();
 			hierarchyControl = new HierarchyControl();
@@ -71,11 +73,12 @@ namespace JallaRel.DbTools.Security
 
 			barManager.Form = this;
 			barManager.Bars.Add(barMain);
-			barManager.Items.AddRange(new BarItem[] { btNewObject, btDelete, btRefresh, lbConnection });
+			barManager.Items.AddRange(new BarItem[] { btNewObject, btSave, btDelete, btRefresh, lbConnection });
 			barMain.Text = GlossaryRes.SecurityManager;
 			barMain.DockStyle = BarDockStyle.Top;
 			barMain.LinksPersistInfo.AddRange(new LinkPersistInfo[] {
 				new LinkPersistInfo(btNewObject),
+				new LinkPersistInfo(btSave),
 				new LinkPersistInfo(btDelete),
 				new LinkPersistInfo(btRefresh),
 				new LinkPersistInfo(lbConnection) });
@@ -83,6 +86,7 @@ namespace JallaRel.DbTools.Security
 			btNewObject.DropDownControl = pmNewObject;
 			btNewObject.ItemClick += new ItemClickEventHandler(NewObject_ItemClick);
 			btDelete.ItemClick += new ItemClickEventHandler(btDelete_ItemClick);
+			btSave.ItemClick += new ItemClickEventHandler(btSave_ItemClick);
 			btRefresh.Hint = SR.RefreshDataCmdToolTip;
 			btRefresh.ItemClick += new ItemClickEventHandler(btRefresh_ItemClick);
 			lbConnection.Manager = barManager;
@@ -210,6 +214,7 @@ namespace JallaRel.DbTools.Security
 		{
 			INode node = hierarchyControl.FocusedNode;
 			btDelete.Enabled = connectionSupport != null && node != null && node.CanDeleteNode;
+			btSave.Enabled = currentEditor is DbObjectEditor;
 			btRefresh.Enabled = connectionSupport != null;
 		}
 
@@ -405,6 +410,31 @@ namespace JallaRel.DbTools.Security
 			{
 				if (hierarchy.RemoveNode(node))
 					ShowEditor(null);
+			}
+			catch (Exception ex)
+			{
+				ServiceManager.Messages.ShowError(this, ex);
+			}
+			UpdateButtons();
+		}
+
+		/// <summary>
+		/// Puts the changes of the editor on the server; a created or renamed object's node shows
+		/// its new name.
+		/// </summary>
+		private void btSave_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			DbObjectEditor editor = currentEditor as DbObjectEditor;
+			INode node = hierarchyControl.FocusedNode;
+			if (editor == null || node == null)
+				return;
+			try
+			{
+				if (!editor.ConfirmApplyChanges())
+					return;
+				if (editor.ApplyChanges())
+					hierarchyControl.UpdateNode(node);
+				editor.Reload(editor.OriginalObject);
 			}
 			catch (Exception ex)
 			{

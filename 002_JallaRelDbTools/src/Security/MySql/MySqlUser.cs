@@ -13,6 +13,7 @@ namespace JallaRel.DbTools.Security.MySql
 	{
 		private string userName;
 		private string host;
+		private MySqlUser duplicateSource;
 
 		public MySqlUser(string userName, string host, IDataConnectionSupport connectionSupport)
 			: base(userName + "@" + host, string.Empty, connectionSupport)
@@ -29,6 +30,15 @@ namespace JallaRel.DbTools.Security.MySql
 		public string Host
 		{
 			get { return host; }
+		}
+
+		/// <summary>
+		/// The user this one was duplicated from, until it is created; its grants are copied.
+		/// </summary>
+		public MySqlUser DuplicateSource
+		{
+			get { return duplicateSource; }
+			set { duplicateSource = value; }
 		}
 
 		public override string Name
@@ -63,6 +73,7 @@ namespace JallaRel.DbTools.Security.MySql
 		public override DbObject Duplicate(string newOwner, string newName)
 		{
 			MySqlUser copy = (MySqlUser)base.Duplicate(newOwner, newName);
+			copy.duplicateSource = this;
 			string current = Name;
 			if (newName != null && newName.Length > current.Length && newName.StartsWith(current))
 			{

@@ -29,6 +29,18 @@ namespace Tests
 			this.program = program;
 		}
 
+		private static long Count(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return Convert.ToInt64(command.ExecuteScalar());
+			}
+		}
+
 		private static string Grants(string user)
 		{
 			List<string> grants = new List<string>();
@@ -37,9 +49,6 @@ namespace Tests
 				connection.ConnectionString = ProgramFixture.ConnectionString(null);
 				connection.Open();
 				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = "SELECT COUNT(*) FROM mysql.user WHERE user = '" + user + "'";
-				if (Convert.ToInt64(command.ExecuteScalar()) == 0)
-					return null;
 				command.CommandText = "SHOW GRANTS FOR '" + user + "'@'localhost'";
 				using (System.Data.IDataReader reader = command.ExecuteReader())
 					while (reader.Read())
@@ -174,14 +183,11 @@ namespace Tests
 			DbSecurityManager manager = OpenOnTable(out connection);
 			try
 			{
-				// New User in the manager's toolbar, on the table the manager was opened for
+				// New Object in the manager's toolbar; the privileges shown are those on the table
 				program.Run(() => Click(manager, SR.NewObject));
 				Edit(manager, "secuser", "pw1", new string[] { "SELECT", "INSERT" }, new string[0]);
 				Assert.Empty(Save(manager));
-				string grants = Grants("secuser");
-				Assert.Contains("GRANT SELECT, INSERT ON `" + Database + "`.`orders` TO `secuser`@`localhost`", grants);
-
-				// the new user logs in with its password
+				Assert.Contains("GRANT SELECT, INSERT ON `" + Database + "`.`orders` TO `secuser`@`localhost`", Grants("secuser"));
 				using (JallaRel.MySql.MySqlConnection login = new JallaRel.MySql.MySqlConnection())
 				{
 					login.ConnectionString = ProgramFixture.ConnectionString(null).Replace("User Id=root", "User Id=secuser;Password=pw1");
@@ -190,9 +196,112 @@ namespace Tests
 
 				Edit(manager, null, null, new string[0], new string[] { "INSERT" });
 				Assert.Empty(Save(manager));
-				grants = Grants("secuser");
+				string grants = Grants("secuser");
 				Assert.Contains("GRANT SELECT ON `" + Database + "`.`orders` TO `secuser`@`localhost`", grants);
 				Assert.DoesNotContain("INSERT", grants);
+			}
+			finally
+			{
+				TearDown(connection);
+			}
+		}
+
+		[Fact]
+		public void DuplicateQuicklyCopiesTheGrantsAndANewPasswordIsSet()
+		{
+			Setup();
+			ProgramFixture.Execute("CREATE USER 'secuser'@'localhost'");
+			ProgramFixture.Execute("GRANT SELECT ON " + Database + ".orders TO 'secuser'@'localhost'");
+			ProgramFixture.Execute("GRANT PROCESS ON *.* TO 'secuser'@'localhost'");
+			IDataConnection connection;
+			DbSecurityManager manager = OpenOnTable(out connection);
+			try
+			{
+				// Duplicate Quickly in the user's context menu, then Save: secuser_copy
+				program.Run(() =>
+				{
+					INode node = manager.SelectNodeByPath("Users" + DbObject.PathSeparator + "secuser@localhost");
+					System.Collections.ArrayList items = new System.Collections.ArrayList();
+					node.GetContextMenuItems(items);
+					foreach (MenuItem item in items)
+						if (item.Text == SR.DuplicateQuickly)
+							item.PerformClick();
+				});
+				Assert.Empty(Save(manager));
+				string grants = Grants("secuser_copy");
+				Assert.Contains("GRANT PROCESS ON *.* TO `secuser_copy`@`localhost`", grants);
+				Assert.Contains("GRANT SELECT ON `" + Database + "`.`orders` TO `secuser_copy`@`localhost`", grants);
+
+				Edit(manager, null, "pw2", new string[0], new string[0]);
+				Assert.Empty(Save(manager));
+				using (JallaRel.MySql.MySqlConnection login = new JallaRel.MySql.MySqlConnection())
+				{
+					login.ConnectionString = ProgramFixture.ConnectionString(null).Replace("User Id=root", "User Id=secuser_copy;Password=pw2");
+					login.Open();
+				}
+			}
+			finally
+			{
+				TearDown(connection);
+			}
+		}
+
+		[Fact]
+		public void GlobalAndDatabasePrivilegesAreGrantedWithTheGrantOption()
+		{
+			Setup();
+			ProgramFixture.Execute("CREATE USER 'secuser'@'localhost'");
+			IDataConnection connection;
+			DbSecurityManager manager = OpenOnTable(out connection);
+			try
+			{
+				program.Run(() => manager.SelectNodeByPath("Users" + DbObject.PathSeparator + "secuser@localhost"));
+				program.Run(() => Field<Button>(Field<Control>(manager, "currentEditor"), "btServer").PerformClick());
+				Edit(manager, null, null, new string[] { "PROCESS", "GRANT OPTION" }, new string[0]);
+				Assert.Empty(Save(manager));
+				Assert.Contains("GRANT PROCESS ON *.* TO `secuser`@`localhost` WITH GRANT OPTION", Grants("secuser"));
+
+				// the database, as the privileges tree shows it on a connection to the server
+				program.Run(() =>
+				{
+					Control editor = Field<Control>(manager, "currentEditor");
+					IHierarchy objects = Field<IHierarchy>(editor, "objectsHierarchy");
+					((JallaRel.DbTools.Controls.HierarchyControl)Field<Control>(editor, "hcObjects")).SelectNode(
+						((HierarchyBase)objects).ExpandPath(Database, false, true), false);
+				});
+				Edit(manager, null, null, new string[] { "GRANT OPTION" }, new string[0]);
+				Assert.Empty(Save(manager));
+				Assert.Contains("GRANT USAGE ON `" + Database + "`.* TO `secuser`@`localhost` WITH GRANT OPTION", Grants("secuser"));
+				Edit(manager, null, null, new string[0], new string[] { "GRANT OPTION" });
+				Assert.Empty(Save(manager));
+				Assert.DoesNotContain(Database, Grants("secuser"));
+			}
+			finally
+			{
+				TearDown(connection);
+			}
+		}
+
+		[Fact]
+		public void RefusedSavesShowTheErrorAndChangeNothing()
+		{
+			Setup();
+			ProgramFixture.Execute("CREATE USER 'secuser'@'localhost'");
+			IDataConnection connection;
+			DbSecurityManager manager = OpenOnTable(out connection);
+			try
+			{
+				program.Run(() => Click(manager, SR.NewObject));
+				Edit(manager, "secuser", null, new string[] { "SELECT" }, new string[0]);
+				List<string> messages = Save(manager);
+				Assert.Single(messages);
+				Assert.Contains("CREATE USER failed", messages[0]);
+				Assert.DoesNotContain("SELECT", Grants("secuser"));
+
+				long users = Count("SELECT COUNT(*) FROM mysql.user");
+				Edit(manager, "", null, new string[0], new string[0]);
+				Assert.Equal(new string[] { SR.ObjectNameIsNotSpecified }, Save(manager).ToArray());
+				Assert.Equal(users, Count("SELECT COUNT(*) FROM mysql.user"));
 			}
 			finally
 			{

@@ -9,7 +9,6 @@ namespace JallaRel.DbTools.DbObjects
 	public abstract class DbSecurity : DbObject, IContainerObject
 	{
 		protected DbObjectCollection users;
-		private Hashtable objects = new Hashtable();
 
 		protected DbSecurity(IDataConnectionSupport connectionSupport)
 			: base("Security", string.Empty, connectionSupport)
@@ -44,14 +43,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// </summary>
 		public IDbObject GetObject(string fullName, Type type, params object[] args)
 		{
-			string id = type.FullName + ":" + fullName.ToLower();
-			IDbObject result = objects[id] as IDbObject;
-			if (result == null)
-			{
-				result = (IDbObject)Activator.CreateInstance(type, args);
-				objects[id] = result;
-			}
-			return result;
+			return ((DbObjectManager)connectionSupport.DbObjectManager).GetObject(fullName, type, args);
 		}
 
 		public override string[] GetSchemaInfoGroups()
@@ -81,7 +73,6 @@ namespace JallaRel.DbTools.DbObjects
 		public virtual void ClearChildren()
 		{
 			users.ClearChildren();
-			objects.Clear();
 		}
 	}
 }

@@ -433,7 +433,11 @@ namespace JallaRel.DbTools.Security
 				if (!editor.ConfirmApplyChanges())
 					return;
 				if (editor.ApplyChanges())
+				{
+					// The object is filed under its new name, as object documents do.
+					connectionSupport.DbObjectManager.RenameObject(editor.OriginalObject, editor.OriginalObject.FullName);
 					hierarchyControl.UpdateNode(node);
+				}
 				editor.Reload(editor.OriginalObject);
 			}
 			catch (Exception ex)

@@ -45,6 +45,7 @@ namespace JallaRel.DbTools.Security.MySql
 		private Hashtable granted = new Hashtable();
 		private Hashtable ticked = new Hashtable();
 		private string target;
+		private object targetObject;
 		private bool showing;
 
 		#endregion
@@ -124,10 +125,11 @@ namespace JallaRel.DbTools.Security.MySql
 
 		/// <summary>
 		/// Shows the user; the privileges shown are those on the object the manager was asked
-		/// for, or else the global ones.
+		/// for, or else the global ones; the same user shown again keeps the object shown.
 		/// </summary>
 		public override void Reload(IDbObject dbObject)
 		{
+			bool same = dbObject != null && dbObject == OriginalObject;
 			base.Reload(dbObject);
 			granted.Clear();
 			ticked.Clear();
@@ -146,7 +148,14 @@ namespace JallaRel.DbTools.Security.MySql
 						hcObjects.RemoveHierarchy(objectsHierarchy);
 					objectsConnection = User.ConnectionSupport;
 					objectsHierarchy = (DbObjectPrivilegesHierarchy)((DataConnectionSupport)objectsConnection).SecurityHierarchy.GetProperty("DbObjectPrivilegesHierarchy");
+					// Every database is shown, whatever database the connection is bound to.
+					objectsHierarchy.SchemaType = SchemaType.Subset;
 					hcObjects.AddHierarchy(objectsHierarchy);
+				}
+				if (same)
+				{
+					ShowPrivileges(targetObject);
+					return;
 				}
 				INode node = null;
 				DbObject privilegeObject = manager == null ? null : manager.PrivilegeObject;
@@ -326,6 +335,7 @@ namespace JallaRel.DbTools.Security.MySql
 		{
 			string[] privileges = null;
 			target = User == null ? null : GetTarget(nodeObject, out privileges);
+			targetObject = nodeObject;
 			showing = true;
 			try
 			{

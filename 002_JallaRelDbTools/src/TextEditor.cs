@@ -336,6 +336,11 @@ namespace JallaRel.DbTools
 				e.SuppressKeyPress = true;
 				return;
 			}
+			if (e.KeyCode == Keys.F1 && e.Modifiers == Keys.None && ShowDynamicHelp(true))
+			{
+				e.Handled = true;
+				return;
+			}
 			if (e.Control && e.KeyCode == Keys.Space)
 			{
 				ShowCompletionList();
@@ -704,6 +709,58 @@ namespace JallaRel.DbTools
 			if (completionList != null)
 				completionList.Visible = false;
 			templates = null;
+		}
+
+		#endregion
+
+		#region Dynamic help
+
+		private string dynamicHelpWord;
+
+		/// <summary>
+		/// While dynamic help is enabled and its window shown, the word at the caret of the active
+		/// document shows its help there.
+		/// </summary>
+		protected override void OnSelectionChanged(EventArgs e)
+		{
+			base.OnSelectionChanged(e);
+			IToolWindow window = ServiceManager.Windows.FindToolWindow(Utils.ConfigRes.DynamicHelpWindowId);
+			if (window != null && window.Visible && document != null && ServiceManager.Documents.ActiveDocument == document &&
+				(bool)ServiceManager.Options.GetValue("DynamicHelpEnabled") && ShowDynamicHelp(false))
+				Focus();
+		}
+
+		/// <summary>
+		/// Shows the first topic of the connection's help for the word at the caret in the Dynamic
+		/// Help window (again only when the word is new); false when there is none.
+		/// </summary>
+		public bool ShowDynamicHelp(bool always)
+		{
+			IConnectable connectable = document as IConnectable;
+			IDataConnectionSupport support = connectable == null ? null : connectable.ConnectionSupport;
+			string text = Text;
+			int start = GetWordStart(Math.Min(SelectionStart, text.Length)), end = start;
+			while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_' || text[end] == '$' || text[end] == '@'))
+				end++;
+			string word = text.Substring(start, end - start);
+			if (support == null || !support.IsOpen || word.Length == 0 || (!always && word == dynamicHelpWord))
+				return false;
+			dynamicHelpWord = word;
+			try
+			{
+				IDatabaseHelpService help = (IDatabaseHelpService)support.Factory.CreateObject("DynamicHelpService");
+				help.UpdateHelp(support);
+				IList topics = help.GetHelpTopics(word, null);
+				if (topics.Count == 0 || ((HelpTopic)topics[0]).TopicId == ulong.MaxValue)
+					return false;
+				help.ShowDatabaseHelpWindow((HelpTopic)topics[0]);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Utils.Tracer.WriteException(ex);
+				return false;
+			}
 		}
 
 		#endregion

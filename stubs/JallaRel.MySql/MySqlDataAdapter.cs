@@ -21,6 +21,19 @@ namespace JallaRel.MySql
 			SelectCommand = new MySqlCommand(selectCommandText, connection);
 		}
 
+		/// <summary>Fills from an open reader, which is read out and closed, so that its connection is free for the next command.</summary>
+		protected override int Fill(DataSet dataSet, string srcTable, IDataReader dataReader, int startRecord, int maxRecords)
+		{
+			try
+			{
+				return base.Fill(dataSet, srcTable, dataReader, startRecord, maxRecords);
+			}
+			finally
+			{
+				dataReader.Close();
+			}
+		}
+
 		public event MySqlRowUpdatingEventHandler RowUpdating;
 		public event MySqlRowUpdatedEventHandler RowUpdated;
 

@@ -64,6 +64,42 @@ namespace JallaRel.DbTools.MySql
         private SetSelectedObjectDelagate m_setSelectedObjectDelegate;
         private ManipulateDelegate m_manipulationDelegate;
 
+        /// <summary>
+        /// Builds the toolbar and the list, then loads the saved services from the registry.
+        /// </summary>
+        public MySqlServiceManagerControl()
+        {
+            InitializeComponent();
+            HelpKeyword = HelpKeywords.ServiceMangerTool;
+
+            IImageRepository images = ServiceManager.ImageRepository;
+            m_manager.Images = images.Images;
+            m_refreshItem.ImageIndex = images.GetImageIndex(207);
+            m_addItem.ImageIndex = images.GetImageIndex(MySqlImages.ServiceAdd);
+            m_associationsItem.ImageIndex = images.GetImageIndex(MySqlImages.ServiceProperty);
+            m_startItem.ImageIndex = images.GetImageIndex(MySqlImages.ServiceRun);
+            m_pauseItem.ImageIndex = images.GetImageIndex(MySqlImages.ServiceStop);
+            m_stopItem.ImageIndex = images.GetImageIndex(MySqlImages.ServiceRestart);
+
+            // The list icons by status: running, stopped, paused, anything else.
+            m_image1 = images.GetImage(MySqlImages.ServiceStart);
+            m_image2 = images.GetImage(MySqlImages.ServiceStop);
+            m_image3 = images.GetImage(MySqlImages.ServicePause);
+            m_image4 = images.GetImage(MySqlImages.Service);
+            m_serviceImages = new Image[] { m_image1, m_image2, m_image3, m_image4 };
+            m_list.Images = m_serviceImages;
+
+            m_refreshListDelegate = new RefreshListDelegate(m_list.Refresh);
+            m_setSelectedObjectDelegate = new SetSelectedObjectDelagate(SetSelectedObject);
+            m_manipulationDelegate = new ManipulateDelegate(ManipulateService);
+
+            InitializeMenus();
+            UpdateLayout();
+            Translate();
+            Load();
+            UpdateBars();
+        }
+
 
         #region Dispose misc objects
         protected override void Dispose(bool disposing)

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The Service Manager window, Dynamic Help joined to the SQL editor, and the values of a data
+	/// export, through the running program.
+	/// </summary>
+	[Collection("Program")]
+	public class ServiceAndHelpTests
+	{
+		private readonly ProgramFixture program;
+
+		public ServiceAndHelpTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static object Field(object target, string name)
+		{
+			return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+		}
+
+		private IDataConnection Connect()
+		{
+			return program.Run(() =>
+			{
+				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				support.ConnectionString = ProgramFixture.ConnectionString(null);
+				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+				connection.SavePassword = true;
+				connection.Open();
+				ServiceManager.Connections.CurrentConnection = connection;
+				return connection;
+			});
+		}
+
+		private void Disconnect(IDataConnection connection, IDocument document)
+		{
+			program.Run(() =>
+			{
+				if (document != null)
+				{
+					document.Modified = false;
+					ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+				}
+				connection.Close();
+				ServiceManager.Connections.RemoveConnection(connection);
+			});
+		}
+
+		[Fact]
+		public void CaretOnKeywordShowsItsServerHelpWhileDynamicHelpIsEnabled()
+		{
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				string text = program.Run(() =>
+				{
+					// Help > Dynamic Help, then File > New SQL Editor
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdHelpDymanicHelp, MySqlProviderModule.Instance.Info.CommandGroup));
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					document = (SqlDocument)ServiceManager.Documents.ActiveDocument;
+					document.Sql = "SELECT CONCAT('a', 'b');";
+					RichTextBox editor = (RichTextBox)document.TextEditor;
+					editor.SelectionStart = 2;
+					return Help().Text;
+				});
+				Assert.Contains("SELECT", text);
+				Assert.Contains("Syntax", text);
+
+				text = program.Run(() =>
+				{
+					((RichTextBox)document.TextEditor).SelectionStart = 10;
+					return Help().Text;
+				});
+				Assert.Contains("CONCAT(str1,str2,...)", text);
+
+				// Unticked, the caret no longer changes the window; F1 still asks for the word.
+				text = program.Run(() =>
+				{
+					ServiceManager.Options.SetValue("DynamicHelpEnabled", false);
+					((RichTextBox)document.TextEditor).SelectionStart = 2;
+					return Help().Text;
+				});
+				Assert.Contains("CONCAT(str1,str2,...)", text);
+				text = program.Run(() =>
+				{
+					MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+					keyDown.Invoke(document.TextEditor, new object[] { new KeyEventArgs(Keys.F1) });
+					return Help().Text;
+				});
+				Assert.DoesNotContain("CONCAT(str1,str2,...)", text);
+				Assert.Contains("SELECT", text);
+			}
+			finally
+			{
+				program.Run(() => ServiceManager.Options.SetValue("DynamicHelpEnabled", true));
+				Disconnect(connection, document);
+			}
+		}
+
+		private static RichTextBox Help()
+		{
+			return ((DatabaseHelpControl)ServiceManager.Windows.FindToolWindow(ConfigRes.DynamicHelpWindowId).HostedControl).Editor;
+		}
+	}
+}

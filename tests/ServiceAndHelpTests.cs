@@ -110,6 +110,80 @@ namespace Tests
 			}
 		}
 
+		private static IEnumerable<Control> AllControls(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		[Fact]
+		public void ServiceManagerShowsItsToolbarAndReportsWhyNoServicesCanBeListed()
+		{
+			// Database > Service Manager
+			Control window = program.Run(() =>
+			{
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(MySqlConfigRes.CmdDatabaseServices, MySqlProviderModule.Instance.Info.CommandGroup));
+				return ServiceManager.Windows.FindToolWindow(MySqlConfigRes.ServiceManagerId).HostedControl;
+			});
+			ToolStripItem add = program.Run(() =>
+			{
+				Assert.Contains(AllControls(window), c => c is ListBox && c.Visible);
+				foreach (Control c in AllControls(window))
+					if (c is ToolStrip)
+						foreach (ToolStripItem item in ((ToolStrip)c).Items)
+							if (item.ToolTipText == MySqlRes.MySqlServiceManagerControl_btAddHint)
+								return item;
+				return null;
+			});
+			Assert.NotNull(add);
+
+			// Add Service, then Get Services in its dialog: this machine has no service control
+			// manager, and the program says so in an error message.
+			List<string> messages = new List<string>();
+			program.Run(() =>
+			{
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				DateTime end = DateTime.Now.AddSeconds(30);
+				bool asked = false;
+				timer.Interval = 250;
+				timer.Tick += delegate
+				{
+					Form top = null;
+					foreach (Form form in Application.OpenForms)
+						if (form.Modal && form.Visible)
+							top = form;
+					if (top == null)
+						return;
+					if (top.GetType().Name == "MySqlServiceConnectionDialog")
+					{
+						if (!asked && DateTime.Now < end)
+							((Button)Field(top, "btGetServices")).PerformClick();
+						else
+						{
+							timer.Stop();
+							top.DialogResult = DialogResult.Cancel;
+						}
+						asked = true;
+						return;
+					}
+					// a short message goes to Mono's message box, which draws its text itself
+					FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+					if (text != null)
+						messages.Add((string)text.GetValue(top));
+					foreach (Control c in AllControls(top))
+						messages.Add(c.Text);
+					top.DialogResult = DialogResult.OK;
+				};
+				timer.Start();
+				add.PerformClick();
+			});
+			Assert.Contains(messages, m => m.Contains("not implemented"));
+		}
+
 		private static RichTextBox Help()
 		{
 			return ((DatabaseHelpControl)ServiceManager.Windows.FindToolWindow(ConfigRes.DynamicHelpWindowId).HostedControl).Editor;

@@ -76,8 +76,7 @@ namespace Tests
 					editor.SelectionStart = 2;
 					return Help().Text;
 				});
-				Assert.Contains("SELECT", text);
-				Assert.Contains("Syntax", text);
+				Assert.StartsWith("Syntax\n------\n\nSELECT\n", text);
 
 				text = program.Run(() =>
 				{
@@ -100,8 +99,7 @@ namespace Tests
 					keyDown.Invoke(document.TextEditor, new object[] { new KeyEventArgs(Keys.F1) });
 					return Help().Text;
 				});
-				Assert.DoesNotContain("CONCAT(str1,str2,...)", text);
-				Assert.Contains("SELECT", text);
+				Assert.StartsWith("Syntax\n------\n\nSELECT\n", text);
 			}
 			finally
 			{

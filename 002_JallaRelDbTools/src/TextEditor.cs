@@ -731,8 +731,9 @@ namespace JallaRel.DbTools
 		}
 
 		/// <summary>
-		/// Shows the first topic of the connection's help for the word at the caret in the Dynamic
-		/// Help window (again only when the word is new); false when there is none.
+		/// Shows the connection's help for the word at the caret in the Dynamic Help window: the
+		/// word's own topic, else the first of its keyword (again only when the word is new);
+		/// false when there is none.
 		/// </summary>
 		public bool ShowDynamicHelp(bool always)
 		{
@@ -753,7 +754,12 @@ namespace JallaRel.DbTools
 				IList topics = help.GetHelpTopics(word, null);
 				if (topics.Count == 0 || ((HelpTopic)topics[0]).TopicId == ulong.MaxValue)
 					return false;
-				help.ShowDatabaseHelpWindow((HelpTopic)topics[0]);
+				// the topic of the word itself comes before the others of its keyword
+				HelpTopic topic = (HelpTopic)topics[0];
+				foreach (HelpTopic other in topics)
+					if (string.Compare(other.Name, word, true) == 0)
+						topic = other;
+				help.ShowDatabaseHelpWindow(topic);
 				return true;
 			}
 			catch (Exception ex)

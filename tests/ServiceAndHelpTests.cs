@@ -182,6 +182,77 @@ namespace Tests
 			Assert.Contains(messages, m => m.Contains("not implemented"));
 		}
 
+		[Fact]
+		public void DataExportWritesValuesInThePageFormats()
+		{
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".txt");
+			try
+			{
+				document = program.Run(() =>
+				{
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					SqlDocument d = (SqlDocument)ServiceManager.Documents.ActiveDocument;
+					d.Sql = "SELECT 1 AS n, 1234567 AS big, 20.50 AS amount";
+					return d;
+				});
+				DateTime end = DateTime.Now.AddSeconds(30);
+				while (!program.Run(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled) && DateTime.Now < end)
+					Thread.Sleep(100);
+				program.Run(() => ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase));
+				while (program.Run(() => document.IsExecuting || !ServiceManager.Commands.FindCommand(DataViewCommands.CmdExportData, DataViewCommands.GroupData).Enabled) && DateTime.Now < end)
+					Thread.Sleep(100);
+
+				// Export Data on the results: Text into the file, columns not padded, every other
+				// page as it comes.
+				string formats = null;
+				program.Run(() =>
+				{
+					System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+					timer.Interval = 200;
+					timer.Tick += delegate
+					{
+						Form wizard = null;
+						foreach (Form form in Application.OpenForms)
+							if (form.Modal && form.Visible)
+								wizard = form;
+						if (wizard == null || wizard.GetType().Name != "WizardForm")
+							return;
+						foreach (Control page in AllControls(wizard))
+						{
+							if (page.GetType().Name == "FileFormatPage" && page.Visible)
+							{
+								((RadioButton)Field(page, "btText")).Checked = true;
+								((TextBox)Field(page, "edDestFile")).Text = file;
+							}
+							if (page.GetType().Name == "TextOptionsPage" && page.Visible)
+								((CheckBox)Field(page, "chkAlignColumns")).Checked = false;
+							// the Formats tab shows the formats the page set up
+							if (page.GetType().Name == "DataFormatsPage" && page.Visible && ((TextBox)Field(page, "edInteger")).Visible)
+								formats = ((TextBox)Field(page, "edInteger")).Text;
+						}
+						Button next = (Button)Field(wizard, "btNext");
+						if (DateTime.Now > end)
+							wizard.Close();
+						else if (next.Enabled)
+							next.PerformClick();
+					};
+					timer.Start();
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(DataViewCommands.CmdExportData, DataViewCommands.GroupData));
+					timer.Stop();
+				});
+				Assert.Equal("#,##0", formats);
+				string[] lines = System.IO.File.ReadAllLines(file);
+				Assert.Equal("1\t1,234,567\t20.5", lines[lines.Length - 1]);
+			}
+			finally
+			{
+				System.IO.File.Delete(file);
+				Disconnect(connection, document);
+			}
+		}
+
 		private static RichTextBox Help()
 		{
 			return ((DatabaseHelpControl)ServiceManager.Windows.FindToolWindow(ConfigRes.DynamicHelpWindowId).HostedControl).Editor;

@@ -435,6 +435,13 @@ namespace Crownwood.DotNetMagic.Controls
 				handler(this, e);
 		}
 
+		/// <summary>The control shows its selected page itself, whatever the page's own Visible was set to.</summary>
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			ShowSelected();
+		}
+
 		protected override void OnControlAdded(ControlEventArgs e)
 		{
 			base.OnControlAdded(e);

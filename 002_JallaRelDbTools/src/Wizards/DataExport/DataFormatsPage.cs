@@ -257,16 +257,16 @@ namespace JallaRel.DbTools.Wizards.DataExport
 	  private void PrepareFormatInfos()
 	  {
 		  this.intFormat.FormatType = FormatType.Numeric;
-		  this.intFormat.FormatString = "# ##0";
+		  this.intFormat.FormatString = "#,##0";
 		  
       this.floatFormat.FormatType = FormatType.Numeric;
-		  this.floatFormat.FormatString = "# ##0.0##";
+		  this.floatFormat.FormatString = "#,##0.0##";
 
       this.currFormat.FormatType = FormatType.Numeric;
-		  this.currFormat.FormatString = "# ##0.00";
+		  this.currFormat.FormatString = "#,##0.00";
 		  // The currency symbol is placed by the current culture's positive pattern: 0 gives "$n",
-		  // 1 "n$", 2 "$ n" and 3 "n $". For example, the symbol "€" with pattern 3 gives "#
-		  // ##0.00 €". Any other pattern value leaves the string without a symbol.
+		  // 1 "n$", 2 "$ n" and 3 "n $". For example, the symbol "€" with pattern 3 gives
+		  // "#,##0.00 €". Any other pattern value leaves the string without a symbol.
 		  switch(NumberFormatInfo.CurrentInfo.CurrencyPositivePattern)
 		  {
 			  case 0:

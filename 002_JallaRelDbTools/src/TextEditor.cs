@@ -739,12 +739,14 @@ namespace JallaRel.DbTools
 		{
 			IConnectable connectable = document as IConnectable;
 			IDataConnectionSupport support = connectable == null ? null : connectable.ConnectionSupport;
+			if (support == null || !support.IsOpen)
+				return false;
 			string text = Text;
 			int start = GetWordStart(Math.Min(SelectionStart, text.Length)), end = start;
 			while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_' || text[end] == '$' || text[end] == '@'))
 				end++;
 			string word = text.Substring(start, end - start);
-			if (support == null || !support.IsOpen || word.Length == 0 || (!always && word == dynamicHelpWord))
+			if (word.Length == 0 || (!always && word == dynamicHelpWord))
 				return false;
 			dynamicHelpWord = word;
 			try

@@ -103,7 +103,11 @@ namespace Tests
 			}
 			finally
 			{
-				program.Run(() => ServiceManager.Options.SetValue("DynamicHelpEnabled", true));
+				program.Run(() =>
+				{
+					ServiceManager.Options.SetValue("DynamicHelpEnabled", true);
+					ServiceManager.Windows.FindToolWindow(ConfigRes.DynamicHelpWindowId).Visible = false;
+				});
 				Disconnect(connection, document);
 			}
 		}

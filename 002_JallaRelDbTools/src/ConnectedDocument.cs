@@ -263,6 +263,7 @@ namespace JallaRel.DbTools
 					textEditor.Parser = parser;
 				}
 				documentView.Control = (Control)textEditor;
+				documentView.Visible = true;
 			}
 			else if (view.Name == ConfigRes.Data)
 			{

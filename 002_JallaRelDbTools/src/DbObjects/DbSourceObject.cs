@@ -23,7 +23,7 @@ namespace JallaRel.DbTools.DbObjects
 			get
 			{
 				if (sourceText == null)
-					sourceText = isNotCreated ? string.Empty : LoadSourceText();
+					sourceText = isNotCreated ? GetTemplate() : LoadSourceText();
 				return sourceText;
 			}
 			set { sourceText = value; }
@@ -33,6 +33,14 @@ namespace JallaRel.DbTools.DbObjects
 		/// Reads the object's CREATE statement from the server.
 		/// </summary>
 		protected abstract string LoadSourceText();
+
+		/// <summary>
+		/// The text a new object of the kind starts with, to be filled in.
+		/// </summary>
+		protected virtual string GetTemplate()
+		{
+			return string.Empty;
+		}
 
 		public override string GetDdlText(object options)
 		{

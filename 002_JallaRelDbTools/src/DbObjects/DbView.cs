@@ -4,9 +4,9 @@ using System.Collections;
 namespace JallaRel.DbTools.DbObjects
 {
 	/// <summary>
-	/// A view with its columns.
+	/// A view with its columns; its text is its CREATE VIEW statement.
 	/// </summary>
-	public abstract class DbView : DbObject, IContainerObject, IDbView
+	public abstract class DbView : DbSourceObject, IContainerObject, IDbView
 	{
 		protected DbObjectCollection columns;
 		protected string status = "VALID";

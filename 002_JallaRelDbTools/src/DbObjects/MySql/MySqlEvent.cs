@@ -59,6 +59,11 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			return MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE EVENT " + FullName, "Create Event");
 		}
 
+		protected override string GetTemplate()
+		{
+			return "CREATE EVENT " + FullName + "\r\nON SCHEDULE EVERY 1 DAY\r\nDO\r\nBEGIN\r\nEND";
+		}
+
 		public override string GetDropText(object options)
 		{
 			return "DROP EVENT " + FullName;

@@ -78,6 +78,13 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				isFunction ? "Create Function" : "Create Procedure");
 		}
 
+		protected override string GetTemplate()
+		{
+			if (isFunction)
+				return "CREATE FUNCTION " + FullName + "()\r\nRETURNS INT\r\nBEGIN\r\n\tRETURN 0;\r\nEND";
+			return "CREATE PROCEDURE " + FullName + "()\r\nBEGIN\r\nEND";
+		}
+
 		public override string GetDropText(object options)
 		{
 			return "DROP " + RoutineKeyword + " " + FullName;

@@ -65,6 +65,12 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			return MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE TRIGGER " + FullName, "SQL Original Statement");
 		}
 
+		protected override string GetTemplate()
+		{
+			return "CREATE TRIGGER " + FullName + " BEFORE INSERT ON " + MySqlNameConverter.Instance.Build(Owner, tableName) +
+				" FOR EACH ROW\r\nBEGIN\r\nEND";
+		}
+
 		public override string GetDropText(object options)
 		{
 			return "DROP TRIGGER " + FullName;

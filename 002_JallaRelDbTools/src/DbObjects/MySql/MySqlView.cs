@@ -37,9 +37,14 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				Owner, Name).Rows.Count > 0;
 		}
 
-		public override string GetDdlText(object options)
+		protected override string LoadSourceText()
 		{
 			return MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE VIEW " + FullName, "Create View");
+		}
+
+		protected override string GetTemplate()
+		{
+			return "CREATE VIEW " + FullName + " AS\r\nSELECT 1";
 		}
 
 		public override string GetDropText(object options)

@@ -1,9 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing.Design;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using JallaRel.DbTools;
 using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.MySql;
+using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Utils;
 using MyDeveloper.Tests;
 using Xunit;
@@ -105,6 +112,80 @@ namespace Tests
 				Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
 				Assert.False(document.Modified);
 				Assert.Contains("`name`", Scalar("SELECT VIEW_DEFINITION FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "'"));
+			});
+		}
+
+		[Fact]
+		public void FaultyTextLeavesTheObjectAsItWas()
+		{
+			WithConnection(hierarchy =>
+			{
+				DbObjectDocument document = Open(Child(hierarchy, Child(hierarchy, null, "Views"), "item_view"));
+				document.Window.ActiveView = document.Views[ConfigRes.Text];
+				document.TextEditor.Text = "CREATE VIEW item_view AS SELEC id FROM item";
+				Assert.False(ServiceManager.Documents.SaveDocument(document, false, null));
+				Assert.True(document.Modified);
+
+				IToolWindow window = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+				ListViewItem item = ((ErrorListControl)window.HostedControl).List.Items.Cast<ListViewItem>().Single();
+				Assert.Contains("SQL syntax", item.SubItems[2].Text);
+				Assert.Equal("select `objdoc_test`.`item`.`id` AS `id` from `objdoc_test`.`item`",
+					Scalar("SELECT VIEW_DEFINITION FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "'"));
+			});
+		}
+
+		/// <summary>
+		/// Stands for the property grid when it opens a "..." editor: the edited property and
+		/// the dialog, which the test answers.
+		/// </summary>
+		private sealed class GridContext : ITypeDescriptorContext, IWindowsFormsEditorService
+		{
+			public object Instance { get; set; }
+			public PropertyDescriptor PropertyDescriptor { get; set; }
+			public Func<Form, DialogResult> Answer;
+			public IContainer Container { get { return null; } }
+			public object GetService(Type type) { return type == typeof(IWindowsFormsEditorService) ? this : null; }
+			public bool OnComponentChanging() { return true; }
+			public void OnComponentChanged() { }
+			public DialogResult ShowDialog(Form dialog) { return Answer(dialog); }
+			public void DropDownControl(Control control) { }
+			public void CloseDropDown() { }
+		}
+
+		[Fact]
+		public void NewTableIsMadeInTheDesignView()
+		{
+			WithConnection(hierarchy =>
+			{
+				MySqlDatabase database = ((MySqlDataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport).GetDatabase(Database);
+				NewMySqlObjectForm.CreateNewObject("made", database, GlossaryRes.Table);
+				DbObjectDocument document = (DbObjectDocument)ServiceManager.Documents.ActiveDocument;
+				DbObjectEditor editor = (DbObjectEditor)document.Views[ConfigRes.Design].Control;
+				DbTable table = (DbTable)editor.LocalObject;
+
+				// the Columns "..." dialog adds two columns of the table's column type
+				GridContext grid = new GridContext { Instance = table, PropertyDescriptor = TypeDescriptor.GetProperties(table)["Columns"] };
+				grid.Answer = dialog =>
+				{
+					MethodInfo create = dialog.GetType().GetMethod("CreateInstance", BindingFlags.NonPublic | BindingFlags.Instance);
+					MySqlColumn id = Assert.IsType<MySqlColumn>(create.Invoke(dialog, new object[] { typeof(DbObject) }));
+					MySqlColumn label = (MySqlColumn)create.Invoke(dialog, new object[] { typeof(DbObject) });
+					id.Name = "id";
+					id.DataType = "INT";
+					id.Nullable = false;
+					label.Name = "label";
+					label.DataType = "VARCHAR(30)";
+					dialog.GetType().GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, new object[] { id, label });
+					return DialogResult.OK;
+				};
+				UITypeEditor columnsEditor = (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
+				grid.PropertyDescriptor.SetValue(table, columnsEditor.EditValue(grid, grid, table.Columns));
+				typeof(DbObjectEditor).GetMethod("OnDbObjectChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, null);
+
+				Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
+				Assert.Equal("id,label", Scalar("SELECT GROUP_CONCAT(COLUMN_NAME ORDER BY ORDINAL_POSITION) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'made'"));
+				Assert.NotNull(Child(hierarchy, Child(hierarchy, null, "Tables"), "made"));
+				Assert.Contains("CREATE TABLE `made`", document.Text);
 			});
 		}
 	}

@@ -11,6 +11,7 @@ namespace JallaRel.DbTools.DbObjects
 		private bool nullable = true;
 		private string defaultValue;
 		private string comment = string.Empty;
+		private DbColumn original;
 
 		public DbColumn(string name, DbObject ownerObject, IDataConnectionSupport connectionSupport)
 			: base(name, ownerObject == null ? string.Empty : ownerObject.Owner, connectionSupport)
@@ -50,6 +51,37 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			get { return comment; }
 			set { comment = value; }
+		}
+
+		/// <summary>
+		/// The column of the table on the server that this working copy was made from; null for
+		/// a new column.
+		/// </summary>
+		[System.ComponentModel.Browsable(false)]
+		public DbColumn Original
+		{
+			get { return original; }
+			set { original = value; }
+		}
+
+		/// <summary>
+		/// The column as written in CREATE TABLE and ALTER TABLE: name, type and attributes.
+		/// </summary>
+		public virtual string GetDefinition()
+		{
+			string text = MySqlNameConverter.Instance.Validate(Name) + " " + dataType;
+			if (!nullable)
+				text += " NOT NULL";
+			if (defaultValue != null && defaultValue.Length > 0)
+				text += " DEFAULT " + defaultValue;
+			if (comment != null && comment.Length > 0)
+				text += " COMMENT '" + MySqlNameConverter.Instance.DoubleStringQuote(comment) + "'";
+			return text;
+		}
+
+		public override string GetDdlText(object options)
+		{
+			return string.Format("ALTER TABLE {0} ADD COLUMN {1}", ownerObject.FullName, GetDefinition());
 		}
 
 		protected override string GetCollectionName()

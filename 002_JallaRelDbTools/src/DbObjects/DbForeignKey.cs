@@ -9,6 +9,7 @@ namespace JallaRel.DbTools.DbObjects
 	{
 		private string referencedOwner = string.Empty;
 		private string referencedTable = string.Empty;
+		private string referencedColumns = string.Empty;
 
 		public DbForeignKey(string name, DbObject ownerObject, IDataConnectionSupport connectionSupport)
 			: base(name, ownerObject, connectionSupport)
@@ -30,6 +31,26 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			get { return referencedTable; }
 			set { referencedTable = value; }
+		}
+
+		/// <summary>
+		/// The referenced columns by name, separated by commas.
+		/// </summary>
+		public string ReferencedColumns
+		{
+			get { return referencedColumns; }
+			set { referencedColumns = value == null ? string.Empty : value; }
+		}
+
+		public override string GetDefinition()
+		{
+			string columnList = string.Empty;
+			foreach (string part in referencedColumns.Split(','))
+				if (part.Trim().Length > 0)
+					columnList += (columnList.Length > 0 ? ", " : string.Empty) + MySqlNameConverter.Instance.Validate(part.Trim());
+			string key = Name.Length > 0 ? "CONSTRAINT " + MySqlNameConverter.Instance.Validate(Name) + " " : string.Empty;
+			return key + "FOREIGN KEY (" + JoinNames(columns, true) + ") REFERENCES " +
+				MySqlNameConverter.Instance.Build(referencedOwner.Length > 0 ? referencedOwner : Owner, referencedTable) + " (" + columnList + ")";
 		}
 
 		protected override string GetCollectionName()

@@ -28,6 +28,7 @@ namespace JallaRel.DbTools.DbObjects
 			get { return ownerObject == null ? MySqlNameConverter.Instance.Validate(Name) : ownerObject.FullName + "." + MySqlNameConverter.Instance.Validate(Name); }
 		}
 
+		[System.ComponentModel.Browsable(false)]
 		public DbObjectCollection Columns
 		{
 			get { return columns; }
@@ -37,6 +38,55 @@ namespace JallaRel.DbTools.DbObjects
 		{
 			get { return isUnique; }
 			set { isUnique = value; }
+		}
+
+		/// <summary>
+		/// The indexed columns by name, separated by commas, as the design view edits them.
+		/// </summary>
+		public string ColumnNames
+		{
+			get { return JoinNames(columns, false); }
+			set
+			{
+				DbTable table = ownerObject as DbTable;
+				columns.Clear();
+				foreach (string part in (value == null ? string.Empty : value).Split(','))
+				{
+					string columnName = part.Trim();
+					if (columnName.Length == 0)
+						continue;
+					DbObject column = table == null ? null : table.Columns[columnName];
+					columns.Add(column != null ? column : new DbColumn(columnName, ownerObject, connectionSupport));
+				}
+			}
+		}
+
+		/// <summary>
+		/// The names of the objects, quoted when asked for, separated by commas.
+		/// </summary>
+		protected static string JoinNames(System.Collections.IEnumerable objects, bool quoted)
+		{
+			System.Text.StringBuilder text = new System.Text.StringBuilder();
+			foreach (DbObject item in objects)
+			{
+				if (text.Length > 0)
+					text.Append(", ");
+				text.Append(quoted ? MySqlNameConverter.Instance.Validate(item.Name) : item.Name);
+			}
+			return text.ToString();
+		}
+
+		/// <summary>
+		/// The index as written after ADD in ALTER TABLE.
+		/// </summary>
+		public virtual string GetDefinition()
+		{
+			return (isUnique ? "UNIQUE INDEX " : "INDEX ") + MySqlNameConverter.Instance.Validate(Name) + " (" + JoinNames(columns, true) + ")";
+		}
+
+		public override string GetDdlText(object options)
+		{
+			return string.Format("ALTER TABLE {0} ADD {1}", ownerObject.FullName, GetDefinition());
 		}
 
 		protected override string GetCollectionName()

@@ -35,6 +35,7 @@ namespace JallaRel.DbTools.DbObjects
 			set { owner = value; }
 		}
 
+		[System.ComponentModel.Browsable(false)]
 		public virtual DbObject OwnerObject
 		{
 			get { return ownerObject; }
@@ -51,6 +52,7 @@ namespace JallaRel.DbTools.DbObjects
 			get { return name; }
 		}
 
+		[System.ComponentModel.Browsable(false)]
 		public IDataConnectionSupport ConnectionSupport
 		{
 			get { return connectionSupport; }

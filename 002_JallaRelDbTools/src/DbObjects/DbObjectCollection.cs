@@ -13,6 +13,7 @@ namespace JallaRel.DbTools.DbObjects
 	/// A named folder of objects (Tables, Views, Columns...). Its items are loaded once by its
 	/// handler and kept until a forced reload.
 	/// </summary>
+	[System.ComponentModel.Editor(typeof(DbObjectCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
 	public class DbObjectCollection : CollectionBase, IContainerObject
 	{
 		private string name;

@@ -151,6 +151,13 @@ namespace JallaRel.DbTools.DbObjects
 		/// </summary>
 		public virtual string GetCurrentDdlText()
 		{
+			// a changed table shows the ALTER TABLE that saving runs
+			if (localObject is DbTable && !localObject.IsNotCreated)
+			{
+				string alterText = ((DbTable)localObject).GetAlterText((DbTable)originalObject);
+				if (alterText.Length > 0)
+					return alterText;
+			}
 			return localObject == null ? string.Empty : localObject.GetDdlText(null);
 		}
 
@@ -169,7 +176,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// <summary>
 		/// Puts the working copy on the server: a new object is created; an existing one is
 		/// dropped and created again from the new DDL (and created from its old DDL again when
-		/// that fails). Tables are not recreated, which would lose their rows. Returns true when
+		/// that fails). Tables are altered, not recreated, which would lose their rows. Returns true when
 		/// the object's node has to be placed again (it was renamed or created).
 		/// </summary>
 		public virtual bool ApplyChanges()
@@ -177,6 +184,16 @@ namespace JallaRel.DbTools.DbObjects
 			if (localObject == null)
 				return false;
 			IDataConnectionSupport support = localObject.ConnectionSupport;
+			if (!localObject.IsNotCreated && originalObject is DbTable)
+			{
+				string alterText = ((DbTable)localObject).GetAlterText((DbTable)originalObject);
+				if (alterText.Length == 0)
+					return false;
+				support.ExecuteNonQuery(alterText);
+				bool tableRenamed = originalObject.FullName != localObject.FullName;
+				localObject.CopyTo(originalObject);
+				return tableRenamed;
+			}
 			string newDdl = localObject.GetDdlText(null);
 			if (localObject.IsNotCreated)
 			{
@@ -188,8 +205,6 @@ namespace JallaRel.DbTools.DbObjects
 			string oldDdl = originalObject.GetDdlText(null);
 			if (oldDdl == newDdl)
 				return false;
-			if (originalObject is IDbTable)
-				throw new DbToolsException(string.Format(SR.ObjectModification, originalObject.FullName));
 
 			bool renamed = originalObject.FullName != localObject.FullName;
 			support.ExecuteNonQuery(originalObject.GetDropText(null));

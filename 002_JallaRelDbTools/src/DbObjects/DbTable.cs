@@ -59,6 +59,82 @@ namespace JallaRel.DbTools.DbObjects
 			get { return true; }
 		}
 
+		/// <summary>
+		/// A working copy with copies of the columns and indexes, which the design view changes
+		/// without touching the table.
+		/// </summary>
+		public override DbObject Clone()
+		{
+			DbTable copy = (DbTable)base.Clone();
+			copy.columns = CopyItems(columns, copy);
+			copy.indexes = CopyItems(indexes, copy);
+			return copy;
+		}
+
+		private DbObjectCollection CopyItems(DbObjectCollection items, DbTable copy)
+		{
+			if (!isNotCreated)
+				items.CreateChildren(null, null, false, SchemaType.None, null);
+			DbObjectCollection result = new DbObjectCollection(items.Name, items.DbObjectTypeName, copy, null);
+			foreach (DbObject item in items)
+			{
+				DbObject itemCopy = item.Clone();
+				itemCopy.OwnerObject = copy;
+				if (itemCopy is DbColumn && !item.IsNotCreated)
+					((DbColumn)itemCopy).Original = (DbColumn)item;
+				result.Add(itemCopy);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Takes the working copy's properties; the folders are read again from the server.
+		/// </summary>
+		public override void CopyTo(DbObject target)
+		{
+			DbTable table = target as DbTable;
+			if (table == null || table == this)
+			{
+				base.CopyTo(target);
+				return;
+			}
+			DbObjectCollection[] folders = { table.columns, table.indexes, table.constraints, table.triggers };
+			base.CopyTo(target);
+			table.columns = folders[0];
+			table.indexes = folders[1];
+			table.constraints = folders[2];
+			table.triggers = folders[3];
+			table.ClearChildren();
+		}
+
+		/// <summary>
+		/// The ALTER TABLE that turns the table on the server (original) into this working copy:
+		/// dropped, added and changed columns and a new name; empty when nothing changed.
+		/// </summary>
+		public virtual string GetAlterText(DbTable original)
+		{
+			ArrayList changes = new ArrayList();
+			ArrayList kept = new ArrayList();
+			foreach (DbColumn column in columns)
+				if (column.Original != null)
+					kept.Add(column.Original);
+			foreach (DbColumn column in original.Columns)
+				if (!kept.Contains(column))
+					changes.Add("DROP COLUMN " + MySqlNameConverter.Instance.Validate(column.Name));
+			foreach (DbColumn column in columns)
+			{
+				if (column.Original == null)
+					changes.Add("ADD COLUMN " + column.GetDefinition());
+				else if (column.GetDefinition() != column.Original.GetDefinition())
+					changes.Add("CHANGE COLUMN " + MySqlNameConverter.Instance.Validate(column.Original.Name) + " " + column.GetDefinition());
+			}
+			if (original.FullName != FullName)
+				changes.Add("RENAME TO " + FullName);
+			if (changes.Count == 0)
+				return string.Empty;
+			return "ALTER TABLE " + original.FullName + "\r\n\t" + string.Join(",\r\n\t", (string[])changes.ToArray(typeof(string))) + ";";
+		}
+
 		public abstract DbColumn CreateColumn();
 
 		public abstract DbIndex CreateIndex();

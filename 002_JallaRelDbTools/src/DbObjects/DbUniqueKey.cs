@@ -26,6 +26,13 @@ namespace JallaRel.DbTools.DbObjects
 			set { isPrimary = value; }
 		}
 
+		public override string GetDefinition()
+		{
+			if (isPrimary)
+				return "PRIMARY KEY (" + JoinNames(columns, true) + ")";
+			return "UNIQUE KEY " + MySqlNameConverter.Instance.Validate(Name) + " (" + JoinNames(columns, true) + ")";
+		}
+
 		protected override string GetCollectionName()
 		{
 			return "Constraints";

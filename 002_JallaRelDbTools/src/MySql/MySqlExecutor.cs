@@ -26,6 +26,8 @@ namespace JallaRel.DbTools.MySql
         {
             string drop = string.Empty;
             bool needRestore = false;
+            // the old text is read before the drop, while the object is still there
+            string oldDdl = dbObject == null ? null : dbObject.GetDdlText(null);
 
             if (dbObject != null)
                 drop = dbObject.GetDropText(null);
@@ -49,7 +51,7 @@ namespace JallaRel.DbTools.MySql
                     throw;
                 try
                 {
-                    ConnectionSupport.ExecuteNonQuery(dbObject.GetDdlText(null));
+                    ConnectionSupport.ExecuteNonQuery(oldDdl);
                     needRestore = false;
                 }
                 catch (DbException ex)
@@ -57,7 +59,7 @@ namespace JallaRel.DbTools.MySql
                     // If restoring also fails, the old DDL is opened in a new script window so it
                     // is not lost, and the error is shown.
                     SqlDocument doc = (SqlDocument)ServiceManager.Documents.CreateDocument(dbObject.FullName + ".sql", ConnectionSupport.Provider, ConfigRes.Text, true, null, null);
-                    doc.Sql = dbObject.GetDdlText(null);
+                    doc.Sql = oldDdl;
                     ServiceManager.Windows.CreateDocumentWindow(doc);
                     doc.Window.Activate();
                     ServiceManager.Messages.ShowError(ServiceManager.MainWindow, String.Format(MySqlSR.RestoreFailed, dbObject.FullName, ex.Message));

@@ -19,5 +19,10 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			get { return isAutoIncrement; }
 			set { isAutoIncrement = value; }
 		}
+
+		public override string GetDefinition()
+		{
+			return isAutoIncrement ? base.GetDefinition() + " AUTO_INCREMENT" : base.GetDefinition();
+		}
 	}
 }

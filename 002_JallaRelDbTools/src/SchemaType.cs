@@ -1,32 +1,33 @@
 namespace JallaRel.DbTools
 {
 	/// <summary>
-	/// Which objects a connection shows and how they are grouped. The values carry the names
-	/// the several parts of the product use for the same choice: None/Default (only the
-	/// connection's own schema), GroupedAll/Full/Subset (all schemata, each with its folders)
-	/// and AllObjects (all objects, not grouped by schema).
+	/// Which objects a connection shows and how they are grouped. Names that stand for the same
+	/// choice share a value: None/Default (only the connection's own schema); GroupedAll (all
+	/// schemata, grouped: the connection support turns it into AllObjects, as only Full keeps the
+	/// grouping); Full (one schema with its folders, where a new schema has no node);
+	/// AllObjects/Subset (all schemata listed, each with its folders).
 	/// </summary>
 	public enum SchemaType
 	{
 		None = 0,
 		Default = 0,
 		GroupedAll = 1,
-		Full = 1,
-		Subset = 1,
-		AllObjects = 2,
-		Owned = 3,
-		Own = 3,
-		CurrentSchema = 3,
-		Temporal = 4,
-		All = 5,
-		AllSchemata = 5,
-		System = 6,
-		SecondarySchema = 7,
-		Collection = 8,
-		Relational = 9,
-		Simple = 10,
-		NonSchemaSpecific = 11,
-		Other = 12,
-		NotSupported = 13
+		Full = 2,
+		AllObjects = 3,
+		Subset = 3,
+		Owned = 4,
+		Own = 4,
+		CurrentSchema = 4,
+		Temporal = 5,
+		All = 6,
+		AllSchemata = 6,
+		System = 7,
+		SecondarySchema = 8,
+		Collection = 9,
+		Relational = 10,
+		Simple = 11,
+		NonSchemaSpecific = 12,
+		Other = 13,
+		NotSupported = 14
 	}
 }

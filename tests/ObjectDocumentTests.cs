@@ -12,6 +12,7 @@ using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.DbObjects.MySql;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Wizards;
 using MyDeveloper.Tests;
 using Xunit;
 
@@ -186,6 +187,31 @@ namespace Tests
 				Assert.Equal("id,label", Scalar("SELECT GROUP_CONCAT(COLUMN_NAME ORDER BY ORDINAL_POSITION) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'made'"));
 				Assert.NotNull(Child(hierarchy, Child(hierarchy, null, "Tables"), "made"));
 				Assert.Contains("CREATE TABLE `made`", document.Text);
+			});
+		}
+
+		[Fact]
+		public void DdlScriptRunsBackOnAnEmptyDatabase()
+		{
+			WithConnection(hierarchy =>
+			{
+				ProgramFixture.Execute("CREATE TABLE " + Database + ".tag (item_id INT)");
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".count_items() BEGIN SELECT COUNT(*) FROM item; END");
+				ProgramFixture.Execute("CREATE TRIGGER " + Database + ".item_tag AFTER INSERT ON " + Database + ".item FOR EACH ROW INSERT INTO tag VALUES (NEW.id)");
+				IDataConnectionSupport support = ServiceManager.Connections.CurrentConnection.ConnectionSupport;
+				IDdlGenerator generator = (IDdlGenerator)support.Factory.CreateObject("DdlGenerator");
+				generator.ConnectionSupport = support;
+				generator.AnalyseDependencies = true;
+				generator.AddObjectInfo(Database, null, (string[])null);
+				string script = generator.GenerateDDL().Script;
+
+				ProgramFixture.Execute("DROP DATABASE " + Database);
+				ProgramFixture.Execute("CREATE DATABASE " + Database);
+				foreach (SqlStatement statement in new SqlScript(script).Statements)
+					support.ExecuteNonQuery(statement.Text);
+				Assert.Equal("5", Scalar("SELECT (SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA = '" + Database + "') + " +
+					"(SELECT COUNT(*) FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = '" + Database + "') + " +
+					"(SELECT COUNT(*) FROM information_schema.TRIGGERS WHERE TRIGGER_SCHEMA = '" + Database + "')"));
 			});
 		}
 	}

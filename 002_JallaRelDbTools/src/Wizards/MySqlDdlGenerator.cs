@@ -93,11 +93,15 @@ namespace JallaRel.DbTools.Wizards
 		protected override ArrayList SortByDependencies(System.Collections.IDictionary objectsByTypes)
 		{
 			ArrayList result = new ArrayList();
-			// Keeps the hashtable order, so no real dependency order is applied.
+			// Tables come before the views, routines and triggers that use them; other groups follow.
+			ArrayList groupNames = new ArrayList(new string[] { "User", "Table", "View", "Function", "Procedure", "Trigger", "Event" });
 			foreach(DictionaryEntry o in objectsByTypes)
+				if(!groupNames.Contains(o.Key))
+					groupNames.Add(o.Key);
+			foreach(string groupName in groupNames)
 			{
-				string groupName = o.Key as string;
-				result.AddRange(objectsByTypes[groupName] as ICollection);
+				if(objectsByTypes.Contains(groupName))
+					result.AddRange(objectsByTypes[groupName] as ICollection);
 			}
 			return result;
 		}

@@ -214,5 +214,105 @@ namespace Tests
 					"(SELECT COUNT(*) FROM information_schema.TRIGGERS WHERE TRIGGER_SCHEMA = '" + Database + "')"));
 			});
 		}
+
+		/// <summary>
+		/// Runs the call while a timer answers the modal window it opens (once).
+		/// </summary>
+		private static void AnswerDialog(Action<Form> answer, Action call)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 250 };
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+				if (top == null)
+					return;
+				timer.Stop();
+				answer(top);
+			};
+			timer.Start();
+			try
+			{
+				call();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+		}
+
+		/// <summary>Clicks the node's context menu item with the text.</summary>
+		private static void ClickMenu(IHierarchy hierarchy, INode node, string text)
+		{
+			System.Collections.ArrayList items = new System.Collections.ArrayList();
+			node.GetContextMenuItems(items);
+			((MenuItem)items.Cast<MenuItem>().Single(i => i.Text == text)).PerformClick();
+		}
+
+		[Fact]
+		public void ViewIsDuplicatedThroughItsDdl()
+		{
+			WithConnection(hierarchy =>
+			{
+				INode views = Child(hierarchy, null, "Views");
+				AnswerDialog(form =>
+				{
+					Assert.Contains("`item_view_copy`", form.Controls.Cast<Control>().First(c => c.Name == "edDdlText").Text);
+					((Button)form.AcceptButton).PerformClick();
+				}, () => ClickMenu(hierarchy, Child(hierarchy, views, "item_view"), SR.Duplicate));
+				Assert.Equal("1", Scalar("SELECT COUNT(*) FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'item_view_copy'"));
+			});
+		}
+
+		private static PropertyGrid Grid(Control parent)
+		{
+			return parent.Controls.OfType<PropertyGrid>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Grid).FirstOrDefault(g => g != null);
+		}
+
+		[Fact]
+		public void NewDatabaseShowsAtOnceAndIsEdited()
+		{
+			const string name = "objdoc_new";
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString(null);
+					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+					try
+					{
+						connection.SavePassword = true;
+						connection.ShowAllObjects = true;
+						connection.Open();
+						IHierarchy hierarchy = connection.GetNestedHierarchy();
+						hierarchy.GetChildren(null);
+						AnswerDialog(form =>
+						{
+							((MySqlDatabase)Grid(form).SelectedObject).Name = name;
+							((Button)form.AcceptButton).PerformClick();
+						}, () => ((MySqlDataConnectionSupport)support).CreateDatabase());
+						INode node = Child(hierarchy, null, name);
+						Assert.NotNull(node);
+
+						AnswerDialog(form =>
+						{
+							((MySqlDatabase)Grid(form).SelectedObject).CharacterSet = "latin2";
+							((Button)form.AcceptButton).PerformClick();
+						}, () => ClickMenu(hierarchy, node, MySqlSR.DatabaseEdit));
+						Assert.Equal("latin2", Scalar("SELECT DEFAULT_CHARACTER_SET_NAME FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = '" + name + "'"));
+					}
+					finally
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+			}
+			finally
+			{
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
+			}
+		}
 	}
 }

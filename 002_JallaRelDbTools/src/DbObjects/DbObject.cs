@@ -116,6 +116,15 @@ namespace JallaRel.DbTools.DbObjects
 			return string.Empty;
 		}
 
+		/// <summary>
+		/// The statement that turns the object on the server (original) into this working copy,
+		/// empty when nothing changed; null for objects that are dropped and created again.
+		/// </summary>
+		public virtual string GetAlterText(DbObject original)
+		{
+			return null;
+		}
+
 		public virtual string GetDropText(object options)
 		{
 			return string.Format("DROP {0} {1}", ObjectType.ToUpper(), FullName);

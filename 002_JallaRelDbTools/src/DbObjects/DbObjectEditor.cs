@@ -151,13 +151,10 @@ namespace JallaRel.DbTools.DbObjects
 		/// </summary>
 		public virtual string GetCurrentDdlText()
 		{
-			// a changed table shows the ALTER TABLE that saving runs
-			if (localObject is DbTable && !localObject.IsNotCreated)
-			{
-				string alterText = ((DbTable)localObject).GetAlterText((DbTable)originalObject);
-				if (alterText.Length > 0)
-					return alterText;
-			}
+			// a changed table or database shows the ALTER TABLE that saving runs
+			string alterText = localObject == null || localObject.IsNotCreated ? null : localObject.GetAlterText(originalObject);
+			if (alterText != null && alterText.Length > 0)
+				return alterText;
 			return localObject == null ? string.Empty : localObject.GetDdlText(null);
 		}
 
@@ -176,7 +173,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// <summary>
 		/// Puts the working copy on the server: a new object is created; an existing one is
 		/// dropped and created again from the new DDL (and created from its old DDL again when
-		/// that fails). Tables are altered, not recreated, which would lose their rows. Returns true when
+		/// that fails). Tables and databases are altered, not recreated, which would lose their rows. Returns true when
 		/// the object's node has to be placed again (it was renamed or created).
 		/// </summary>
 		public virtual bool ApplyChanges()
@@ -184,9 +181,9 @@ namespace JallaRel.DbTools.DbObjects
 			if (localObject == null)
 				return false;
 			IDataConnectionSupport support = localObject.ConnectionSupport;
-			if (!localObject.IsNotCreated && originalObject is DbTable)
+			string alterText = localObject.IsNotCreated ? null : localObject.GetAlterText(originalObject);
+			if (alterText != null)
 			{
-				string alterText = ((DbTable)localObject).GetAlterText((DbTable)originalObject);
 				if (alterText.Length == 0)
 					return false;
 				support.ExecuteNonQuery(alterText);

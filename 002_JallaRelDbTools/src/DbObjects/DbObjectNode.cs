@@ -128,15 +128,32 @@ namespace JallaRel.DbTools.DbObjects
 		}
 
 		/// <summary>
-		/// Opens an editor for a copy of the object named "&lt;name&gt;_copy".
+		/// Shows the DDL of a copy of the object named "&lt;name&gt;_copy"; OK runs it and the
+		/// copy shows in the tree.
 		/// </summary>
 		protected virtual void Duplicate()
 		{
 			DbObject dbObject = GetDbObject();
 			CheckObjectValid();
 			dbObject.Describe(false);
-			DbObject copy = dbObject.Duplicate(dbObject.Owner, dbObject.Name + "_copy");
-			DocumentUtils.EditObject(null, copy);
+			string ddl = dbObject.GetDdlText(null);
+			string newName = dbObject.Name + "_copy";
+			int index = ddl.IndexOf("`" + dbObject.Name + "`");
+			if (index < 0)
+				index = ddl.IndexOf(dbObject.Name) - 1;
+			if (index >= -1)
+				ddl = ddl.Substring(0, index + 1) + newName + ddl.Substring(index + 1 + dbObject.Name.Length);
+			using (DuplicateDdlForm form = new DuplicateDdlForm(ddl, new CreateNewObject(CreateDuplicate), dbObject.ConnectionSupport.Factory))
+			{
+				if (form.ShowDialog(ServiceManager.MainWindow) == DialogResult.OK && ParentHierarchy != null)
+					ParentHierarchy.StartRefresh(ParentNode);
+			}
+		}
+
+		private void CreateDuplicate(string ddlText)
+		{
+			MiscUtils.AddSqlToOutput(null, ddlText, false);
+			GetDbObject().ConnectionSupport.ExecuteNonQuery(ddlText);
 		}
 
 		#endregion

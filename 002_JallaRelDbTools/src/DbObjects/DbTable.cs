@@ -111,8 +111,9 @@ namespace JallaRel.DbTools.DbObjects
 		/// The ALTER TABLE that turns the table on the server (original) into this working copy:
 		/// dropped, added and changed columns and a new name; empty when nothing changed.
 		/// </summary>
-		public virtual string GetAlterText(DbTable original)
+		public override string GetAlterText(DbObject originalObject)
 		{
+			DbTable original = (DbTable)originalObject;
 			ArrayList changes = new ArrayList();
 			ArrayList kept = new ArrayList();
 			foreach (DbColumn column in columns)

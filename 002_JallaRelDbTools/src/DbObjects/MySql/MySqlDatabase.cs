@@ -126,6 +126,20 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			return ddl;
 		}
 
+		/// <summary>
+		/// ALTER DATABASE with the character set and collation changed in the editor.
+		/// </summary>
+		public override string GetAlterText(DbObject originalObject)
+		{
+			MySqlDatabase original = (MySqlDatabase)originalObject;
+			string ddl = string.Empty;
+			if (characterSet != null && characterSet.Trim().Length > 0 && characterSet != original.characterSet)
+				ddl += " CHARACTER SET " + MySqlNameConverter.Instance.Validate(characterSet.Trim());
+			if (collation != null && collation.Trim().Length > 0 && collation != original.collation)
+				ddl += " COLLATE " + MySqlNameConverter.Instance.Validate(collation.Trim());
+			return ddl.Length == 0 ? string.Empty : "ALTER DATABASE " + original.FullName + ddl;
+		}
+
 		public override string GetDropText(object options)
 		{
 			return "DROP DATABASE " + FullName;

@@ -106,6 +106,9 @@ namespace JallaRel.DbTools
 			if (dbObject == null)
 				return null;
 			string moniker = GenerateObjectMoniker(dbObject);
+			// source objects are edited in their text
+			if (dbObject is DbSourceObject && view == ConfigRes.Design)
+				view = ConfigRes.Text;
 			IDocument document = ServiceManager.Documents.FindDocument(moniker);
 			if (document == null)
 			{

@@ -125,14 +125,14 @@ namespace JallaRel.DbTools.DbObjects
 
 		/// <summary>
 		/// Reads all properties of the object from the server (the editor may have shown a
-		/// partial description).
+		/// partial description). A partial description reads them all in this model, so the
+		/// working copy has them already and keeps the user's changes.
 		/// </summary>
 		public virtual void FullDescribeObject()
 		{
 			if (originalObject == null || originalObject.IsNotCreated)
 				return;
-			originalObject.Describe(true);
-			Reload(originalObject);
+			originalObject.Describe(false);
 		}
 
 		/// <summary>

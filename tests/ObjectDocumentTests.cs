@@ -181,7 +181,6 @@ namespace Tests
 				};
 				UITypeEditor columnsEditor = (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
 				grid.PropertyDescriptor.SetValue(table, columnsEditor.EditValue(grid, grid, table.Columns));
-				typeof(DbObjectEditor).GetMethod("OnDbObjectChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, null);
 
 				Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
 				Assert.Equal("id,label", Scalar("SELECT GROUP_CONCAT(COLUMN_NAME ORDER BY ORDINAL_POSITION) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'made'"));

@@ -180,6 +180,32 @@ namespace JallaRel.DbTools.DbObjects
 			loaded = false;
 		}
 
+		/// <summary>
+		/// Raised when items were added or removed.
+		/// </summary>
+		public event EventHandler Changed;
+
+		private void OnChanged()
+		{
+			if (Changed != null)
+				Changed(this, EventArgs.Empty);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			OnChanged();
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			OnChanged();
+		}
+
+		protected override void OnClearComplete()
+		{
+			OnChanged();
+		}
+
 		public override string ToString()
 		{
 			return name;

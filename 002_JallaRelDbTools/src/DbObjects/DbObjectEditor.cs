@@ -115,6 +115,13 @@ namespace JallaRel.DbTools.DbObjects
 			{
 				originalObject = (DbObject)dbObject;
 				localObject = originalObject == null ? null : (DbObject)originalObject.Clone();
+				// the "..." dialogs of a table change its copied columns and indexes in place
+				DbTable table = localObject as DbTable;
+				if (table != null)
+				{
+					table.Columns.Changed += new EventHandler(Collection_Changed);
+					table.Indexes.Changed += new EventHandler(Collection_Changed);
+				}
 				propertyGrid.SelectedObject = localObject;
 			}
 			finally
@@ -222,6 +229,11 @@ namespace JallaRel.DbTools.DbObjects
 		#endregion
 
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+		{
+			OnDbObjectChanged();
+		}
+
+		private void Collection_Changed(object sender, EventArgs e)
 		{
 			OnDbObjectChanged();
 		}

@@ -4,8 +4,8 @@ using System.ComponentModel.Design;
 namespace JallaRel.DbTools.DbObjects
 {
 	/// <summary>
-	/// The "..." editor of a table's columns and indexes in the design view: a new item is a
-	/// column or index of the table's own type, made by the table.
+	/// The "..." editor of a table's columns, indexes and keys in the design view: a new item is
+	/// a column or index of the table's own type, made by the table, or a unique key.
 	/// </summary>
 	internal class DbObjectCollectionEditor : CollectionEditor
 	{
@@ -23,7 +23,16 @@ namespace JallaRel.DbTools.DbObjects
 			DbTable table = collection == null ? null : collection.OwnerObject as DbTable;
 			if (table == null)
 				return base.CreateInstance(itemType);
-			DbObject item = collection.DbObjectTypeName == "Index" ? (DbObject)table.CreateIndex() : table.CreateColumn();
+			DbObject item;
+			if (collection.DbObjectTypeName == "Column")
+				item = table.CreateColumn();
+			else if (collection.DbObjectTypeName == "Index")
+				item = table.CreateIndex();
+			else
+			{
+				item = new DbUniqueKey(string.Empty, table, table.ConnectionSupport);
+				item.IsNotCreated = true;
+			}
 			// the names of items added in the open dialog are not in the collection yet
 			item.Name = collection.DbObjectTypeName.ToLower() + (collection.Count + ++created);
 			return item;

@@ -115,12 +115,13 @@ namespace JallaRel.DbTools.DbObjects
 			{
 				originalObject = (DbObject)dbObject;
 				localObject = originalObject == null ? null : (DbObject)originalObject.Clone();
-				// the "..." dialogs of a table change its copied columns and indexes in place
+				// the "..." dialogs of a table change its copied columns, indexes and keys in place
 				DbTable table = localObject as DbTable;
 				if (table != null)
 				{
 					table.Columns.Changed += new EventHandler(Collection_Changed);
 					table.Indexes.Changed += new EventHandler(Collection_Changed);
+					table.Constraints.Changed += new EventHandler(Collection_Changed);
 				}
 				propertyGrid.SelectedObject = localObject;
 			}

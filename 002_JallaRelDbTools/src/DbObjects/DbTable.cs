@@ -60,7 +60,7 @@ namespace JallaRel.DbTools.DbObjects
 		}
 
 		/// <summary>
-		/// A working copy with copies of the columns and indexes, which the design view changes
+		/// A working copy with copies of the columns, indexes and keys, which the design view changes
 		/// without touching the table.
 		/// </summary>
 		public override DbObject Clone()
@@ -68,6 +68,7 @@ namespace JallaRel.DbTools.DbObjects
 			DbTable copy = (DbTable)base.Clone();
 			copy.columns = CopyItems(columns, copy);
 			copy.indexes = CopyItems(indexes, copy);
+			copy.constraints = CopyItems(constraints, copy);
 			return copy;
 		}
 
@@ -109,7 +110,8 @@ namespace JallaRel.DbTools.DbObjects
 
 		/// <summary>
 		/// The ALTER TABLE that turns the table on the server (original) into this working copy:
-		/// dropped, added and changed columns and a new name; empty when nothing changed.
+		/// dropped, added and changed columns, dropped and added indexes and keys and a new name;
+		/// empty when nothing changed.
 		/// </summary>
 		public override string GetAlterText(DbObject originalObject)
 		{
@@ -129,6 +131,18 @@ namespace JallaRel.DbTools.DbObjects
 				else if (column.GetDefinition() != column.Original.GetDefinition())
 					changes.Add("CHANGE COLUMN " + MySqlNameConverter.Instance.Validate(column.Original.Name) + " " + column.GetDefinition());
 			}
+			foreach (DbIndex index in original.Indexes)
+				if (indexes[index.Name] == null)
+					changes.Add("DROP INDEX " + MySqlNameConverter.Instance.Validate(index.Name));
+			foreach (DbObject key in original.Constraints)
+				if (key is DbForeignKey && constraints[key.Name] == null)
+					changes.Add("DROP FOREIGN KEY " + MySqlNameConverter.Instance.Validate(key.Name));
+			foreach (DbObject index in indexes)
+				if (index.IsNotCreated)
+					changes.Add("ADD " + ((DbIndex)index).GetDefinition());
+			foreach (DbObject key in constraints)
+				if (key.IsNotCreated && key is DbIndex)
+					changes.Add("ADD " + ((DbIndex)key).GetDefinition());
 			if (original.FullName != FullName)
 				changes.Add("RENAME TO " + FullName);
 			if (changes.Count == 0)

@@ -35,6 +35,7 @@ namespace JallaRel.DbTools.DbObjects
 			set { owner = value; }
 		}
 
+		[System.ComponentModel.Browsable(false)]
 		public virtual DbObject OwnerObject
 		{
 			get { return ownerObject; }
@@ -51,6 +52,7 @@ namespace JallaRel.DbTools.DbObjects
 			get { return name; }
 		}
 
+		[System.ComponentModel.Browsable(false)]
 		public IDataConnectionSupport ConnectionSupport
 		{
 			get { return connectionSupport; }
@@ -112,6 +114,15 @@ namespace JallaRel.DbTools.DbObjects
 		public virtual string GetDdlText(object options)
 		{
 			return string.Empty;
+		}
+
+		/// <summary>
+		/// The statement that turns the object on the server (original) into this working copy,
+		/// empty when nothing changed; null for objects that are dropped and created again.
+		/// </summary>
+		public virtual string GetAlterText(DbObject original)
+		{
+			return null;
 		}
 
 		public virtual string GetDropText(object options)

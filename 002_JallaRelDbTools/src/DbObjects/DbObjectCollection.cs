@@ -13,6 +13,7 @@ namespace JallaRel.DbTools.DbObjects
 	/// A named folder of objects (Tables, Views, Columns...). Its items are loaded once by its
 	/// handler and kept until a forced reload.
 	/// </summary>
+	[System.ComponentModel.Editor(typeof(DbObjectCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
 	public class DbObjectCollection : CollectionBase, IContainerObject
 	{
 		private string name;
@@ -177,6 +178,32 @@ namespace JallaRel.DbTools.DbObjects
 		protected override void OnClear()
 		{
 			loaded = false;
+		}
+
+		/// <summary>
+		/// Raised when items were added or removed.
+		/// </summary>
+		public event EventHandler Changed;
+
+		private void OnChanged()
+		{
+			if (Changed != null)
+				Changed(this, EventArgs.Empty);
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			OnChanged();
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			OnChanged();
+		}
+
+		protected override void OnClearComplete()
+		{
+			OnChanged();
 		}
 
 		public override string ToString()

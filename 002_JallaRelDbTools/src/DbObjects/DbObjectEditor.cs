@@ -115,6 +115,14 @@ namespace JallaRel.DbTools.DbObjects
 			{
 				originalObject = (DbObject)dbObject;
 				localObject = originalObject == null ? null : (DbObject)originalObject.Clone();
+				// the "..." dialogs of a table change its copied columns, indexes and keys in place
+				DbTable table = localObject as DbTable;
+				if (table != null)
+				{
+					table.Columns.Changed += new EventHandler(Collection_Changed);
+					table.Indexes.Changed += new EventHandler(Collection_Changed);
+					table.Constraints.Changed += new EventHandler(Collection_Changed);
+				}
 				propertyGrid.SelectedObject = localObject;
 			}
 			finally
@@ -125,14 +133,14 @@ namespace JallaRel.DbTools.DbObjects
 
 		/// <summary>
 		/// Reads all properties of the object from the server (the editor may have shown a
-		/// partial description).
+		/// partial description). A partial description reads them all in this model, so the
+		/// working copy has them already and keeps the user's changes.
 		/// </summary>
 		public virtual void FullDescribeObject()
 		{
 			if (originalObject == null || originalObject.IsNotCreated)
 				return;
-			originalObject.Describe(true);
-			Reload(originalObject);
+			originalObject.Describe(false);
 		}
 
 		/// <summary>
@@ -151,6 +159,10 @@ namespace JallaRel.DbTools.DbObjects
 		/// </summary>
 		public virtual string GetCurrentDdlText()
 		{
+			// a changed table or database shows the ALTER TABLE that saving runs
+			string alterText = localObject == null || localObject.IsNotCreated ? null : localObject.GetAlterText(originalObject);
+			if (alterText != null && alterText.Length > 0)
+				return alterText;
 			return localObject == null ? string.Empty : localObject.GetDdlText(null);
 		}
 
@@ -169,7 +181,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// <summary>
 		/// Puts the working copy on the server: a new object is created; an existing one is
 		/// dropped and created again from the new DDL (and created from its old DDL again when
-		/// that fails). Tables are not recreated, which would lose their rows. Returns true when
+		/// that fails). Tables and databases are altered, not recreated, which would lose their rows. Returns true when
 		/// the object's node has to be placed again (it was renamed or created).
 		/// </summary>
 		public virtual bool ApplyChanges()
@@ -177,6 +189,16 @@ namespace JallaRel.DbTools.DbObjects
 			if (localObject == null)
 				return false;
 			IDataConnectionSupport support = localObject.ConnectionSupport;
+			string alterText = localObject.IsNotCreated ? null : localObject.GetAlterText(originalObject);
+			if (alterText != null)
+			{
+				if (alterText.Length == 0)
+					return false;
+				support.ExecuteNonQuery(alterText);
+				bool tableRenamed = originalObject.FullName != localObject.FullName;
+				localObject.CopyTo(originalObject);
+				return tableRenamed;
+			}
 			string newDdl = localObject.GetDdlText(null);
 			if (localObject.IsNotCreated)
 			{
@@ -188,8 +210,6 @@ namespace JallaRel.DbTools.DbObjects
 			string oldDdl = originalObject.GetDdlText(null);
 			if (oldDdl == newDdl)
 				return false;
-			if (originalObject is IDbTable)
-				throw new DbToolsException(string.Format(SR.ObjectModification, originalObject.FullName));
 
 			bool renamed = originalObject.FullName != localObject.FullName;
 			support.ExecuteNonQuery(originalObject.GetDropText(null));
@@ -210,6 +230,11 @@ namespace JallaRel.DbTools.DbObjects
 		#endregion
 
 		private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+		{
+			OnDbObjectChanged();
+		}
+
+		private void Collection_Changed(object sender, EventArgs e)
 		{
 			OnDbObjectChanged();
 		}

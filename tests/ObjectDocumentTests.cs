@@ -1,0 +1,317 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing.Design;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.DbObjects.MySql;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Wizards;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Object documents opened from the Database Explorer: the text view of a view saved to the
+	/// server, a faulty text that leaves the object as it was, and a new table made in the design
+	/// view.
+	/// </summary>
+	[Collection("Program")]
+	public class ObjectDocumentTests
+	{
+		private const string Database = "objdoc_test";
+		private readonly ProgramFixture program;
+
+		public ObjectDocumentTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		{
+			return hierarchy.GetChildren(parent).Cast<INode>().FirstOrDefault(n => n.Text == text);
+		}
+
+		private static string Scalar(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return Convert.ToString(command.ExecuteScalar());
+			}
+		}
+
+		/// <summary>
+		/// Runs the call with a connection to the test database open in the explorer.
+		/// </summary>
+		private void WithConnection(Action<IHierarchy> call)
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".item (id INT PRIMARY KEY, name VARCHAR(20))");
+			ProgramFixture.Execute("CREATE VIEW " + Database + ".item_view AS SELECT id FROM " + Database + ".item");
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString(Database);
+					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+					try
+					{
+						connection.SavePassword = true;
+						connection.Open();
+						call(connection.GetNestedHierarchy());
+					}
+					finally
+					{
+						foreach (IDocument d in ServiceManager.Documents.Cast<IDocument>().Where(d => d is DbObjectDocument).ToList()) ServiceManager.Documents.CloseDocument(d, SaveChanges.No);
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+			}
+			finally
+			{
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		/// <summary>Opens the object of the node as a double-click does.</summary>
+		private static DbObjectDocument Open(INode node)
+		{
+			((Node)node).OnDoubleClick();
+			DbObjectDocument document = ServiceManager.Documents.ActiveDocument as DbObjectDocument;
+			Assert.NotNull(document);
+			return document;
+		}
+
+		[Fact]
+		public void ViewTextIsSavedToTheServer()
+		{
+			WithConnection(hierarchy =>
+			{
+				INode view = Child(hierarchy, Child(hierarchy, null, "Views"), "item_view");
+				DbObjectDocument document = Open(view);
+				IDocumentView text = document.Views[ConfigRes.Text];
+				Assert.True(text.Visible);
+				document.Window.ActiveView = text;
+				Assert.Contains("select", document.Text.ToLower());
+
+				document.TextEditor.Text = "CREATE VIEW item_view AS SELECT id, name FROM item";
+				Assert.True(document.Modified);
+				Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
+				Assert.False(document.Modified);
+				Assert.Contains("`name`", Scalar("SELECT VIEW_DEFINITION FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "'"));
+			});
+		}
+
+		[Fact]
+		public void FaultyTextLeavesTheObjectAsItWas()
+		{
+			WithConnection(hierarchy =>
+			{
+				DbObjectDocument document = Open(Child(hierarchy, Child(hierarchy, null, "Views"), "item_view"));
+				document.Window.ActiveView = document.Views[ConfigRes.Text];
+				document.TextEditor.Text = "CREATE VIEW item_view AS SELEC id FROM item";
+				Assert.False(ServiceManager.Documents.SaveDocument(document, false, null));
+				Assert.True(document.Modified);
+
+				IToolWindow window = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+				ListViewItem item = ((ErrorListControl)window.HostedControl).List.Items.Cast<ListViewItem>().Single();
+				Assert.Contains("SQL syntax", item.SubItems[2].Text);
+				Assert.Equal("select `objdoc_test`.`item`.`id` AS `id` from `objdoc_test`.`item`",
+					Scalar("SELECT VIEW_DEFINITION FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "'"));
+			});
+		}
+
+		/// <summary>
+		/// Stands for the property grid when it opens a "..." editor: the edited property and
+		/// the dialog, which the test answers.
+		/// </summary>
+		private sealed class GridContext : ITypeDescriptorContext, IWindowsFormsEditorService
+		{
+			public object Instance { get; set; }
+			public PropertyDescriptor PropertyDescriptor { get; set; }
+			public Func<Form, DialogResult> Answer;
+			public IContainer Container { get { return null; } }
+			public object GetService(Type type) { return type == typeof(IWindowsFormsEditorService) ? this : null; }
+			public bool OnComponentChanging() { return true; }
+			public void OnComponentChanged() { }
+			public DialogResult ShowDialog(Form dialog) { return Answer(dialog); }
+			public void DropDownControl(Control control) { }
+			public void CloseDropDown() { }
+		}
+
+		[Fact]
+		public void NewTableIsMadeInTheDesignView()
+		{
+			WithConnection(hierarchy =>
+			{
+				MySqlDatabase database = ((MySqlDataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport).GetDatabase(Database);
+				NewMySqlObjectForm.CreateNewObject("made", database, GlossaryRes.Table);
+				DbObjectDocument document = (DbObjectDocument)ServiceManager.Documents.ActiveDocument;
+				DbObjectEditor editor = (DbObjectEditor)document.Views[ConfigRes.Design].Control;
+				DbTable table = (DbTable)editor.LocalObject;
+
+				// the Columns "..." dialog adds two columns of the table's column type
+				GridContext grid = new GridContext { Instance = table, PropertyDescriptor = TypeDescriptor.GetProperties(table)["Columns"] };
+				grid.Answer = dialog =>
+				{
+					MethodInfo create = dialog.GetType().GetMethod("CreateInstance", BindingFlags.NonPublic | BindingFlags.Instance);
+					MySqlColumn id = Assert.IsType<MySqlColumn>(create.Invoke(dialog, new object[] { typeof(DbObject) }));
+					MySqlColumn label = (MySqlColumn)create.Invoke(dialog, new object[] { typeof(DbObject) });
+					id.Name = "id";
+					id.DataType = "INT";
+					id.Nullable = false;
+					label.Name = "label";
+					label.DataType = "VARCHAR(30)";
+					dialog.GetType().GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, new object[] { id, label });
+					return DialogResult.OK;
+				};
+				UITypeEditor columnsEditor = (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
+				grid.PropertyDescriptor.SetValue(table, columnsEditor.EditValue(grid, grid, table.Columns));
+
+				Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
+				Assert.Equal("id,label", Scalar("SELECT GROUP_CONCAT(COLUMN_NAME ORDER BY ORDINAL_POSITION) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'made'"));
+				Assert.NotNull(Child(hierarchy, Child(hierarchy, null, "Tables"), "made"));
+				Assert.Contains("CREATE TABLE `made`", document.Text);
+			});
+		}
+
+		[Fact]
+		public void DdlScriptRunsBackOnAnEmptyDatabase()
+		{
+			WithConnection(hierarchy =>
+			{
+				ProgramFixture.Execute("CREATE TABLE " + Database + ".tag (item_id INT)");
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".count_items() BEGIN SELECT COUNT(*) FROM item; END");
+				ProgramFixture.Execute("CREATE TRIGGER " + Database + ".item_tag AFTER INSERT ON " + Database + ".item FOR EACH ROW INSERT INTO tag VALUES (NEW.id)");
+				IDataConnectionSupport support = ServiceManager.Connections.CurrentConnection.ConnectionSupport;
+				IDdlGenerator generator = (IDdlGenerator)support.Factory.CreateObject("DdlGenerator");
+				generator.ConnectionSupport = support;
+				generator.AnalyseDependencies = true;
+				generator.AddObjectInfo(Database, null, (string[])null);
+				string script = generator.GenerateDDL().Script;
+
+				ProgramFixture.Execute("DROP DATABASE " + Database);
+				ProgramFixture.Execute("CREATE DATABASE " + Database);
+				foreach (SqlStatement statement in new SqlScript(script).Statements)
+					support.ExecuteNonQuery(statement.Text);
+				Assert.Equal("5", Scalar("SELECT (SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA = '" + Database + "') + " +
+					"(SELECT COUNT(*) FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = '" + Database + "') + " +
+					"(SELECT COUNT(*) FROM information_schema.TRIGGERS WHERE TRIGGER_SCHEMA = '" + Database + "')"));
+			});
+		}
+
+		/// <summary>
+		/// Runs the call while a timer answers the modal window it opens (once).
+		/// </summary>
+		private static void AnswerDialog(Action<Form> answer, Action call)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 250 };
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+				if (top == null)
+					return;
+				timer.Stop();
+				answer(top);
+			};
+			timer.Start();
+			try
+			{
+				call();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+		}
+
+		/// <summary>Clicks the node's context menu item with the text.</summary>
+		private static void ClickMenu(IHierarchy hierarchy, INode node, string text)
+		{
+			System.Collections.ArrayList items = new System.Collections.ArrayList();
+			node.GetContextMenuItems(items);
+			((MenuItem)items.Cast<MenuItem>().Single(i => i.Text == text)).PerformClick();
+		}
+
+		[Fact]
+		public void ViewIsDuplicatedThroughItsDdl()
+		{
+			WithConnection(hierarchy =>
+			{
+				INode views = Child(hierarchy, null, "Views");
+				AnswerDialog(form =>
+				{
+					Assert.Contains("`item_view_copy`", form.Controls.Cast<Control>().First(c => c.Name == "edDdlText").Text);
+					((Button)form.AcceptButton).PerformClick();
+				}, () => ClickMenu(hierarchy, Child(hierarchy, views, "item_view"), SR.Duplicate));
+				Assert.Equal("1", Scalar("SELECT COUNT(*) FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'item_view_copy'"));
+			});
+		}
+
+		private static PropertyGrid Grid(Control parent)
+		{
+			return parent.Controls.OfType<PropertyGrid>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Grid).FirstOrDefault(g => g != null);
+		}
+
+		[Fact]
+		public void NewDatabaseShowsAtOnceAndIsEdited()
+		{
+			const string name = "objdoc_new";
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString(null);
+					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+					try
+					{
+						connection.SavePassword = true;
+						connection.ShowAllObjects = true;
+						connection.Open();
+						IHierarchy hierarchy = connection.GetNestedHierarchy();
+						hierarchy.GetChildren(null);
+						AnswerDialog(form =>
+						{
+							((MySqlDatabase)Grid(form).SelectedObject).Name = name;
+							((Button)form.AcceptButton).PerformClick();
+						}, () => ((MySqlDataConnectionSupport)support).CreateDatabase());
+						INode node = Child(hierarchy, null, name);
+						Assert.NotNull(node);
+
+						AnswerDialog(form =>
+						{
+							((MySqlDatabase)Grid(form).SelectedObject).CharacterSet = "latin2";
+							((Button)form.AcceptButton).PerformClick();
+						}, () => ClickMenu(hierarchy, node, MySqlSR.DatabaseEdit));
+						Assert.Equal("latin2", Scalar("SELECT DEFAULT_CHARACTER_SET_NAME FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = '" + name + "'"));
+					}
+					finally
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+			}
+			finally
+			{
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
+			}
+		}
+	}
+}

@@ -465,24 +465,25 @@ namespace JallaRel.DbTools
 				ServiceManager.Messages.ShowError(null, SR.CannotGenerateExecutionPlan);
 				return;
 			}
-			Form form = new Form();
-			form.Text = SR.Plan + " - " + Name;
-			form.Size = new Size(700, 400);
-			ExecutionPlanControl control = new ExecutionPlanControl(this);
-			control.Dock = DockStyle.Fill;
-			form.Controls.Add(control);
+			IToolWindow window = ServiceManager.Windows.FindToolWindow(ExecutionPlanControl.WindowId);
+			ExecutionPlanControl control = window == null ? new ExecutionPlanControl() : (ExecutionPlanControl)window.HostedControl;
+			control.Document = this;
 			try
 			{
 				control.ShowPlan(plan, sql);
 			}
 			catch (Exception e)
 			{
-				form.Dispose();
+				if (window == null)
+					control.Dispose();
 				if (!(e is OperationAbortedException))
 					ServiceManager.Messages.ShowError(null, e);
 				return;
 			}
-			form.Show(ServiceManager.MainWindow);
+			if (window == null)
+				window = ServiceManager.Windows.CreateToolWindow(control, SR.Plan, null, ExecutionPlanControl.WindowId);
+			window.Caption = SR.Plan + " - " + Name;
+			window.Activate();
 		}
 
 		/// <summary>
@@ -546,7 +547,7 @@ namespace JallaRel.DbTools
 		private void OnExecutionFinished(object sender, EventArgs e)
 		{
 			SqlResultsControl results = Results;
-			bool failed = sqlExecutor.StatementInfo.HasError;
+			bool failed = sqlExecutor.HasErrors;
 			string status = sqlExecutor.CancelRequested ? SR.SqlDocument_ExecutionStopped :
 				failed ? SR.SqlDocument_ScriptFailed : SR.SqlDocument_ScriptSucceded;
 			if (results != null)

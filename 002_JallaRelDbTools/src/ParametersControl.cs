@@ -255,6 +255,7 @@ namespace JallaRel.DbTools
 				bool isNull = parameter == null || parameter.Value == null || parameter.Value == DBNull.Value;
 				edValue.Text = isNull ? string.Empty : Convert.ToString(parameter.Value);
 				chkNull.Checked = parameter != null && isNull;
+				edValue.Enabled = !chkNull.Checked;
 				IDbDataParameter sized = parameter as IDbDataParameter;
 				edSize.Value = sized == null ? 0 : Math.Max(0, sized.Size);
 				cbDirection.SelectedItem = parameter == null ? null : (object)parameter.Direction;

@@ -65,6 +65,7 @@ namespace JallaRel.DbTools
 		private Point scriptOrigin = Point.Empty;
 		private volatile bool isDone = true;
 		private volatile bool cancelRequested;
+		private volatile bool hasErrors;
 		private Control target;
 		private Thread worker;
 		private DataSet lastDataSet;
@@ -209,6 +210,14 @@ namespace JallaRel.DbTools
 			get { return statementInfo; }
 		}
 
+		/// <summary>
+		/// Some statement of the last run failed.
+		/// </summary>
+		internal bool HasErrors
+		{
+			get { return hasErrors; }
+		}
+
 		#endregion
 
 		#region Running
@@ -278,6 +287,7 @@ namespace JallaRel.DbTools
 			DataSet dataSet = new DataSet();
 			IDbConnection connection = null;
 			bool fatal = false;
+			hasErrors = false;
 			try
 			{
 				if (!connectionSupport.IsOpen)
@@ -301,7 +311,7 @@ namespace JallaRel.DbTools
 					catch (Exception e)
 					{
 						failure = e;
-						statementInfo.HasError = true;
+						hasErrors = statementInfo.HasError = true;
 						fatal = connectionSupport.IsFatalError(e);
 					}
 					if (statementData.Tables.Count > 0)
@@ -329,6 +339,7 @@ namespace JallaRel.DbTools
 			}
 			catch (Exception e)
 			{
+				hasErrors = true;
 				if (throwErrors)
 					throw;
 				if (!(e is OperationAbortedException))

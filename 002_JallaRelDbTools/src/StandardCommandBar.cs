@@ -204,6 +204,7 @@ namespace JallaRel.DbTools
 			{
 				dialog.Multiselect = true;
 				dialog.CheckFileExists = true;
+				dialog.Filter = SR.AnySqlFileFilter + "|" + SR.SqlFileFilter + "|" + SR.QueryFileFilter + "|" + SR.TextFileFilter + "|" + SR.XmlFileFilter + "|" + GlossaryRes.AnyFileFilter;
 				if (dialog.ShowDialog(ServiceManager.Windows.DialogOwner) != DialogResult.OK || Provider == null)
 					return;
 				foreach (string fileName in dialog.FileNames)
@@ -341,7 +342,8 @@ namespace JallaRel.DbTools
 		private static void Windows_Execute(ICommand command, ref CommandStatus status)
 		{
 			using (OpenWindowListForm form = new OpenWindowListForm())
-				form.ShowDialog(ServiceManager.Windows.DialogOwner);
+				if (form.ShowDialog(ServiceManager.Windows.DialogOwner) == DialogResult.OK && form.WindowToActivate != null)
+					form.WindowToActivate.Activate();
 		}
 		#endregion
 	}

@@ -13,7 +13,7 @@ namespace JallaRel.DbTools
 	/// parsed by its parser (reparsed shortly after each change), with code snippets and a
 	/// completion list (Ctrl+Space) filled from the parser.
 	/// </summary>
-	internal class TextEditor : SyntaxEdit, ITextEditor
+	internal class TextEditor : SyntaxEdit, ITextEditor, IClipboardUser
 	{
 		#region Fields
 
@@ -249,6 +249,26 @@ namespace JallaRel.DbTools
 			else if (!e.Handled && e.Provider is IList && e.Provider.SelIndex >= 0)
 				InsertCodeSnippet(((IList)e.Provider)[e.Provider.SelIndex] as ICodeSnippet);
 			Focus();
+		}
+
+		#endregion
+
+		#region IClipboardUser
+
+		// Cut, Copy and Paste themselves are the text box's own.
+		public bool CanCopy
+		{
+			get { return SelectionLength > 0; }
+		}
+
+		public bool CanCut
+		{
+			get { return !ReadOnly && SelectionLength > 0; }
+		}
+
+		bool IClipboardUser.CanPaste
+		{
+			get { return !ReadOnly && Clipboard.ContainsText(); }
 		}
 
 		#endregion

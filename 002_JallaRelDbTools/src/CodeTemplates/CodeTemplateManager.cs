@@ -37,6 +37,20 @@ namespace JallaRel.DbTools.CodeTemplates
             }
         }
 
+        /// <summary>
+        /// A new template folder starts with the templates shipped beside the program
+        /// (CodeTemplates\&lt;provider guid&gt;).
+        /// </summary>
+        private static void CopyShippedTemplates(Guid providerId, string folder)
+        {
+            string shipped = Path.Combine(Path.Combine(Path.GetDirectoryName(typeof(CodeTemplateManager).Assembly.Location), "CodeTemplates"), providerId.ToString("B"));
+            if (!Directory.Exists(shipped))
+                return;
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(shipped, "*.snippet"))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        }
+
         public IHierarchy this[Guid providerId]
         {
             get
@@ -48,7 +62,10 @@ namespace JallaRel.DbTools.CodeTemplates
                     {
                         try
                         {
-                            hierarchy = new CodeTemplateHierarchy(Path.Combine(TemplatesFolder, providerId.ToString("B")));
+                            string folder = Path.Combine(TemplatesFolder, providerId.ToString("B"));
+                            if (!Directory.Exists(folder))
+                                CopyShippedTemplates(providerId, folder);
+                            hierarchy = new CodeTemplateHierarchy(folder);
                             hierarchies[providerId] = hierarchy;
                         }
                         catch (Exception e)

@@ -68,6 +68,19 @@ namespace JallaRel.DbTools.CodeTemplates
                 AddNodes(tvTemplates.Nodes, templates, null);
         }
 
+        /// <summary>
+        /// Each time the window is opened it shows the templates the folder holds then.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            IHierarchy templates = Visible ? Templates : null;
+            if (templates == null)
+                return;
+            templates.StartRefresh(null);
+            OnProviderChanged(this, e);
+        }
+
         private void AddNodes(TreeNodeCollection nodes, IHierarchy templates, INode parent)
         {
             foreach (INode node in templates.GetChildren(parent))

@@ -728,7 +728,7 @@ namespace JallaRel.DbTools
 			this.btReset.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btReset.Location = new System.Drawing.Point(321, 16);
 			this.btReset.Name = "btReset";
-			this.btReset.Size = new System.Drawing.Size(75, 21);
+			this.btReset.Size = new System.Drawing.Size(75, 23);
 			this.btReset.TabIndex = 2;
 			this.btReset.Click += new System.EventHandler(this.btReset_Click);
 			// 
@@ -760,7 +760,7 @@ namespace JallaRel.DbTools
 			this.btRemove.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btRemove.Location = new System.Drawing.Point(321, 177);
 			this.btRemove.Name = "btRemove";
-			this.btRemove.Size = new System.Drawing.Size(75, 21);
+			this.btRemove.Size = new System.Drawing.Size(75, 23);
 			this.btRemove.TabIndex = 8;
 			this.btRemove.Click += new System.EventHandler(this.btRemove_Click);
 			// 
@@ -820,7 +820,7 @@ namespace JallaRel.DbTools
 			this.btAssign.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btAssign.Location = new System.Drawing.Point(321, 221);
 			this.btAssign.Name = "btAssign";
-			this.btAssign.Size = new System.Drawing.Size(75, 21);
+			this.btAssign.Size = new System.Drawing.Size(75, 23);
 			this.btAssign.TabIndex = 13;
 			this.btAssign.Click += new System.EventHandler(this.btAssign_Click);
 			// 

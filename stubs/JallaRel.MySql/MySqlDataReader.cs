@@ -215,7 +215,8 @@ namespace JallaRel.MySql
 		public override float GetFloat(int ordinal) { return Convert.ToSingle(GetValue(ordinal), CultureInfo.InvariantCulture); }
 		public override Guid GetGuid(int ordinal) { return inner.GetGuid(ordinal); }
 		public override short GetInt16(int ordinal) { return Convert.ToInt16(GetValue(ordinal), CultureInfo.InvariantCulture); }
-		public override int GetInt32(int ordinal) { return Convert.ToInt32(GetValue(ordinal), CultureInfo.InvariantCulture); }
+		// NULL reads as 0 (a plan row's key_len of a full scan, for one).
+		public override int GetInt32(int ordinal) { object v = GetValue(ordinal); return v is DBNull ? 0 : Convert.ToInt32(v, CultureInfo.InvariantCulture); }
 		public override long GetInt64(int ordinal) { return Convert.ToInt64(GetValue(ordinal), CultureInfo.InvariantCulture); }
 
 		public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length)

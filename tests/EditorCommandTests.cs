@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.App;
+using JallaRel.DbTools.CodeTemplates;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The Edit and Window commands on SQL editors, the plan window, the shipped code templates and
+	/// the status of a script, in the running program.
+	/// </summary>
+	[Collection("Program")]
+	public class EditorCommandTests
+	{
+		private const string Database = "editorcmd_test";
+		private readonly ProgramFixture program;
+
+		public EditorCommandTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		#region Helpers
+
+		/// <summary>A new SQL document on an open connection to the test database (null: none).</summary>
+		private SqlDocument NewSqlDocument(string text, bool connect)
+		{
+			return program.Run(() =>
+			{
+				if (connect)
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString(Database);
+					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+					connection.SavePassword = true;
+					connection.Open();
+					ServiceManager.Connections.CurrentConnection = connection;
+				}
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+				SqlDocument document = (SqlDocument)ServiceManager.Documents.ActiveDocument;
+				document.Sql = text;
+				return document;
+			});
+		}
+
+		private void Close(params IDocument[] documents)
+		{
+			program.Run(() =>
+			{
+				foreach (IDocument document in documents)
+				{
+					document.Modified = false;
+					ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+				}
+				IDataConnection connection = ServiceManager.Connections.CurrentConnection;
+				if (connection != null)
+				{
+					connection.Close();
+					ServiceManager.Connections.RemoveConnection(connection);
+				}
+			});
+		}
+
+		private void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!program.Run(condition))
+			{
+				Assert.True(DateTime.Now < end, "timed out");
+				Thread.Sleep(100);
+			}
+		}
+
+		private static IEnumerable<Control> AllControls(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in AllControls(child))
+					yield return grandChild;
+			}
+		}
+
+		/// <summary>Updates the commands' state as the program's idle does, and invokes one.</summary>
+		private static bool Invoke(string name, string group)
+		{
+			((AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands();
+			ICommand command = ServiceManager.Commands.FindCommand(name, group);
+			if (!command.Enabled)
+				return false;
+			Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(name, group));
+			return true;
+		}
+
+		#endregion
+
+		[Fact]
+		public void CutCopyAndPasteWorkOnTheEditorsSelection()
+		{
+			SqlDocument document = NewSqlDocument("SELECT 1;", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(7, 1);
+					Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+					Assert.Equal("1", Clipboard.GetText());
+					Assert.True(Invoke(StandardCommandBar.CmdCut, ConfigRes.GroupStandard));
+					Assert.Equal("SELECT ;", editor.Text);
+
+					// nothing selected: no cut or copy, but the clipboard's text can be pasted
+					Assert.False(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+					Assert.False(Invoke(StandardCommandBar.CmdCut, ConfigRes.GroupStandard));
+					Clipboard.SetText("42");
+					Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
+					Assert.Equal("SELECT 42;", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		[Fact]
+		public void WindowsDialogActivatesTheChosenDocument()
+		{
+			SqlDocument first = NewSqlDocument("SELECT 1;", false);
+			SqlDocument second = NewSqlDocument("SELECT 2;", false);
+			try
+			{
+				program.Run(() =>
+				{
+					Assert.Same(second.Window, ServiceManager.Windows.ActiveDocumentWindow);
+					// the user picks the first document in Window > Windows... and presses Activate
+					System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+					user.Interval = 200;
+					user.Tick += (s, e) =>
+					{
+						Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is OpenWindowListForm);
+						if (form == null)
+							return;
+						user.Stop();
+						ListView list = AllControls(form).OfType<ListView>().Single();
+						foreach (ListViewItem item in list.Items)
+							item.Selected = item.Tag == first.Window;
+						AllControls(form).OfType<Button>().Single(b => b.Name == "btActivate").PerformClick();
+					};
+					user.Start();
+					Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard));
+					Assert.Same(first.Window, ServiceManager.Windows.ActiveDocumentWindow);
+				});
+			}
+			finally
+			{
+				Close(first, second);
+			}
+		}
+
+		[Fact]
+		public void ScriptWithAFailingMiddleStatementFails()
+		{
+			ProgramFixture.Execute("CREATE DATABASE IF NOT EXISTS " + Database);
+			SqlDocument document = NewSqlDocument("SELECT 1;\nSELEC wrong;\nSELECT 3;\n", true);
+			try
+			{
+				WaitFor(() => Invoke(SqlDocument.CmdExecute, ConfigRes.GroupDatabase));
+				WaitFor(() => !document.IsExecuting);
+				program.Run(() =>
+				{
+					TextBox log = AllControls(document.Views[ConfigRes.Data].Control).OfType<TextBox>().First();
+					Assert.EndsWith(SR.SqlDocument_ScriptFailed, log.Text.TrimEnd());
+				});
+			}
+			finally
+			{
+				Close(document);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
+		public void ExecPlanShowsEachStepWithItsDescriptionInAToolWindow()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".t (id INT PRIMARY KEY, name VARCHAR(9))");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".t VALUES (1, 'a'), (2, 'b'), (3, 'c')");
+			SqlDocument document = NewSqlDocument("SELECT * FROM t;", true);
+			try
+			{
+				WaitFor(() => Invoke(SqlDocument.CmdExecutionPlan, ConfigRes.GroupDatabase));
+				program.Run(() =>
+				{
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ExecutionPlanControl.WindowId);
+					Assert.Same(window, ServiceManager.Windows.ActiveWindow);
+					ExecutionPlanControl plan = (ExecutionPlanControl)window.HostedControl;
+					Assert.Equal("SIMPLE SELECT from \"t\"", plan.Tree.SelectedNode.Text);
+					Assert.Contains("Simple SELECT", plan.Description);
+					Assert.Contains("Table: t", plan.Description);
+					Assert.Contains("Rows: ", plan.Description);
+					window.Close();
+					Assert.False(window.Visible);
+				});
+			}
+			finally
+			{
+				Close(document);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
+		public void ShippedTemplatesAreListedAndTheWindowShowsNewOnes()
+		{
+			string file = null;
+			try
+			{
+				program.Run(() =>
+				{
+					CodeTemplateHierarchy templates = (CodeTemplateHierarchy)((ICodeTemplateManager)ServiceManager.GetService(typeof(ICodeTemplateManager)))[ServiceManager.Providers[0].Guid];
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ConfigRes.CodeTemplatesWindowId);
+					window.Activate();
+					TreeView tree = AllControls(window.HostedControl).OfType<TreeView>().First();
+					Assert.Subset(new HashSet<string>(tree.Nodes.Cast<TreeNode>().Select(n => n.Text)), new HashSet<string> { "Select", "Insert", "Create Procedure" });
+
+					// a template added to the folder is shown when the window is opened again
+					file = Path.Combine(templates.RootFolder, "Added.snippet");
+					File.Copy(Path.Combine(templates.RootFolder, "Select.snippet"), file);
+					window.Close();
+					window.Activate();
+					Assert.Contains("Added.snippet", tree.Nodes.Cast<TreeNode>().Select(n => Path.GetFileName(((IFileSystemObject)n.Tag).Path)));
+				});
+			}
+			finally
+			{
+				if (file != null)
+					File.Delete(file);
+			}
+		}
+	}
+}

@@ -31,7 +31,7 @@ namespace JallaRel.DbTools
 			description.Multiline = true;
 			description.ReadOnly = true;
 			description.ScrollBars = ScrollBars.Vertical;
-			description.Height = 64;
+			description.Height = 96;
 			Controls.Add(tree);
 			Controls.Add(description);
 		}

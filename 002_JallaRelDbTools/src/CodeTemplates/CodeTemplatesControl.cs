@@ -12,6 +12,7 @@ namespace JallaRel.DbTools.CodeTemplates
     {
         private ComboBox cbProvider;
         private TreeView tvTemplates;
+        private IHierarchy shownTemplates;
 
         public static Control CodeTemplatesControlCreator()
         {
@@ -60,12 +61,19 @@ namespace JallaRel.DbTools.CodeTemplates
             }
         }
 
+        /// <summary>
+        /// Shows the templates of the chosen provider, and again after each refresh of them.
+        /// </summary>
         private void OnProviderChanged(object sender, EventArgs e)
         {
+            if (shownTemplates != null)
+                shownTemplates.Refreshed -= new EventHandler(OnProviderChanged);
+            shownTemplates = Templates;
             tvTemplates.Nodes.Clear();
-            IHierarchy templates = Templates;
-            if (templates != null)
-                AddNodes(tvTemplates.Nodes, templates, null);
+            if (shownTemplates == null)
+                return;
+            shownTemplates.Refreshed += new EventHandler(OnProviderChanged);
+            AddNodes(tvTemplates.Nodes, shownTemplates, null);
         }
 
         /// <summary>
@@ -74,11 +82,8 @@ namespace JallaRel.DbTools.CodeTemplates
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
-            IHierarchy templates = Visible ? Templates : null;
-            if (templates == null)
-                return;
-            templates.StartRefresh(null);
-            OnProviderChanged(this, e);
+            if (Visible && shownTemplates != null)
+                shownTemplates.StartRefresh(null);
         }
 
         private void AddNodes(TreeNodeCollection nodes, IHierarchy templates, INode parent)

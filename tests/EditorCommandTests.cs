@@ -220,6 +220,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ParameterValueBoxFollowsTheNullTickAndATypedValueIsUsed()
+		{
+			program.Run(() =>
+			{
+				ParametersControl editor = (ParametersControl)ServiceManager.Providers[0].CreateObject("ParametersEditor");
+				JallaRel.MySql.MySqlParameter parameter = new JallaRel.MySql.MySqlParameter();
+				parameter.ParameterName = "v";
+				parameter.Value = DBNull.Value;
+				using (Form form = new Form())
+				{
+					form.Controls.Add(editor);
+					editor.Parameters = new System.Collections.ArrayList { parameter };
+					form.Show();
+					TextBox value = (TextBox)typeof(ParametersControl).GetField("edValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(editor);
+					CheckBox isNull = AllControls(editor).OfType<CheckBox>().Single(c => c.Text == "NULL");
+					Assert.True(isNull.Checked);
+					Assert.False(value.Enabled);
+					isNull.Checked = false;
+					Assert.True(value.Enabled);
+					value.Text = "hello";
+					Assert.Equal("hello", parameter.Value);
+				}
+			});
+		}
+
+		[Fact]
 		public void ShippedTemplatesAreListedAndTheWindowShowsNewOnes()
 		{
 			string file = null;

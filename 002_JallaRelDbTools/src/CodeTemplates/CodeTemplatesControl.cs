@@ -12,6 +12,7 @@ namespace JallaRel.DbTools.CodeTemplates
     {
         private ComboBox cbProvider;
         private TreeView tvTemplates;
+        private IHierarchy shownTemplates;
 
         public static Control CodeTemplatesControlCreator()
         {
@@ -60,12 +61,29 @@ namespace JallaRel.DbTools.CodeTemplates
             }
         }
 
+        /// <summary>
+        /// Shows the templates of the chosen provider, and again after each refresh of them.
+        /// </summary>
         private void OnProviderChanged(object sender, EventArgs e)
         {
+            if (shownTemplates != null)
+                shownTemplates.Refreshed -= new EventHandler(OnProviderChanged);
+            shownTemplates = Templates;
             tvTemplates.Nodes.Clear();
-            IHierarchy templates = Templates;
-            if (templates != null)
-                AddNodes(tvTemplates.Nodes, templates, null);
+            if (shownTemplates == null)
+                return;
+            shownTemplates.Refreshed += new EventHandler(OnProviderChanged);
+            AddNodes(tvTemplates.Nodes, shownTemplates, null);
+        }
+
+        /// <summary>
+        /// Each time the window is opened it shows the templates the folder holds then.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible && shownTemplates != null)
+                shownTemplates.StartRefresh(null);
         }
 
         private void AddNodes(TreeNodeCollection nodes, IHierarchy templates, INode parent)

@@ -646,6 +646,15 @@ namespace JallaRel.DbTools
 				if (wrapper is DataTable)
 				{
 					wrapper.TableName = "Table" + (index == 0 ? string.Empty : index.ToString());
+					// edited rows are written through the table's select command, on a connection locked per row
+					wrapper.SelectCommand = connectionSupport.CreateCommand(command.CommandText);
+					foreach (IDataParameter parameter in command.Parameters)
+					{
+						IDbDataParameter copy = wrapper.SelectCommand.CreateParameter();
+						copy.ParameterName = parameter.ParameterName;
+						copy.Value = parameter.Value;
+						wrapper.SelectCommand.Parameters.Add(copy);
+					}
 					wrapper.Open(reader);
 					wrapper.Fill();
 					table = (DataTable)wrapper;

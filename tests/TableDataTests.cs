@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Table data and object actions from the explorer: rows edited in the data view reach the
+	/// server (also inside a transaction), routines run with their parameters.
+	/// </summary>
+	[Collection("Program")]
+	public class TableDataTests
+	{
+		private const string Database = "tabledata_test";
+		private readonly ProgramFixture program;
+
+		public TableDataTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static void CreateSampleDatabase()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".item (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(20) UNIQUE, note TEXT) ENGINE=InnoDB");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".item (name, note) VALUES ('a', 'first'), ('b', NULL)");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_item(IN p_name VARCHAR(20), IN p_note TEXT) INSERT INTO " + Database + ".item (name, note) VALUES (p_name, p_note)");
+		}
+
+		private static object Scalar(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return command.ExecuteScalar();
+			}
+		}
+
+		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		{
+			foreach (INode node in hierarchy.GetChildren(parent))
+				if (node.Text == text)
+					return node;
+			return null;
+		}
+
+		private IDataConnection Open()
+		{
+			return program.Run(() =>
+			{
+				IDataConnectionSupport s = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				s.ConnectionString = ProgramFixture.ConnectionString(Database);
+				IDataConnection c = ServiceManager.Connections.AddConnection(s);
+				c.SavePassword = true;
+				c.Open();
+				ServiceManager.Explorer.HierarchyWindow.SelectNode(c, false);
+				return c;
+			});
+		}
+
+		private void Close(IDataConnection connection)
+		{
+			program.Run(() =>
+			{
+				ServiceManager.Documents.CloseDocuments(new List<object>(System.Linq.Enumerable.Cast<object>(ServiceManager.Documents)), SaveChanges.No);
+				connection.Close();
+				ServiceManager.Connections.RemoveConnection(connection);
+			});
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+		}
+
+		private static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control c in parent.Controls)
+			{
+				T found = c as T ?? Find<T>(c);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>Retrieve Data on the table node, as its menu does; the data view of the document.</summary>
+		private DataViewControl RetrieveData(IDataConnection connection, string table)
+		{
+			return program.Run(() =>
+			{
+				IHierarchy hierarchy = connection.GetNestedHierarchy();
+				IDbObjectNode node = (IDbObjectNode)Child(hierarchy, Child(hierarchy, null, "Tables"), table);
+				IDocument document = DocumentUtils.RetrieveData(node.GetDbObject(), node);
+				return Find<DataViewControl>(document.Views[ConfigRes.Data].Control);
+			});
+		}
+
+		/// <summary>Edits, adds and deletes rows of the view's table as the grid does when a row is left.</summary>
+		private void Edit(DataViewControl view, int index, string column, object value)
+		{
+			program.Run(() =>
+			{
+				DataView rows = view.CurrentTable.DefaultView;
+				DataRowView row = index < 0 ? rows.AddNew() : rows[index];
+				if (index >= 0)
+					row.BeginEdit();
+				row[column] = value;
+				row.EndEdit();
+			});
+		}
+
+		[Fact]
+		public void RowsEditedInTheDataViewReachTheServer()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				Assert.Equal(2, program.Run(() => view.CurrentTable.Rows.Count));
+				Edit(view, 0, "name", "changed");
+				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+				Edit(view, -1, "name", "added");
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'added'")));
+				program.Run(() => view.CurrentTable.DefaultView[1].Delete());
+				Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'b'")));
+
+				// a duplicate key: the server's error, and the row keeps the user's value
+				Exception error = Assert.ThrowsAny<Exception>(() => Edit(view, 0, "name", "added"));
+				Assert.Contains("Duplicate", (error.InnerException ?? error).Message);
+				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void RowsEditedInATransactionAreRolledBackOrCommitted()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				Invoke(ConfigRes.CmdBeginTrans);
+				DataViewControl view = RetrieveData(connection, "item");
+				Edit(view, 0, "name", "rolled back");
+				Assert.Equal("a", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+				Invoke(ConfigRes.CmdRollbackTrans);
+				Assert.Equal("a", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+
+				Invoke(ConfigRes.CmdBeginTrans);
+				Edit(view, 1, "name", "committed");
+				Invoke(ConfigRes.CmdCommitTrans);
+				Assert.Equal("committed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		private void Invoke(string command)
+		{
+			Thread.Sleep(500);
+			Assert.Equal(CommandStatus.Handled, program.Run(() => ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupStandard)));
+		}
+	}
+}

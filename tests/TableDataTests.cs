@@ -169,6 +169,79 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Runs the call while a timer hands each modal window it opens to the answer (cancelled after 30 s).</summary>
+		private static void AnswerDialogs(Action<Form> answer, Action call)
+		{
+			List<Form> answered = new List<Form>();
+			DateTime end = DateTime.Now.AddSeconds(30);
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 250;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+					if (form.Modal && form.Visible && (!answered.Contains(form) || DateTime.Now > end))
+					{
+						answered.Add(form);
+						Form top = form;
+						top.BeginInvoke((MethodInvoker)delegate { if (DateTime.Now > end) top.Close(); else answer(top); });
+						return;
+					}
+			};
+			timer.Start();
+			try
+			{
+				call();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+		}
+
+		/// <summary>Execute from the routine's explorer menu, giving the values in its parameters form.</summary>
+		private void Execute(IDataConnection connection, string folder, string routine, params string[] values)
+		{
+			program.Run(() =>
+			{
+				IHierarchy hierarchy = connection.GetNestedHierarchy();
+				INode node = Child(hierarchy, Child(hierarchy, null, folder), routine);
+				System.Collections.ArrayList items = new System.Collections.ArrayList();
+				node.GetContextMenuItems(items);
+				MenuItem execute = null;
+				foreach (MenuItem item in items)
+					if (item.Text == SR.ProcedureExecute)
+						execute = item;
+				AnswerDialogs(form =>
+				{
+					int i = 0;
+					foreach (Control c in form.Controls)
+						if (c is TextBox)
+							c.Text = values[i++];
+					form.DialogResult = DialogResult.OK;
+				}, () => execute.PerformClick());
+			});
+		}
+
+		[Fact]
+		public void RoutinesRunWithTheirParameters()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("CREATE FUNCTION " + Database + ".twice(x INT) RETURNS INT RETURN x * 2");
+			IDataConnection connection = Open();
+			try
+			{
+				Execute(connection, "Procedures", "add_item", "c", "third");
+				Assert.Equal("third", Scalar("SELECT note FROM " + Database + ".item WHERE name = 'c'"));
+				Execute(connection, "Functions", "twice", "21");
+				DataTable result = program.Run(() => ((DataViewService)ServiceManager.GetService(typeof(IDataViewService))).DataView.CurrentTable);
+				Assert.Equal("42", Convert.ToString(result.Rows[0][0]));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private void Invoke(string command)
 		{
 			Thread.Sleep(500);

@@ -876,6 +876,8 @@ namespace JallaRel.DbTools
 			try
 			{
 				routine.Describe(false);
+				if (procedure.Parameters != null)
+					procedure.Parameters.CreateChildren(null, null, false, JallaRel.DbTools.SchemaType.None, null);
 			}
 			catch (Exception e)
 			{

@@ -129,7 +129,10 @@ namespace Tests
 				Edit(view, 0, "name", "changed");
 				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
 				Edit(view, -1, "name", "added");
-				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'added'")));
+				// the added row takes its AUTO_INCREMENT id, so it can be changed again
+				Assert.Equal(3, program.Run(() => view.CurrentTable.Rows[2]["id"]));
+				Edit(view, 2, "note", new JallaRel.MySql.MySqlText("new"));
+				Assert.Equal("new", Scalar("SELECT note FROM " + Database + ".item WHERE name = 'added'"));
 				program.Run(() => view.CurrentTable.DefaultView[1].Delete());
 				Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'b'")));
 

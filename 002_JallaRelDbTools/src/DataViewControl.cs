@@ -45,6 +45,7 @@ namespace JallaRel.DbTools
 			gridView = new CustomGridView();
 			cardView = new CustomCardView();
 			grid.Dock = DockStyle.Fill;
+			grid.UseEmbeddedNavigator = true;
 			grid.MainView = gridView;
 			gridView.GridControl = grid;
 			cardView.GridControl = grid;
@@ -478,7 +479,9 @@ namespace JallaRel.DbTools
 		{
 			if (cachedUpdates || applying || refreshing || e.Action == DataRowAction.Commit || e.Action == DataRowAction.Rollback)
 				return;
-			if (e.Row.RowState == DataRowState.Unchanged)
+			// a table that writes its own rows outside cached mode has written this one
+			JallaRel.Common.DbDataTable own = e.Row.Table as JallaRel.Common.DbDataTable;
+			if (e.Row.RowState == DataRowState.Unchanged || own != null && !own.CachedUpdates)
 				return;
 			try
 			{

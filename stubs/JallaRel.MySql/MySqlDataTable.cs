@@ -95,6 +95,46 @@ namespace JallaRel.MySql
 				return;
 			posted = null;
 			e.Row.AcceptChanges();
+			if (insertedId == null)
+				return;
+			// An added row takes the value the server gave its AUTO_INCREMENT column.
+			Loading = true;
+			try
+			{
+				e.Row[insertedId.Column] = Convert.ChangeType(insertedId.Value, insertedId.Column.DataType);
+				e.Row.AcceptChanges();
+			}
+			finally
+			{
+				Loading = false;
+				insertedId = null;
+			}
+		}
+
+		private sealed class InsertedId
+		{
+			public DataColumn Column;
+			public object Value;
+		}
+
+		/// <summary>The AUTO_INCREMENT value of the row just inserted, set on the row when it is accepted.</summary>
+		private InsertedId insertedId;
+
+		private InsertedId ReadInsertedId(DataRow row, MySqlCommand insert)
+		{
+			DataTable schema = ExtendedProperties["Schema"] as DataTable;
+			if (schema == null || !schema.Columns.Contains("IsAutoIncrement"))
+				return null;
+			for (int i = 0; i < schema.Rows.Count && i < Columns.Count; i++)
+				if (schema.Rows[i]["IsAutoIncrement"] is bool && (bool)schema.Rows[i]["IsAutoIncrement"] && row[Columns[i], DataRowVersion.Proposed] is DBNull)
+				{
+					MySqlCommand last = new MySqlCommand("SELECT LAST_INSERT_ID()", insert.Connection);
+					InsertedId id = new InsertedId();
+					id.Column = Columns[i];
+					id.Value = last.ExecuteScalar();
+					return id;
+				}
+			return null;
 		}
 
 		private void PostRow(DataRow row, StatementType type)
@@ -117,6 +157,8 @@ namespace JallaRel.MySql
 				if (affected == 0 && type != StatementType.Insert)
 					throw new DBConcurrencyException("The row was changed or deleted on the server since it was read.");
 				row.ClearErrors();
+				if (type == StatementType.Insert && command != null)
+					insertedId = ReadInsertedId(row, command);
 				posted = row;
 			}
 			catch (Exception ex)

@@ -245,6 +245,61 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The menu item of the node with the text.</summary>
+		private static MenuItem MenuItem(INode node, string text)
+		{
+			System.Collections.ArrayList items = new System.Collections.ArrayList();
+			node.GetContextMenuItems(items);
+			foreach (MenuItem item in items)
+				if (item.Text == text)
+					return item;
+			return null;
+		}
+
+		private static GridItem FindGridItem(GridItem item, string label)
+		{
+			if (item.Label == label)
+				return item;
+			foreach (GridItem child in item.GridItems)
+			{
+				GridItem found = FindGridItem(child, label);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void DisablingAnEventChangesTheServerAndThePropertyBrowser()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("CREATE EVENT " + Database + ".tick ON SCHEDULE EVERY 1 DAY DO DELETE FROM " + Database + ".item WHERE 1 = 0");
+			IDataConnection connection = Open();
+			try
+			{
+				program.Run(() =>
+				{
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					INode node = Child(hierarchy, Child(hierarchy, null, "Events"), "tick");
+					ServiceManager.Explorer.Window.Activate();
+					ServiceManager.Explorer.HierarchyWindow.SelectNode(node, false);
+					PropertyGrid grid = Find<PropertyGrid>((Control)ServiceManager.PropertyBrowser);
+					Assert.Equal(true, FindGridItem(grid.SelectedGridItem.Parent, "Enabled").Value);
+					// the browser shows the object again (its rows are built anew, with the new value)
+					int shown = 0;
+					grid.SelectedObjectsChanged += delegate { shown++; };
+					MenuItem(node, JallaRel.DbTools.MySql.MySqlSR.Event_Disable).PerformClick();
+					Assert.Equal(false, FindGridItem(grid.SelectedGridItem.Parent, "Enabled").Value);
+					Assert.True(shown > 0);
+				});
+				Assert.Equal("DISABLED", Scalar("SELECT STATUS FROM information_schema.EVENTS WHERE EVENT_SCHEMA = '" + Database + "'"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private void Invoke(string command)
 		{
 			Thread.Sleep(500);

@@ -819,7 +819,13 @@ namespace JallaRel.DbTools.Controls
 					if (window == null && ServiceManager.Explorer != null && ServiceManager.Explorer.HierarchyWindow == this)
 						window = ServiceManager.Explorer.Window;
 					if (window != null)
-						window.SelectedObject = node.GetBrowseObject();
+					{
+						// the same object, whose values may have changed, is shown again
+						object browseObject = node.GetBrowseObject();
+						if (window.SelectedObject == browseObject)
+							window.SelectedObject = null;
+						window.SelectedObject = browseObject;
+					}
 				}
 				catch (Exception ex)
 				{

@@ -300,6 +300,83 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Clicks the menu item of the table node, saying Yes to each message box; the texts shown.</summary>
+		private List<string> ClickAnswering(IDataConnection connection, string folder, string name, string text)
+		{
+			List<string> shown = new List<string>();
+			program.Run(() =>
+			{
+				IHierarchy hierarchy = connection.GetNestedHierarchy();
+				MenuItem item = MenuItem(Child(hierarchy, Child(hierarchy, null, folder), name), text);
+				AnswerDialogs(form =>
+				{
+					System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+					shown.Add(field == null ? form.Text : (string)field.GetValue(form));
+					form.DialogResult = DialogResult.Yes;
+				}, () => item.PerformClick());
+			});
+			return shown;
+		}
+
+		[Fact]
+		public void TruncateAndFlushTableRunFromTheExplorer()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				List<string> shown = ClickAnswering(connection, "Tables", "item", SR.DbTable_Truncate);
+				Assert.Equal(2, shown.Count);
+				Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item")));
+				shown = ClickAnswering(connection, "Tables", "item", JallaRel.DbTools.MySql.MySqlSR.TableFlush);
+				Assert.Equal(string.Format(JallaRel.DbTools.MySql.MySqlSR.TableFlushed, Database + ".item"), shown[0]);
+
+				// the truncate gives its connection back: the next ones need no new connection
+				string sessions = "SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = '" + Database + "'";
+				long before = Convert.ToInt64(Scalar(sessions));
+				ClickAnswering(connection, "Tables", "item", SR.DbTable_Truncate);
+				ClickAnswering(connection, "Tables", "item", SR.DbTable_Truncate);
+				Assert.Equal(before, Convert.ToInt64(Scalar(sessions)));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void DoubleClickRunsTheDefaultActionOfTheOptions()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			OptionService options = (OptionService)ServiceManager.Options;
+			try
+			{
+				options.TableViewDefaultAction = "RetrieveData";
+				options.ProcedureFunctionDefaultAction = "Execute";
+				program.Run(() =>
+				{
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					Assert.True(Child(hierarchy, Child(hierarchy, null, "Tables"), "item").OnDoubleClick());
+					IDocument document = ServiceManager.Documents.ActiveDocument;
+					Assert.Equal(2, Find<DataViewControl>(document.Views[ConfigRes.Data].Control).CurrentTable.Rows.Count);
+					INode procedure = Child(hierarchy, Child(hierarchy, null, "Procedures"), "add_item");
+					AnswerDialogs(form =>
+					{
+						foreach (Control c in form.Controls)
+							c.Text = c is TextBox ? "d" : c.Text;
+						form.DialogResult = DialogResult.OK;
+					}, () => Assert.True(procedure.OnDoubleClick()));
+				});
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'd'")));
+			}
+			finally
+			{
+				options.TableViewDefaultAction = options.ProcedureFunctionDefaultAction = "OpenObjectEditor";
+				Close(connection);
+			}
+		}
+
 		private void Invoke(string command)
 		{
 			Thread.Sleep(500);

@@ -90,6 +90,14 @@ namespace JallaRel.DbTools.Utils
 				command.CommandText = commandText;
 				command.CommandType = CommandType.Text;
 				IDataReader reader = command.ExecuteReader();
+				// A statement without rows (TRUNCATE...) leaves nothing to read: the connection is
+				// given back at once.
+				if (reader.FieldCount == 0)
+				{
+					reader.Close();
+					connectionSupport.UnlockIDbConnection(connection, false);
+					return reader;
+				}
 				// The provider's own reader is handed out as it is (callers read its MySQL-specific
 				// values); it gives the connection back through its Closed event.
 				JallaRel.MySql.MySqlDataReader mySqlReader = reader as JallaRel.MySql.MySqlDataReader;

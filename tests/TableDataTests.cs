@@ -103,15 +103,14 @@ namespace Tests
 			});
 		}
 
-		/// <summary>Edits, adds and deletes rows of the view's table as the grid does when a row is left.</summary>
+		/// <summary>Changes a value of a row of the view's table as the grid does when the row is left.</summary>
 		private void Edit(DataViewControl view, int index, string column, object value)
 		{
 			program.Run(() =>
 			{
 				DataView rows = view.CurrentTable.DefaultView;
-				DataRowView row = index < 0 ? rows.AddNew() : rows[index];
-				if (index >= 0)
-					row.BeginEdit();
+				DataRowView row = rows[index];
+				row.BeginEdit();
 				row[column] = value;
 				row.EndEdit();
 			});
@@ -128,7 +127,14 @@ namespace Tests
 				Assert.Equal(2, program.Run(() => view.CurrentTable.Rows.Count));
 				Edit(view, 0, "name", "changed");
 				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
-				Edit(view, -1, "name", "added");
+				// a row added through the grid's navigator, ended with its check button
+				program.Run(() =>
+				{
+					view.View.AddNewRow();
+					((DataRowView)view.View.GetFocusedRow())["name"] = "added";
+					view.View.UpdateCurrentRow();
+				});
+				Assert.Equal(3, program.Run(() => view.Grid.InnerGrid.Rows.Count));
 				// the added row takes its AUTO_INCREMENT id, so it can be changed again
 				Assert.Equal(3, program.Run(() => view.CurrentTable.Rows[2]["id"]));
 				Edit(view, 2, "note", new JallaRel.MySql.MySqlText("new"));

@@ -429,6 +429,10 @@ namespace DevExpress.XtraGrid
 				{
 					grid.DataMember = dm;
 					grid.DataSource = ds;
+					CurrencyManager cm = grid.BindingContext[ds, dm] as CurrencyManager;
+					if (boundList != null) boundList.ListChanged -= OnListChanged;
+					boundList = cm;
+					if (cm != null) cm.ListChanged += OnListChanged;
 				}
 				boundView = view;
 				boundKey = key.ToString();
@@ -625,6 +629,19 @@ namespace DevExpress.XtraGrid
 				}
 			}
 		}
+
+		/// <summary>
+		/// Mono's DataGridView adds a second row when a row added to the list is committed: the rows
+		/// are then read again from the list.
+		/// </summary>
+		void OnListChanged(object sender, ListChangedEventArgs e)
+		{
+			CurrencyManager cm = boundList;
+			if (cm == null || grid.Rows.Count <= cm.Count || !IsHandleCreated) return;
+			BeginInvoke((MethodInvoker)delegate { if (cm == boundList && grid.Rows.Count > cm.Count) cm.Refresh(); });
+		}
+
+		CurrencyManager boundList;
 
 		/// <summary>Cells of columns with their own editor are edited with that editor over the cell.</summary>
 		void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)

@@ -30,7 +30,7 @@ namespace Tests
 		{
 			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 			ProgramFixture.Execute("CREATE DATABASE " + Database);
-			ProgramFixture.Execute("CREATE TABLE " + Database + ".item (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(20) UNIQUE, note TEXT) ENGINE=InnoDB");
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".item (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(20) UNIQUE, note TEXT, qty INT DEFAULT 5) ENGINE=InnoDB");
 			ProgramFixture.Execute("INSERT INTO " + Database + ".item (name, note) VALUES ('a', 'first'), ('b', NULL)");
 			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_item(IN p_name VARCHAR(20), IN p_note TEXT) INSERT INTO " + Database + ".item (name, note) VALUES (p_name, p_note)");
 		}
@@ -135,6 +135,7 @@ namespace Tests
 					view.View.UpdateCurrentRow();
 				});
 				Assert.Equal(3, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				Assert.Equal(5, Convert.ToInt32(Scalar("SELECT qty FROM " + Database + ".item WHERE name = 'added'")));
 				// the added row takes its AUTO_INCREMENT id, so it can be changed again
 				Assert.Equal(3, program.Run(() => view.CurrentTable.Rows[2]["id"]));
 				Edit(view, 2, "note", new JallaRel.MySql.MySqlText("new"));

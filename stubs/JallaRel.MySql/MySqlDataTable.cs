@@ -241,7 +241,8 @@ namespace JallaRel.MySql
 				foreach (ColumnSource c in columns)
 				{
 					object v = row[c.Column, newValues];
-					if (v is DBNull && !c.Column.AllowDBNull)
+					// a value not given leaves the column its default on the server
+					if (v is DBNull)
 						continue;
 					if (names.Length > 0)
 					{

@@ -143,7 +143,7 @@ namespace Tests
 				program.Run(() => view.CurrentTable.DefaultView[1].Delete());
 				Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'b'")));
 
-				// a duplicate key: the server's error, and the row keeps the user's value
+				// a duplicate key: the server's error, and the server keeps its row
 				Exception error = Assert.ThrowsAny<Exception>(() => Edit(view, 0, "name", "added"));
 				Assert.Contains("Duplicate", (error.InnerException ?? error).Message);
 				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));

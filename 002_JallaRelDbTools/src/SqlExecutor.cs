@@ -657,6 +657,15 @@ namespace JallaRel.DbTools
 				if (wrapper is DataTable)
 				{
 					wrapper.TableName = "Table" + (index == 0 ? string.Empty : index.ToString());
+					// edited rows are written through the table's select command, on a connection locked per row
+					wrapper.SelectCommand = connectionSupport.CreateCommand(command.CommandText);
+					foreach (IDataParameter parameter in command.Parameters)
+					{
+						IDbDataParameter copy = wrapper.SelectCommand.CreateParameter();
+						copy.ParameterName = parameter.ParameterName;
+						copy.Value = parameter.Value;
+						wrapper.SelectCommand.Parameters.Add(copy);
+					}
 					wrapper.Open(reader);
 					wrapper.Fill();
 					table = (DataTable)wrapper;
@@ -878,6 +887,8 @@ namespace JallaRel.DbTools
 			try
 			{
 				routine.Describe(false);
+				if (procedure.Parameters != null)
+					procedure.Parameters.CreateChildren(null, null, false, JallaRel.DbTools.SchemaType.None, null);
 			}
 			catch (Exception e)
 			{

@@ -1,0 +1,393 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Table data and object actions from the explorer: rows edited in the data view reach the
+	/// server (also inside a transaction), routines run with their parameters.
+	/// </summary>
+	[Collection("Program")]
+	public class TableDataTests
+	{
+		private const string Database = "tabledata_test";
+		private readonly ProgramFixture program;
+
+		public TableDataTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static void CreateSampleDatabase()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".item (id INT AUTO_INCREMENT PRIMARY KEY, name VARCHAR(20) UNIQUE, note TEXT, qty INT DEFAULT 5) ENGINE=InnoDB");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".item (name, note) VALUES ('a', 'first'), ('b', NULL)");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_item(IN p_name VARCHAR(20), IN p_note TEXT) INSERT INTO " + Database + ".item (name, note) VALUES (p_name, p_note)");
+		}
+
+		private static object Scalar(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return command.ExecuteScalar();
+			}
+		}
+
+		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		{
+			foreach (INode node in hierarchy.GetChildren(parent))
+				if (node.Text == text)
+					return node;
+			return null;
+		}
+
+		private IDataConnection Open()
+		{
+			return program.Run(() =>
+			{
+				IDataConnectionSupport s = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				s.ConnectionString = ProgramFixture.ConnectionString(Database);
+				IDataConnection c = ServiceManager.Connections.AddConnection(s);
+				c.SavePassword = true;
+				c.Open();
+				ServiceManager.Explorer.HierarchyWindow.SelectNode(c, false);
+				return c;
+			});
+		}
+
+		private void Close(IDataConnection connection)
+		{
+			program.Run(() =>
+			{
+				ServiceManager.Documents.CloseDocuments(new List<object>(System.Linq.Enumerable.Cast<object>(ServiceManager.Documents)), SaveChanges.No);
+				connection.Close();
+				ServiceManager.Connections.RemoveConnection(connection);
+			});
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+		}
+
+		private static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control c in parent.Controls)
+			{
+				T found = c as T ?? Find<T>(c);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>Retrieve Data on the table node, as its menu does; the data view of the document.</summary>
+		private DataViewControl RetrieveData(IDataConnection connection, string table)
+		{
+			return program.Run(() =>
+			{
+				IHierarchy hierarchy = connection.GetNestedHierarchy();
+				IDbObjectNode node = (IDbObjectNode)Child(hierarchy, Child(hierarchy, null, "Tables"), table);
+				IDocument document = DocumentUtils.RetrieveData(node.GetDbObject(), node);
+				return Find<DataViewControl>(document.Views[ConfigRes.Data].Control);
+			});
+		}
+
+		/// <summary>Changes a value of a row of the view's table as the grid does when the row is left.</summary>
+		private void Edit(DataViewControl view, int index, string column, object value)
+		{
+			program.Run(() =>
+			{
+				DataView rows = view.CurrentTable.DefaultView;
+				DataRowView row = rows[index];
+				row.BeginEdit();
+				row[column] = value;
+				row.EndEdit();
+			});
+		}
+
+		[Fact]
+		public void RowsEditedInTheDataViewReachTheServer()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				Assert.Equal(2, program.Run(() => view.CurrentTable.Rows.Count));
+				Edit(view, 0, "name", "changed");
+				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+				// a row added through the grid's navigator, ended with its check button
+				program.Run(() =>
+				{
+					view.View.AddNewRow();
+					((DataRowView)view.View.GetFocusedRow())["name"] = "added";
+					view.View.UpdateCurrentRow();
+				});
+				Assert.Equal(3, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				Assert.Equal(5, Convert.ToInt32(Scalar("SELECT qty FROM " + Database + ".item WHERE name = 'added'")));
+				// the added row takes its AUTO_INCREMENT id, so it can be changed again
+				Assert.Equal(3, program.Run(() => view.CurrentTable.Rows[2]["id"]));
+				Edit(view, 2, "note", new JallaRel.MySql.MySqlText("new"));
+				Assert.Equal("new", Scalar("SELECT note FROM " + Database + ".item WHERE name = 'added'"));
+				program.Run(() => view.CurrentTable.DefaultView[1].Delete());
+				Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'b'")));
+
+				// a duplicate key: the server's error, and the server keeps its row
+				Exception error = Assert.ThrowsAny<Exception>(() => Edit(view, 0, "name", "added"));
+				Assert.Contains("Duplicate", (error.InnerException ?? error).Message);
+				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void RowsEditedInATransactionAreRolledBackOrCommitted()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				Invoke(ConfigRes.CmdBeginTrans);
+				DataViewControl view = RetrieveData(connection, "item");
+				Edit(view, 0, "name", "rolled back");
+				Assert.Equal("a", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+				Invoke(ConfigRes.CmdRollbackTrans);
+				Assert.Equal("a", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+
+				Invoke(ConfigRes.CmdBeginTrans);
+				Edit(view, 1, "name", "committed");
+				Invoke(ConfigRes.CmdCommitTrans);
+				Assert.Equal("committed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		/// <summary>Runs the call while a timer hands each modal window it opens to the answer (cancelled after 30 s).</summary>
+		private static void AnswerDialogs(Action<Form> answer, Action call)
+		{
+			List<Form> answered = new List<Form>();
+			DateTime end = DateTime.Now.AddSeconds(30);
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 250;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+					if (form.Modal && form.Visible && (!answered.Contains(form) || DateTime.Now > end))
+					{
+						answered.Add(form);
+						Form top = form;
+						top.BeginInvoke((MethodInvoker)delegate { if (DateTime.Now > end) top.Close(); else answer(top); });
+						return;
+					}
+			};
+			timer.Start();
+			try
+			{
+				call();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+		}
+
+		/// <summary>Execute from the routine's explorer menu, giving the values in its parameters form.</summary>
+		private void Execute(IDataConnection connection, string folder, string routine, params string[] values)
+		{
+			program.Run(() =>
+			{
+				IHierarchy hierarchy = connection.GetNestedHierarchy();
+				INode node = Child(hierarchy, Child(hierarchy, null, folder), routine);
+				System.Collections.ArrayList items = new System.Collections.ArrayList();
+				node.GetContextMenuItems(items);
+				MenuItem execute = null;
+				foreach (MenuItem item in items)
+					if (item.Text == SR.ProcedureExecute)
+						execute = item;
+				AnswerDialogs(form =>
+				{
+					int i = 0;
+					foreach (Control c in form.Controls)
+						if (c is TextBox)
+							c.Text = values[i++];
+					form.DialogResult = DialogResult.OK;
+				}, () => execute.PerformClick());
+			});
+		}
+
+		[Fact]
+		public void RoutinesRunWithTheirParameters()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("CREATE FUNCTION " + Database + ".twice(x INT) RETURNS INT RETURN x * 2");
+			IDataConnection connection = Open();
+			try
+			{
+				Execute(connection, "Procedures", "add_item", "c", "third");
+				Assert.Equal("third", Scalar("SELECT note FROM " + Database + ".item WHERE name = 'c'"));
+				Execute(connection, "Functions", "twice", "21");
+				DataTable result = program.Run(() => ((DataViewService)ServiceManager.GetService(typeof(IDataViewService))).DataView.CurrentTable);
+				Assert.Equal("42", Convert.ToString(result.Rows[0][0]));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		/// <summary>The menu item of the node with the text.</summary>
+		private static MenuItem MenuItem(INode node, string text)
+		{
+			System.Collections.ArrayList items = new System.Collections.ArrayList();
+			node.GetContextMenuItems(items);
+			foreach (MenuItem item in items)
+				if (item.Text == text)
+					return item;
+			return null;
+		}
+
+		private static GridItem FindGridItem(GridItem item, string label)
+		{
+			if (item.Label == label)
+				return item;
+			foreach (GridItem child in item.GridItems)
+			{
+				GridItem found = FindGridItem(child, label);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void DisablingAnEventChangesTheServerAndThePropertyBrowser()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("CREATE EVENT " + Database + ".tick ON SCHEDULE EVERY 1 DAY DO DELETE FROM " + Database + ".item WHERE 1 = 0");
+			IDataConnection connection = Open();
+			try
+			{
+				program.Run(() =>
+				{
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					INode node = Child(hierarchy, Child(hierarchy, null, "Events"), "tick");
+					ServiceManager.Explorer.Window.Activate();
+					ServiceManager.Explorer.HierarchyWindow.SelectNode(node, false);
+					PropertyGrid grid = Find<PropertyGrid>((Control)ServiceManager.PropertyBrowser);
+					Assert.Equal(true, FindGridItem(grid.SelectedGridItem.Parent, "Enabled").Value);
+					// the browser shows the object again (its rows are built anew, with the new value)
+					int shown = 0;
+					grid.SelectedObjectsChanged += delegate { shown++; };
+					MenuItem(node, JallaRel.DbTools.MySql.MySqlSR.Event_Disable).PerformClick();
+					Assert.Equal(false, FindGridItem(grid.SelectedGridItem.Parent, "Enabled").Value);
+					Assert.True(shown > 0);
+				});
+				Assert.Equal("DISABLED", Scalar("SELECT STATUS FROM information_schema.EVENTS WHERE EVENT_SCHEMA = '" + Database + "'"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		/// <summary>Clicks the menu item of the table node, saying Yes to each message box; the texts shown.</summary>
+		private List<string> ClickAnswering(IDataConnection connection, string folder, string name, string text)
+		{
+			List<string> shown = new List<string>();
+			program.Run(() =>
+			{
+				IHierarchy hierarchy = connection.GetNestedHierarchy();
+				MenuItem item = MenuItem(Child(hierarchy, Child(hierarchy, null, folder), name), text);
+				AnswerDialogs(form =>
+				{
+					System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+					shown.Add(field == null ? form.Text : (string)field.GetValue(form));
+					form.DialogResult = DialogResult.Yes;
+				}, () => item.PerformClick());
+			});
+			return shown;
+		}
+
+		[Fact]
+		public void TruncateAndFlushTableRunFromTheExplorer()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				List<string> shown = ClickAnswering(connection, "Tables", "item", SR.DbTable_Truncate);
+				Assert.Equal(2, shown.Count);
+				Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item")));
+				shown = ClickAnswering(connection, "Tables", "item", JallaRel.DbTools.MySql.MySqlSR.TableFlush);
+				Assert.Equal(string.Format(JallaRel.DbTools.MySql.MySqlSR.TableFlushed, Database + ".item"), shown[0]);
+
+				// the truncate gives its connection back: the next ones need no new connection
+				string sessions = "SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = '" + Database + "'";
+				long before = Convert.ToInt64(Scalar(sessions));
+				ClickAnswering(connection, "Tables", "item", SR.DbTable_Truncate);
+				ClickAnswering(connection, "Tables", "item", SR.DbTable_Truncate);
+				Assert.Equal(before, Convert.ToInt64(Scalar(sessions)));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void DoubleClickRunsTheDefaultActionOfTheOptions()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			OptionService options = (OptionService)ServiceManager.Options;
+			try
+			{
+				options.TableViewDefaultAction = "RetrieveData";
+				options.ProcedureFunctionDefaultAction = "Execute";
+				program.Run(() =>
+				{
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					Assert.True(Child(hierarchy, Child(hierarchy, null, "Tables"), "item").OnDoubleClick());
+					IDocument document = ServiceManager.Documents.ActiveDocument;
+					Assert.Equal(2, Find<DataViewControl>(document.Views[ConfigRes.Data].Control).CurrentTable.Rows.Count);
+					INode procedure = Child(hierarchy, Child(hierarchy, null, "Procedures"), "add_item");
+					AnswerDialogs(form =>
+					{
+						foreach (Control c in form.Controls)
+							c.Text = c is TextBox ? "d" : c.Text;
+						form.DialogResult = DialogResult.OK;
+					}, () => Assert.True(procedure.OnDoubleClick()));
+				});
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'd'")));
+			}
+			finally
+			{
+				options.TableViewDefaultAction = options.ProcedureFunctionDefaultAction = "OpenObjectEditor";
+				Close(connection);
+			}
+		}
+
+		private void Invoke(string command)
+		{
+			Thread.Sleep(500);
+			Assert.Equal(CommandStatus.Handled, program.Run(() => ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupStandard)));
+		}
+	}
+}

@@ -68,7 +68,7 @@ namespace JallaRel.DbTools.Projects
             this.excludePerform = true;
             try
             {
-                this.ParentHierarchy.HierarchyWindow.DeleteNode(this);
+                this.ParentHierarchy.RemoveNode(this);
             }
             finally
             {

@@ -422,8 +422,14 @@ namespace JallaRel.DbTools.Wizards
             if (_doingNext == false)
             {
                 _doingNext = true;
-                this.DoNext();
-                _doingNext = false;
+                try
+                {
+                    this.DoNext();
+                }
+                finally
+                {
+                    _doingNext = false;
+                }
             }
         }
 

@@ -1,7 +1,13 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using JallaRel.DbTools;
+using JallaRel.DbTools.Controls;
+using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Projects;
+using JallaRel.DbTools.Wizards;
 using MyDeveloper.Tests;
 using Xunit;
 
@@ -63,6 +69,60 @@ namespace Tests
 			finally
 			{
 				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
+		/// The project wizard's object page: checking the Procedures and Functions folders, never
+		/// expanded, selects every procedure and function in them.
+		/// </summary>
+		[Fact]
+		public void CheckedUnexpandedFolderSelectsAllItsObjects()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS proj_import");
+			ProgramFixture.Execute("CREATE DATABASE proj_import");
+			ProgramFixture.Execute("CREATE PROCEDURE proj_import.p1() SELECT 1");
+			ProgramFixture.Execute("CREATE PROCEDURE proj_import.p2() SELECT 2");
+			ProgramFixture.Execute("CREATE FUNCTION proj_import.f1() RETURNS INT RETURN 1");
+			IDataConnection connection = null;
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString("proj_import");
+					connection = ServiceManager.Connections.AddConnection(support);
+					connection.SavePassword = true;
+					connection.Open();
+					using (Form form = new Form())
+					{
+						ObjectSelectControl select = new ObjectSelectControl();
+						select.UseFullName = false;
+						form.Controls.Add(select);
+						form.Show();
+						StructureHierarchy hierarchy = new StructureHierarchy(connection.ConnectionSupport, "proj_import");
+						select.InitializeTree(hierarchy);
+						HierarchyControl tree = select.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<Control>().Concat(new[] { c })).OfType<HierarchyControl>().First();
+						foreach (INode folder in hierarchy.GetChildren(null))
+						{
+							string type = ((DbObjectCollection)folder.NodeObject).DbObjectTypeName;
+							if (type == "Procedure" || type == "Function")
+								tree.SetNodeChecked(folder, true);
+						}
+						Assert.Equal(new[] { "p1", "p2" }, ((SortedList)select.SelectedObjects["Procedure"]).Keys.Cast<string>());
+						Assert.Equal(new[] { "f1" }, ((SortedList)select.SelectedObjects["Function"]).Keys.Cast<string>());
+					}
+				});
+			}
+			finally
+			{
+				if (connection != null)
+					program.Run(() =>
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					});
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS proj_import");
 			}
 		}
 	}

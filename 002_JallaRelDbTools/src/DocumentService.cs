@@ -111,6 +111,13 @@ namespace JallaRel.DbTools
 			if (document == null)
 				return false;
 
+			// A new file added to a project is saved under the path of its project item.
+			FileItem fileItem = document.Item as FileItem;
+			if (fileName == null && !saveAs && document.IsNew && fileItem != null)
+			{
+				fileName = fileItem.Path;
+				Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+			}
 			// Files get a name from the user; database object documents save to the server.
 			if (fileName == null && (saveAs || (document.IsNew && !(document is IDbObjectDocument))))
 			{

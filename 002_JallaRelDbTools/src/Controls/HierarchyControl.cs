@@ -753,6 +753,10 @@ namespace JallaRel.DbTools.Controls
 			try
 			{
 				TrackChecked(e.Node);
+				// A checked folder that was never expanded loads its children, so that they are
+				// checked with it.
+				if (recursiveCheck && e.Node.Checked && IsDummy(e.Node))
+					LoadChildren(e.Node);
 				if (recursiveCheck)
 					foreach (TreeNode child in e.Node.Nodes)
 						if (child.Tag != null)

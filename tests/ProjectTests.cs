@@ -73,6 +73,40 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Add New File: the new document is saved, without a Save As question, in the folder of
+		/// the project it was added to.
+		/// </summary>
+		[Fact]
+		public void NewFileIsSavedInTheProjectFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "proj_" + Guid.NewGuid().ToString("N"));
+			string file = Path.Combine(dir, "New1.sql");
+			try
+			{
+				program.Run(() =>
+				{
+					ProjectManager manager = (ProjectManager)ServiceManager.ProjectManager;
+					ProjectHierarchy project = (ProjectHierarchy)manager.CreateProject(ServiceManager.Providers[0].Guid);
+					project.ProjectPath = Path.Combine(dir, "New.mydev");
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					project.ProjectNode.AddFileItem(file, true, true);
+					IDocument document = ServiceManager.Documents.FindDocument("New1.sql");
+					Assert.True(document.IsNew);
+					Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
+					Assert.True(File.Exists(file));
+					Assert.False(document.Modified);
+					Assert.True(ServiceManager.Documents.CloseDocument(document, SaveChanges.No));
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					Assert.True(manager.CloseProject(project));
+				});
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
 		/// The project wizard's object page: checking the Procedures and Functions folders, never
 		/// expanded, selects every procedure and function in them.
 		/// </summary>

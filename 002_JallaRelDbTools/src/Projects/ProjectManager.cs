@@ -26,6 +26,8 @@ namespace JallaRel.DbTools.Projects
 			window = ServiceManager.Windows.CreateToolWindow(new ControlCreatorCallback(CreateProjectManagerControl),
 				SR.ProjectManagerCaption, ServiceManager.ImageRepository.GetImage(131), ConfigRes.ProjectManagerWindowId);
 			ProjectCommands.SetupUI(CommandTargetHelper.Default);
+			// The keyboard context the project tree names as its ShortcutContext.
+			ServiceManager.CommandBars.ShortcutManager.Contexts.Add(ProjectCommands.ProjectContext, SR.ContextProjectManager);
 		}
 
 		private static Control CreateProjectManagerControl()

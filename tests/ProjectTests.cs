@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -7,6 +8,7 @@ using JallaRel.DbTools;
 using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.Projects;
+using JallaRel.DbTools.Utils;
 using JallaRel.DbTools.Wizards;
 using MyDeveloper.Tests;
 using Xunit;
@@ -103,6 +105,51 @@ namespace Tests
 			finally
 			{
 				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
+		/// Text Editor options saved through the options service show in the open SQL editor and
+		/// in a new one: line numbers, the font and a token colour.
+		/// </summary>
+		[Fact]
+		public void TextEditorOptionsAreAppliedToOpenAndNewEditors()
+		{
+			OptionService options = (OptionService)ServiceManager.Options;
+			IDocument first = null, second = null;
+			TextElement keyword = (TextElement)options.FontColorsOptions["Keyword"];
+			try
+			{
+				program.Run(() =>
+				{
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					first = ServiceManager.Documents.ActiveDocument;
+					options.ShowLineNumbers = true;
+					options.FontColorsOptions["Keyword"] = new TextElement(FontStyle.Bold, Color.Red, Color.White, keyword.DisplayName);
+					options.OnOptionsChanged(EventArgs.Empty);
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					second = ServiceManager.Documents.ActiveDocument;
+					foreach (IDocument document in new[] { first, second })
+					{
+						TextEditor editor = (TextEditor)((SqlDocument)document).TextEditor;
+						Assert.True(editor.ShowLineNumbers);
+						editor.Text = "SELECT 1";
+						editor.Select(0, 6);
+						Assert.Equal(Color.Red.ToArgb(), editor.SelectionColor.ToArgb());
+					}
+				});
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					options.ShowLineNumbers = false;
+					options.FontColorsOptions["Keyword"] = keyword;
+					options.OnOptionsChanged(EventArgs.Empty);
+					foreach (IDocument document in new[] { first, second })
+						if (document != null)
+							ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+				});
 			}
 		}
 

@@ -25,6 +25,7 @@ namespace JallaRel.DbTools
 		private IntelliSense.SnippetsProvider templates;
 		private Label parameterInfo;
 		private CodeNavigationBarControl navigationBar;
+		private readonly EventHandler optionsChanged;
 
 		#endregion
 
@@ -33,6 +34,39 @@ namespace JallaRel.DbTools
 			reparseTimer = new Timer();
 			reparseTimer.Interval = 500;
 			reparseTimer.Tick += new EventHandler(OnReparseTimer);
+			optionsChanged = new EventHandler(OnOptionsChanged);
+			ServiceManager.Options.OptionsChanged += optionsChanged;
+			ApplyOptions();
+		}
+
+		/// <summary>
+		/// The Text Editor options: line numbers, the font of plain text and the colours and
+		/// styles of the elements the lexer's styles are named after.
+		/// </summary>
+		private void ApplyOptions()
+		{
+			OptionService options = ServiceManager.Options as OptionService;
+			if (options == null)
+				return;
+			ShowLineNumbers = options.ShowLineNumbers;
+			TextElement plain = (TextElement)options.FontColorsOptions["Plain Text"];
+			Font = new Font(plain.FontName, plain.FontSize);
+			ForeColor = plain.ForeColor;
+			BackColor = plain.BackColor;
+			foreach (ILexStyle style in SqlSyntaxScheme.Instance.TokenStyles.Values)
+			{
+				object element = options.FontColorsOptions[style.Name];
+				if (element == null)
+					continue;
+				style.ForeColor = ((TextElement)element).ForeColor;
+				style.FontStyle = ((TextElement)element).ItemFontStyle;
+			}
+			Recolour();
+		}
+
+		private void OnOptionsChanged(object sender, EventArgs e)
+		{
+			ApplyOptions();
 		}
 
 		#region ITextEditor
@@ -319,6 +353,15 @@ namespace JallaRel.DbTools
 			}
 			if (e.KeyCode == Keys.Tab && !e.Control && !e.Shift && ExpandTemplate())
 			{
+				e.Handled = true;
+				e.SuppressKeyPress = true;
+				return;
+			}
+			// Tab inserts the tab size in spaces unless the options keep tabs.
+			OptionService options = ServiceManager.Options as OptionService;
+			if (e.KeyCode == Keys.Tab && e.Modifiers == Keys.None && options != null && !options.KeepTabs)
+			{
+				SelectedText = new string(' ', Math.Max(1, options.TabSize));
 				e.Handled = true;
 				e.SuppressKeyPress = true;
 				return;
@@ -711,7 +754,10 @@ namespace JallaRel.DbTools
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
+			{
 				reparseTimer.Dispose();
+				ServiceManager.Options.OptionsChanged -= optionsChanged;
+			}
 			base.Dispose(disposing);
 		}
 	}

@@ -1,0 +1,210 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.Controls;
+using JallaRel.DbTools.DbObjects;
+using JallaRel.DbTools.Projects;
+using JallaRel.DbTools.Utils;
+using JallaRel.DbTools.Wizards;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Projects as the program joins them: the project manager, its project tree and the project
+	/// commands.
+	/// </summary>
+	[Collection("Program")]
+	public class ProjectTests
+	{
+		private readonly ProgramFixture program;
+
+		public ProjectTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		/// <summary>
+		/// Exclude from Project on a selected file: the saved and reopened project no longer lists
+		/// it, and the file stays on disk.
+		/// </summary>
+		[Fact]
+		public void ExcludedFileIsGoneFromTheReopenedProject()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "proj_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string kept = Path.Combine(dir, "kept.sql"), excluded = Path.Combine(dir, "excluded.sql");
+			File.WriteAllText(kept, "SELECT 1;");
+			File.WriteAllText(excluded, "SELECT 2;");
+			string projectPath = Path.Combine(dir, "Excl.mydev");
+			try
+			{
+				program.Run(() =>
+				{
+					ProjectManager manager = (ProjectManager)ServiceManager.ProjectManager;
+					ProjectHierarchy project = (ProjectHierarchy)manager.CreateProject(ServiceManager.Providers[0].Guid);
+					project.ProjectPath = projectPath;
+					project.ProjectNode.AddFileItem(kept);
+					project.ProjectNode.AddFileItem(excluded);
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+
+					// The file's context menu in the project tree: Exclude from Project.
+					INode node = project.GetFileByMoniker(excluded, true);
+					ContextMenuItem exclude = (ContextMenuItem)project.GetContextMenuItems(node)[0];
+					Assert.Equal(SR.ExcludeFromProject, exclude.Text);
+					exclude.PerformClick();
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					Assert.True(manager.CloseProject(project));
+
+					IProject reopened = manager.OpenProject(projectPath);
+					Assert.Null(reopened.GetFileByMoniker(excluded, true));
+					Assert.NotNull(reopened.GetFileByMoniker(kept, true));
+					Assert.True(manager.CloseProject(reopened));
+				});
+				Assert.True(File.Exists(excluded));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
+		/// Add New File: the new document is saved, without a Save As question, in the folder of
+		/// the project it was added to.
+		/// </summary>
+		[Fact]
+		public void NewFileIsSavedInTheProjectFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "proj_" + Guid.NewGuid().ToString("N"));
+			string file = Path.Combine(dir, "New1.sql");
+			try
+			{
+				program.Run(() =>
+				{
+					ProjectManager manager = (ProjectManager)ServiceManager.ProjectManager;
+					ProjectHierarchy project = (ProjectHierarchy)manager.CreateProject(ServiceManager.Providers[0].Guid);
+					project.ProjectPath = Path.Combine(dir, "New.mydev");
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					project.ProjectNode.AddFileItem(file, true, true);
+					IDocument document = ServiceManager.Documents.FindDocument("New1.sql");
+					Assert.True(document.IsNew);
+					Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
+					Assert.True(File.Exists(file));
+					Assert.False(document.Modified);
+					Assert.True(ServiceManager.Documents.CloseDocument(document, SaveChanges.No));
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					Assert.True(manager.CloseProject(project));
+				});
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
+		/// Text Editor options saved through the options service show in the open SQL editor and
+		/// in a new one: line numbers, the font and a token colour.
+		/// </summary>
+		[Fact]
+		public void TextEditorOptionsAreAppliedToOpenAndNewEditors()
+		{
+			OptionService options = (OptionService)ServiceManager.Options;
+			IDocument first = null, second = null;
+			TextElement keyword = (TextElement)options.FontColorsOptions["Keyword"];
+			try
+			{
+				program.Run(() =>
+				{
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					first = ServiceManager.Documents.ActiveDocument;
+					options.ShowLineNumbers = true;
+					options.FontColorsOptions["Keyword"] = new TextElement(FontStyle.Bold, Color.Red, Color.White, keyword.DisplayName);
+					options.OnOptionsChanged(EventArgs.Empty);
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					second = ServiceManager.Documents.ActiveDocument;
+					foreach (IDocument document in new[] { first, second })
+					{
+						TextEditor editor = (TextEditor)((SqlDocument)document).TextEditor;
+						Assert.True(editor.ShowLineNumbers);
+						editor.Text = "SELECT 1";
+						editor.Select(0, 6);
+						Assert.Equal(Color.Red.ToArgb(), editor.SelectionColor.ToArgb());
+					}
+				});
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					options.ShowLineNumbers = false;
+					options.FontColorsOptions["Keyword"] = keyword;
+					options.OnOptionsChanged(EventArgs.Empty);
+					foreach (IDocument document in new[] { first, second })
+						if (document != null)
+							ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+				});
+			}
+		}
+
+		/// <summary>
+		/// The project wizard's object page: checking the Procedures and Functions folders, never
+		/// expanded, selects every procedure and function in them.
+		/// </summary>
+		[Fact]
+		public void CheckedUnexpandedFolderSelectsAllItsObjects()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS proj_import");
+			ProgramFixture.Execute("CREATE DATABASE proj_import");
+			ProgramFixture.Execute("CREATE PROCEDURE proj_import.p1() SELECT 1");
+			ProgramFixture.Execute("CREATE PROCEDURE proj_import.p2() SELECT 2");
+			ProgramFixture.Execute("CREATE FUNCTION proj_import.f1() RETURNS INT RETURN 1");
+			IDataConnection connection = null;
+			try
+			{
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString("proj_import");
+					connection = ServiceManager.Connections.AddConnection(support);
+					connection.SavePassword = true;
+					connection.Open();
+					using (Form form = new Form())
+					{
+						ObjectSelectControl select = new ObjectSelectControl();
+						select.UseFullName = false;
+						form.Controls.Add(select);
+						form.Show();
+						StructureHierarchy hierarchy = new StructureHierarchy(connection.ConnectionSupport, "proj_import");
+						select.InitializeTree(hierarchy);
+						HierarchyControl tree = select.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<Control>().Concat(new[] { c })).OfType<HierarchyControl>().First();
+						foreach (INode folder in hierarchy.GetChildren(null))
+						{
+							string type = ((DbObjectCollection)folder.NodeObject).DbObjectTypeName;
+							if (type == "Procedure" || type == "Function")
+								tree.SetNodeChecked(folder, true);
+						}
+						Assert.Equal(new[] { "p1", "p2" }, ((SortedList)select.SelectedObjects["Procedure"]).Keys.Cast<string>());
+						Assert.Equal(new[] { "f1" }, ((SortedList)select.SelectedObjects["Function"]).Keys.Cast<string>());
+					}
+				});
+			}
+			finally
+			{
+				if (connection != null)
+					program.Run(() =>
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					});
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS proj_import");
+			}
+		}
+	}
+}

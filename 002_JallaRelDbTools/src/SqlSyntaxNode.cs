@@ -19,7 +19,7 @@ namespace JallaRel.DbTools
     private int firstToken = -1;
     private int stackIndex;
     private ICodeCompletion completion;
-    private Hashtable localCompletions;
+    private Hashtable localCompletions = new Hashtable();
     private string currentDatabase;
     private ArrayList memberOwners;
 
@@ -111,7 +111,7 @@ namespace JallaRel.DbTools
 
     public void ClearLocalCompletions()
     {
-      localCompletions = null;
+      localCompletions = new Hashtable();
       memberOwners = null;
     }
 

@@ -677,7 +677,9 @@ namespace JallaRel.DbTools
       SqlSyntaxNode root = CreateRoot();
       sqlSyntaxTree = new SqlSyntaxTree(root, documentMoniker);
       nodeCounter = 0;
-      currentDatabase = null;
+      // the text of a database object is in the object's schema
+      string[] moniker = DocumentUtils.SplitMoniker(documentMoniker, IdentifierQuote);
+      currentDatabase = moniker == null || SqlSyntaxScheme.GetSchema(moniker[1]).Length == 0 ? null : SqlSyntaxScheme.GetSchema(moniker[1]);
       customDelimiter = null;
       outlineInfo = (options & SyntaxOptions.Outline) != 0 ? new OutlineInfo() : null;
       currentNode = root;
@@ -789,7 +791,8 @@ namespace JallaRel.DbTools
           else
             ParseStatementBody(node);
           if (node.Range.EndPoint.Y < tokenEndPoint.Y || node.Range.EndPoint.Y == tokenEndPoint.Y && node.Range.EndPoint.X < tokenEndPoint.X)
-            node.Range.EndPoint = IsDelimiterToken(token) || token == EndOfTextToken ? previousTokenEnd : tokenEndPoint;
+            node.Range.EndPoint = IsDelimiterToken(token) && (token != sqlScheme.StatementDelimiter || !IsInProgram(parent)) ||
+              token == EndOfTextToken ? previousTokenEnd : tokenEndPoint;
         }
         else
         {
@@ -889,6 +892,10 @@ namespace JallaRel.DbTools
       bool header = start == SqlKeywords.If || start == SqlKeywords.While || start == SqlKeywords.Case;
       bool caseExpression = start == SqlKeywords.Case && !IsInProgram(node.Parent as SqlSyntaxNode);
       bool reuse = false;
+      // a routine body gives the points GetCompiledSource inserts at: after BEGIN, and before END
+      // (value) with the end of END (position)
+      if (start == SqlKeywords.Begin && rebuildTree)
+        node.AddAttribute(new SyntaxAttribute(tokenEndPoint, "Begin", tokenEndPoint));
       while (true)
       {
         int t = reuse ? token : NextToken();
@@ -898,12 +905,15 @@ namespace JallaRel.DbTools
         if (t == SqlKeywords.End)
         {
           // END [IF|WHILE|LOOP|REPEAT|CASE] [label]
+          Point endStart = tokenPosition;
           int next = PeekToken();
           if (next == SqlKeywords.If || next == SqlKeywords.While || next == SqlKeywords.Loop ||
             next == SqlKeywords.Repeat || next == SqlKeywords.Case || next == IdentifierToken)
           {
             NextToken();
           }
+          if (start == SqlKeywords.Begin && rebuildTree)
+            node.AddAttribute(new SyntaxAttribute(tokenEndPoint, "End", endStart));
           node.Range.EndPoint = tokenEndPoint;
           return;
         }
@@ -966,6 +976,9 @@ namespace JallaRel.DbTools
         currentNode = node;
         if (handler != null)
           handler(node);
+        else if (SqlNodeType.Equals(node.NodeType, SqlNodeType.Block))
+          foreach (SqlSyntaxNode child in node.Childs)
+            ReparseStatement(child);
       }
       finally
       {

@@ -1,0 +1,228 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.Debugging;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The stored routine debugger against the private MariaDB: routines are compiled for
+	/// debugging from their explorer menu and run through the program's debug engine and Debug
+	/// commands.
+	/// </summary>
+	[Collection("Program")]
+	public class DebuggerTests
+	{
+		private const string Database = "debugger_test";
+		private readonly ProgramFixture program;
+
+		public DebuggerTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static void CreateDatabase()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT AUTO_INCREMENT PRIMARY KEY, customer_id INT, amount DECIMAL(10,2))");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_order(IN p_customer INT, IN p_amount DECIMAL(10,2))\nBEGIN\n  INSERT INTO orders (customer_id, amount) VALUES (p_customer, p_amount);\nEND");
+		}
+
+		private static long Count(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return Convert.ToInt64(command.ExecuteScalar());
+			}
+		}
+
+		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		{
+			foreach (INode node in hierarchy.GetChildren(parent))
+				if (node.Text == text)
+					return node;
+			return null;
+		}
+
+		/// <summary>Clicks the item of the node's context menu (and its submenus) with the text.</summary>
+		private static void ClickMenu(INode node, string text)
+		{
+			ArrayList items = new ArrayList();
+			node.GetContextMenuItems(items);
+			Queue<MenuItem> queue = new Queue<MenuItem>();
+			foreach (MenuItem item in items)
+				queue.Enqueue(item);
+			while (queue.Count > 0)
+			{
+				MenuItem item = queue.Dequeue();
+				if (item.Text == text)
+				{
+					Assert.True(item.Enabled, text);
+					item.PerformClick();
+					return;
+				}
+				foreach (MenuItem sub in item.MenuItems)
+					queue.Enqueue(sub);
+			}
+			Assert.True(false, "no menu item " + text);
+		}
+
+		/// <summary>
+		/// Hands each modal window the program opens (on later ticks of a timer on the UI thread)
+		/// to the answer, until the returned timer is stopped.
+		/// </summary>
+		private System.Windows.Forms.Timer AnswerDialogs(Action<Form> answer)
+		{
+			return program.Run(() =>
+			{
+				List<Form> answered = new List<Form>();
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form form in Application.OpenForms)
+						if (form.Modal && form.Visible && !answered.Contains(form))
+						{
+							answered.Add(form);
+							Form shown = form;
+							form.BeginInvoke((MethodInvoker)delegate { answer(shown); });
+							return;
+						}
+				};
+				timer.Start();
+				return timer;
+			});
+		}
+
+		private readonly List<string> messages = new List<string>();
+
+		private void WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!program.Run(condition))
+			{
+				Assert.True(DateTime.Now < end, "timed out; " + string.Join(" | ", messages.ToArray()));
+				Thread.Sleep(100);
+			}
+		}
+
+		/// <summary>The text of a message box, or of the labels the form shows.</summary>
+		private static string MessageText(Control form)
+		{
+			FieldInfo field = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (field != null)
+				return (string)field.GetValue(form);
+			string text = form is Label && form.Visible && form.Width > 1 && form.Height > 1 ? form.Text : "";
+			foreach (Control control in form.Controls)
+				text += MessageText(control);
+			return text;
+		}
+
+		private static void Invoke(string command)
+		{
+			((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
+			Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupDebugger));
+		}
+
+		[Fact]
+		public void RoutineIsCompiledForDebuggingSteppedWatchedAndStopped()
+		{
+			CreateDatabase();
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS cr_debug");
+			System.Windows.Forms.Timer answering = AnswerDialogs(form =>
+			{
+				FieldInfo editor = form.GetType().GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance);
+				messages.Add(form.GetType().Name + ": " + MessageText(form));
+				if (editor != null)
+				{
+					IList parameters = ((ParametersControl)editor.GetValue(form)).Parameters;
+					((System.Data.IDataParameter)parameters[0]).Value = 7;
+					((System.Data.IDataParameter)parameters[1]).Value = 2.5m;
+					form.DialogResult = DialogResult.OK;
+				}
+				else
+				{
+					// a question of the program's own message form: Yes
+					foreach (Control control in form.Controls)
+						if (control is Button && control.Text == GlossaryRes.YesButton)
+						{
+							((Button)control).PerformClick();
+							return;
+						}
+					form.DialogResult = DialogResult.OK;
+				}
+				form.Close();
+			});
+			IDataConnection connection = null;
+			try
+			{
+				DebuggerModule debugger = null;
+				INode node = null;
+				program.Run(() =>
+				{
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString(Database);
+					connection = ServiceManager.Connections.AddConnection(support);
+					connection.SavePassword = true;
+					connection.Open();
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					node = Child(hierarchy, Child(hierarchy, null, "Procedures"), "add_order");
+					((JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SelectNode(node, false);
+					debugger = (DebuggerModule)ServiceManager.Debugger;
+
+					// Compile for Debugging puts the traced routine on the server
+					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
+				});
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_name = 'add_order' AND routine_definition LIKE '%cr_debug.TRACE%'"));
+
+				// Step Into starts the session and stops at the first statement
+				program.Run(() => ClickMenu(node, SR.DebugStepIntoCmdText));
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(2, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal("7", debugger.Evaluate("p_customer"));
+					Invoke(ConfigRes.CmdDebugStepOver);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(3, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Invoke(ConfigRes.CmdDebugStop);
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+				// the questions and messages on the way: deploy the engine, compiled, the parameters
+				Assert.True(messages.Count == 3, string.Join(" | ", messages.ToArray()));
+				Assert.Equal("Form: " + MySqlSR.DeployDebugEngine, messages[0]);
+				Assert.Contains("compiled for debugging", messages[1]);
+				Assert.StartsWith("ParametersForm", messages[2]);
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					answering.Stop();
+					if (connection != null)
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+			}
+		}
+	}
+}

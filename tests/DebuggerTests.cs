@@ -125,7 +125,9 @@ namespace Tests
 			FieldInfo field = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 			if (field != null)
 				return (string)field.GetValue(form);
-			string text = form is Label && form.Visible && form.Width > 1 && form.Height > 1 ? form.Text : "";
+			// a label shows its text when it fits its (scrolling) panel
+			bool shown = form is Label && form.Visible && form.Height > 1 && form.Width <= form.Parent.ClientSize.Width;
+			string text = shown ? form.Text : "";
 			foreach (Control control in form.Controls)
 				text += MessageText(control);
 			return text;

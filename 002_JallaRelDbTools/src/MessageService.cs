@@ -329,7 +329,9 @@ namespace JallaRel.DbTools
                 mp_messageLabel.Size = messageSize;
                 mp_messageLabel.Text = text;
 
-                mp_messagePanel.Width = Math.Min(MaxMessageWidth, messageSize.Width);
+                // One pixel more than the label: the form's auto scaling rounds the panel down and
+                // the label up, and a label wider than the panel scrolls its text out of sight.
+                mp_messagePanel.Width = Math.Min(MaxMessageWidth, messageSize.Width + 1);
                 // Text that overflows either limit makes the panel scroll, so room for the
                 // vertical scroll bar is added.
                 if (messageSize.Width > MaxMessageWidth || messageSize.Height > MaxMessageHeight)

@@ -13,7 +13,7 @@ namespace JallaRel.DbTools
 	/// parsed by its parser (reparsed shortly after each change), with code snippets and a
 	/// completion list (Ctrl+Space) filled from the parser.
 	/// </summary>
-	internal class TextEditor : SyntaxEdit, ITextEditor
+	internal class TextEditor : SyntaxEdit, ITextEditor, Debugging.IBreakpointMarkers
 	{
 		#region Fields
 
@@ -704,6 +704,33 @@ namespace JallaRel.DbTools
 			if (completionList != null)
 				completionList.Visible = false;
 			templates = null;
+		}
+
+		#endregion
+
+		#region IBreakpointMarkers
+
+		/// <summary>
+		/// The back colour of an element of the Fonts and Colors options ("Breakpoint",
+		/// "CurrentStatement").
+		/// </summary>
+		private static Color MarkerColor(string element)
+		{
+			OptionService options = ServiceManager.Options as OptionService;
+			object marker = options == null || options.FontColorsOptions == null ? null : options.FontColorsOptions[element];
+			return marker is TextElement ? ((TextElement)marker).BackColor : Color.DarkRed;
+		}
+
+		public void SetBreakpointLines(int[] lines)
+		{
+			ClearLineStyles();
+			foreach (int line in lines)
+				SetLineStyle(line, MarkerColor("Breakpoint"));
+		}
+
+		public void SetCurrentStatement(Rectangle range)
+		{
+			SetRangeStyle(range, MarkerColor("CurrentStatement"));
 		}
 
 		#endregion

@@ -20,6 +20,9 @@ namespace QWhale.Editor
         private readonly Timer colourTimer;
         private bool modified;
         private Color defaultForeColor = SystemColors.WindowText;
+        private readonly Hashtable lineStyles = new Hashtable();
+        private Rectangle rangeStyle = Rectangle.Empty;
+        private Color rangeBackColor;
 
         /// <summary>Colouring of very large texts is skipped to keep the editor responsive.</summary>
         public const int MaxColouredLength = 200000;
@@ -251,7 +254,31 @@ namespace QWhale.Editor
             Recolour();
         }
 
-        /// <summary>Colours every token of the text with its lexer style.</summary>
+        /// <summary>Lines (zero based) shown with a back colour; an empty colour removes the line's.</summary>
+        public void SetLineStyle(int line, Color backColor)
+        {
+            if (backColor.IsEmpty)
+                lineStyles.Remove(line);
+            else
+                lineStyles[line] = backColor;
+            Recolour();
+        }
+
+        public void ClearLineStyles()
+        {
+            lineStyles.Clear();
+            Recolour();
+        }
+
+        /// <summary>A range (as SelectionRect) shown with a back colour; an empty range removes it.</summary>
+        public void SetRangeStyle(Rectangle range, Color backColor)
+        {
+            rangeStyle = range;
+            rangeBackColor = backColor;
+            Recolour();
+        }
+
+        /// <summary>Colours every token of the text with its lexer style, then the line and range styles.</summary>
         public void Recolour()
         {
             if (lexer == null || colouring || !IsHandleCreated && base.Text.Length == 0)
@@ -266,8 +293,10 @@ namespace QWhale.Editor
                 SelectAll();
                 SelectionColor = defaultForeColor;
                 SelectionFont = Font;
+                SelectionBackColor = BackColor;
                 int state = 0;
                 int offset = 0;
+                int lineIndex = 0;
                 ArrayList tokens = new ArrayList();
                 foreach (string line in text.Split('\n'))
                 {
@@ -284,7 +313,18 @@ namespace QWhale.Editor
                         if (style.FontStyle != FontStyle.Regular)
                             SelectionFont = new Font(Font, style.FontStyle);
                     }
+                    if (lineStyles[lineIndex] != null)
+                    {
+                        Select(offset, plain.Length);
+                        SelectionBackColor = (Color)lineStyles[lineIndex];
+                    }
                     offset += line.Length + 1;
+                    lineIndex++;
+                }
+                if (!rangeStyle.IsEmpty)
+                {
+                    SelectionRect = rangeStyle;
+                    SelectionBackColor = rangeBackColor;
                 }
             }
             finally

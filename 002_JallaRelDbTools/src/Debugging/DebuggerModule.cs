@@ -575,9 +575,9 @@ namespace JallaRel.DbTools.Debugging
 			RegisterCommandHandlers(ConfigRes.CmdInsertBreakpoint, group, new CommandHandler(InsertBreakpoint_Execute), new CommandHandler(Editor_Status));
 			RegisterCommandHandlers(ConfigRes.CmdDebugDeleteBreakpoints, group, new CommandHandler(DeleteBreakpoints_Execute), new CommandHandler(HasBreakpoints_Status));
 			RegisterCommandHandlers(ConfigRes.CmdAddWatch, group, new CommandHandler(AddWatch_Execute), new CommandHandler(Editor_Status));
-			RegisterCommandHandlers(ConfigRes.CmdDebugCallStack, group, new CommandHandler(ShowWindow_Execute), null);
-			RegisterCommandHandlers(ConfigRes.CmdDebugBreakpoints, group, new CommandHandler(ShowWindow_Execute), null);
-			RegisterCommandHandlers(ConfigRes.CmdDebugWatches, group, new CommandHandler(ShowWindow_Execute), null);
+			RegisterCommandHandlers(ConfigRes.CmdDebugCallStack, group, new CommandHandler(ShowWindow_Execute), new CommandHandler(Window_Status));
+			RegisterCommandHandlers(ConfigRes.CmdDebugBreakpoints, group, new CommandHandler(ShowWindow_Execute), new CommandHandler(Window_Status));
+			RegisterCommandHandlers(ConfigRes.CmdDebugWatches, group, new CommandHandler(ShowWindow_Execute), new CommandHandler(Window_Status));
 		}
 
 		public void Detach()
@@ -786,33 +786,44 @@ namespace JallaRel.DbTools.Debugging
 
 		private void Run_Status(ICommand command, ref CommandStatus status)
 		{
+			command.Visible = true;
 			ConnectedDocument document = ServiceManager.Documents.ActiveDocument as ConnectedDocument;
 			command.Enabled = InBreakMode || (!HasDebugSession && document != null && document.CanLaunchDebug);
 		}
 
 		private void RunToCursor_Status(ICommand command, ref CommandStatus status)
 		{
+			command.Visible = true;
 			ConnectedDocument document = ActiveEditorDocument;
 			command.Enabled = document != null && (InBreakMode || (!HasDebugSession && document.CanLaunchDebug));
 		}
 
 		private void Break_Status(ICommand command, ref CommandStatus status)
 		{
+			command.Visible = true;
 			command.Enabled = InBreakMode;
 		}
 
 		private void CauseBreak_Status(ICommand command, ref CommandStatus status)
 		{
+			command.Visible = true;
 			command.Enabled = HasDebugSession && !inBreak && program != null && program.CanBreak;
 		}
 
 		private void Session_Status(ICommand command, ref CommandStatus status)
 		{
+			command.Visible = true;
 			command.Enabled = HasDebugSession;
+		}
+
+		private void Window_Status(ICommand command, ref CommandStatus status)
+		{
+			command.Visible = command.Enabled = true;
 		}
 
 		private void Editor_Status(ICommand command, ref CommandStatus status)
 		{
+			command.Visible = true;
 			command.Enabled = ActiveEditorDocument != null;
 		}
 

@@ -103,6 +103,8 @@ namespace JallaRel.DbTools.Debugging
 			ServiceManager.Windows.CreateToolWindow(fModuleInfo.Id, SR.CallStackCaption, ServiceManager.ImageRepository.GetImage((int)Images.CallStack), ConfigRes.CallStackWindowId);
 			ServiceManager.Windows.CreateToolWindow(fModuleInfo.Id, SR.BreakpointsCaption, ServiceManager.ImageRepository.GetImage((int)Images.Breakpoints), ConfigRes.BreakpointsWindowId);
 			ServiceManager.Windows.CreateToolWindow(fModuleInfo.Id, SR.WatchesCaption, ServiceManager.ImageRepository.GetImage((int)Images.Watches), ConfigRes.WatchesWindowId);
+			// the module's status handlers show the commands added hidden above
+			ServiceManager.Modules.LoadModule(fModuleInfo.Id);
 		}
 	}
 }

@@ -195,7 +195,11 @@ namespace Tests
 				WaitFor(() => debugger.InBreakMode);
 				program.Run(() =>
 				{
+					// the routine's document shows its text as written, the statement selected
 					Assert.Equal(2, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					ConnectedDocument document = (ConnectedDocument)ServiceManager.Documents.ActiveDocument;
+					Assert.DoesNotContain("cr_debug", document.TextEditor.Text);
+					Assert.StartsWith("INSERT INTO orders", document.TextEditor.SelectedText);
 					Assert.Equal("7", debugger.Evaluate("p_customer"));
 					Invoke(ConfigRes.CmdDebugStepOver);
 				});
@@ -207,11 +211,16 @@ namespace Tests
 				});
 				WaitFor(() => !debugger.HasDebugSession);
 				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+
+				// Compile puts the routine back as written
+				program.Run(() => ClickMenu(node, SR.DbObject_CompileMenu));
+				Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_definition LIKE '%cr_debug%'"));
 				// the questions and messages on the way: deploy the engine, compiled, the parameters
-				Assert.True(messages.Count == 3, string.Join(" | ", messages.ToArray()));
+				Assert.True(messages.Count == 4, string.Join(" | ", messages.ToArray()));
 				Assert.Equal("Form: " + MySqlSR.DeployDebugEngine, messages[0]);
 				Assert.Contains("compiled for debugging", messages[1]);
 				Assert.StartsWith("ParametersForm", messages[2]);
+				Assert.Contains("compiled successfully", messages[3]);
 			}
 			finally
 			{

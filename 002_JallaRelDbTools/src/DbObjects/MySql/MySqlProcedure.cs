@@ -36,6 +36,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			get { return !isNotCreated && connectionSupport.IsSupported("SupportsStoredProcs"); }
 		}
 
+		private bool containsDebugInfo;
+
 		/// <summary>
 		/// Whether the routine was compiled with the debugger's calls.
 		/// </summary>
@@ -47,7 +49,8 @@ namespace JallaRel.DbTools.DbObjects.MySql
 					return false;
 				try
 				{
-					return GetDdlText(null).IndexOf("cr_debug.", StringComparison.OrdinalIgnoreCase) >= 0;
+					GetDdlText(null);
+					return containsDebugInfo;
 				}
 				catch (Exception e)
 				{
@@ -72,10 +75,16 @@ namespace JallaRel.DbTools.DbObjects.MySql
 				Owner, Name, RoutineKeyword).Rows.Count > 0;
 		}
 
+		/// <summary>
+		/// The routine as written: the calls Compile for Debugging put in are taken out, so that
+		/// the text, its lines and columns are those the debugger reports.
+		/// </summary>
 		protected override string LoadSourceText()
 		{
-			return MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE " + RoutineKeyword + " " + FullName,
+			string text = MySqlObjectQuery.ShowCreate(connectionSupport, "SHOW CREATE " + RoutineKeyword + " " + FullName,
 				isFunction ? "Create Function" : "Create Procedure");
+			containsDebugInfo = text.IndexOf("cr_debug.", StringComparison.OrdinalIgnoreCase) >= 0;
+			return containsDebugInfo ? new JallaRel.DbTools.MySql.MySqlSyntaxParser().GetCompiledSource(text, false) : text;
 		}
 
 		public override string GetDropText(object options)

@@ -35,6 +35,9 @@ namespace Tests
 			ProgramFixture.Execute("CREATE DATABASE " + Database);
 			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT AUTO_INCREMENT PRIMARY KEY, customer_id INT, amount DECIMAL(10,2))");
 			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_order(IN p_customer INT, IN p_amount DECIMAL(10,2))\nBEGIN\n  INSERT INTO orders (customer_id, amount) VALUES (p_customer, p_amount);\nEND");
+			ProgramFixture.Execute("CREATE FUNCTION " + Database + ".order_count(p_customer INT) RETURNS INT READS SQL DATA\nBEGIN\n  DECLARE n INT;\n  SELECT COUNT(*) INTO n FROM orders WHERE customer_id = p_customer;\n  RETURN n;\nEND");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".count_orders(IN p_customer INT, OUT p_count INT)\nBEGIN\n  DECLARE total INT DEFAULT 0;\n  SET total = order_count(p_customer);\n  SET p_count = total;\nEND");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".orders (customer_id, amount) VALUES (3, 1), (3, 2)");
 		}
 
 		private static long Count(string sql)
@@ -109,12 +112,12 @@ namespace Tests
 
 		private readonly List<string> messages = new List<string>();
 
-		private void WaitFor(Func<bool> condition)
+		private void WaitFor(Func<bool> condition, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 		{
 			DateTime end = DateTime.Now.AddSeconds(30);
 			while (!program.Run(condition))
 			{
-				Assert.True(DateTime.Now < end, "timed out; " + string.Join(" | ", messages.ToArray()));
+				Assert.True(DateTime.Now < end, "timed out at line " + line + "; " + string.Join(" | ", messages.ToArray()));
 				Thread.Sleep(100);
 			}
 		}
@@ -139,11 +142,18 @@ namespace Tests
 			Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupDebugger));
 		}
 
-		[Fact]
-		public void RoutineIsCompiledForDebuggingSteppedWatchedAndStopped()
+		private object[] parameterValues;
+		private IDataConnection connection;
+		private IHierarchy hierarchy;
+		private DebuggerModule debugger;
+
+		/// <summary>
+		/// Answers the program's dialogs (the parameters of a run get parameterValues, a question
+		/// gets Yes) and opens a connection to the test database.
+		/// </summary>
+		private System.Windows.Forms.Timer Start()
 		{
 			CreateDatabase();
-			ProgramFixture.Execute("DROP DATABASE IF EXISTS cr_debug");
 			System.Windows.Forms.Timer answering = AnswerDialogs(form =>
 			{
 				FieldInfo editor = form.GetType().GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -151,8 +161,8 @@ namespace Tests
 				if (editor != null)
 				{
 					IList parameters = ((ParametersControl)editor.GetValue(form)).Parameters;
-					((System.Data.IDataParameter)parameters[0]).Value = 7;
-					((System.Data.IDataParameter)parameters[1]).Value = 2.5m;
+					for (int i = 0; i < parameterValues.Length; i++)
+						((System.Data.IDataParameter)parameters[i]).Value = parameterValues[i];
 					form.DialogResult = DialogResult.OK;
 				}
 				else
@@ -168,23 +178,51 @@ namespace Tests
 				}
 				form.Close();
 			});
-			IDataConnection connection = null;
+			program.Run(() =>
+			{
+				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				support.ConnectionString = ProgramFixture.ConnectionString(Database);
+				connection = ServiceManager.Connections.AddConnection(support);
+				connection.SavePassword = true;
+				connection.Open();
+				hierarchy = connection.GetNestedHierarchy();
+				debugger = (DebuggerModule)ServiceManager.Debugger;
+			});
+			return answering;
+		}
+
+		private void Finish(System.Windows.Forms.Timer answering)
+		{
+			program.Run(() =>
+			{
+				answering.Stop();
+				if (connection != null)
+				{
+					connection.Close();
+					ServiceManager.Connections.RemoveConnection(connection);
+				}
+			});
+		}
+
+		private INode Routine(string folder, string name)
+		{
+			INode node = Child(hierarchy, Child(hierarchy, null, folder), name);
+			((JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SelectNode(node, false);
+			return node;
+		}
+
+		[Fact]
+		public void RoutineIsCompiledForDebuggingSteppedWatchedAndStopped()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS cr_debug");
+			parameterValues = new object[] { 7, 2.5m };
+			System.Windows.Forms.Timer answering = Start();
 			try
 			{
-				DebuggerModule debugger = null;
 				INode node = null;
 				program.Run(() =>
 				{
-					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ProgramFixture.ConnectionString(Database);
-					connection = ServiceManager.Connections.AddConnection(support);
-					connection.SavePassword = true;
-					connection.Open();
-					IHierarchy hierarchy = connection.GetNestedHierarchy();
-					node = Child(hierarchy, Child(hierarchy, null, "Procedures"), "add_order");
-					((JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SelectNode(node, false);
-					debugger = (DebuggerModule)ServiceManager.Debugger;
-
+					node = Routine("Procedures", "add_order");
 					// Compile for Debugging puts the traced routine on the server
 					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
 				});
@@ -224,15 +262,106 @@ namespace Tests
 			}
 			finally
 			{
+				Finish(answering);
+			}
+		}
+
+		/// <summary>The line of the document's text that holds the text.</summary>
+		private static int LineOf(ConnectedDocument document, string text)
+		{
+			string[] lines = document.TextEditor.Text.Replace("\r\n", "\n").Split('\n');
+			return Array.FindIndex(lines, line => line.Contains(text));
+		}
+
+		[Fact]
+		public void StepsIntoACalledFunctionStopsAtItsBreakpointAndRunsToTheCursor()
+		{
+			parameterValues = new object[] { 3 };
+			System.Windows.Forms.Timer answering = Start();
+			try
+			{
+				INode caller = null;
+				ConnectedDocument function = null;
+				int returnLine = -1;
 				program.Run(() =>
 				{
-					answering.Stop();
-					if (connection != null)
-					{
-						connection.Close();
-						ServiceManager.Connections.RemoveConnection(connection);
-					}
+					INode called = Routine("Functions", "order_count");
+					ClickMenu(called, MySqlSR.MySqlDbObject_CompileDebugMenu);
+					caller = Routine("Procedures", "count_orders");
+					ClickMenu(caller, MySqlSR.MySqlDbObject_CompileDebugMenu);
+
+					// a breakpoint on the function's RETURN, set in its document, shows its mark
+					ClickMenu(called, SR.Open);
+					function = (ConnectedDocument)ServiceManager.Documents.ActiveDocument;
+					returnLine = LineOf(function, "RETURN n");
+					function.TextEditor.CaretPosition = new System.Drawing.Point(2, returnLine);
+					Invoke(ConfigRes.CmdDebugToggleBreakpoint);
+					Assert.Single(debugger.BreakpointRequests);
+					RichTextBox editor = (RichTextBox)function.TextEditor;
+					editor.Select(editor.GetFirstCharIndexFromLine(returnLine), 3);
+					Assert.Equal(System.Drawing.Color.DarkRed.ToArgb(), editor.SelectionBackColor.ToArgb());
+
+					ClickMenu(caller, SR.DebugStepIntoCmdText);
 				});
+				WaitFor(() => debugger.InBreakMode);
+
+				// Step Into goes into the function, Run on to its breakpoint: both routines on the stack
+				program.Run(() => Invoke(ConfigRes.CmdDebugStepInto));
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Same(function, ServiceManager.Documents.ActiveDocument);
+					Assert.Equal(LineOf(function, "SELECT COUNT"), debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Invoke(ConfigRes.CmdDebugRun);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				ConnectedDocument callerDocument = null;
+				program.Run(() =>
+				{
+					Assert.Equal(returnLine, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal(2, debugger.Program.CallStack.Count);
+					Assert.StartsWith("count_orders", ((IStackFrame)debugger.Program.CallStack[1]).Name);
+					Assert.Equal("2", debugger.Evaluate("n"));
+					Assert.Equal("3", debugger.Evaluate("p_customer"));
+					Invoke(ConfigRes.CmdDebugStepOut);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					// back in the caller, after the call
+					callerDocument = (ConnectedDocument)ServiceManager.Documents.ActiveDocument;
+					Assert.Contains("count_orders", callerDocument.Moniker);
+					Assert.Single(debugger.Program.CallStack);
+					Assert.Equal(LineOf(callerDocument, "SET p_count"), debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal("2", debugger.Evaluate("total"));
+					Invoke(ConfigRes.CmdDebugRun);
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+
+				// without the breakpoint, Run to Cursor stops at the caret's line
+				program.Run(() =>
+				{
+					Invoke(ConfigRes.CmdDebugDeleteBreakpoints);
+					ClickMenu(caller, SR.DebugStepIntoCmdText);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					callerDocument.TextEditor.CaretPosition = new System.Drawing.Point(2, LineOf(callerDocument, "SET p_count"));
+					Invoke(ConfigRes.CmdRunToCursor);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(LineOf(callerDocument, "SET p_count"), debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Single(debugger.Program.CallStack);
+					Invoke(ConfigRes.CmdDebugRun);
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+			}
+			finally
+			{
+				Finish(answering);
 			}
 		}
 	}

@@ -7,8 +7,10 @@
 --   breakpoint asks for it. At the end the target calls DEBUG_OFF.
 --   the control connection calls ATTACH with the id DEBUG_ON gave, then CONTINUE to resume the
 --   target and SYNCHRONIZE to learn where the target stopped; DETACH ends its part.
--- The tables use the MEMORY engine: they are not transactional, so each side sees the rows of
--- the other at once and no row stays locked while the target waits.
+-- Both connections read with READ UNCOMMITTED, so each sees the rows of the other at once. A
+-- function or trigger runs inside one statement of the target, whose row locks stay until that
+-- statement ends; so each table row is written by one side only: debuggings by the target,
+-- commands by the control connection.
 --
 -- Break reasons: 3 breakpoint, 6 entered a routine, 7 returned to a caller, 9 next line,
 -- 25 the run is over. CONTINUE flags: 1 step into, 2 step out, 3 step over, 4 run to the
@@ -16,32 +18,46 @@
 
 DROP DATABASE IF EXISTS cr_debug;
 CREATE DATABASE cr_debug DEFAULT CHARACTER SET utf8;
--- One row per debug run.
---   proc_id      connection id of the target
---   attached_id  connection id of the control connection, 0 while none is attached
---   step_kind    last CONTINUE flag; 0 lets the target run without stopping
---   step_depth   stack depth of the stop the last CONTINUE was given at
---   cur_depth    stack depth of the current stop
---   break_reason reason of the current stop, 0 while the target runs
---   command_no   counts the CONTINUE calls; a waiting TRACE resumes when it changes
---   status       1 running, 2 finished, 3 terminated
+-- One row per debug run, written by the target.
+--   proc_id       connection id of the target
+--   cur_depth     stack depth of the current stop
+--   break_reason  reason of the current stop
+--   break_command command_no the stop was made under; a stop is current while it equals the
+--                 command_no of the run's commands row
+--   status        1 running, 2 finished
+--   detached      1 when the target found the control connection gone
 CREATE TABLE cr_debug.debuggings (
   debug_id INT NOT NULL AUTO_INCREMENT,
   proc_id BIGINT NOT NULL,
+  cur_depth INT NOT NULL DEFAULT 0,
+  break_reason INT NOT NULL DEFAULT 0,
+  break_command INT NOT NULL DEFAULT -1,
+  status INT NOT NULL DEFAULT 1,
+  detached INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (debug_id),
+  KEY proc_id (proc_id)
+) ENGINE=InnoDB;
+
+-- One row per debug run, written by the control connection.
+--   attached_id  connection id of the control connection, 0 while none is attached
+--   step_kind    last CONTINUE flag; 0 lets the target run without stopping
+--   step_depth   stack depth of the stop the last CONTINUE was given at
+--   command_no   counts the CONTINUE calls; a waiting TRACE resumes when it changes
+--   status       1 running, 3 terminated
+CREATE TABLE cr_debug.commands (
+  debug_id INT NOT NULL,
   attached_id BIGINT NOT NULL DEFAULT 0,
   step_kind INT NOT NULL DEFAULT 1,
   step_depth INT NOT NULL DEFAULT 0,
-  cur_depth INT NOT NULL DEFAULT 0,
-  break_reason INT NOT NULL DEFAULT 0,
   command_no INT NOT NULL DEFAULT 0,
   status INT NOT NULL DEFAULT 1,
   PRIMARY KEY (debug_id),
-  KEY proc_id (proc_id),
   KEY attached_id (attached_id)
-) ENGINE=MEMORY;
+) ENGINE=InnoDB;
 
 -- The routines of a run that are being executed, depth 1 being the outermost, with the range
--- of the statement each one is at (zero based lines and columns).
+-- of the statement each one is at (zero based lines and columns) and the number of the run's
+-- TRACE call it was at.
 CREATE TABLE cr_debug.callstack (
   debug_id INT NOT NULL,
   stack_depth INT NOT NULL,
@@ -52,17 +68,20 @@ CREATE TABLE cr_debug.callstack (
   line2 INT NOT NULL DEFAULT 0,
   col1 INT NOT NULL DEFAULT 0,
   col2 INT NOT NULL DEFAULT 0,
+  trace_seq INT NOT NULL DEFAULT 0,
   PRIMARY KEY (debug_id, stack_depth)
-) ENGINE=MEMORY;
+) ENGINE=InnoDB;
 
--- The last value of each variable and parameter of each routine on the stack.
+-- The last value of each variable and parameter of each routine on the stack. seq is the
+-- trace_seq of the last TRACE before the value was written.
 CREATE TABLE cr_debug.watches (
   debug_id INT NOT NULL,
   stack_depth INT NOT NULL,
   watch_name VARCHAR(64) NOT NULL,
   watch_value VARCHAR(1024) NULL,
+  seq INT NOT NULL DEFAULT 0,
   PRIMARY KEY (debug_id, stack_depth, watch_name)
-) ENGINE=MEMORY;
+) ENGINE=InnoDB;
 
 -- Breakpoints of a run: routine and zero based line.
 CREATE TABLE cr_debug.breakpoints (
@@ -75,7 +94,7 @@ CREATE TABLE cr_debug.breakpoints (
   pos INT NOT NULL DEFAULT 0,
   PRIMARY KEY (id),
   KEY debug_id (debug_id)
-) ENGINE=MEMORY;
+) ENGINE=InnoDB;
 
 -- Version of this schema; the IDE asks for 10022 or later.
 CREATE FUNCTION cr_debug.GET_VERSION() RETURNS INT
@@ -91,6 +110,7 @@ BEGIN
   DELETE FROM cr_debug.watches WHERE debug_id = in_debug_id;
   DELETE FROM cr_debug.callstack WHERE debug_id = in_debug_id;
   DELETE FROM cr_debug.debuggings WHERE debug_id = in_debug_id;
+  DELETE FROM cr_debug.commands WHERE debug_id = in_debug_id;
 END;
 
 -- Target side: starts a run for this connection and gives its id. Runs whose target connection
@@ -116,8 +136,9 @@ BEGIN
   END LOOP;
   CLOSE c_stale;
 
-  INSERT INTO cr_debug.debuggings (proc_id, step_kind, step_depth) VALUES (CONNECTION_ID(), 1, 0);
+  INSERT INTO cr_debug.debuggings (proc_id) VALUES (CONNECTION_ID());
   SET out_debug_id = LAST_INSERT_ID();
+  INSERT INTO cr_debug.commands (debug_id) VALUES (out_debug_id);
 END;
 
 -- Target side: the run is over. With a control connection attached the end is reported to it
@@ -127,15 +148,17 @@ CREATE PROCEDURE cr_debug.DEBUG_OFF()
 BEGIN
   DECLARE v_id INT DEFAULT NULL;
   DECLARE v_attached BIGINT DEFAULT 0;
+  DECLARE v_command_no INT DEFAULT 0;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_id = NULL;
 
-  SELECT debug_id, attached_id INTO v_id, v_attached
-    FROM cr_debug.debuggings WHERE proc_id = CONNECTION_ID() ORDER BY debug_id DESC LIMIT 1;
+  SELECT d.debug_id, c.attached_id, c.command_no INTO v_id, v_attached, v_command_no
+    FROM cr_debug.debuggings d JOIN cr_debug.commands c ON c.debug_id = d.debug_id
+    WHERE d.proc_id = CONNECTION_ID() ORDER BY d.debug_id DESC LIMIT 1;
   IF v_id IS NOT NULL THEN
     IF v_attached = 0 THEN
       CALL cr_debug.CLEANUP(v_id);
     ELSE
-      UPDATE cr_debug.debuggings SET status = 2, break_reason = 25 WHERE debug_id = v_id;
+      UPDATE cr_debug.debuggings SET status = 2, break_reason = 25, break_command = v_command_no WHERE debug_id = v_id;
     END IF;
   END IF;
 END;
@@ -176,6 +199,7 @@ BEGIN
   DECLARE v_now_command INT DEFAULT 0;
   DECLARE v_status INT DEFAULT 1;
   DECLARE v_attached BIGINT DEFAULT 0;
+  DECLARE v_detached INT DEFAULT 0;
   DECLARE v_reason INT DEFAULT 0;
   DECLARE v_waited INT DEFAULT 0;
   DECLARE v_name VARCHAR(64);
@@ -184,9 +208,13 @@ BEGIN
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_found = 0;
 
   IF in_depth IS NOT NULL AND in_depth > 0 THEN
-    SELECT debug_id, step_kind, step_depth, command_no, status, attached_id
-      INTO v_id, v_step_kind, v_step_depth, v_command_no, v_status, v_attached
-      FROM cr_debug.debuggings WHERE proc_id = CONNECTION_ID() ORDER BY debug_id DESC LIMIT 1;
+    SELECT d.debug_id, c.step_kind, c.step_depth, c.command_no, c.status, c.attached_id, d.detached
+      INTO v_id, v_step_kind, v_step_depth, v_command_no, v_status, v_attached, v_detached
+      FROM cr_debug.debuggings d JOIN cr_debug.commands c ON c.debug_id = d.debug_id
+      WHERE d.proc_id = CONNECTION_ID() ORDER BY d.debug_id DESC LIMIT 1;
+    IF v_detached = 1 THEN
+      SET v_step_kind = 0;
+    END IF;
   END IF;
 
   IF v_found = 1 AND v_id IS NOT NULL THEN
@@ -194,8 +222,15 @@ BEGIN
       SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'cr_debug_terminated';
     END IF;
 
-    -- The statement range of this routine; deeper rows belong to routines that have returned.
-    UPDATE cr_debug.callstack SET line1 = in_line1, line2 = in_line2, col1 = in_col1, col2 = in_col2
+    -- Deeper rows belong to routines that have returned: values written since their last
+    -- TRACE were written by this routine after the call.
+    REPLACE INTO cr_debug.watches (debug_id, stack_depth, watch_name, watch_value, seq)
+      SELECT w.debug_id, in_depth, w.watch_name, w.watch_value, w.seq
+      FROM cr_debug.watches w JOIN cr_debug.callstack c ON c.debug_id = w.debug_id AND c.stack_depth = w.stack_depth
+      WHERE w.debug_id = v_id AND w.stack_depth > in_depth AND w.seq >= c.trace_seq;
+    -- The statement range of this routine.
+    UPDATE cr_debug.callstack SET line1 = in_line1, line2 = in_line2, col1 = in_col1, col2 = in_col2,
+      trace_seq = (SELECT seq FROM (SELECT MAX(trace_seq) + 1 AS seq FROM cr_debug.callstack WHERE debug_id = v_id) s)
       WHERE debug_id = v_id AND stack_depth = in_depth;
     DELETE FROM cr_debug.callstack WHERE debug_id = v_id AND stack_depth > in_depth;
     DELETE FROM cr_debug.watches WHERE debug_id = v_id AND stack_depth > in_depth;
@@ -231,12 +266,13 @@ BEGIN
     END IF;
 
     IF v_reason > 0 THEN
-      UPDATE cr_debug.debuggings SET break_reason = v_reason, cur_depth = in_depth WHERE debug_id = v_id;
+      UPDATE cr_debug.debuggings SET break_reason = v_reason, cur_depth = in_depth, break_command = v_command_no
+        WHERE debug_id = v_id;
       wait_loop: LOOP
         DO SLEEP(0.01);
         SET v_waited = v_waited + 1;
         SELECT command_no, status, attached_id INTO v_now_command, v_status, v_attached
-          FROM cr_debug.debuggings WHERE debug_id = v_id;
+          FROM cr_debug.commands WHERE debug_id = v_id;
         IF v_found = 0 THEN
           -- the run was dropped
           LEAVE wait_loop;
@@ -252,7 +288,7 @@ BEGIN
         IF v_waited MOD 500 = 0 THEN
           IF v_attached = 0 OR NOT EXISTS (SELECT 1 FROM information_schema.PROCESSLIST p WHERE p.ID = v_attached) THEN
             IF v_attached <> 0 OR v_waited >= 6000 THEN
-              UPDATE cr_debug.debuggings SET step_kind = 0, break_reason = 0, attached_id = 0 WHERE debug_id = v_id;
+              UPDATE cr_debug.debuggings SET detached = 1, break_reason = 0 WHERE debug_id = v_id;
               LEAVE wait_loop;
             END IF;
           END IF;
@@ -275,8 +311,8 @@ BEGIN
   IF v_id IS NOT NULL THEN
     SELECT MAX(stack_depth) INTO v_depth FROM cr_debug.callstack WHERE debug_id = v_id;
     IF v_depth IS NOT NULL THEN
-      REPLACE INTO cr_debug.watches (debug_id, stack_depth, watch_name, watch_value)
-        VALUES (v_id, v_depth, in_name, LEFT(in_value, 1024));
+      REPLACE INTO cr_debug.watches (debug_id, stack_depth, watch_name, watch_value, seq)
+        SELECT v_id, v_depth, in_name, LEFT(in_value, 1024), MAX(trace_seq) FROM cr_debug.callstack WHERE debug_id = v_id;
     END IF;
   END IF;
 END;
@@ -286,7 +322,7 @@ END;
 CREATE PROCEDURE cr_debug.ATTACH(IN in_debug_id INT)
   MODIFIES SQL DATA
 BEGIN
-  UPDATE cr_debug.debuggings SET attached_id = CONNECTION_ID() WHERE debug_id = in_debug_id;
+  UPDATE cr_debug.commands SET attached_id = CONNECTION_ID() WHERE debug_id = in_debug_id;
   SET @debug_id = in_debug_id;
 END;
 
@@ -299,11 +335,12 @@ BEGIN
   DECLARE v_status INT DEFAULT 0;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_id = NULL;
 
-  SELECT debug_id, status INTO v_id, v_status FROM cr_debug.debuggings
-    WHERE attached_id = CONNECTION_ID() ORDER BY debug_id DESC LIMIT 1;
+  SELECT d.debug_id, d.status INTO v_id, v_status
+    FROM cr_debug.commands c JOIN cr_debug.debuggings d ON d.debug_id = c.debug_id
+    WHERE c.attached_id = CONNECTION_ID() ORDER BY c.debug_id DESC LIMIT 1;
   IF v_id IS NOT NULL THEN
     IF v_status = 1 THEN
-      UPDATE cr_debug.debuggings SET attached_id = 0, step_kind = 0, break_reason = 0,
+      UPDATE cr_debug.commands SET attached_id = 0, step_kind = 0,
         command_no = command_no + 1 WHERE debug_id = v_id;
     ELSE
       CALL cr_debug.CLEANUP(v_id);
@@ -317,12 +354,17 @@ END;
 CREATE PROCEDURE cr_debug.CONTINUE(IN in_flag INT)
   MODIFIES SQL DATA
 BEGIN
+  DECLARE v_depth INT DEFAULT 0;
+  DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_depth = 0;
+
   IF in_flag = 1100 THEN
-    UPDATE cr_debug.debuggings SET status = 3, break_reason = 0, command_no = command_no + 1
+    UPDATE cr_debug.commands SET status = 3, command_no = command_no + 1
       WHERE attached_id = CONNECTION_ID() AND status = 1;
   ELSE
-    UPDATE cr_debug.debuggings SET step_kind = in_flag, step_depth = cur_depth, break_reason = 0,
-      command_no = command_no + 1
+    SELECT d.cur_depth INTO v_depth
+      FROM cr_debug.commands c JOIN cr_debug.debuggings d ON d.debug_id = c.debug_id
+      WHERE c.attached_id = CONNECTION_ID() ORDER BY c.debug_id DESC LIMIT 1;
+    UPDATE cr_debug.commands SET step_kind = in_flag, step_depth = v_depth, command_no = command_no + 1
       WHERE attached_id = CONNECTION_ID() AND status = 1;
   END IF;
 END;
@@ -350,8 +392,9 @@ BEGIN
   SET out_col1 = 0;
   SET out_col2 = 0;
 
-  SELECT debug_id, break_reason, cur_depth INTO v_id, v_reason, v_depth
-    FROM cr_debug.debuggings WHERE attached_id = CONNECTION_ID() ORDER BY debug_id DESC LIMIT 1;
+  SELECT d.debug_id, IF(d.break_command = c.command_no, d.break_reason, 0), d.cur_depth INTO v_id, v_reason, v_depth
+    FROM cr_debug.commands c JOIN cr_debug.debuggings d ON d.debug_id = c.debug_id
+    WHERE c.attached_id = CONNECTION_ID() ORDER BY c.debug_id DESC LIMIT 1;
   IF v_id IS NULL THEN
     -- no run is attached: it is over
     SET out_break_reason = 25;
@@ -374,7 +417,7 @@ BEGIN
   DECLARE v_id INT DEFAULT NULL;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_id = NULL;
 
-  SELECT debug_id INTO v_id FROM cr_debug.debuggings
+  SELECT debug_id INTO v_id FROM cr_debug.commands
     WHERE attached_id = CONNECTION_ID() ORDER BY debug_id DESC LIMIT 1;
   IF v_id IS NULL THEN
     SET out_br_no = -1;

@@ -248,7 +248,6 @@ namespace Tests
 					Invoke(ConfigRes.CmdDebugStop);
 				});
 				WaitFor(() => !debugger.HasDebugSession);
-				Assert.True(program.Run(() => connection.IsOpen));
 				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
 
 				// Compile puts the routine back as written

@@ -941,7 +941,9 @@ namespace JallaRel.DbTools
         }
         ParseStatement(node);
         previousToken = token;
-        reuse = token == SqlKeywords.End;
+        // a statement stops before the END of its block; a nested BEGIN ... END has read its own
+        SqlSyntaxNode last = node.ChildCount > 0 ? (SqlSyntaxNode)node.ChildList[node.ChildCount - 1] : null;
+        reuse = token == SqlKeywords.End && (last == null || last.Range.EndPoint != tokenEndPoint);
       }
     }
 

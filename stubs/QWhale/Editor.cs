@@ -315,8 +315,12 @@ namespace QWhale.Editor
                     }
                     if (lineStyles[lineIndex] != null)
                     {
+                        // the back colour, and the text in that colour and bold where the text box
+                        // paints no back colours (Mono)
                         Select(offset, plain.Length);
                         SelectionBackColor = (Color)lineStyles[lineIndex];
+                        SelectionColor = (Color)lineStyles[lineIndex];
+                        SelectionFont = new Font(Font, FontStyle.Bold);
                     }
                     offset += line.Length + 1;
                     lineIndex++;
@@ -325,6 +329,7 @@ namespace QWhale.Editor
                 {
                     SelectionRect = rangeStyle;
                     SelectionBackColor = rangeBackColor;
+                    SelectionFont = new Font(Font, FontStyle.Bold | FontStyle.Underline);
                 }
             }
             finally

@@ -174,7 +174,7 @@ namespace Tests
 							((Button)control).PerformClick();
 							return;
 						}
-					form.DialogResult = DialogResult.OK;
+					form.DialogResult = DialogResult.Yes;
 				}
 				form.Close();
 			});

@@ -25,10 +25,15 @@ namespace JallaRel.DbTools.MySql
         public override void SaveSourceObject(string newDdl, DbObject dbObject)
         {
             string drop = string.Empty;
+            string oldDdl = null;
             bool needRestore = false;
 
+            // the old text is read before the drop: the object cannot be read once it is gone
             if (dbObject != null)
+            {
                 drop = dbObject.GetDropText(null);
+                oldDdl = dbObject.GetDdlText(null);
+            }
 
             try
             {
@@ -49,7 +54,7 @@ namespace JallaRel.DbTools.MySql
                     throw;
                 try
                 {
-                    ConnectionSupport.ExecuteNonQuery(dbObject.GetDdlText(null));
+                    ConnectionSupport.ExecuteNonQuery(oldDdl);
                     needRestore = false;
                 }
                 catch (DbException ex)
@@ -57,7 +62,7 @@ namespace JallaRel.DbTools.MySql
                     // If restoring also fails, the old DDL is opened in a new script window so it
                     // is not lost, and the error is shown.
                     SqlDocument doc = (SqlDocument)ServiceManager.Documents.CreateDocument(dbObject.FullName + ".sql", ConnectionSupport.Provider, ConfigRes.Text, true, null, null);
-                    doc.Sql = dbObject.GetDdlText(null);
+                    doc.Sql = oldDdl;
                     ServiceManager.Windows.CreateDocumentWindow(doc);
                     doc.Window.Activate();
                     ServiceManager.Messages.ShowError(ServiceManager.MainWindow, String.Format(MySqlSR.RestoreFailed, dbObject.FullName, ex.Message));

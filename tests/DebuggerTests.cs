@@ -1,0 +1,368 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using JallaRel.DbTools;
+using JallaRel.DbTools.Debugging;
+using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
+using MyDeveloper.Tests;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The stored routine debugger against the private MariaDB: routines are compiled for
+	/// debugging from their explorer menu and run through the program's debug engine and Debug
+	/// commands.
+	/// </summary>
+	[Collection("Program")]
+	public class DebuggerTests
+	{
+		private const string Database = "debugger_test";
+		private readonly ProgramFixture program;
+
+		public DebuggerTests(ProgramFixture program)
+		{
+			this.program = program;
+		}
+
+		private static void CreateDatabase()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			ProgramFixture.Execute("CREATE DATABASE " + Database);
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT AUTO_INCREMENT PRIMARY KEY, customer_id INT, amount DECIMAL(10,2))");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_order(IN p_customer INT, IN p_amount DECIMAL(10,2))\nBEGIN\n  INSERT INTO orders (customer_id, amount) VALUES (p_customer, p_amount);\nEND");
+			ProgramFixture.Execute("CREATE FUNCTION " + Database + ".order_count(p_customer INT) RETURNS INT READS SQL DATA\nBEGIN\n  DECLARE n INT;\n  SELECT COUNT(*) INTO n FROM orders WHERE customer_id = p_customer;\n  RETURN n;\nEND");
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".count_orders(IN p_customer INT, OUT p_count INT)\nBEGIN\n  DECLARE total INT DEFAULT 0;\n  SET total = order_count(p_customer);\n  SET p_count = total;\nEND");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".orders (customer_id, amount) VALUES (3, 1), (3, 2)");
+		}
+
+		private static long Count(string sql)
+		{
+			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
+			{
+				connection.ConnectionString = ProgramFixture.ConnectionString(null);
+				connection.Open();
+				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
+				command.CommandText = sql;
+				return Convert.ToInt64(command.ExecuteScalar());
+			}
+		}
+
+		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		{
+			foreach (INode node in hierarchy.GetChildren(parent))
+				if (node.Text == text)
+					return node;
+			return null;
+		}
+
+		/// <summary>Clicks the item of the node's context menu (and its submenus) with the text.</summary>
+		private static void ClickMenu(INode node, string text)
+		{
+			ArrayList items = new ArrayList();
+			node.GetContextMenuItems(items);
+			Queue<MenuItem> queue = new Queue<MenuItem>();
+			foreach (MenuItem item in items)
+				queue.Enqueue(item);
+			while (queue.Count > 0)
+			{
+				MenuItem item = queue.Dequeue();
+				if (item.Text == text)
+				{
+					Assert.True(item.Enabled, text);
+					item.PerformClick();
+					return;
+				}
+				foreach (MenuItem sub in item.MenuItems)
+					queue.Enqueue(sub);
+			}
+			Assert.True(false, "no menu item " + text);
+		}
+
+		/// <summary>
+		/// Hands each modal window the program opens (on later ticks of a timer on the UI thread)
+		/// to the answer, until the returned timer is stopped.
+		/// </summary>
+		private System.Windows.Forms.Timer AnswerDialogs(Action<Form> answer)
+		{
+			return program.Run(() =>
+			{
+				List<Form> answered = new List<Form>();
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form form in Application.OpenForms)
+						if (form.Modal && form.Visible && !answered.Contains(form))
+						{
+							answered.Add(form);
+							Form shown = form;
+							form.BeginInvoke((MethodInvoker)delegate { answer(shown); });
+							return;
+						}
+				};
+				timer.Start();
+				return timer;
+			});
+		}
+
+		private readonly List<string> messages = new List<string>();
+
+		private void WaitFor(Func<bool> condition, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+		{
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (!program.Run(condition))
+			{
+				Assert.True(DateTime.Now < end, "timed out at line " + line + "; " + string.Join(" | ", messages.ToArray()));
+				Thread.Sleep(100);
+			}
+		}
+
+		/// <summary>The text of a message box, or of the labels the form shows.</summary>
+		private static string MessageText(Control form)
+		{
+			FieldInfo field = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (field != null)
+				return (string)field.GetValue(form);
+			// a label shows its text when it fits its (scrolling) panel
+			bool shown = form is Label && form.Visible && form.Height > 1 && form.Width <= form.Parent.ClientSize.Width;
+			string text = shown ? form.Text : "";
+			foreach (Control control in form.Controls)
+				text += MessageText(control);
+			return text;
+		}
+
+		private static void Invoke(string command)
+		{
+			((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
+			Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupDebugger));
+		}
+
+		private object[] parameterValues;
+		private IDataConnection connection;
+		private IHierarchy hierarchy;
+		private DebuggerModule debugger;
+
+		/// <summary>
+		/// Answers the program's dialogs (the parameters of a run get parameterValues, a question
+		/// gets Yes) and opens a connection to the test database.
+		/// </summary>
+		private System.Windows.Forms.Timer Start()
+		{
+			CreateDatabase();
+			System.Windows.Forms.Timer answering = AnswerDialogs(form =>
+			{
+				FieldInfo editor = form.GetType().GetField("editor", BindingFlags.NonPublic | BindingFlags.Instance);
+				messages.Add(form.GetType().Name + ": " + MessageText(form));
+				if (editor != null)
+				{
+					IList parameters = ((ParametersControl)editor.GetValue(form)).Parameters;
+					for (int i = 0; i < parameterValues.Length; i++)
+						((System.Data.IDataParameter)parameters[i]).Value = parameterValues[i];
+					form.DialogResult = DialogResult.OK;
+				}
+				else
+				{
+					// a question of the program's own message form: Yes
+					foreach (Control control in form.Controls)
+						if (control is Button && control.Text == GlossaryRes.YesButton)
+						{
+							((Button)control).PerformClick();
+							return;
+						}
+					form.DialogResult = DialogResult.Yes;
+				}
+				form.Close();
+			});
+			program.Run(() =>
+			{
+				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+				support.ConnectionString = ProgramFixture.ConnectionString(Database);
+				connection = ServiceManager.Connections.AddConnection(support);
+				connection.SavePassword = true;
+				connection.Open();
+				hierarchy = connection.GetNestedHierarchy();
+				debugger = (DebuggerModule)ServiceManager.Debugger;
+			});
+			return answering;
+		}
+
+		private void Finish(System.Windows.Forms.Timer answering)
+		{
+			program.Run(() =>
+			{
+				answering.Stop();
+				if (connection != null)
+				{
+					connection.Close();
+					ServiceManager.Connections.RemoveConnection(connection);
+				}
+			});
+		}
+
+		private INode Routine(string folder, string name)
+		{
+			INode node = Child(hierarchy, Child(hierarchy, null, folder), name);
+			((JallaRel.DbTools.Controls.HierarchyControl)ServiceManager.Explorer.HierarchyWindow).SelectNode(node, false);
+			return node;
+		}
+
+		[Fact]
+		public void RoutineIsCompiledForDebuggingSteppedWatchedAndStopped()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS cr_debug");
+			parameterValues = new object[] { 7, 2.5m };
+			System.Windows.Forms.Timer answering = Start();
+			try
+			{
+				INode node = null;
+				program.Run(() =>
+				{
+					node = Routine("Procedures", "add_order");
+					// Compile for Debugging puts the traced routine on the server
+					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
+				});
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_name = 'add_order' AND routine_definition LIKE '%cr_debug.TRACE%'"));
+
+				// Step Into starts the session and stops at the first statement
+				program.Run(() => ClickMenu(node, SR.DebugStepIntoCmdText));
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					// the routine's document shows its text as written, the statement selected
+					Assert.Equal(2, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					ConnectedDocument document = (ConnectedDocument)ServiceManager.Documents.ActiveDocument;
+					Assert.DoesNotContain("cr_debug", document.TextEditor.Text);
+					Assert.StartsWith("INSERT INTO orders", document.TextEditor.SelectedText);
+					Assert.Equal("7", debugger.Evaluate("p_customer"));
+					Invoke(ConfigRes.CmdDebugStepOver);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(3, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Invoke(ConfigRes.CmdDebugStop);
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+
+				// Compile puts the routine back as written
+				program.Run(() => ClickMenu(node, SR.DbObject_CompileMenu));
+				Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_definition LIKE '%cr_debug%'"));
+				// the questions and messages on the way: deploy the engine, compiled, the parameters
+				Assert.True(messages.Count == 4, string.Join(" | ", messages.ToArray()));
+				Assert.Equal("Form: " + MySqlSR.DeployDebugEngine, messages[0]);
+				Assert.Contains("compiled for debugging", messages[1]);
+				Assert.StartsWith("ParametersForm", messages[2]);
+				Assert.Contains("compiled successfully", messages[3]);
+			}
+			finally
+			{
+				Finish(answering);
+			}
+		}
+
+		/// <summary>The line of the document's text that holds the text.</summary>
+		private static int LineOf(ConnectedDocument document, string text)
+		{
+			string[] lines = document.TextEditor.Text.Replace("\r\n", "\n").Split('\n');
+			return Array.FindIndex(lines, line => line.Contains(text));
+		}
+
+		[Fact]
+		public void StepsIntoACalledFunctionStopsAtItsBreakpointAndRunsToTheCursor()
+		{
+			parameterValues = new object[] { 3 };
+			System.Windows.Forms.Timer answering = Start();
+			try
+			{
+				INode caller = null;
+				ConnectedDocument function = null;
+				int returnLine = -1;
+				program.Run(() =>
+				{
+					INode called = Routine("Functions", "order_count");
+					ClickMenu(called, MySqlSR.MySqlDbObject_CompileDebugMenu);
+					caller = Routine("Procedures", "count_orders");
+					ClickMenu(caller, MySqlSR.MySqlDbObject_CompileDebugMenu);
+
+					// a breakpoint on the function's RETURN, set in its document, shows its mark
+					ClickMenu(called, SR.Open);
+					function = (ConnectedDocument)ServiceManager.Documents.ActiveDocument;
+					returnLine = LineOf(function, "RETURN n");
+					function.TextEditor.CaretPosition = new System.Drawing.Point(2, returnLine);
+					Invoke(ConfigRes.CmdDebugToggleBreakpoint);
+					Assert.Single(debugger.BreakpointRequests);
+					RichTextBox editor = (RichTextBox)function.TextEditor;
+					editor.Select(editor.GetFirstCharIndexFromLine(returnLine), 3);
+					Assert.Equal(System.Drawing.Color.DarkRed.ToArgb(), editor.SelectionBackColor.ToArgb());
+
+					ClickMenu(caller, SR.DebugStepIntoCmdText);
+				});
+				WaitFor(() => debugger.InBreakMode);
+
+				// Step Into goes into the function, Run on to its breakpoint: both routines on the stack
+				program.Run(() => Invoke(ConfigRes.CmdDebugStepInto));
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Same(function, ServiceManager.Documents.ActiveDocument);
+					Assert.Equal(LineOf(function, "SELECT COUNT"), debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Invoke(ConfigRes.CmdDebugRun);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				ConnectedDocument callerDocument = null;
+				program.Run(() =>
+				{
+					Assert.Equal(returnLine, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal(2, debugger.Program.CallStack.Count);
+					Assert.StartsWith("count_orders", ((IStackFrame)debugger.Program.CallStack[1]).Name);
+					Assert.Equal("2", debugger.Evaluate("n"));
+					Assert.Equal("3", debugger.Evaluate("p_customer"));
+					Invoke(ConfigRes.CmdDebugStepOut);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					// back in the caller, after the call
+					callerDocument = (ConnectedDocument)ServiceManager.Documents.ActiveDocument;
+					Assert.Contains("count_orders", callerDocument.Moniker);
+					Assert.Single(debugger.Program.CallStack);
+					Assert.Equal(LineOf(callerDocument, "SET p_count"), debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal("2", debugger.Evaluate("total"));
+					Invoke(ConfigRes.CmdDebugRun);
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+
+				// without the breakpoint, Run to Cursor stops at the caret's line
+				program.Run(() =>
+				{
+					Invoke(ConfigRes.CmdDebugDeleteBreakpoints);
+					ClickMenu(caller, SR.DebugStepIntoCmdText);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					callerDocument.TextEditor.CaretPosition = new System.Drawing.Point(2, LineOf(callerDocument, "SET p_count"));
+					Invoke(ConfigRes.CmdRunToCursor);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(LineOf(callerDocument, "SET p_count"), debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Single(debugger.Program.CallStack);
+					Invoke(ConfigRes.CmdDebugRun);
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+			}
+			finally
+			{
+				Finish(answering);
+			}
+		}
+	}
+}

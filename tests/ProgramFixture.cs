@@ -13,7 +13,8 @@ namespace MyDeveloper.Tests
 	/// <summary>
 	/// Starts the program once, through Startup.Main as a user starts it, on its own UI thread. The
 	/// trial check runs as written; the first idle handler, added before the program's own, then sets
-	/// the days left, so that the tests begin behind the check.
+	/// the days left, so that the tests begin behind the check. The tests run in the runner's own
+	/// application domain (xunit.runner.json), which has an entry assembly as the program has.
 	/// </summary>
 	public sealed class ProgramFixture : IDisposable
 	{

@@ -21,6 +21,9 @@ namespace JallaRel.DbTools.App {
     public static void Show() {
       form = new SplashForm();
       ((Control)form).Show();
+      // Under Mono the form is only mapped once its window notices are read; until then Update
+      // cannot paint it.
+      Application.DoEvents();
       ((Control)form).Update();
     }
 

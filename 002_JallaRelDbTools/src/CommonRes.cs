@@ -14,9 +14,9 @@ namespace JallaRel.DbTools
 		public const string AboutForm_btOkText = "OK";
 		public const string AboutForm_lbBetaText = "Beta version";
 		public const string AboutForm_lbEmailText = "E-mail:";
-		public const string AboutForm_lbForumAddressText = "Forum:";
+		public const string AboutForm_lbForumAddressText = "Discussion forum";
 		public const string AboutForm_lbNameText = "Product:";
-		public const string AboutForm_lbOrderAddressText = "Order:";
+		public const string AboutForm_lbOrderAddressText = "Order online";
 		public const string AboutForm_lbVersionText = "Version:";
 		public const string AboutForm_lbWarningText = "Warning: This computer program is protected by copyright law and international treaties. Unauthorized reproduction or distribution of this program, or any portion of it, may result in severe civil and criminal penalties.";
 		public const string AboutForm_lbWebText = "Web:";

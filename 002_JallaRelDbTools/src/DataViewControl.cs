@@ -77,6 +77,7 @@ namespace JallaRel.DbTools
 				cachedUpdates = (bool)ServiceManager.Options.GetValue("DefaultCachedUpdates");
 				paginalMode = (bool)ServiceManager.Options.GetValue("DefaultPaginalMode");
 				pageLength = Convert.ToInt32(ServiceManager.Options.GetValue("DefaultPageLength"));
+				gridView.OptionsBehavior.AllowIncrementalSearch = (bool)ServiceManager.Options.GetValue("DefaultAutoSearchMode");
 			}
 			catch (Exception ex)
 			{

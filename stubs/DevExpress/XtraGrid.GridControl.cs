@@ -247,8 +247,9 @@ namespace DevExpress.XtraGrid
 			grid.Scroll += delegate { CloseInplace(true); AdjustRowHeights(false); };
 			grid.ColumnWidthChanged += delegate { AdjustRowHeights(true); };
 			grid.KeyDown += OnGridKeyDown;
-			grid.KeyPress += delegate (object s, KeyPressEventArgs e) { OnKeyPress(e); };
-			grid.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); };
+			grid.PreviewKeyDown += delegate (object s, PreviewKeyDownEventArgs e) { searchKey = e.KeyCode != Keys.F2; };
+			grid.KeyPress += delegate (object s, KeyPressEventArgs e) { OnKeyPress(e); if (!e.Handled) IncrementalSearch(e); };
+			grid.MouseDown += delegate (object s, MouseEventArgs e) { searchKey = false; OnMouseDown(e); };
 			grid.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
 			grid.DoubleClick += delegate { OnDoubleClick(EventArgs.Empty); };
 			grid.Click += delegate { OnClick(EventArgs.Empty); };
@@ -600,6 +601,36 @@ namespace DevExpress.XtraGrid
 			v.OnSelectionChanged();
 		}
 
+		string searchText = "";
+		DateTime searchTime;
+		bool searchKey;
+
+		/// <summary>
+		/// With the view's incremental search on, moves to the first row whose focused cell begins
+		/// with the characters typed (a pause of a second starts a new search).
+		/// </summary>
+		void IncrementalSearch(KeyPressEventArgs e)
+		{
+			ColumnView v = DefaultView as ColumnView;
+			if (v == null || !v.OptionsBehavior.AllowIncrementalSearch || grid.IsCurrentCellInEditMode || grid.CurrentCell == null || char.IsControl(e.KeyChar))
+				return;
+			e.Handled = true;
+			if (DateTime.Now - searchTime > TimeSpan.FromSeconds(1)) searchText = "";
+			searchTime = DateTime.Now;
+			string text = searchText + e.KeyChar;
+			int column = grid.CurrentCell.ColumnIndex;
+			foreach (DataGridViewRow row in grid.Rows)
+			{
+				object value = row.Cells[column].FormattedValue;
+				if (value != null && value.ToString().StartsWith(text, StringComparison.CurrentCultureIgnoreCase))
+				{
+					searchText = text;
+					grid.CurrentCell = row.Cells[column];
+					return;
+				}
+			}
+		}
+
 		void OnGridKeyDown(object sender, KeyEventArgs e)
 		{
 			OnKeyDown(e);
@@ -646,6 +677,9 @@ namespace DevExpress.XtraGrid
 		/// <summary>Cells of columns with their own editor are edited with that editor over the cell.</summary>
 		void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
 		{
+			// with incremental search a typed key searches; F2 or the mouse edits
+			ColumnView v = DefaultView as ColumnView;
+			if (searchKey && v != null && v.OptionsBehavior.AllowIncrementalSearch) { e.Cancel = true; return; }
 			GridColumn c = ColumnOf(grid, e.ColumnIndex);
 			if (c == null || c.ColumnEdit == null || e.RowIndex < 0) return;
 			e.Cancel = true;

@@ -72,6 +72,7 @@ namespace DevExpress.XtraGrid.Views.Base
 		public bool Editable { get { return editable; } set { editable = value; if (View != null) View.ApplyLayout(); } }
 		public bool ReadOnly { get { return readOnly; } set { readOnly = value; if (View != null) View.ApplyLayout(); } }
 		public EditorShowMode EditorShowMode { get; set; }
+		/// <summary>Typed characters find the row whose focused cell begins with them (F2 edits).</summary>
 		public bool AllowIncrementalSearch { get; set; }
 		public bool FocusLeaveOnTab { get; set; }
 		public bool AutoUpdateTotalSummary { get; set; }

@@ -206,5 +206,79 @@ namespace Tests
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS proj_import");
 			}
 		}
+
+		/// <summary>
+		/// Data Editor options (paginal mode with a page size, best fit, auto search) reach the grid
+		/// of a SELECT run in a SQL editor.
+		/// </summary>
+		[Fact]
+		public void DataEditorOptionsAreAppliedToTheResultGrid()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS options_test");
+			ProgramFixture.Execute("CREATE DATABASE options_test");
+			ProgramFixture.Execute("CREATE TABLE options_test.nums (id INT PRIMARY KEY, label VARCHAR(60))");
+			ProgramFixture.Execute("INSERT INTO options_test.nums SELECT seq, CONCAT('row number ', seq, ' with a long label') FROM options_test.seq_1_to_120");
+			OptionService options = (OptionService)ServiceManager.Options;
+			IDataConnection connection = null;
+			SqlDocument document = null;
+			try
+			{
+				program.Run(() =>
+				{
+					options.DefaultPaginalMode = options.BestFitColumns = options.DefaultAutoSearchMode = true;
+					options.DefaultPageLength = 50;
+					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+					support.ConnectionString = ProgramFixture.ConnectionString("options_test");
+					connection = ServiceManager.Connections.AddConnection(support);
+					connection.SavePassword = true;
+					connection.Open();
+					ServiceManager.Connections.CurrentConnection = connection;
+					ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard);
+					document = (SqlDocument)ServiceManager.Documents.ActiveDocument;
+					document.Sql = "SELECT id, label FROM nums ORDER BY id";
+					document.ExecuteScript();
+				});
+				for (int i = 0; i < 300 && program.Run(() => document.IsExecuting); i++)
+					System.Threading.Thread.Sleep(100);
+				program.Run(() =>
+				{
+					DataGridView grid = ((DataViewControl)FindControl(document.Views[ConfigRes.Data].Control, c => c is DataViewControl)).Grid.InnerGrid;
+					Assert.Equal(50, grid.Rows.Count);
+					Assert.True(grid.Columns[1].Width > 150);
+					grid.CurrentCell = grid.Rows[0].Cells[0];
+					System.Reflection.MethodInfo keyPress = typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+					foreach (char c in "12")
+						keyPress.Invoke(grid, new object[] { new KeyPressEventArgs(c) });
+					Assert.Equal(11, grid.CurrentCell.RowIndex);
+				});
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					options.DefaultPaginalMode = options.BestFitColumns = options.DefaultAutoSearchMode = false;
+					options.DefaultPageLength = 100;
+					if (document != null)
+						ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+					if (connection != null)
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					}
+				});
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS options_test");
+			}
+		}
+
+		private static Control FindControl(Control parent, Func<Control, bool> match)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				Control found = match(child) ? child : FindControl(child, match);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
 	}
 }

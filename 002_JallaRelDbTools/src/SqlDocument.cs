@@ -32,6 +32,12 @@ namespace JallaRel.DbTools
 			views.Add(new DocumentView(ConfigRes.Data, GlossaryRes.Data, ServiceManager.Commands.Contexts[ConfigRes.DataContext],
 				string.Empty, 1302, 1402));
 			OpenTextView();
+			// the data view shows from the start when the option asks for it, else with the first results
+			if ((bool)ServiceManager.Options.GetValue("ShowDataView"))
+			{
+				CreateViewControl(views[ConfigRes.Data]);
+				views[ConfigRes.Data].Visible = true;
+			}
 		}
 
 		private void OpenTextView()

@@ -23,6 +23,12 @@ namespace JallaRel.MySql
 		/// <summary>The command that is running on this connection (sender of InfoMessage).</summary>
 		internal MySqlCommand CurrentCommand;
 
+		/// <summary>
+		/// Set when this client ended the connection with KillThread: the failure of its running
+		/// statement is no server failure, so Error is not raised for it.
+		/// </summary>
+		private volatile bool killed;
+
 		public MySqlConnection()
 		{
 			serverInfo = new ServerInfo(this);
@@ -167,6 +173,7 @@ namespace JallaRel.MySql
 				throw MySqlException.Wrap(e);
 			}
 			inner = conn;
+			killed = false;
 			serverInfo.Fill(conn);
 			SetState(ConnectionState.Open);
 		}
@@ -246,6 +253,8 @@ namespace JallaRel.MySql
 		/// <summary>Ends <paramref name="connection"/> on the server (KILL CONNECTION).</summary>
 		public void KillThread(MySqlConnection connection)
 		{
+			if (connection != null)
+				connection.killed = true;
 			KillOther(connection, "KILL ");
 		}
 
@@ -359,7 +368,7 @@ namespace JallaRel.MySql
 				me = new MySqlException(me.Message, MySqlException.ClientLostConnection, "HY000", e);
 				wrapped = me;
 			}
-			if (me != null)
+			if (me != null && !killed)
 			{
 				MySqlErrorEventHandler handler = Error;
 				if (handler != null)

@@ -266,6 +266,40 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void StopWhileTheRoutineRunsLeavesTheConnectionOpen()
+		{
+			parameterValues = new object[0];
+			System.Windows.Forms.Timer answering = Start();
+			try
+			{
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".slow_order()\nBEGIN\n  SET @slept = SLEEP(5);\n  INSERT INTO orders (customer_id) VALUES (9);\nEND");
+				INode node = null;
+				program.Run(() =>
+				{
+					node = Routine("Procedures", "slow_order");
+					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
+					ClickMenu(node, SR.DebugStepIntoCmdText);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				// Stop while the routine sleeps ends the run by killing the debugger's connections
+				program.Run(() => Invoke(ConfigRes.CmdDebugStepOver));
+				program.Run(() => Invoke(ConfigRes.CmdDebugStop));
+				WaitFor(() => !debugger.HasDebugSession);
+				Thread.Sleep(1000); // the killed connections report their failure
+				program.Run(() =>
+				{
+					Assert.True(connection.IsOpen);
+					ClickMenu(node, SR.DbObject_CompileMenu);
+				});
+				Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_definition LIKE '%cr_debug%'"));
+			}
+			finally
+			{
+				Finish(answering);
+			}
+		}
+
 		/// <summary>The line of the document's text that holds the text.</summary>
 		private static int LineOf(ConnectedDocument document, string text)
 		{

@@ -273,7 +273,7 @@ namespace Tests
 			System.Windows.Forms.Timer answering = Start();
 			try
 			{
-				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".slow_order()\nBEGIN\n  SET @slept = SLEEP(5);\n  INSERT INTO orders (customer_id) VALUES (9);\nEND");
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".slow_order()\nBEGIN\n  DO SLEEP(5);\n  INSERT INTO orders (customer_id) VALUES (9);\nEND");
 				INode node = null;
 				program.Run(() =>
 				{

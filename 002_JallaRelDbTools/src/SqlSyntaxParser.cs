@@ -295,7 +295,8 @@ namespace JallaRel.DbTools
         return SqlNodeType.Expression;
       if (token == SqlKeywords.Create || token == SqlKeywords.Alter)
         return SqlNodeType.Definition | SqlNodeOptions.Code;
-      if (token == SqlKeywords.Begin || token == SqlKeywords.Case || IsBlockKeyword(token) && IsInProgram(parentNode))
+      if (token == SqlKeywords.Begin || token == SqlKeywords.Case || IsBlockKeyword(token) && IsInProgram(parentNode) ||
+        parentNode != null && Equals(loopStarts[parentNode.FirstToken], token))
         return SqlNodeType.Block | SqlNodeOptions.Code;
       return SqlNodeType.Statement | SqlNodeOptions.Code;
     }
@@ -923,7 +924,14 @@ namespace JallaRel.DbTools
             ParseStatement(node);
           continue;
         }
-        if (t == SqlKeywords.Then || t == SqlKeywords.Else || t == SqlKeywords.Do)
+        if (t == SqlKeywords.Do && header && loopStarts[start] != null)
+        {
+          // WHILE ... DO: the body is the DO block (ParseBeginEnd); a DO statement is parsed below
+          ParseStatement(node);
+          node.Range.EndPoint = tokenEndPoint;
+          return;
+        }
+        if (t == SqlKeywords.Then || t == SqlKeywords.Else)
         {
           header = false;
           previousToken = t;

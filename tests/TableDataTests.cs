@@ -384,10 +384,102 @@ namespace Tests
 			}
 		}
 
-		private void Invoke(string command)
+		[Fact]
+		public void PagesPastTheFirstAreReadFromTheServer()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("INSERT INTO " + Database + ".item (name) SELECT CONCAT('n', seq) FROM " + Database + ".seq_1_to_118");
+			OptionService options = (OptionService)ServiceManager.Options;
+			options.DefaultPaginalMode = true;
+			options.DefaultPageLength = 50;
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				Assert.Equal(50, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				Invoke(DataViewCommands.CmdNextPage, DataViewCommands.GroupData);
+				Invoke(DataViewCommands.CmdNextPage, DataViewCommands.GroupData);
+				Assert.Equal("n118", program.Run(() => view.CurrentTable.Rows[19]["name"]));
+				Assert.Equal("20 record(s) Page 3 of 3", program.Run(() => Find<StatusStrip>(view).Items[0].Text + " " + Find<StatusStrip>(view).Items[1].Text));
+				Assert.False(program.Run(() => view.CanMoveNext));
+				Invoke(DataViewCommands.CmdFirstPage, DataViewCommands.GroupData);
+				Assert.Equal("a", program.Run(() => view.CurrentTable.Rows[0]["name"]));
+				Assert.Equal(120L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item")));
+			}
+			finally
+			{
+				options.DefaultPaginalMode = false;
+				options.DefaultPageLength = 100;
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void TheRecordCountFollowsAddedAndDeletedRows()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				Func<string> label = () => program.Run(() => Find<StatusStrip>(view).Items[0].Text);
+				program.Run(() =>
+				{
+					view.View.AddNewRow();
+					((DataRowView)view.View.GetFocusedRow())["name"] = "added";
+					view.View.UpdateCurrentRow();
+				});
+				Assert.Equal("3 record(s)", label());
+				program.Run(() => view.CurrentTable.DefaultView[0].Delete());
+				Assert.Equal("2 record(s)", label());
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void CachedChangesAreSavedWhenTheDocumentCloses()
+		{
+			CreateSampleDatabase();
+			OptionService options = (OptionService)ServiceManager.Options;
+			options.DefaultCachedUpdates = true;
+			IDataConnection connection = Open();
+			DataViewControl view = null;
+			try
+			{
+				view = RetrieveData(connection, "item");
+				Edit(view, 0, "name", "cached");
+				Assert.Equal("a", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+				// closing asks whether the changes are saved: Yes
+				program.Run(() => AnswerDialogs(form => FindButton(form, GlossaryRes.YesButton).PerformClick(),
+					() => ServiceManager.Documents.CloseDocument(ServiceManager.Documents.ActiveDocument, SaveChanges.No)));
+				Assert.Equal("cached", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
+			}
+			finally
+			{
+				options.DefaultCachedUpdates = false;
+				program.Run(() => view.DataSet.RejectChanges());
+				Close(connection);
+			}
+		}
+
+		private static Button FindButton(Control parent, string text)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				Button found = c is Button && c.Text == text ? (Button)c : FindButton(c, text);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		private void Invoke(string command, string group = ConfigRes.GroupStandard)
 		{
 			Thread.Sleep(500);
-			Assert.Equal(CommandStatus.Handled, program.Run(() => ServiceManager.Commands.InvokeCommand(command, ConfigRes.GroupStandard)));
+			Assert.Equal(CommandStatus.Handled, program.Run(() => ServiceManager.Commands.InvokeCommand(command, group)));
 		}
 	}
 }

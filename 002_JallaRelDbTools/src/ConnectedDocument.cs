@@ -536,13 +536,7 @@ namespace JallaRel.DbTools
 			}
 			results.AddMessage(string.Empty);
 			if (e.DataSet != null && e.DataSet.Tables.Count > 0 && CanShowData())
-			{
-				if (pageLength > 0)
-					foreach (DataTable table in e.DataSet.Tables)
-						while (table.Rows.Count > pageLength)
-							table.Rows.RemoveAt(table.Rows.Count - 1);
 				results.AddData(e.DataSet, connectionSupport);
-			}
 		}
 
 		private void OnExecutionFinished(object sender, EventArgs e)

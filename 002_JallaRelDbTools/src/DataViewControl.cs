@@ -11,7 +11,7 @@ namespace JallaRel.DbTools
 {
 	/// <summary>
 	/// Shows query results (the tables of a DataSet, one at a time) in a grid or card view, with
-	/// paging over a server-side cursor (IDbDataTableWrapper.FillPage) and editing: changes are
+	/// paging (IDbDataTableWrapper.FillPage reads each page from the server) and editing: changes are
 	/// written at once, or kept until SaveCachedChanges in cached mode.
 	/// </summary>
 	internal class DataViewControl : UserControl, IDataView
@@ -177,7 +177,13 @@ namespace JallaRel.DbTools
 
 		public bool CanMoveNext
 		{
-			get { return CanNavigate && !((IDbDataTableWrapper)CurrentTable).IsFetchFinished; }
+			get
+			{
+				if (!CanNavigate)
+					return false;
+				IDbDataTableWrapper wrapper = (IDbDataTableWrapper)CurrentTable;
+				return !wrapper.IsFetchFinished || (pageIndex + 1) * pageLength < wrapper.RecordCount;
+			}
 		}
 
 		public bool CanMovePrev
@@ -204,7 +210,13 @@ namespace JallaRel.DbTools
 				for (int i = 0; i < dataSet.Tables.Count; i++)
 					cbResult.Items.Add(string.Format("{0} ({1})", i + 1, dataSet.Tables[i].TableName));
 				foreach (DataTable table in dataSet.Tables)
+				{
 					table.RowChanged += new DataRowChangeEventHandler(Table_RowChanged);
+					table.RowDeleted += new DataRowChangeEventHandler(Table_RowChanged);
+					// the table writes each changed row itself unless the changes are cached here
+					if (table is JallaRel.Common.DbDataTable)
+						((JallaRel.Common.DbDataTable)table).CachedUpdates = cachedUpdates;
+				}
 			}
 			resultBar.Visible = cbResult.Items.Count > 1;
 			if (cbResult.Items.Count > 0)
@@ -227,7 +239,10 @@ namespace JallaRel.DbTools
 			if (dataSet != null)
 			{
 				foreach (DataTable table in dataSet.Tables)
+				{
 					table.RowChanged -= new DataRowChangeEventHandler(Table_RowChanged);
+					table.RowDeleted -= new DataRowChangeEventHandler(Table_RowChanged);
+				}
 			}
 			grid.DataSource = null;
 			gridView.Columns.Clear();
@@ -243,6 +258,9 @@ namespace JallaRel.DbTools
 			if (table != null)
 			{
 				((ColumnView)grid.MainView).PopulateColumns();
+				// in paginal mode a table read whole shows its first page (the others are read when shown)
+				if (CanNavigate && table.Rows.Count > pageLength)
+					LoadPage(0);
 				try
 				{
 					if ((bool)ServiceManager.Options.GetValue("BestFitColumns") && grid.MainView == gridView)
@@ -265,7 +283,7 @@ namespace JallaRel.DbTools
 				lbPage.Text = string.Empty;
 				return;
 			}
-			lbRecords.Text = string.Format("{0} record(s)", table.Rows.Count);
+			lbRecords.Text = string.Format("{0} record(s)", table.Select().Length);
 			if (CanNavigate)
 			{
 				IDbDataTableWrapper wrapper = (IDbDataTableWrapper)table;
@@ -291,15 +309,20 @@ namespace JallaRel.DbTools
 			refreshing = true;
 			stopRequested = false;
 			ServiceManager.Wait.Start();
+			// the query runs again for the page (and its record count) on a connection locked for the read
+			IDbConnection connection = connectionSupport.LockIDbConnection();
 			try
 			{
-				table.Clear();
+				wrapper.SelectCommand.Connection = connection;
+				wrapper.QueryRecordCount = true;
 				wrapper.FillPage(index * pageLength, pageLength);
 				table.AcceptChanges();
 				pageIndex = index;
 			}
 			finally
 			{
+				wrapper.SelectCommand.Connection = null;
+				connectionSupport.UnlockIDbConnection(connection, false);
 				refreshing = false;
 				ServiceManager.Wait.Stop();
 			}
@@ -408,7 +431,7 @@ namespace JallaRel.DbTools
 		/// In cached mode, asks whether the changes are written (Yes), dropped (No) or kept with
 		/// the operation aborted (Cancel).
 		/// </summary>
-		public void SaveCachedChanges()
+		public virtual void SaveCachedChanges()
 		{
 			if (!cachedUpdates || dataSet == null || !dataSet.HasChanges())
 				return;
@@ -438,11 +461,14 @@ namespace JallaRel.DbTools
 		private void ApplyChanges(DataTable table)
 		{
 			IDbDataTableWrapper wrapper = table as IDbDataTableWrapper;
-			if (wrapper == null || connectionSupport == null || table.GetChanges() == null)
+			// (GetChanges would copy the rows into a table that writes them itself)
+			if (wrapper == null || connectionSupport == null || table.Select(null, null, DataViewRowState.Added | DataViewRowState.ModifiedCurrent | DataViewRowState.Deleted).Length == 0)
 				return;
 			applying = true;
+			IDbConnection connection = connectionSupport.LockIDbConnection();
 			try
 			{
+				wrapper.SelectCommand.Connection = connection;
 				IDbDataAdapterWrapper adapter = connectionSupport.CreateDataAdapter();
 				adapter.SelectCommand = wrapper.SelectCommand;
 				IDbCommandBuilderWrapper builder = connectionSupport.CreateCommandBuilder();
@@ -469,6 +495,8 @@ namespace JallaRel.DbTools
 			}
 			finally
 			{
+				wrapper.SelectCommand.Connection = null;
+				connectionSupport.UnlockIDbConnection(connection, false);
 				applying = false;
 			}
 		}
@@ -478,6 +506,8 @@ namespace JallaRel.DbTools
 		/// </summary>
 		private void Table_RowChanged(object sender, DataRowChangeEventArgs e)
 		{
+			if (!refreshing && (e.Action == DataRowAction.Add || e.Action == DataRowAction.Delete))
+				UpdateStatus();
 			if (cachedUpdates || applying || refreshing || e.Action == DataRowAction.Commit || e.Action == DataRowAction.Rollback)
 				return;
 			// a table that writes its own rows outside cached mode has written this one

@@ -8,9 +8,9 @@ namespace JallaRel.DbTools
 	/// <summary>
 	/// The "Data" view of a SQL document: one grid per result table and a log of the statements
 	/// run with their status (or a fixed-width text form of the results when the text data
-	/// view option is on).
+	/// view option is on). It is the data view a closing document saves the cached changes of.
 	/// </summary>
-	internal class SqlResultsControl : UserControl, IDataView
+	internal class SqlResultsControl : DataViewControl, IDataView
 	{
 		private TabControl tabs;
 		private TextBox messages;
@@ -19,6 +19,8 @@ namespace JallaRel.DbTools
 
 		public SqlResultsControl()
 		{
+			// the pages hold the grids
+			Controls.Clear();
 			tabs = new TabControl();
 			tabs.Dock = DockStyle.Fill;
 			messages = new TextBox();
@@ -51,7 +53,7 @@ namespace JallaRel.DbTools
 		/// <summary>
 		/// Removes all result tables and messages.
 		/// </summary>
-		public void Clear()
+		public new void Clear()
 		{
 			for (int i = tabs.TabPages.Count - 1; i >= 0; i--)
 			{
@@ -190,6 +192,16 @@ namespace JallaRel.DbTools
 				TabPage page = tabs.SelectedTab;
 				return page != null && page.Controls.Count > 0 ? page.Controls[0] as DataViewControl : null;
 			}
+		}
+
+		/// <summary>
+		/// Saves the cached changes of each result page.
+		/// </summary>
+		public override void SaveCachedChanges()
+		{
+			foreach (TabPage page in tabs.TabPages)
+				if (page.Controls.Count > 0 && page.Controls[0] is DataViewControl)
+					((DataViewControl)page.Controls[0]).SaveCachedChanges();
 		}
 
 		public void ShowMessages()

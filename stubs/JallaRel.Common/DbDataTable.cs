@@ -70,6 +70,8 @@ namespace JallaRel.Common
 		public void Prepare()
 		{
 			CloseReader();
+			// counted first, so a query that cannot be counted leaves the rows as they are
+			int count = queryRecordCount ? CountRecords() : -1;
 			// Running the query again replaces the rows fetched before.
 			Loading = true;
 			try
@@ -80,7 +82,7 @@ namespace JallaRel.Common
 			{
 				Loading = false;
 			}
-			recordCount = queryRecordCount ? CountRecords() : -1;
+			recordCount = count;
 			Open(ExecuteSelect());
 		}
 
@@ -107,15 +109,16 @@ namespace JallaRel.Common
 			return FetchRows(int.MaxValue);
 		}
 
-		/// <summary>Fetches rows until the table holds startRecord + pageSize rows or the result set ends.</summary>
+		/// <summary>Runs the query again and fetches pageSize rows from startRecord on (one page); the reader is closed after the page.</summary>
 		public int FillPage(int startRecord, int pageSize)
 		{
-			if (reader == null && Columns.Count == 0)
-				Prepare();
-			long wanted = (long)startRecord + pageSize - Rows.Count;
-			if (wanted <= 0)
-				return 0;
-			return FetchRows(wanted > int.MaxValue ? int.MaxValue : (int)wanted);
+			Prepare();
+			for (int i = 0; i < startRecord && reader != null && reader.Read(); i++)
+			{
+			}
+			int count = FetchRows(pageSize);
+			CloseReader();
+			return count;
 		}
 
 		private void LoadSchema()

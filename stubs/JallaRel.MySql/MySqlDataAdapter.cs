@@ -5,7 +5,7 @@ using System.Data.Common;
 
 namespace JallaRel.MySql
 {
-	public partial class MySqlDataAdapter : DbDataAdapter
+	public partial class MySqlDataAdapter : DbDataAdapter, IDbDataAdapter
 	{
 		public MySqlDataAdapter()
 		{
@@ -37,28 +37,56 @@ namespace JallaRel.MySql
 		public event MySqlRowUpdatingEventHandler RowUpdating;
 		public event MySqlRowUpdatedEventHandler RowUpdated;
 
+		// The commands are kept here, as a provider's adapter keeps them: the base class reads them
+		// through IDbDataAdapter, which a derived adapter may implement again on these properties.
+		private MySqlCommand selectCommand, insertCommand, updateCommand, deleteCommand;
+
 		public new MySqlCommand SelectCommand
 		{
-			get { return (MySqlCommand)base.SelectCommand; }
-			set { base.SelectCommand = value; }
+			get { return selectCommand; }
+			set { selectCommand = value; }
 		}
 
 		public new MySqlCommand InsertCommand
 		{
-			get { return (MySqlCommand)base.InsertCommand; }
-			set { base.InsertCommand = value; }
+			get { return insertCommand; }
+			set { insertCommand = value; }
 		}
 
 		public new MySqlCommand UpdateCommand
 		{
-			get { return (MySqlCommand)base.UpdateCommand; }
-			set { base.UpdateCommand = value; }
+			get { return updateCommand; }
+			set { updateCommand = value; }
 		}
 
 		public new MySqlCommand DeleteCommand
 		{
-			get { return (MySqlCommand)base.DeleteCommand; }
-			set { base.DeleteCommand = value; }
+			get { return deleteCommand; }
+			set { deleteCommand = value; }
+		}
+
+		IDbCommand IDbDataAdapter.SelectCommand
+		{
+			get { return selectCommand; }
+			set { selectCommand = (MySqlCommand)value; }
+		}
+
+		IDbCommand IDbDataAdapter.InsertCommand
+		{
+			get { return insertCommand; }
+			set { insertCommand = (MySqlCommand)value; }
+		}
+
+		IDbCommand IDbDataAdapter.UpdateCommand
+		{
+			get { return updateCommand; }
+			set { updateCommand = (MySqlCommand)value; }
+		}
+
+		IDbCommand IDbDataAdapter.DeleteCommand
+		{
+			get { return deleteCommand; }
+			set { deleteCommand = (MySqlCommand)value; }
 		}
 
 		protected override RowUpdatingEventArgs CreateRowUpdatingEvent(DataRow dataRow, IDbCommand command, StatementType statementType, DataTableMapping tableMapping)

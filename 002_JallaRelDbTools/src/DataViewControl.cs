@@ -306,11 +306,11 @@ namespace JallaRel.DbTools
 			SaveCachedChanges();
 			DataTable table = CurrentTable;
 			IDbDataTableWrapper wrapper = (IDbDataTableWrapper)table;
+			// the query runs again for the page (and its record count) on a connection locked for the read
+			IDbConnection connection = connectionSupport.LockIDbConnection();
 			refreshing = true;
 			stopRequested = false;
 			ServiceManager.Wait.Start();
-			// the query runs again for the page (and its record count) on a connection locked for the read
-			IDbConnection connection = connectionSupport.LockIDbConnection();
 			try
 			{
 				wrapper.SelectCommand.Connection = connection;

@@ -64,14 +64,7 @@ namespace Tests
 
 		private static long Count(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return Convert.ToInt64(command.ExecuteScalar());
-			}
+			return Convert.ToInt64(ProgramFixture.Scalar(sql));
 		}
 
 		/// <summary>
@@ -476,14 +469,10 @@ namespace Tests
 			{
 				IDataConnectionSupport support = program.Run(() =>
 				{
-					IDataConnectionSupport s = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					s.ConnectionString = ProgramFixture.ConnectionString(Database);
-					connection = ServiceManager.Connections.AddConnection(s);
-					connection.SavePassword = true;
-					connection.Open();
+					connection = ProgramFixture.Connect(Database);
 					ServiceManager.Explorer.HierarchyWindow.SelectNode(connection, false);
 					Assert.Same(connection, ServiceManager.Connections.CurrentConnection);
-					return s;
+					return connection.ConnectionSupport;
 				});
 
 				// each command runs as from the menu: after the program was idle, which enables it

@@ -42,14 +42,7 @@ namespace Tests
 
 		private static long Count(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return Convert.ToInt64(command.ExecuteScalar());
-			}
+			return Convert.ToInt64(ProgramFixture.Scalar(sql));
 		}
 
 		private static INode Child(IHierarchy hierarchy, INode parent, string text)
@@ -180,11 +173,7 @@ namespace Tests
 			});
 			program.Run(() =>
 			{
-				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ProgramFixture.ConnectionString(Database);
-				connection = ServiceManager.Connections.AddConnection(support);
-				connection.SavePassword = true;
-				connection.Open();
+				connection = ProgramFixture.Connect(Database);
 				hierarchy = connection.GetNestedHierarchy();
 				debugger = (DebuggerModule)ServiceManager.Debugger;
 			});

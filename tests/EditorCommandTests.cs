@@ -37,11 +37,7 @@ namespace Tests
 			{
 				if (connect)
 				{
-					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ProgramFixture.ConnectionString(Database);
-					IDataConnection connection = ServiceManager.Connections.AddConnection(support);
-					connection.SavePassword = true;
-					connection.Open();
+					IDataConnection connection = ProgramFixture.Connect(Database);
 					ServiceManager.Connections.CurrentConnection = connection;
 				}
 				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));

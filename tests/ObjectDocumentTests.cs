@@ -41,14 +41,7 @@ namespace Tests
 
 		private static string Scalar(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return Convert.ToString(command.ExecuteScalar());
-			}
+			return Convert.ToString(ProgramFixture.Scalar(sql));
 		}
 
 		/// <summary>

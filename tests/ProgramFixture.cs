@@ -60,14 +60,39 @@ namespace MyDeveloper.Tests
 		/// <summary>Runs a statement on the server, outside the program.</summary>
 		public static void Execute(string sql)
 		{
+			Query(sql, command => command.ExecuteNonQuery());
+		}
+
+		/// <summary>Runs a query on the server, outside the program, and returns its first value.</summary>
+		public static object Scalar(string sql)
+		{
+			return Query(sql, command => command.ExecuteScalar());
+		}
+
+		private static T Query<T>(string sql, Func<JallaRel.MySql.MySqlCommand, T> run)
+		{
 			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
 			{
 				connection.ConnectionString = ConnectionString(null);
 				connection.Open();
 				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
 				command.CommandText = sql;
-				command.ExecuteNonQuery();
+				return run(command);
 			}
+		}
+
+		/// <summary>
+		/// Adds a connection to the database through the program's connection service and opens it;
+		/// called on the program's UI thread.
+		/// </summary>
+		public static IDataConnection Connect(string database)
+		{
+			IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
+			support.ConnectionString = ConnectionString(database);
+			IDataConnection connection = ServiceManager.Connections.AddConnection(support);
+			connection.SavePassword = true;
+			connection.Open();
+			return connection;
 		}
 
 		public MainForm MainForm

@@ -170,11 +170,7 @@ namespace Tests
 			{
 				program.Run(() =>
 				{
-					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ProgramFixture.ConnectionString("proj_import");
-					connection = ServiceManager.Connections.AddConnection(support);
-					connection.SavePassword = true;
-					connection.Open();
+					connection = ProgramFixture.Connect("proj_import");
 					using (Form form = new Form())
 					{
 						ObjectSelectControl select = new ObjectSelectControl();
@@ -227,11 +223,7 @@ namespace Tests
 				{
 					options.DefaultPaginalMode = options.BestFitColumns = options.DefaultAutoSearchMode = true;
 					options.DefaultPageLength = 50;
-					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ProgramFixture.ConnectionString("options_test");
-					connection = ServiceManager.Connections.AddConnection(support);
-					connection.SavePassword = true;
-					connection.Open();
+					connection = ProgramFixture.Connect("options_test");
 					ServiceManager.Connections.CurrentConnection = connection;
 					ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard);
 					document = (SqlDocument)ServiceManager.Documents.ActiveDocument;

@@ -31,14 +31,7 @@ namespace Tests
 
 		private static long Count(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return Convert.ToInt64(command.ExecuteScalar());
-			}
+			return Convert.ToInt64(ProgramFixture.Scalar(sql));
 		}
 
 		private static string Grants(string user)
@@ -139,14 +132,10 @@ namespace Tests
 			IDataConnection added = null;
 			DbSecurityManager manager = program.Run(() =>
 			{
-				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ProgramFixture.ConnectionString(Database);
-				added = ServiceManager.Connections.AddConnection(support);
-				added.SavePassword = true;
-				added.Open();
+				added = ProgramFixture.Connect(Database);
 				ServiceManager.Connections.CurrentConnection = added;
 				IHierarchy hierarchy = added.GetNestedHierarchy();
-				IDbObject table = support.DescribeDatabaseObject(Database + ".orders", true, "Table");
+				IDbObject table = added.ConnectionSupport.DescribeDatabaseObject(Database + ".orders", true, "Table");
 				INode node = ((HierarchyBase)hierarchy).ExpandPath(((DbObject)table).GetPath(), false, true);
 				ServiceManager.Explorer.HierarchyWindow.SelectNode(node, false);
 				DbSecurityNode.GrantManagerClick(null, EventArgs.Empty);

@@ -27,11 +27,7 @@ namespace Tests
 		{
 			IDataConnection connection = program.Run(() =>
 			{
-				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ProgramFixture.ConnectionString(null);
-				IDataConnection added = ServiceManager.Connections.AddConnection(support);
-				added.SavePassword = true;
-				added.Open();
+				IDataConnection added = ProgramFixture.Connect(null);
 				ServiceManager.Connections.CurrentConnection = added;
 				return added;
 			});

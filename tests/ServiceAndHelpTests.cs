@@ -34,11 +34,7 @@ namespace Tests
 		{
 			return program.Run(() =>
 			{
-				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ProgramFixture.ConnectionString(null);
-				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
-				connection.SavePassword = true;
-				connection.Open();
+				IDataConnection connection = ProgramFixture.Connect(null);
 				ServiceManager.Connections.CurrentConnection = connection;
 				return connection;
 			});

@@ -34,14 +34,7 @@ namespace Tests
 
 		private static long Scalar(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return Convert.ToInt64(command.ExecuteScalar());
-			}
+			return Convert.ToInt64(ProgramFixture.Scalar(sql));
 		}
 
 		private static void CreateDatabase()
@@ -57,11 +50,7 @@ namespace Tests
 		{
 			return program.Run(() =>
 			{
-				IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				support.ConnectionString = ProgramFixture.ConnectionString(Database);
-				IDataConnection connection = ServiceManager.Connections.AddConnection(support);
-				connection.SavePassword = true;
-				connection.Open();
+				IDataConnection connection = ProgramFixture.Connect(Database);
 				ServiceManager.Connections.CurrentConnection = connection;
 				return connection;
 			});

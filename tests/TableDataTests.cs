@@ -37,14 +37,7 @@ namespace Tests
 
 		private static object Scalar(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return command.ExecuteScalar();
-			}
+			return ProgramFixture.Scalar(sql);
 		}
 
 		private static INode Child(IHierarchy hierarchy, INode parent, string text)
@@ -59,11 +52,7 @@ namespace Tests
 		{
 			return program.Run(() =>
 			{
-				IDataConnectionSupport s = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-				s.ConnectionString = ProgramFixture.ConnectionString(Database);
-				IDataConnection c = ServiceManager.Connections.AddConnection(s);
-				c.SavePassword = true;
-				c.Open();
+				IDataConnection c = ProgramFixture.Connect(Database);
 				ServiceManager.Explorer.HierarchyWindow.SelectNode(c, false);
 				return c;
 			});

@@ -24,14 +24,7 @@ namespace Tests
 
 		private static long Scalar(string sql)
 		{
-			using (JallaRel.MySql.MySqlConnection connection = new JallaRel.MySql.MySqlConnection())
-			{
-				connection.ConnectionString = ProgramFixture.ConnectionString(null);
-				connection.Open();
-				JallaRel.MySql.MySqlCommand command = connection.CreateCommand();
-				command.CommandText = sql;
-				return Convert.ToInt64(command.ExecuteScalar());
-			}
+			return Convert.ToInt64(ProgramFixture.Scalar(sql));
 		}
 
 		/// <summary>Backs a database up to a .sql file, then restores the file into another one.</summary>
@@ -50,11 +43,7 @@ namespace Tests
 			{
 				string script = program.Run(() =>
 				{
-					IDataConnectionSupport support = (IDataConnectionSupport)ServiceManager.Providers[0].CreateObject("DataConnectionSupport");
-					support.ConnectionString = ProgramFixture.ConnectionString("wiz_backup");
-					connection = ServiceManager.Connections.AddConnection(support);
-					connection.SavePassword = true;
-					connection.Open();
+					connection = ProgramFixture.Connect("wiz_backup");
 
 					MySqlDump backup = new MySqlDump();
 					backup.ConnectionSupport = connection.ConnectionSupport;

@@ -424,7 +424,8 @@ namespace Tests
 
 						Assert.Empty(errors);
 						Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.schemata WHERE schema_name = '" + name + "' AND default_character_set_name = 'utf8mb4'"));
-						// the tree of all databases shows it after a refresh
+						// the tree of all databases shows it at once, and after a refresh
+						Assert.Contains(name, Texts(hierarchy, null));
 						hierarchy.StartRefresh(null);
 						Assert.Contains(name, Texts(hierarchy, null));
 					}

@@ -261,10 +261,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NewDatabaseShowsAtOnceAndIsEdited()
+		public void DatabaseIsEditedFromTheExplorer()
 		{
 			const string name = "objdoc_new";
 			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
+			ProgramFixture.Execute("CREATE DATABASE " + name);
 			try
 			{
 				program.Run(() =>
@@ -278,12 +279,6 @@ namespace Tests
 						connection.ShowAllObjects = true;
 						connection.Open();
 						IHierarchy hierarchy = connection.GetNestedHierarchy();
-						hierarchy.GetChildren(null);
-						AnswerDialog(form =>
-						{
-							((MySqlDatabase)Grid(form).SelectedObject).Name = name;
-							((Button)form.AcceptButton).PerformClick();
-						}, () => ((MySqlDataConnectionSupport)support).CreateDatabase());
 						INode node = Child(hierarchy, null, name);
 						Assert.NotNull(node);
 

@@ -536,7 +536,13 @@ namespace JallaRel.DbTools
 			}
 			results.AddMessage(string.Empty);
 			if (e.DataSet != null && e.DataSet.Tables.Count > 0 && CanShowData())
+			{
+				// the view pages by the options read for this run
+				results.PaginalMode = pageLength > 0;
+				if (pageLength > 0)
+					results.PageLength = pageLength;
 				results.AddData(e.DataSet, connectionSupport);
+			}
 		}
 
 		private void OnExecutionFinished(object sender, EventArgs e)

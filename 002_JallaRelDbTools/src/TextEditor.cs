@@ -804,11 +804,7 @@ namespace JallaRel.DbTools
 			IDataConnectionSupport support = connectable == null ? null : connectable.ConnectionSupport;
 			if (support == null || !support.IsOpen)
 				return false;
-			string text = Text;
-			int start = GetWordStart(Math.Min(SelectionStart, text.Length)), end = start;
-			while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_' || text[end] == '$' || text[end] == '@'))
-				end++;
-			string word = text.Substring(start, end - start);
+			string word = GetCurrentWord();
 			if (word.Length == 0 || (!always && word == dynamicHelpWord))
 				return false;
 			dynamicHelpWord = word;

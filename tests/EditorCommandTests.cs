@@ -96,6 +96,26 @@ namespace Tests
 			return true;
 		}
 
+		/// <summary>
+		/// Window > Windows... with the user at work in it: once the dialog is up, the call gets the
+		/// dialog and its list of windows.
+		/// </summary>
+		private static void InWindowsDialog(Action<Form, ListView> user)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 200;
+			timer.Tick += (s, e) =>
+			{
+				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is OpenWindowListForm);
+				if (form == null)
+					return;
+				timer.Stop();
+				user(form, AllControls(form).OfType<ListView>().Single());
+			};
+			timer.Start();
+			Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard));
+		}
+
 		#endregion
 
 		[Fact]
@@ -138,27 +158,61 @@ namespace Tests
 				{
 					Assert.Same(second.Window, ServiceManager.Windows.ActiveDocumentWindow);
 					// the user picks the first document in Window > Windows... and presses Activate
-					System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
-					user.Interval = 200;
-					user.Tick += (s, e) =>
+					InWindowsDialog((form, list) =>
 					{
-						Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is OpenWindowListForm);
-						if (form == null)
-							return;
-						user.Stop();
-						ListView list = AllControls(form).OfType<ListView>().Single();
 						foreach (ListViewItem item in list.Items)
 							item.Selected = item.Tag == first.Window;
 						AllControls(form).OfType<Button>().Single(b => b.Name == "btActivate").PerformClick();
-					};
-					user.Start();
-					Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard));
+					});
 					Assert.Same(first.Window, ServiceManager.Windows.ActiveDocumentWindow);
 				});
 			}
 			finally
 			{
 				Close(first, second);
+			}
+		}
+
+		[Fact]
+		public void WindowsDialogClosesTheSelectedDocumentsAndStaysUsable()
+		{
+			IDocument[] documents = Enumerable.Range(0, 4).Select(i => (IDocument)NewSqlDocument("", false)).ToArray();
+			IWindow[] windows = program.Run(() => documents.Select(d => { d.Modified = false; return (IWindow)d.Window; }).ToArray());
+			IWindow[] rows = null, remaining = null;
+			ListViewItem[] selected = null;
+			object focused = null;
+			try
+			{
+				// in Window > Windows... the user selects the rows of the first two documents, the upper
+				// one focused, and presses Close Window(s)
+				program.Run(() => InWindowsDialog((form, list) =>
+				{
+					rows = list.Items.Cast<ListViewItem>().Select(i => i.Tag as IWindow).Where(windows.Contains).ToArray();
+					foreach (ListViewItem item in list.Items)
+						item.Selected = item.Tag == rows[0] || item.Tag == rows[1];
+					list.Items.Cast<ListViewItem>().First(i => i.Tag == rows[0]).Focused = true;
+					AllControls(form).OfType<Button>().Single(b => b.Name == "btCloseWindow").PerformClick();
+					remaining = list.Items.Cast<ListViewItem>().Select(i => i.Tag as IWindow).Where(windows.Contains).ToArray();
+					selected = list.SelectedItems.Cast<ListViewItem>().ToArray();
+					// what the list paints next: its focused row
+					try
+					{
+						focused = list.FocusedItem;
+					}
+					catch (Exception ex)
+					{
+						focused = ex;
+						list.Items.Clear(); // else closing the dialog throws it again
+					}
+					form.Close();
+				}));
+				Assert.Equal(rows.Skip(2), remaining);
+				Assert.All(rows.Take(2), w => Assert.Null(((IDocumentWindow)w).Document));
+				Assert.Same(Assert.Single(selected), focused);
+			}
+			finally
+			{
+				Close(program.Run(() => documents.Where(d => ServiceManager.Documents.Cast<IDocument>().Contains(d)).ToArray()));
 			}
 		}
 

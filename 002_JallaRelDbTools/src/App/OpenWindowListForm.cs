@@ -278,6 +278,9 @@ namespace JallaRel.DbTools.App {
             }
           }
         }
+        // Mono renumbers rows only when an update ends: a row focused before that gets a stale index.
+        listView.EndUpdate();
+        listView.BeginUpdate();
         // Example: with 5 rows and index 4 removed, 4 rows remain, so the index is clamped to 3.
         if (listView.Items.Count > 0 && listView.SelectedItems.Count == 0) {
           if (lastSelectedIndex >= listView.Items.Count) {

@@ -110,7 +110,7 @@ namespace Tests
 
 		/// <summary>
 		/// Text Editor options saved through the options service show in the open SQL editor and
-		/// in a new one: line numbers, the font and a token colour.
+		/// in a new one: line numbers beside the lines, the font and a token colour.
 		/// </summary>
 		[Fact]
 		public void TextEditorOptionsAreAppliedToOpenAndNewEditors()
@@ -133,6 +133,9 @@ namespace Tests
 					{
 						TextEditor editor = (TextEditor)((SqlDocument)document).TextEditor;
 						Assert.True(editor.ShowLineNumbers);
+						// the gutter stands beside the editor's lines, below its navigation bar
+						Control gutter = editor.Parent.Controls.Cast<Control>().Single(c => c.Dock == DockStyle.Left);
+						Assert.Equal(new[] { editor.Top, editor.Height }, new[] { gutter.Top, gutter.Height });
 						editor.Text = "SELECT 1";
 						editor.Select(0, 6);
 						Assert.Equal(Color.Red.ToArgb(), editor.SelectionColor.ToArgb());

@@ -9,6 +9,7 @@ namespace QWhale.Editor
     public partial class SyntaxEdit
     {
         private LineNumbersGutter gutter;
+        private Control gutterParent;
 
         /// <summary>Shows the line numbers in a gutter at the editor's left.</summary>
         public bool ShowLineNumbers
@@ -31,17 +32,35 @@ namespace QWhale.Editor
             }
         }
 
+        /// <summary>
+        /// The gutter stays next after the editor in its parent's controls, also when a control docked
+        /// above the editor is put there later, so that it docks beside the editor and not beside that
+        /// control too.
+        /// </summary>
         private void PlaceGutter()
         {
-            if (gutter == null || Parent == null || gutter.Parent == Parent)
+            if (gutter == null || Parent == null)
                 return;
-            Parent.Controls.Add(gutter);
-            Parent.Controls.SetChildIndex(gutter, Parent.Controls.GetChildIndex(this) + 1);
+            if (gutter.Parent != Parent)
+                Parent.Controls.Add(gutter);
+            int index = Parent.Controls.GetChildIndex(this) + 1;
+            if (Parent.Controls.GetChildIndex(gutter) != index)
+                Parent.Controls.SetChildIndex(gutter, index);
         }
 
         protected override void OnParentChanged(EventArgs e)
         {
             base.OnParentChanged(e);
+            if (gutterParent != null)
+                gutterParent.Layout -= OnGutterParentLayout;
+            gutterParent = Parent;
+            if (gutterParent != null)
+                gutterParent.Layout += OnGutterParentLayout;
+            PlaceGutter();
+        }
+
+        private void OnGutterParentLayout(object sender, LayoutEventArgs e)
+        {
             PlaceGutter();
         }
 

@@ -74,6 +74,38 @@ namespace MyDeveloper.Tests
 		}
 
 		[Fact]
+		public void StartPageComesBackAsATabAfterARestartAndTheToolWindowsKeepTheirPlaces()
+		{
+			string file = Path.GetTempFileName();
+			program.Run(() =>
+			{
+				AppWindowService windows = (AppWindowService)ServiceManager.Windows;
+				AppDockingManager docking = (AppDockingManager)windows.DockingManager;
+				AppToolWindow startPage = (AppToolWindow)windows.FindToolWindow(ConfigRes.StartPageWindowId);
+				startPage.Activate();
+				// Another window is active when the layout is loaded, as none is at a start.
+				windows.FindToolWindow(ExplorerService.ExplorerWindowId).Activate();
+				Dictionary<AppToolWindow, object> places = windows.OfType<AppToolWindow>().Where(w => w.Linkable && w.Visible)
+					.ToDictionary(w => w, w => (object)w.Content.ParentWindowContent);
+
+				// Saved as the main window saves it at exit with the startup action Show Start Page (hidden,
+				// tabbed, the window to activate), loaded as Startup loads it.
+				startPage.ForceTabbedOnLoad = true;
+				startPage.DefaultVisibility = WindowVisibility.Hidden;
+				windows.PrepareToSave();
+				AppLayoutManager.SaveLayoutToFile(docking, program.MainForm.barManager, file, startPage);
+				Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, program.MainForm.barManager, file) >= 6);
+				windows.RestoreTabbedWindows();
+
+				Assert.False(startPage.Linkable);
+				Assert.True(startPage.Visible);
+				foreach (KeyValuePair<AppToolWindow, object> place in places)
+					Assert.Same(place.Value, place.Key.Content.ParentWindowContent);
+			});
+			File.Delete(file);
+		}
+
+		[Fact]
 		public void LayoutSavedAtCloseComesBackAtTheNextStart()
 		{
 			string file = Path.GetTempFileName();

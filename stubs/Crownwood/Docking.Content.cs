@@ -98,8 +98,8 @@ namespace Crownwood.DotNetMagic.Docking
 		/// Set by the host while the content is parked here on behalf of a window shown elsewhere
 		/// (for example as a tabbed document). A parked content is not shown by the manager; its
 		/// Visible records the visibility of that window. Outside a layout operation (see
-		/// DockingManager.IsLoading, SuppressUpdateViewLayout, DisableLayoutCount) adding or showing
-		/// the content gives it back to the manager.
+		/// DockingManager.IsLoading, SuppressUpdateViewLayout, DisableLayoutCount) adding the
+		/// content gives it back to the manager; showing it only records that its window is shown.
 		/// </summary>
 		public bool RemovedFromDockingManager
 		{

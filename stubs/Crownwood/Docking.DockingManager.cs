@@ -163,14 +163,9 @@ namespace Crownwood.DotNetMagic.Docking
 				return;
 			if (content.RemovedFromDockingManager)
 			{
-				if (KeepsParked)
-				{
-					// Parked for a window shown elsewhere: only its visibility is recorded.
-					content.visible = true;
-					return;
-				}
-				content.RemovedFromDockingManager = false;
-				content.visible = false;
+				// Parked for a window shown elsewhere: only its visibility is recorded.
+				content.visible = true;
+				return;
 			}
 			bool was = content.visible;
 			content.visible = true;

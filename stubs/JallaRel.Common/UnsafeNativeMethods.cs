@@ -426,7 +426,7 @@ namespace JallaRel.Common
 
 		#region Painting
 
-		private static readonly Dictionary<IntPtr, object> paints = new Dictionary<IntPtr, object>();
+		private static readonly Dictionary<IntPtr, PaintEventArgs> paints = new Dictionary<IntPtr, PaintEventArgs>();
 
 		private static MethodInfo XplatMethod(string name)
 		{
@@ -434,41 +434,64 @@ namespace JallaRel.Common
 			return xplat == null ? null : xplat.GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
 		}
 
-		/// <summary>The whole client area is taken as the part to repaint.</summary>
+		/// <summary>
+		/// The bounds of the window's update region as Windows Forms keeps it: the part of its client
+		/// area invalidated or exposed since it was last painted. No erase is sent (the callers pass 0).
+		/// </summary>
 		public static int GetUpdateRect(IntPtr hwnd, ref Rectangle rect, int erase)
 		{
 			Control c = Window(hwnd);
-			if (c == null)
+			Type hwndType = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+			if (c == null || hwndType == null)
 				return 0;
-			rect = c.ClientRectangle;
+			object window = hwndType.GetMethod("ObjectFromHandle", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, new object[] { hwnd });
+			rect = (Rectangle)hwndType.GetProperty("Invalid").GetValue(window, null);
 			return rect.IsEmpty ? 0 : 1;
 		}
 
-		/// <summary>Starts a paint of the window, which marks its invalid area as handled.</summary>
+		/// <summary>
+		/// Starts a paint of the window: its update region is taken as handled (rcPaint) and erased.
+		/// Under Mono a window has no background of its own (an exposed part keeps what was on the
+		/// screen) and Windows Forms erases at paint time, so the background is first painted as
+		/// Windows Forms paints it (OnPaintBackground); then the device context of the paint (a
+		/// Graphics of the window, for Graphics.FromHdc) is handed to the window procedure with
+		/// WM_ERASEBKGND, and returned. fErase tells whether the window left its own erase undone.
+		/// The device context is valid until EndPaint.
+		/// </summary>
 		public static IntPtr BeginPaint(IntPtr hwnd, ref NativeMethods.PAINTSTRUCT ps)
 		{
+			Control c = Window(hwnd);
 			MethodInfo start = XplatMethod("PaintEventStart");
-			if (start == null)
+			if (c == null || start == null)
 				return IntPtr.Zero;
 			Message m = Message.Create(hwnd, NativeMethods.WM_PAINT, IntPtr.Zero, IntPtr.Zero);
 			object[] args = start.GetParameters().Length == 3
 				? new object[] { m, hwnd, true } : new object[] { hwnd, true };
-			object pevent = start.Invoke(null, args);
+			PaintEventArgs pevent = (PaintEventArgs)start.Invoke(null, args);
 			lock (paints)
 				paints[hwnd] = pevent;
-			return IntPtr.Zero;
+			Rectangle r = pevent.ClipRectangle;
+			ps.rcPaint_left = r.Left;
+			ps.rcPaint_top = r.Top;
+			ps.rcPaint_right = r.Right;
+			ps.rcPaint_bottom = r.Bottom;
+			typeof(Control).GetMethod("OnPaintBackground", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { pevent });
+			ps.hdc = pevent.Graphics.GetHdc();
+			ps.fErase = Deliver(c, NativeMethods.WM_ERASEBKGND, ps.hdc, IntPtr.Zero) == IntPtr.Zero;
+			return ps.hdc;
 		}
 
 		/// <summary>Ends the paint begun by BeginPaint.</summary>
 		public static bool EndPaint(IntPtr hwnd, ref NativeMethods.PAINTSTRUCT ps)
 		{
-			object pevent;
+			PaintEventArgs pevent;
 			lock (paints)
 			{
 				if (!paints.TryGetValue(hwnd, out pevent))
 					return false;
 				paints.Remove(hwnd);
 			}
+			pevent.Graphics.ReleaseHdc();
 			MethodInfo end = XplatMethod("PaintEventEnd");
 			if (end == null)
 				return false;
@@ -477,9 +500,7 @@ namespace JallaRel.Common
 			object[] args = n == 4 ? new object[] { m, hwnd, true, pevent }
 				: n == 3 ? new object[] { m, hwnd, true } : new object[] { hwnd, true };
 			end.Invoke(null, args);
-			IDisposable d = pevent as IDisposable;
-			if (d != null)
-				d.Dispose();
+			pevent.Dispose();
 			return true;
 		}
 

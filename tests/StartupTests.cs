@@ -88,8 +88,8 @@ namespace MyDeveloper.Tests
 				Dictionary<AppToolWindow, object> places = windows.OfType<AppToolWindow>().Where(w => w.Linkable && w.Visible)
 					.ToDictionary(w => w, w => (object)w.Content.ParentWindowContent);
 
-				// Saved as the main window saves it at exit with the startup action Show Start Page (hidden,
-				// tabbed, the window to activate), loaded as Startup loads it.
+				// Saved as the main window saves it at exit with a startup action other than Show Start Page
+				// (hidden, tabbed) while it is the active window, loaded as Startup loads it.
 				startPage.ForceTabbedOnLoad = true;
 				startPage.DefaultVisibility = WindowVisibility.Hidden;
 				windows.PrepareToSave();

@@ -177,7 +177,7 @@ namespace JallaRel.DbTools
         CreateNewSqlDoc,
         ShowEmptyEnvironment,
         Welcome = ShowStartupPage,
-        Nothing = ShowEmptyEnvironment
+        Nothing = ShowStartupPage
     }
 
     /// <summary>

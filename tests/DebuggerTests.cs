@@ -201,7 +201,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RoutineIsCompiledForDebuggingSteppedWatchedAndStopped()
+		public void RoutineIsCompiledForDebuggingSteppedWatchedRestartedAndStopped()
 		{
 			ProgramFixture.Execute("DROP DATABASE IF EXISTS cr_debug");
 			parameterValues = new object[] { 7, 2.5m };
@@ -216,6 +216,7 @@ namespace Tests
 					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
 				});
 				Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_name = 'add_order' AND routine_definition LIKE '%cr_debug.TRACE%'"));
+				long connections = Count("SELECT COUNT(*) FROM information_schema.processlist");
 
 				// Step Into starts the session and stops at the first statement
 				program.Run(() => ClickMenu(node, SR.DebugStepIntoCmdText));
@@ -230,6 +231,18 @@ namespace Tests
 					Assert.Equal("7", debugger.Evaluate("p_customer"));
 					Invoke(ConfigRes.CmdDebugStepOver);
 				});
+				WaitFor(() => debugger.InBreakMode && debugger.CurrentFrame.DocumentContext.StatementRange.Y == 3);
+
+				// Restart runs it again from its start, with the parameters last given (OK keeps them)
+				parameterValues = new object[0];
+				program.Run(() => Invoke(ConfigRes.CmdDebugRestart));
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(2, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal("7", debugger.Evaluate("p_customer"));
+					Invoke(ConfigRes.CmdDebugStepOver);
+				});
 				WaitFor(() => debugger.InBreakMode);
 				program.Run(() =>
 				{
@@ -237,17 +250,20 @@ namespace Tests
 					Invoke(ConfigRes.CmdDebugStop);
 				});
 				WaitFor(() => !debugger.HasDebugSession);
-				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+				Assert.Equal(2L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+				// no connection of either run is left
+				WaitFor(() => Count("SELECT COUNT(*) FROM information_schema.processlist") == connections);
 
 				// Compile puts the routine back as written
 				program.Run(() => ClickMenu(node, SR.DbObject_CompileMenu));
 				Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_definition LIKE '%cr_debug%'"));
-				// the questions and messages on the way: deploy the engine, compiled, the parameters
-				Assert.True(messages.Count == 4, string.Join(" | ", messages.ToArray()));
+				// the questions and messages on the way: deploy the engine, compiled, the parameters (twice)
+				Assert.True(messages.Count == 5, string.Join(" | ", messages.ToArray()));
 				Assert.Equal("Form: " + MySqlSR.DeployDebugEngine, messages[0]);
 				Assert.Contains("compiled for debugging", messages[1]);
 				Assert.StartsWith("ParametersForm", messages[2]);
-				Assert.Contains("compiled successfully", messages[3]);
+				Assert.StartsWith("ParametersForm", messages[3]);
+				Assert.Contains("compiled successfully", messages[4]);
 			}
 			finally
 			{

@@ -210,10 +210,17 @@ namespace JallaRel.DbTools.Debugging
 			engine.ContinueFromSynchronizePoint();
 		}
 
+		/// <summary>
+		/// The program of the session; before the launch is reported it is only known to the engine.
+		/// </summary>
+		private IDebugProgram SessionProgram
+		{
+			get { return program != null ? program : (engine != null ? engine.Program : null); }
+		}
+
 		private void Stop()
 		{
-			// Before the launch is reported the program is only known to the engine.
-			IDebugProgram running = program != null ? program : (engine != null ? engine.Program : null);
+			IDebugProgram running = SessionProgram;
 			if (running != null && !running.Terminated)
 			{
 				try
@@ -296,6 +303,10 @@ namespace JallaRel.DbTools.Debugging
 
 		private void Engine_ProgramTerminated(object sender, DebugProgramEventArgs e)
 		{
+			// the run a restart stopped reports its end when the new run has begun
+			IDebugProgram current = SessionProgram;
+			if (current != null && e.Program != current)
+				return;
 			ServiceManager.Output.OutputString("Debug", "Debugging finished.", true);
 			EndSession();
 		}

@@ -219,7 +219,7 @@ BEGIN
 
   IF v_found = 1 AND v_id IS NOT NULL THEN
     IF v_status = 3 THEN
-      SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'cr_debug_terminated';
+      SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The debugger ended the run (cr_debug_terminated)';
     END IF;
 
     -- Deeper rows belong to routines that have returned: values written since their last
@@ -278,7 +278,7 @@ BEGIN
           LEAVE wait_loop;
         END IF;
         IF v_status = 3 THEN
-          SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'cr_debug_terminated';
+          SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'The debugger ended the run (cr_debug_terminated)';
         END IF;
         IF v_now_command <> v_command_no THEN
           LEAVE wait_loop;

@@ -313,12 +313,13 @@ namespace JallaRel.DbTools.Debugging.MySql
         }
 
         /// <summary>
-        /// The program reference is cleared before the event is raised, so handlers already see the
-        /// engine with no program.
+        /// The program reference, unless a newer program has taken its place, is cleared before the
+        /// event is raised, so handlers already see the engine with no program.
         /// </summary>
         public void OnProgramTerminated(MySqlDebugProgram debugProgram)
         {
-            m_debugProgram = null;
+            if (m_debugProgram == debugProgram)
+                m_debugProgram = null;
             if (m_engineActive)
             {
                 ((Control)ServiceManager.Globals[ConfigRes.MarshalControl]).BeginInvoke(

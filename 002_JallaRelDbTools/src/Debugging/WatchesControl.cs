@@ -63,10 +63,11 @@ namespace JallaRel.DbTools.Debugging
 		{
 			if (filling || e.ColumnIndex != 0)
 				return;
-			object value = grid.Rows[e.RowIndex].Cells[0].Value;
-			string name = value == null ? string.Empty : value.ToString().Trim();
+			// The grid stores a name typed into its new row only after this event, so it is read later.
 			BeginInvoke(new MethodInvoker(delegate
 			{
+				object value = e.RowIndex < grid.Rows.Count ? grid.Rows[e.RowIndex].Cells[0].Value : null;
+				string name = value == null ? string.Empty : value.ToString().Trim();
 				// The list is rebuilt from the watches: an edited row replaces its old name.
 				if (e.RowIndex < debugger.Watches.Count)
 					debugger.Watches.RemoveAt(e.RowIndex);

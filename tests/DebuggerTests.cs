@@ -305,6 +305,54 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Types the name into the empty last row of the grid and presses Enter.</summary>
+		private static void TypeRow(DataGridView grid, string name)
+		{
+			grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[0];
+			grid.BeginEdit(true);
+			grid.EditingControl.Text = name;
+			typeof(DataGridView).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Enter });
+		}
+
+		[Fact]
+		public void WatchesTypedIntoTheWindowShowTheirValuesFromTheFirstStatementOfALoop()
+		{
+			parameterValues = new object[] { 3 };
+			System.Windows.Forms.Timer answering = Start();
+			DataGridView grid = null;
+			try
+			{
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".loop_total(IN p_n INT)\nBEGIN\n  DECLARE i INT DEFAULT 0;\n  DECLARE total INT DEFAULT 0;\n  WHILE i < p_n DO\n    SET i = i + 1;\n    SET total = total + i;\n  END WHILE;\n  INSERT INTO orders (customer_id, amount) VALUES (p_n, total);\nEND");
+				program.Run(() =>
+				{
+					Invoke(ConfigRes.CmdDebugWatches);
+					grid = (DataGridView)ServiceManager.Windows.FindToolWindow(ConfigRes.WatchesWindowId).HostedControl.Controls[0];
+				});
+				foreach (string name in new string[] { "p_n", "i", "total" })
+					program.Run(() => TypeRow(grid, name));
+				program.Run(() => ClickMenu(Routine("Procedures", "loop_total"), SR.DebugStepIntoCmdText));
+				// the values at the WHILE, then after each step
+				int[] lines = { 4, 5, 6, 5 };
+				string[] values = { "3 0 0", "3 0 0", "3 1 0", "3 1 1" };
+				for (int step = 0; step < lines.Length; step++)
+				{
+					WaitFor(() => debugger.InBreakMode);
+					program.Run(() =>
+					{
+						Assert.Equal(lines[step], debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+						Assert.Equal(values[step], string.Join(" ", Array.ConvertAll(new int[] { 0, 1, 2 }, row => grid.Rows[row].Cells[1].Value)));
+						Invoke(step < lines.Length - 1 ? ConfigRes.CmdDebugStepInto : ConfigRes.CmdDebugStop);
+					});
+				}
+				WaitFor(() => !debugger.HasDebugSession);
+			}
+			finally
+			{
+				program.Run(() => debugger.Watches.Clear());
+				Finish(answering);
+			}
+		}
+
 		/// <summary>The line of the document's text that holds the text.</summary>
 		private static int LineOf(ConnectedDocument document, string text)
 		{

@@ -295,7 +295,11 @@ namespace JallaRel.DbTools
         return SqlNodeType.Expression;
       if (token == SqlKeywords.Create || token == SqlKeywords.Alter)
         return SqlNodeType.Definition | SqlNodeOptions.Code;
-      if (token == SqlKeywords.Begin || token == SqlKeywords.Case || IsBlockKeyword(token) && IsInProgram(parentNode) ||
+      // in a block, IF, CASE, WHILE, LOOP and REPEAT are statements whose bodies are blocks (each
+      // statement of a block is traced); under a label, the label is the statement and the loop its
+      // block; a CASE outside a block is an expression
+      if (token == SqlKeywords.Begin || token == SqlKeywords.Case && !IsInProgram(parentNode) ||
+        IsBlockKeyword(token) && IsInProgram(parentNode) && !SqlNodeType.Equals(parentNode.NodeType, SqlNodeType.Block) ||
         parentNode != null && Equals(loopStarts[parentNode.FirstToken], token))
         return SqlNodeType.Block | SqlNodeOptions.Code;
       return SqlNodeType.Statement | SqlNodeOptions.Code;
@@ -829,7 +833,8 @@ namespace JallaRel.DbTools
         int next = PeekToken();
         return !IsDelimiterToken(next) && next != SqlKeywords.Work && next != EndOfTextToken;
       }
-      return SqlNodeType.Equals(node.NodeType, SqlNodeType.Block);
+      return SqlNodeType.Equals(node.NodeType, SqlNodeType.Block) ||
+        IsBlockKeyword(node.FirstToken) && IsInProgram(node.Parent as SqlSyntaxNode);
     }
 
     /// <summary>
@@ -885,14 +890,24 @@ namespace JallaRel.DbTools
 
     /// <summary>
     /// Parses a compound statement (BEGIN ... END, IF ... END IF, WHILE ... END WHILE, LOOP,
-    /// REPEAT, CASE ... END): the statements inside become children; conditions are skipped.
+    /// REPEAT, CASE ... END): the statements inside become children, of a block's node or of the
+    /// body blocks of a statement's node; conditions are skipped.
     /// </summary>
     protected void ParseCompoundStatement(SqlSyntaxNode node)
     {
       int start = node.FirstToken;
       bool header = start == SqlKeywords.If || start == SqlKeywords.While || start == SqlKeywords.Case;
-      bool caseExpression = start == SqlKeywords.Case && !IsInProgram(node.Parent as SqlSyntaxNode);
+      bool caseExpression = start == SqlKeywords.Case && SqlNodeType.Equals(node.NodeType, SqlNodeType.Block);
+      // the body blocks: the one LOOP or REPEAT opens, or one from each THEN and ELSE to the next
+      // branch or END
+      bool statement = !SqlNodeType.Equals(node.NodeType, SqlNodeType.Block);
+      bool branch = start == SqlKeywords.Then || start == SqlKeywords.Else;
       bool reuse = false;
+      if (statement && (start == SqlKeywords.Loop || start == SqlKeywords.Repeat))
+      {
+        ParseBody(node);
+        return;
+      }
       // a routine body gives the points GetCompiledSource inserts at: after BEGIN, and before END
       // (value) with the end of END (position)
       if (start == SqlKeywords.Begin && rebuildTree)
@@ -903,6 +918,11 @@ namespace JallaRel.DbTools
         reuse = false;
         if (t == EndOfTextToken || t == EmptyProgramDelimiter)
           return;
+        if (branch && (t == SqlKeywords.End || t == SqlKeywords.Else || t == SqlKeywords.Elseif || t == SqlKeywords.When))
+        {
+          node.Range.EndPoint = previousTokenEnd;
+          return;
+        }
         if (t == SqlKeywords.End)
         {
           // END [IF|WHILE|LOOP|REPEAT|CASE] [label]
@@ -935,6 +955,11 @@ namespace JallaRel.DbTools
         {
           header = false;
           previousToken = t;
+          if (statement)
+          {
+            ParseBody(node);
+            reuse = true;
+          }
           continue;
         }
         if (t == SqlKeywords.When || t == SqlKeywords.Elseif || t == SqlKeywords.Until)
@@ -953,6 +978,18 @@ namespace JallaRel.DbTools
         SqlSyntaxNode last = node.ChildCount > 0 ? (SqlSyntaxNode)node.ChildList[node.ChildCount - 1] : null;
         reuse = token == SqlKeywords.End && (last == null || last.Range.EndPoint != tokenEndPoint);
       }
+    }
+
+    /// <summary>
+    /// Parses the body a compound statement's keyword at the current token opens as a block of it.
+    /// </summary>
+    private void ParseBody(SqlSyntaxNode node)
+    {
+      RestoreCurrentNode(node);
+      SqlSyntaxNode body = CreateNode(SqlNodeType.Block | SqlNodeOptions.Code);
+      ParseCompoundStatement(body);
+      RestoreCurrentNode(node);
+      node.Range.EndPoint = body.Range.EndPoint;
     }
 
     /// <summary>
@@ -986,7 +1023,7 @@ namespace JallaRel.DbTools
         currentNode = node;
         if (handler != null)
           handler(node);
-        else if (SqlNodeType.Equals(node.NodeType, SqlNodeType.Block))
+        else if (IsBlockStart(node))
           foreach (SqlSyntaxNode child in node.Childs)
             ReparseStatement(child);
       }

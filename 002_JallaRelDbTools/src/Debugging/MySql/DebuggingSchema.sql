@@ -259,7 +259,7 @@ BEGIN
       IF v_found = 1 AND EXISTS (SELECT 1 FROM cr_debug.breakpoints b
             WHERE b.debug_id = v_id AND LOWER(b.module_name) = LOWER(v_name)
               AND LOWER(b.module_owner) = LOWER(v_owner)
-              AND b.line BETWEEN in_line1 AND GREATEST(in_line1, in_line2)) THEN
+              AND b.line = in_line1) THEN
         SET v_reason = 3;
       END IF;
       SET v_found = 1;
@@ -409,12 +409,19 @@ BEGIN
   END IF;
 END;
 
--- Control side: a breakpoint in a routine at a zero based line; gives its number.
+-- Control side: a breakpoint in a routine at a zero based line; gives its number. The line is
+-- kept as the first line of the innermost statement that holds it, read from the TRACE calls of
+-- the compiled routine, so a line in the body of an IF or a loop stops at its own statement.
 CREATE PROCEDURE cr_debug.SET_BREAKPOINT(IN in_module_name VARCHAR(64), IN in_module_owner VARCHAR(64),
   IN in_module_type INT, IN in_line INT, IN in_pos INT, OUT out_br_no INT)
   MODIFIES SQL DATA
 BEGIN
   DECLARE v_id INT DEFAULT NULL;
+  DECLARE v_text LONGTEXT;
+  DECLARE v_at INT DEFAULT 0;
+  DECLARE v_args VARCHAR(64);
+  DECLARE v_line1 INT;
+  DECLARE v_inner INT DEFAULT -1;
   DECLARE CONTINUE HANDLER FOR NOT FOUND SET v_id = NULL;
 
   SELECT debug_id INTO v_id FROM cr_debug.commands
@@ -422,8 +429,23 @@ BEGIN
   IF v_id IS NULL THEN
     SET out_br_no = -1;
   ELSE
+    SET v_text = COALESCE(
+      (SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES
+        WHERE ROUTINE_SCHEMA = in_module_owner AND ROUTINE_NAME = in_module_name LIMIT 1),
+      (SELECT ACTION_STATEMENT FROM information_schema.TRIGGERS
+        WHERE TRIGGER_SCHEMA = in_module_owner AND TRIGGER_NAME = in_module_name LIMIT 1), '');
+    SET v_at = LOCATE('cr_debug.TRACE(', v_text);
+    WHILE v_at > 0 DO
+      SET v_args = SUBSTRING(v_text, v_at + 15, 64);
+      SET v_line1 = TRIM(SUBSTRING_INDEX(v_args, ',', 1));
+      IF in_line BETWEEN v_line1 AND TRIM(SUBSTRING_INDEX(SUBSTRING_INDEX(v_args, ',', 2), ',', -1))
+          AND v_line1 > v_inner THEN
+        SET v_inner = v_line1;
+      END IF;
+      SET v_at = LOCATE('cr_debug.TRACE(', v_text, v_at + 15);
+    END WHILE;
     INSERT INTO cr_debug.breakpoints (debug_id, module_name, module_owner, module_type, line, pos)
-      VALUES (v_id, in_module_name, in_module_owner, in_module_type, in_line, in_pos);
+      VALUES (v_id, in_module_name, in_module_owner, in_module_type, IF(v_inner < 0, in_line, v_inner), in_pos);
     SET out_br_no = LAST_INSERT_ID();
   END IF;
 END;

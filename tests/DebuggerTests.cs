@@ -201,7 +201,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void RoutineIsCompiledForDebuggingSteppedWatchedAndStopped()
+		public void RoutineIsCompiledForDebuggingSteppedWatchedRestartedAndStopped()
 		{
 			ProgramFixture.Execute("DROP DATABASE IF EXISTS cr_debug");
 			parameterValues = new object[] { 7, 2.5m };
@@ -216,6 +216,7 @@ namespace Tests
 					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
 				});
 				Assert.Equal(1L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_name = 'add_order' AND routine_definition LIKE '%cr_debug.TRACE%'"));
+				long connections = Count("SELECT COUNT(*) FROM information_schema.processlist");
 
 				// Step Into starts the session and stops at the first statement
 				program.Run(() => ClickMenu(node, SR.DebugStepIntoCmdText));
@@ -230,6 +231,18 @@ namespace Tests
 					Assert.Equal("7", debugger.Evaluate("p_customer"));
 					Invoke(ConfigRes.CmdDebugStepOver);
 				});
+				WaitFor(() => debugger.InBreakMode && debugger.CurrentFrame.DocumentContext.StatementRange.Y == 3);
+
+				// Restart runs it again from its start, with the parameters last given (OK keeps them)
+				parameterValues = new object[0];
+				program.Run(() => Invoke(ConfigRes.CmdDebugRestart));
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() =>
+				{
+					Assert.Equal(2, debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+					Assert.Equal("7", debugger.Evaluate("p_customer"));
+					Invoke(ConfigRes.CmdDebugStepOver);
+				});
 				WaitFor(() => debugger.InBreakMode);
 				program.Run(() =>
 				{
@@ -237,17 +250,20 @@ namespace Tests
 					Invoke(ConfigRes.CmdDebugStop);
 				});
 				WaitFor(() => !debugger.HasDebugSession);
-				Assert.Equal(1L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+				Assert.Equal(2L, Count("SELECT COUNT(*) FROM " + Database + ".orders WHERE customer_id = 7 AND amount = 2.5"));
+				// no connection of either run is left
+				WaitFor(() => Count("SELECT COUNT(*) FROM information_schema.processlist") == connections);
 
 				// Compile puts the routine back as written
 				program.Run(() => ClickMenu(node, SR.DbObject_CompileMenu));
 				Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_definition LIKE '%cr_debug%'"));
-				// the questions and messages on the way: deploy the engine, compiled, the parameters
-				Assert.True(messages.Count == 4, string.Join(" | ", messages.ToArray()));
+				// the questions and messages on the way: deploy the engine, compiled, the parameters (twice)
+				Assert.True(messages.Count == 5, string.Join(" | ", messages.ToArray()));
 				Assert.Equal("Form: " + MySqlSR.DeployDebugEngine, messages[0]);
 				Assert.Contains("compiled for debugging", messages[1]);
 				Assert.StartsWith("ParametersForm", messages[2]);
-				Assert.Contains("compiled successfully", messages[3]);
+				Assert.StartsWith("ParametersForm", messages[3]);
+				Assert.Contains("compiled successfully", messages[4]);
 			}
 			finally
 			{
@@ -285,6 +301,54 @@ namespace Tests
 			}
 			finally
 			{
+				Finish(answering);
+			}
+		}
+
+		/// <summary>Types the name into the empty last row of the grid and presses Enter.</summary>
+		private static void TypeRow(DataGridView grid, string name)
+		{
+			grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[0];
+			grid.BeginEdit(true);
+			grid.EditingControl.Text = name;
+			typeof(DataGridView).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Enter });
+		}
+
+		[Fact]
+		public void WatchesTypedIntoTheWindowShowTheirValuesFromTheFirstStatementOfALoop()
+		{
+			parameterValues = new object[] { 3 };
+			System.Windows.Forms.Timer answering = Start();
+			DataGridView grid = null;
+			try
+			{
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".loop_total(IN p_n INT)\nBEGIN\n  DECLARE i INT DEFAULT 0;\n  DECLARE total INT DEFAULT 0;\n  WHILE i < p_n DO\n    SET i = i + 1;\n    SET total = total + i;\n  END WHILE;\n  INSERT INTO orders (customer_id, amount) VALUES (p_n, total);\nEND");
+				program.Run(() =>
+				{
+					Invoke(ConfigRes.CmdDebugWatches);
+					grid = (DataGridView)ServiceManager.Windows.FindToolWindow(ConfigRes.WatchesWindowId).HostedControl.Controls[0];
+				});
+				foreach (string name in new string[] { "p_n", "i", "total" })
+					program.Run(() => TypeRow(grid, name));
+				program.Run(() => ClickMenu(Routine("Procedures", "loop_total"), SR.DebugStepIntoCmdText));
+				// the values at the WHILE, then after each step
+				int[] lines = { 4, 5, 6, 5 };
+				string[] values = { "3 0 0", "3 0 0", "3 1 0", "3 1 1" };
+				for (int step = 0; step < lines.Length; step++)
+				{
+					WaitFor(() => debugger.InBreakMode);
+					program.Run(() =>
+					{
+						Assert.Equal(lines[step], debugger.CurrentFrame.DocumentContext.StatementRange.Y);
+						Assert.Equal(values[step], string.Join(" ", Array.ConvertAll(new int[] { 0, 1, 2 }, row => grid.Rows[row].Cells[1].Value)));
+						Invoke(step < lines.Length - 1 ? ConfigRes.CmdDebugStepInto : ConfigRes.CmdDebugStop);
+					});
+				}
+				WaitFor(() => !debugger.HasDebugSession);
+			}
+			finally
+			{
+				program.Run(() => debugger.Watches.Clear());
 				Finish(answering);
 			}
 		}

@@ -146,6 +146,24 @@ namespace Tests
 			public void CloseDropDown() { }
 		}
 
+		/// <summary>
+		/// Edits a collection of the design view's table (Columns, Indexes) through its "..."
+		/// dialog: the answer gets the dialog's new-item call and returns the items it keeps.
+		/// </summary>
+		private static void EditItems(DbTable table, string property, Func<Func<DbObject>, object[]> items)
+		{
+			GridContext grid = new GridContext { Instance = table, PropertyDescriptor = TypeDescriptor.GetProperties(table)[property] };
+			grid.Answer = dialog =>
+			{
+				MethodInfo create = dialog.GetType().GetMethod("CreateInstance", BindingFlags.NonPublic | BindingFlags.Instance);
+				dialog.GetType().GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog,
+					items(() => (DbObject)create.Invoke(dialog, new object[] { typeof(DbObject) })));
+				return DialogResult.OK;
+			};
+			UITypeEditor editor = (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
+			grid.PropertyDescriptor.SetValue(table, editor.EditValue(grid, grid, grid.PropertyDescriptor.GetValue(table)));
+		}
+
 		[Fact]
 		public void NewTableIsMadeInTheDesignView()
 		{
@@ -155,30 +173,74 @@ namespace Tests
 				NewMySqlObjectForm.CreateNewObject("made", database, GlossaryRes.Table);
 				DbObjectDocument document = (DbObjectDocument)ServiceManager.Documents.ActiveDocument;
 				DbObjectEditor editor = (DbObjectEditor)document.Views[ConfigRes.Design].Control;
-				DbTable table = (DbTable)editor.LocalObject;
 
 				// the Columns "..." dialog adds two columns of the table's column type
-				GridContext grid = new GridContext { Instance = table, PropertyDescriptor = TypeDescriptor.GetProperties(table)["Columns"] };
-				grid.Answer = dialog =>
+				EditItems((DbTable)editor.LocalObject, "Columns", create =>
 				{
-					MethodInfo create = dialog.GetType().GetMethod("CreateInstance", BindingFlags.NonPublic | BindingFlags.Instance);
-					MySqlColumn id = Assert.IsType<MySqlColumn>(create.Invoke(dialog, new object[] { typeof(DbObject) }));
-					MySqlColumn label = (MySqlColumn)create.Invoke(dialog, new object[] { typeof(DbObject) });
+					MySqlColumn id = Assert.IsType<MySqlColumn>(create());
+					MySqlColumn label = (MySqlColumn)create();
 					id.Name = "id";
 					id.DataType = "INT";
 					id.Nullable = false;
 					label.Name = "label";
 					label.DataType = "VARCHAR(30)";
-					dialog.GetType().GetProperty("Items", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, new object[] { id, label });
-					return DialogResult.OK;
-				};
-				UITypeEditor columnsEditor = (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
-				grid.PropertyDescriptor.SetValue(table, columnsEditor.EditValue(grid, grid, table.Columns));
+					return new object[] { id, label };
+				});
 
 				Assert.True(ServiceManager.Documents.SaveDocument(document, false, null));
 				Assert.Equal("id,label", Scalar("SELECT GROUP_CONCAT(COLUMN_NAME ORDER BY ORDINAL_POSITION) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'made'"));
 				Assert.NotNull(Child(hierarchy, Child(hierarchy, null, "Tables"), "made"));
 				Assert.Contains("CREATE TABLE `made`", document.Text);
+			});
+		}
+
+		/// <summary>
+		/// Saves the document as File > Save does, answering Yes to its question; a message
+		/// of a failed save is closed too.
+		/// </summary>
+		private static bool Save(DbObjectDocument document)
+		{
+			bool saved = false;
+			AnswerDialog(form => form.DialogResult = DialogResult.Yes, () => saved = ServiceManager.Documents.SaveDocument(document, false, null));
+			return saved;
+		}
+
+		[Fact]
+		public void EachSaveOfATableSendsOnlyItsOwnChange()
+		{
+			WithConnection(hierarchy =>
+			{
+				DbObjectDocument document = Open(Child(hierarchy, Child(hierarchy, null, "Tables"), "item"));
+				document.Window.ActiveView = document.Views[ConfigRes.Design];
+				DbObjectEditor editor = (DbObjectEditor)document.Views[ConfigRes.Design].Control;
+
+				EditItems((DbTable)editor.LocalObject, "Columns", create =>
+				{
+					DbColumn column = (DbColumn)create();
+					column.Name = "ship_code";
+					column.DataType = "VARCHAR(10)";
+					return ((DbTable)editor.LocalObject).Columns.Cast<object>().Concat(new object[] { column }).ToArray();
+				});
+				Assert.True(Save(document));
+				EditItems((DbTable)editor.LocalObject, "Indexes", create =>
+				{
+					DbIndex index = (DbIndex)create();
+					index.Name = "ix_ship";
+					index.ColumnNames = "ship_code";
+					return ((DbTable)editor.LocalObject).Indexes.Cast<object>().Concat(new object[] { index }).ToArray();
+				});
+				Assert.True(Save(document));
+				EditItems((DbTable)editor.LocalObject, "Columns", create =>
+				{
+					((DbColumn)((DbTable)editor.LocalObject).Columns["name"]).DataType = "VARCHAR(40)";
+					return ((DbTable)editor.LocalObject).Columns.Cast<object>().ToArray();
+				});
+				Assert.True(Save(document));
+
+				Assert.False(document.Modified);
+				Assert.Equal("id int,name varchar,ship_code varchar", Scalar("SELECT GROUP_CONCAT(COLUMN_NAME, ' ', DATA_TYPE ORDER BY ORDINAL_POSITION) FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'item'"));
+				Assert.Equal("40", Scalar("SELECT CHARACTER_MAXIMUM_LENGTH FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'item' AND COLUMN_NAME = 'name'"));
+				Assert.Equal("ship_code", Scalar("SELECT COLUMN_NAME FROM information_schema.STATISTICS WHERE TABLE_SCHEMA = '" + Database + "' AND INDEX_NAME = 'ix_ship'"));
 			});
 		}
 
@@ -208,17 +270,18 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs the call while a timer answers the modal window it opens (once).
+		/// Runs the call while a timer answers each modal window it opens (once each).
 		/// </summary>
 		private static void AnswerDialog(Action<Form> answer, Action call)
 		{
+			List<Form> answered = new List<Form>();
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 250 };
 			timer.Tick += delegate
 			{
 				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-				if (top == null)
+				if (top == null || answered.Contains(top))
 					return;
-				timer.Stop();
+				answered.Add(top);
 				answer(top);
 			};
 			timer.Start();

@@ -182,7 +182,7 @@ namespace JallaRel.DbTools.DbObjects
 		/// Puts the working copy on the server: a new object is created; an existing one is
 		/// dropped and created again from the new DDL (and created from its old DDL again when
 		/// that fails). Tables and databases are altered, not recreated, which would lose their rows. Returns true when
-		/// the object's node has to be placed again (it was renamed or created).
+		/// something was put on the server, so that the document and the object's node are loaded again.
 		/// </summary>
 		public virtual bool ApplyChanges()
 		{
@@ -195,9 +195,8 @@ namespace JallaRel.DbTools.DbObjects
 				if (alterText.Length == 0)
 					return false;
 				support.ExecuteNonQuery(alterText);
-				bool tableRenamed = originalObject.FullName != localObject.FullName;
 				localObject.CopyTo(originalObject);
-				return tableRenamed;
+				return true;
 			}
 			string newDdl = localObject.GetDdlText(null);
 			if (localObject.IsNotCreated)
@@ -211,7 +210,6 @@ namespace JallaRel.DbTools.DbObjects
 			if (oldDdl == newDdl)
 				return false;
 
-			bool renamed = originalObject.FullName != localObject.FullName;
 			support.ExecuteNonQuery(originalObject.GetDropText(null));
 			try
 			{
@@ -224,7 +222,7 @@ namespace JallaRel.DbTools.DbObjects
 				throw;
 			}
 			localObject.CopyTo(originalObject);
-			return renamed;
+			return true;
 		}
 
 		#endregion

@@ -65,6 +65,9 @@ namespace JallaRel.DbTools.DbObjects
 		/// </summary>
 		public override DbObject Clone()
 		{
+			// the keys are read first, so that the copy takes the primary key they set
+			if (!isNotCreated)
+				constraints.CreateChildren(null, null, false, SchemaType.None, null);
 			DbTable copy = (DbTable)base.Clone();
 			copy.columns = CopyItems(columns, copy);
 			copy.indexes = CopyItems(indexes, copy);

@@ -245,6 +245,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NewRoutineIsSavedUnderTheNameInItsText()
+		{
+			WithConnection(hierarchy =>
+			{
+				MySqlDatabase database = ((MySqlDataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport).GetDatabase(Database);
+				NewMySqlObjectForm.CreateNewObject("procedure1", database, GlossaryRes.Procedure);
+				DbObjectDocument document = (DbObjectDocument)ServiceManager.Documents.ActiveDocument;
+				string routines = "SELECT GROUP_CONCAT(ROUTINE_NAME) FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = '" + Database + "'";
+
+				document.TextEditor.Text = document.Text.Replace("procedure1", "proc_hello");
+				Assert.True(Save(document));
+				Assert.Equal("proc_hello", Scalar(routines));
+				Assert.Equal(Database + ".proc_hello", document.Name);
+				Assert.False(document.Modified);
+				Assert.NotNull(Child(hierarchy, Child(hierarchy, null, "Procedures"), "proc_hello"));
+
+				// the routine saved again under another name in its text
+				document.TextEditor.Text = document.Text.Replace("proc_hello", "proc_bye");
+				Assert.True(Save(document));
+				Assert.Equal("proc_bye", Scalar(routines));
+				Assert.False(document.Modified);
+			});
+		}
+
+		[Fact]
 		public void DdlScriptRunsBackOnAnEmptyDatabase()
 		{
 			WithConnection(hierarchy =>

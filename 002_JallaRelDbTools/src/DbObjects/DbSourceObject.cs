@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace JallaRel.DbTools.DbObjects
 {
@@ -16,7 +17,8 @@ namespace JallaRel.DbTools.DbObjects
 		}
 
 		/// <summary>
-		/// The CREATE statement of the object; read from the server when first asked for.
+		/// The CREATE statement of the object; read from the server when first asked for. A text
+		/// set here gives the object the name (and owner) written after CREATE ... &lt;type&gt;.
 		/// </summary>
 		public string SourceText
 		{
@@ -26,7 +28,22 @@ namespace JallaRel.DbTools.DbObjects
 					sourceText = isNotCreated ? GetTemplate() : LoadSourceText();
 				return sourceText;
 			}
-			set { sourceText = value; }
+			set
+			{
+				sourceText = value;
+				Match header = Regex.Match(value == null ? string.Empty : value,
+					@"\bCREATE\b[^;]*?\b" + ObjectType + @"\s+(?:IF\s+NOT\s+EXISTS\s+)?((?:`[^`]*`|[\w$])+(?:\s*\.\s*(?:`[^`]*`|[\w$])+)?)",
+					RegexOptions.IgnoreCase);
+				if (!header.Success)
+					return;
+				string[] parts = MySqlNameConverter.Instance.Split(header.Groups[1].Value);
+				name = parts[parts.Length - 1];
+				if (parts.Length > 1 && parts[0] != owner)
+				{
+					owner = parts[0];
+					ownerObject = null;
+				}
+			}
 		}
 
 		/// <summary>
@@ -60,7 +77,6 @@ namespace JallaRel.DbTools.DbObjects
 
 		public void OnSave()
 		{
-			isNotCreated = false;
 			if (Saved != null)
 				Saved(this, EventArgs.Empty);
 		}

@@ -144,6 +144,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RefreshDataShowsTheServersRows()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				// changes made outside the program
+				ProgramFixture.Execute("UPDATE " + Database + ".item SET name = 'outside' WHERE id = 1");
+				ProgramFixture.Execute("INSERT INTO " + Database + ".item (name) VALUES ('c')");
+				Invoke(DataViewCommands.CmdRefreshData, DataViewCommands.GroupData);
+				Assert.Equal(3, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				Assert.Equal("outside", program.Run(() => view.CurrentTable.Rows[0]["name"]));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
 		public void RowsEditedInATransactionAreRolledBackOrCommitted()
 		{
 			CreateSampleDatabase();

@@ -304,9 +304,22 @@ namespace JallaRel.DbTools
 			if (!CanNavigate)
 				throw new DbToolsException(SR.DataViewControl_CannotNavigate);
 			SaveCachedChanges();
+			// the query runs again for the page (and its record count)
+			((IDbDataTableWrapper)CurrentTable).QueryRecordCount = true;
+			Read(index * pageLength, pageLength);
+			pageIndex = index;
+			grid.RefreshDataSource();
+			UpdateStatus();
+		}
+
+		/// <summary>
+		/// Runs the query of the table shown again on a connection locked for the read, and reads count
+		/// rows from start on.
+		/// </summary>
+		private void Read(int start, int count)
+		{
 			DataTable table = CurrentTable;
 			IDbDataTableWrapper wrapper = (IDbDataTableWrapper)table;
-			// the query runs again for the page (and its record count) on a connection locked for the read
 			IDbConnection connection = connectionSupport.LockIDbConnection();
 			refreshing = true;
 			stopRequested = false;
@@ -314,10 +327,8 @@ namespace JallaRel.DbTools
 			try
 			{
 				wrapper.SelectCommand.Connection = connection;
-				wrapper.QueryRecordCount = true;
-				wrapper.FillPage(index * pageLength, pageLength);
+				wrapper.FillPage(start, count);
 				table.AcceptChanges();
-				pageIndex = index;
 			}
 			finally
 			{
@@ -326,8 +337,6 @@ namespace JallaRel.DbTools
 				refreshing = false;
 				ServiceManager.Wait.Stop();
 			}
-			grid.RefreshDataSource();
-			UpdateStatus();
 		}
 
 		public void FirstPage()
@@ -380,20 +389,7 @@ namespace JallaRel.DbTools
 				LoadPage(pageIndex);
 				return;
 			}
-			refreshing = true;
-			stopRequested = false;
-			ServiceManager.Wait.Start();
-			try
-			{
-				table.Clear();
-				wrapper.Fill();
-				table.AcceptChanges();
-			}
-			finally
-			{
-				refreshing = false;
-				ServiceManager.Wait.Stop();
-			}
+			Read(0, int.MaxValue);
 			grid.RefreshDataSource();
 			UpdateStatus();
 		}

@@ -143,6 +143,56 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A key pressed in the data grid, as the keyboard hands it on.</summary>
+		private static void Press(DataViewControl view, Keys key)
+		{
+			typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view.Grid.InnerGrid, new object[] { key });
+		}
+
+		/// <summary>Types the value into the cell and presses Enter, as the user does; the messages shown.</summary>
+		private List<string> EnterValue(DataViewControl view, int row, string column, string value)
+		{
+			List<string> shown = new List<string>();
+			program.Run(() =>
+			{
+				DataGridView grid = view.Grid.InnerGrid;
+				grid.CurrentCell = grid.Rows[row].Cells[column];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = value;
+				AnswerDialogs(form =>
+				{
+					shown.Add(MessageText(form));
+					form.DialogResult = DialogResult.OK;
+				}, () => Press(view, Keys.Enter));
+			});
+			return shown;
+		}
+
+		[Fact]
+		public void ADuplicateKeyCommittedByEnterIsShownAndTheProgramStaysUp()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				// refused as the row is left (a unique name), and as the cell is written (the key)
+				Assert.Contains("Duplicate entry 'b'", Assert.Single(EnterValue(view, 0, "name", "b")));
+				Assert.Contains("Duplicate entry '1'", Assert.Single(EnterValue(view, 1, "id", "1")));
+				// the user's value stays in the cell, to be corrected or given up with Escape
+				Assert.Equal("1", program.Run(() => view.Grid.InnerGrid.EditingControl.Text));
+				program.Run(() => Press(view, Keys.Escape));
+				Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE id = 2 AND name = 'b' OR id = 1 AND name = 'a'")));
+				Assert.Equal(2, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				program.Run(() => ServiceManager.Documents.CloseDocument(ServiceManager.Documents.ActiveDocument, SaveChanges.No));
+				Assert.True(program.Run(() => program.MainForm.Visible));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		[Fact]
 		public void RefreshDataShowsTheServersRows()
 		{
@@ -327,12 +377,18 @@ namespace Tests
 				MenuItem item = MenuItem(Child(hierarchy, Child(hierarchy, null, folder), name), text);
 				AnswerDialogs(form =>
 				{
-					System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-					shown.Add(field == null ? form.Text : (string)field.GetValue(form));
+					shown.Add(MessageText(form));
 					form.DialogResult = DialogResult.Yes;
 				}, () => item.PerformClick());
 			});
 			return shown;
+		}
+
+		/// <summary>The text of a message box (Mono's draws it itself), else the form's caption.</summary>
+		private static string MessageText(Form form)
+		{
+			System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			return field == null ? form.Text : (string)field.GetValue(form);
 		}
 
 		[Fact]

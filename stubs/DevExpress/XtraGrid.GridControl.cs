@@ -228,7 +228,7 @@ namespace DevExpress.XtraGrid
 
 		public GridControl()
 		{
-			grid = new DataGridView();
+			grid = new RowGrid();
 			grid.Dock = DockStyle.Fill;
 			grid.AutoGenerateColumns = false;
 			grid.AllowUserToAddRows = false;
@@ -267,6 +267,30 @@ namespace DevExpress.XtraGrid
 			Controls.Add(navigator);
 			grid.DataBindingComplete += delegate { if (cards.Visible) cards.UpdateLayout(); };
 			grid.CurrentCellChanged += delegate { if (cards.Visible) cards.Invalidate(); };
+		}
+
+		/// <summary>
+		/// Mono's DataGridView lets the data source's refusal of a row, when a key or a click enters
+		/// another row and so ends the row's edit, escape; it is reported as a data error of that row,
+		/// as .NET's DataGridView does.
+		/// </summary>
+		class RowGrid : DataGridView
+		{
+			protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+			{
+				try { return base.ProcessDataGridViewKey(e); }
+				catch (Exception ex) { RowCommitError(ex); return true; }
+			}
+			protected override void OnMouseDown(MouseEventArgs e)
+			{
+				try { base.OnMouseDown(e); }
+				catch (Exception ex) { RowCommitError(ex); }
+			}
+			void RowCommitError(Exception ex)
+			{
+				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+				OnDataError(false, new DataGridViewDataErrorEventArgs(ex, -1, cm != null ? cm.Position : CurrentCellAddress.Y, DataGridViewDataErrorContexts.Commit | DataGridViewDataErrorContexts.CurrentCellChange));
+			}
 		}
 
 		/// <summary>Shows a card view; the DataGridView stays bound (hidden) and gives the rows.</summary>

@@ -400,23 +400,23 @@ namespace DevExpress.XtraGrid.Views.Base
 		internal ExceptionMode RaiseInvalidValue(Exception ex, object value)
 		{
 			InvalidValueExceptionEventArgs e = new InvalidValueExceptionEventArgs(ex.Message, ex, value);
-			if (InvalidValueException != null) InvalidValueException(this, e);
-			HandleExceptionMode(e);
-			return e.ExceptionMode;
+			return HandleExceptionMode(e, delegate { if (InvalidValueException != null) InvalidValueException(this, e); });
 		}
 		internal ExceptionMode RaiseInvalidRow(Exception ex, int rowHandle)
 		{
 			InvalidRowExceptionEventArgs e = new InvalidRowExceptionEventArgs(ex.Message, ex, rowHandle, GetRow(rowHandle));
-			if (InvalidRowException != null) InvalidRowException(this, e);
-			HandleExceptionMode(e);
-			return e.ExceptionMode;
+			return HandleExceptionMode(e, delegate { if (InvalidRowException != null) InvalidRowException(this, e); });
 		}
-		void HandleExceptionMode(ExceptionEventArgs e)
+		/// <summary>A handler that throws has reported the error itself and refuses the change (NoAction).</summary>
+		ExceptionMode HandleExceptionMode(ExceptionEventArgs e, Action raise)
 		{
+			try { raise(); }
+			catch (Exception) { return ExceptionMode.NoAction; }
 			if (e.ExceptionMode == ExceptionMode.DisplayError)
 				MessageBox.Show(GridControl != null ? GridControl.FindForm() : null, e.ErrorText, e.WindowCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			else if (e.ExceptionMode == ExceptionMode.ThrowException && e.Exception != null)
 				throw e.Exception;
+			return e.ExceptionMode;
 		}
 		#endregion
 

@@ -214,6 +214,80 @@ namespace Tests
 			}
 		}
 
+		private static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
+		}
+
+		/// <summary>
+		/// Export Data on the data shown: the File Format page's button and file, the date and time
+		/// format of the Formats tab, then Next until the wizard closes.
+		/// </summary>
+		private void ExportData(string button, string file, string dateTimeFormat)
+		{
+			Thread.Sleep(500);
+			program.Run(() =>
+			{
+				DateTime end = DateTime.Now.AddSeconds(30);
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form wizard in Application.OpenForms)
+						if (wizard is JallaRel.DbTools.Wizards.WizardForm && wizard.Visible)
+						{
+							JallaRel.DbTools.Wizards.DataExport.FileFormatPage format = Find<JallaRel.DbTools.Wizards.DataExport.FileFormatPage>(wizard);
+							if (format != null && format.Visible)
+							{
+								Field<RadioButton>(format, button).Checked = true;
+								Field<TextBox>(format, "edDestFile").Text = file;
+							}
+							JallaRel.DbTools.Wizards.DataExport.DataFormatsPage formats = Find<JallaRel.DbTools.Wizards.DataExport.DataFormatsPage>(wizard);
+							if (formats != null && formats.Visible)
+								Field<TextBox>(formats, "edDateTime").Text = dateTimeFormat;
+							if (DateTime.Now > end)
+								wizard.Close();
+							else if (Field<Button>(wizard, "btNext").Enabled)
+								Field<Button>(wizard, "btNext").PerformClick();
+							return;
+						}
+				};
+				timer.Start();
+				try
+				{
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(DataViewCommands.CmdExportData, DataViewCommands.GroupData));
+				}
+				finally
+				{
+					timer.Dispose();
+				}
+			});
+		}
+
+		[Fact]
+		public void DataExportWritesDatesInTheChosenFormat()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item ADD made DATETIME DEFAULT '2024-03-05 14:07:09'");
+			IDataConnection connection = Open();
+			string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			try
+			{
+				RetrieveData(connection, "item");
+				ExportData("btHtml", file + ".html", "yyyy-MM-dd HH:mm:ss");
+				Assert.Contains(">2024-03-05 14:07:09<", System.IO.File.ReadAllText(file + ".html"));
+				// Excel keeps the date a date, shown in that format
+				ExportData("btExcel", file + ".xls", "yyyy-MM-dd HH:mm:ss");
+				Assert.Contains("ss:Format=\"yyyy-MM-dd HH:mm:ss\"", System.IO.File.ReadAllText(file + ".xls"));
+			}
+			finally
+			{
+				System.IO.File.Delete(file + ".html");
+				System.IO.File.Delete(file + ".xls");
+				Close(connection);
+			}
+		}
+
 		[Fact]
 		public void RowsEditedInATransactionAreRolledBackOrCommitted()
 		{

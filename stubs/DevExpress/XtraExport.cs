@@ -21,6 +21,8 @@ namespace DevExpress.XtraExport
 		public string Title;
 		public readonly List<string> Captions = new List<string>();
 		public readonly List<Type> Types = new List<Type>();
+		/// <summary>Each column's display format string ("" when it has none).</summary>
+		public readonly List<string> Formats = new List<string>();
 		public readonly List<HorzAlignment> Alignments = new List<HorzAlignment>();
 		public readonly List<string[]> Texts = new List<string[]>();
 		public readonly List<object[]> Values = new List<object[]>();
@@ -230,6 +232,12 @@ namespace DevExpress.XtraExport
 			return v is byte || v is sbyte || v is short || v is ushort || v is int || v is uint || v is long || v is ulong || v is float || v is double || v is decimal;
 		}
 
+		/// <summary>The style of the column's dates: its own when the column has a display format.</summary>
+		static string DateStyle(ExportTable t, int c)
+		{
+			return t.Formats[c].Length > 0 && t.Types[c] == typeof(DateTime) ? "Date" + c : "Date";
+		}
+
 		public override void Write(ExportTable t, Action<int> progress)
 		{
 			XmlWriterSettings settings = new XmlWriterSettings();
@@ -249,12 +257,17 @@ namespace DevExpress.XtraExport
 				w.WriteAttributeString("Bold", ss, "1");
 				w.WriteEndElement();
 				w.WriteEndElement();
-				w.WriteStartElement("Style", ss);
-				w.WriteAttributeString("ID", ss, "Date");
-				w.WriteStartElement("NumberFormat", ss);
-				w.WriteAttributeString("Format", ss, "General Date");
-				w.WriteEndElement();
-				w.WriteEndElement();
+				for (int c = -1; c < t.Captions.Count; c++)
+				{
+					if (c >= 0 && DateStyle(t, c) == "Date")
+						continue;
+					w.WriteStartElement("Style", ss);
+					w.WriteAttributeString("ID", ss, c >= 0 ? DateStyle(t, c) : "Date");
+					w.WriteStartElement("NumberFormat", ss);
+					w.WriteAttributeString("Format", ss, c >= 0 ? t.Formats[c] : "General Date");
+					w.WriteEndElement();
+					w.WriteEndElement();
+				}
 				w.WriteEndElement();
 				w.WriteStartElement("Worksheet", ss);
 				string sheet = Path.GetFileNameWithoutExtension(FileName);
@@ -285,7 +298,7 @@ namespace DevExpress.XtraExport
 						w.WriteStartElement("Cell", ss);
 						if (v != null && !(v is DBNull))
 						{
-							if (v is DateTime) w.WriteAttributeString("StyleID", ss, "Date");
+							if (v is DateTime) w.WriteAttributeString("StyleID", ss, DateStyle(t, c));
 							w.WriteStartElement("Data", ss);
 							if (IsNumber(v))
 							{
@@ -362,6 +375,7 @@ namespace DevExpress.XtraGrid.Export
 			{
 				t.Captions.Add(c.Caption);
 				t.Types.Add(c.ColumnType);
+				t.Formats.Add(c.DisplayFormat.FormatString);
 				HorzAlignment al = c.AppearanceCell.TextOptions.HAlignment;
 				if (al == HorzAlignment.Default && c.ColumnType != null && c.ColumnType.IsPrimitive && c.ColumnType != typeof(bool) && c.ColumnType != typeof(char)) al = HorzAlignment.Far;
 				if (al == HorzAlignment.Default && c.ColumnType == typeof(decimal)) al = HorzAlignment.Far;

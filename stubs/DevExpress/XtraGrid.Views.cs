@@ -698,6 +698,7 @@ namespace DevExpress.XtraGrid.Columns
 		{
 			RepositoryItem edit = RealColumnEdit;
 			if (value == null || value is DBNull) return edit.NullText;
+			if (!displayFormat.IsEmpty) return edit.GetDisplayText(displayFormat, value);
 			if (columnEdit != null)
 			{
 				DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo vi = columnEdit.CreateViewInfo();
@@ -705,7 +706,7 @@ namespace DevExpress.XtraGrid.Columns
 				return vi.DisplayText;
 			}
 			if (value is byte[]) return "(binary)";
-			return displayFormat.IsEmpty ? edit.GetDisplayText(value) : edit.GetDisplayText(displayFormat, value);
+			return edit.GetDisplayText(value);
 		}
 
 		void Changed() { if (View != null) View.LayoutChanged(); }

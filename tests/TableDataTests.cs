@@ -143,6 +143,151 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A key pressed in the data grid, as the keyboard hands it on.</summary>
+		private static void Press(DataViewControl view, Keys key)
+		{
+			typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view.Grid.InnerGrid, new object[] { key });
+		}
+
+		/// <summary>Types the value into the cell and presses Enter, as the user does; the messages shown.</summary>
+		private List<string> EnterValue(DataViewControl view, int row, string column, string value)
+		{
+			List<string> shown = new List<string>();
+			program.Run(() =>
+			{
+				DataGridView grid = view.Grid.InnerGrid;
+				grid.CurrentCell = grid.Rows[row].Cells[column];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = value;
+				AnswerDialogs(form =>
+				{
+					shown.Add(MessageText(form));
+					form.DialogResult = DialogResult.OK;
+				}, () => Press(view, Keys.Enter));
+			});
+			return shown;
+		}
+
+		[Fact]
+		public void ADuplicateKeyCommittedByEnterIsShownAndTheProgramStaysUp()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				// refused as the row is left (a unique name), and as the cell is written (the key)
+				Assert.Contains("Duplicate entry 'b'", Assert.Single(EnterValue(view, 0, "name", "b")));
+				Assert.Contains("Duplicate entry '1'", Assert.Single(EnterValue(view, 1, "id", "1")));
+				// the user's value stays in the cell, to be corrected or given up with Escape
+				Assert.Equal("1", program.Run(() => view.Grid.InnerGrid.EditingControl.Text));
+				program.Run(() => Press(view, Keys.Escape));
+				Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE id = 2 AND name = 'b' OR id = 1 AND name = 'a'")));
+				Assert.Equal(2, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				program.Run(() => ServiceManager.Documents.CloseDocument(ServiceManager.Documents.ActiveDocument, SaveChanges.No));
+				Assert.True(program.Run(() => program.MainForm.Visible));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void RefreshDataShowsTheServersRows()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				// changes made outside the program
+				ProgramFixture.Execute("UPDATE " + Database + ".item SET name = 'outside' WHERE id = 1");
+				ProgramFixture.Execute("INSERT INTO " + Database + ".item (name) VALUES ('c')");
+				Invoke(DataViewCommands.CmdRefreshData, DataViewCommands.GroupData);
+				Assert.Equal(3, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+				Assert.Equal("outside", program.Run(() => view.CurrentTable.Rows[0]["name"]));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		private static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
+		}
+
+		/// <summary>
+		/// Export Data on the data shown: the File Format page's button and file, the date and time
+		/// format of the Formats tab, then Next until the wizard closes.
+		/// </summary>
+		private void ExportData(string button, string file, string dateTimeFormat)
+		{
+			Thread.Sleep(500);
+			program.Run(() =>
+			{
+				DateTime end = DateTime.Now.AddSeconds(30);
+				System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form wizard in Application.OpenForms)
+						if (wizard is JallaRel.DbTools.Wizards.WizardForm && wizard.Visible)
+						{
+							JallaRel.DbTools.Wizards.DataExport.FileFormatPage format = Find<JallaRel.DbTools.Wizards.DataExport.FileFormatPage>(wizard);
+							if (format != null && format.Visible)
+							{
+								Field<RadioButton>(format, button).Checked = true;
+								Field<TextBox>(format, "edDestFile").Text = file;
+							}
+							JallaRel.DbTools.Wizards.DataExport.DataFormatsPage formats = Find<JallaRel.DbTools.Wizards.DataExport.DataFormatsPage>(wizard);
+							if (formats != null && formats.Visible)
+								Field<TextBox>(formats, "edDateTime").Text = dateTimeFormat;
+							if (DateTime.Now > end)
+								wizard.Close();
+							else if (Field<Button>(wizard, "btNext").Enabled)
+								Field<Button>(wizard, "btNext").PerformClick();
+							return;
+						}
+				};
+				timer.Start();
+				try
+				{
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(DataViewCommands.CmdExportData, DataViewCommands.GroupData));
+				}
+				finally
+				{
+					timer.Dispose();
+				}
+			});
+		}
+
+		[Fact]
+		public void DataExportWritesDatesInTheChosenFormat()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item ADD made DATETIME DEFAULT '2024-03-05 14:07:09'");
+			IDataConnection connection = Open();
+			string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			try
+			{
+				RetrieveData(connection, "item");
+				ExportData("btHtml", file + ".html", "yyyy-MM-dd HH:mm:ss");
+				Assert.Contains(">2024-03-05 14:07:09<", System.IO.File.ReadAllText(file + ".html"));
+				// Excel keeps the date a date, shown in that format
+				ExportData("btExcel", file + ".xls", "yyyy-MM-dd HH:mm:ss");
+				Assert.Contains("ss:Format=\"yyyy-MM-dd HH:mm:ss\"", System.IO.File.ReadAllText(file + ".xls"));
+			}
+			finally
+			{
+				System.IO.File.Delete(file + ".html");
+				System.IO.File.Delete(file + ".xls");
+				Close(connection);
+			}
+		}
+
 		[Fact]
 		public void RowsEditedInATransactionAreRolledBackOrCommitted()
 		{
@@ -306,12 +451,18 @@ namespace Tests
 				MenuItem item = MenuItem(Child(hierarchy, Child(hierarchy, null, folder), name), text);
 				AnswerDialogs(form =>
 				{
-					System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-					shown.Add(field == null ? form.Text : (string)field.GetValue(form));
+					shown.Add(MessageText(form));
 					form.DialogResult = DialogResult.Yes;
 				}, () => item.PerformClick());
 			});
 			return shown;
+		}
+
+		/// <summary>The text of a message box (Mono's draws it itself), else the form's caption.</summary>
+		private static string MessageText(Form form)
+		{
+			System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			return field == null ? form.Text : (string)field.GetValue(form);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -93,6 +94,23 @@ namespace MyDeveloper.Tests
 			connection.SavePassword = true;
 			connection.Open();
 			return connection;
+		}
+
+		/// <summary>The menu's items and, each opened in turn, those of its sub-menus.</summary>
+		public static IEnumerable<ToolStripItem> MenuItems(ToolStripItemCollection items)
+		{
+			foreach (ToolStripItem item in items)
+			{
+				yield return item;
+				ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
+				if (dropDown != null)
+				{
+					dropDown.ShowDropDown();
+					foreach (ToolStripItem child in MenuItems(dropDown.DropDownItems))
+						yield return child;
+					dropDown.HideDropDown();
+				}
+			}
 		}
 
 		public MainForm MainForm

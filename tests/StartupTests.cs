@@ -20,22 +20,6 @@ namespace MyDeveloper.Tests
 			this.program = program;
 		}
 
-		private static IEnumerable<ToolStripItem> Items(ToolStripItemCollection items)
-		{
-			foreach (ToolStripItem item in items)
-			{
-				yield return item;
-				ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
-				if (dropDown != null)
-				{
-					dropDown.ShowDropDown();
-					foreach (ToolStripItem child in Items(dropDown.DropDownItems))
-						yield return child;
-					dropDown.HideDropDown();
-				}
-			}
-		}
-
 		private static IEnumerable<Control> AllControls(Control parent)
 		{
 			foreach (Control child in parent.Controls)
@@ -62,7 +46,7 @@ namespace MyDeveloper.Tests
 
 				ICommand newSqlEditor = ServiceManager.Commands.FindCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard);
 				Assert.NotNull(newSqlEditor);
-				Assert.Contains(Plain(newSqlEditor.Text), Items(menu.Items).Select(i => Plain(i.Text)));
+				Assert.Contains(Plain(newSqlEditor.Text), ProgramFixture.MenuItems(menu.Items).Select(i => Plain(i.Text)));
 
 				foreach (string id in new[] { ExplorerService.ExplorerWindowId, ConfigRes.OutputWindowId, ConfigRes.PropertyBrowserWindowId })
 				{
@@ -71,6 +55,50 @@ namespace MyDeveloper.Tests
 					Assert.True(window.Visible, id);
 				}
 			});
+		}
+
+		/// <summary>
+		/// A file picked in File > Open is listed in File > Recent Files and opens again from there.
+		/// </summary>
+		[Fact]
+		public void OpenedFileIsListedInRecentFilesAndReopensFromThere()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "recent_" + System.Guid.NewGuid().ToString("N") + ".sql");
+			File.WriteAllText(file, "SELECT 'recent';");
+			try
+			{
+				program.Run(() =>
+				{
+					Timer user = new Timer();
+					user.Interval = 200;
+					user.Tick += (s, e) =>
+					{
+						Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+						if (dialog == null)
+							return;
+						user.Stop();
+						AllControls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+						AllControls(dialog).OfType<Button>().First(b => Plain(b.Text) == "Open").PerformClick();
+					};
+					user.Start();
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdOpenFile, ConfigRes.GroupStandard));
+					Assert.True(ServiceManager.Documents.CloseDocument(ServiceManager.Documents.FindDocument(file), SaveChanges.No));
+
+					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
+					ProgramFixture.MenuItems(menu.Items).ToList().First(i => i.ToolTipText == file).PerformClick();
+					Assert.NotNull(ServiceManager.Documents.FindDocument(file));
+				});
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					IDocument document = ServiceManager.Documents.FindDocument(file);
+					if (document != null)
+						ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+				});
+				File.Delete(file);
+			}
 		}
 
 		[Fact]

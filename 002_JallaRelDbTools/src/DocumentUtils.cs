@@ -88,6 +88,8 @@ namespace JallaRel.DbTools
 				}
 				if (document.Window != null)
 					document.Window.Activate();
+				if (addToRecent)
+					App.Startup.mainForm.RecentFiles.AddItem(document.FileName);
 				return document;
 			}
 			catch (Exception e)

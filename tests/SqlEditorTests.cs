@@ -160,6 +160,40 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// A SELECT without tables after a failed statement adds nothing of its own to the Error
+		/// List, while a statement that raises a warning still shows it.
+		/// </summary>
+		[Fact]
+		public void FailedStatementsErrorIsNotShownAgainForTheNextSelect()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument("SELECT 1 FROM no_such_table;\nSELECT 'x';\nSELECT 1/0;\n");
+				WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
+				program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
+				WaitFor(() => !document.IsExecuting, 30);
+				program.Run(() =>
+				{
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+					List<IError> errors = ((ErrorListControl)window.HostedControl).List.Items.Cast<ListViewItem>().Select(i => (IError)i.Tag).OrderBy(e => e.Line).ToList();
+					Assert.Equal(new[] { 1, 3 }, errors.Select(e => e.Line));
+					Assert.Equal(ErrorCategory.Error, errors[0].Category);
+					Assert.Contains("Division by 0", errors[1].Description);
+				});
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
 		[Fact]
 		public void NamedParametersAreAskedInTheParametersEditor()
 		{

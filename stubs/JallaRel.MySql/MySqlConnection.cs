@@ -408,6 +408,8 @@ namespace JallaRel.MySql
 		/// <summary>
 		/// MySqlConnector reports the warnings of statements without a result set only; after a
 		/// query's result sets are read, the server's warnings for it are fetched here (SHOW WARNINGS).
+		/// A statement without tables that raises nothing leaves the server's list as it was: an
+		/// error in it is an earlier statement's, as a statement that ran to its end raised none.
 		/// </summary>
 		internal void ReportQueryWarnings(MySqlCommand command, int raisedBefore)
 		{
@@ -419,7 +421,8 @@ namespace JallaRel.MySql
 				show.Transaction = transaction;
 				using (MySqlConnector.MySqlDataReader r = show.ExecuteReader())
 					while (r.Read())
-						errors.Add(new MySqlError(r.GetString(0), Convert.ToInt32(r.GetValue(1)), r.GetString(2)));
+						if (r.GetString(0) != "Error")
+							errors.Add(new MySqlError(r.GetString(0), Convert.ToInt32(r.GetValue(1)), r.GetString(2)));
 			}
 			MySqlCommand running = CurrentCommand;
 			CurrentCommand = command;

@@ -109,6 +109,52 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// File > Move to Project of a new, never saved editor: saving the project saves the file
+		/// beside the project file, and the reopened project lists it.
+		/// </summary>
+		[Fact]
+		public void MovedNewEditorIsSavedBesideTheProjectAndReopensWithIt()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "proj_" + Guid.NewGuid().ToString("N"));
+			string projectPath = Path.Combine(dir, "Moved.mydev");
+			IDocument document = null;
+			try
+			{
+				program.Run(() =>
+				{
+					ProjectManager manager = (ProjectManager)ServiceManager.ProjectManager;
+					ProjectHierarchy project = (ProjectHierarchy)manager.CreateProject(ServiceManager.Providers[0].Guid);
+					project.ProjectPath = projectPath;
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
+					document = ServiceManager.Documents.ActiveDocument;
+					((TextEditor)((SqlDocument)document).TextEditor).SelectedText = "SELECT 'moved';";
+					string file = Path.Combine(dir, document.FileName);
+
+					MenuStrip menu = (MenuStrip)FindControl(program.MainForm, c => c is MenuStrip);
+					ProgramFixture.MenuItems(menu.Items).ToList().First(i => i.OwnerItem != null && i.OwnerItem.Text == SR.MoveToProject && i.ToolTipText == project.Name).PerformClick();
+					// "Save changes to the project?" Yes
+					Assert.True(manager.SaveProject(project, ProjectSaveMode.SaveAll));
+					Assert.Equal("SELECT 'moved';", File.ReadAllText(file));
+					Assert.True(manager.CloseProject(project));
+
+					IProject reopened = manager.OpenProject(projectPath);
+					Assert.NotNull(reopened.GetFileByMoniker(file, true));
+					Assert.True(manager.CloseProject(reopened));
+				});
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					if (document != null)
+						ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+				});
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
 		/// Text Editor options saved through the options service show in the open SQL editor and
 		/// in a new one: line numbers, the font and a token colour.
 		/// </summary>

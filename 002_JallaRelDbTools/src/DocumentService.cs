@@ -111,10 +111,14 @@ namespace JallaRel.DbTools
 			if (document == null)
 				return false;
 
-			// A new file added to a project is saved under the path of its project item.
+			// A new file added to a project is saved under the path of its project item; a bare name
+			// (an editor moved to the project) lies beside the project file, as when it is loaded.
 			FileItem fileItem = document.Item as FileItem;
 			if (fileName == null && !saveAs && document.IsNew && fileItem != null)
 			{
+				IProject project = fileItem.ParentHierarchy as IProject;
+				if (project != null && !Path.IsPathRooted(fileItem.Path))
+					fileItem.Path = Path.Combine(Path.GetDirectoryName(project.ProjectPath), fileItem.Path);
 				fileName = fileItem.Path;
 				Directory.CreateDirectory(Path.GetDirectoryName(fileName));
 			}

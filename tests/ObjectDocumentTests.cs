@@ -201,7 +201,7 @@ namespace Tests
 		private static bool Save(DbObjectDocument document)
 		{
 			bool saved = false;
-			AnswerDialog(form => form.DialogResult = DialogResult.Yes, () => saved = ServiceManager.Documents.SaveDocument(document, false, null));
+			ProgramFixture.AnswerDialog(form => form.DialogResult = DialogResult.Yes, () => saved = ServiceManager.Documents.SaveDocument(document, false, null));
 			return saved;
 		}
 
@@ -294,32 +294,6 @@ namespace Tests
 			});
 		}
 
-		/// <summary>
-		/// Runs the call while a timer answers each modal window it opens (once each).
-		/// </summary>
-		private static void AnswerDialog(Action<Form> answer, Action call)
-		{
-			List<Form> answered = new List<Form>();
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 250 };
-			timer.Tick += delegate
-			{
-				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-				if (top == null || answered.Contains(top))
-					return;
-				answered.Add(top);
-				answer(top);
-			};
-			timer.Start();
-			try
-			{
-				call();
-			}
-			finally
-			{
-				timer.Dispose();
-			}
-		}
-
 		/// <summary>Clicks the node's context menu item with the text.</summary>
 		private static void ClickMenu(IHierarchy hierarchy, INode node, string text)
 		{
@@ -334,7 +308,7 @@ namespace Tests
 			WithConnection(hierarchy =>
 			{
 				INode views = Child(hierarchy, null, "Views");
-				AnswerDialog(form =>
+				ProgramFixture.AnswerDialog(form =>
 				{
 					Assert.Contains("`item_view_copy`", form.Controls.Cast<Control>().First(c => c.Name == "edDdlText").Text);
 					((Button)form.AcceptButton).PerformClick();
@@ -370,7 +344,7 @@ namespace Tests
 						INode node = Child(hierarchy, null, name);
 						Assert.NotNull(node);
 
-						AnswerDialog(form =>
+						ProgramFixture.AnswerDialog(form =>
 						{
 							((MySqlDatabase)Grid(form).SelectedObject).CharacterSet = "latin2";
 							((Button)form.AcceptButton).PerformClick();

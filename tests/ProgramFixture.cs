@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -110,6 +111,32 @@ namespace MyDeveloper.Tests
 						yield return child;
 					dropDown.HideDropDown();
 				}
+			}
+		}
+
+		/// <summary>
+		/// Runs the call while a timer answers each modal window it opens (once each).
+		/// </summary>
+		public static void AnswerDialog(Action<Form> answer, Action call)
+		{
+			List<Form> answered = new List<Form>();
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 250 };
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+				if (top == null || answered.Contains(top))
+					return;
+				answered.Add(top);
+				answer(top);
+			};
+			timer.Start();
+			try
+			{
+				call();
+			}
+			finally
+			{
+				timer.Dispose();
 			}
 		}
 

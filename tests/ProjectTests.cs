@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -109,36 +110,55 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// File > Move to Project of a new, never saved editor: saving the project saves the file
-		/// beside the project file, and the reopened project lists it.
+		/// File > Blank Project, then File > Move to Project of a new, never saved (and never typed
+		/// in) editor; Close Project answered "Save changes to the project?" Yes, and a name and
+		/// location in the new project's dialog: the file is saved beside the project file, with no
+		/// error on the way, and the reopened project lists it.
 		/// </summary>
 		[Fact]
 		public void MovedNewEditorIsSavedBesideTheProjectAndReopensWithIt()
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "proj_" + Guid.NewGuid().ToString("N"));
-			string projectPath = Path.Combine(dir, "Moved.mydev");
+			Directory.CreateDirectory(dir);
 			IDocument document = null;
 			try
 			{
 				program.Run(() =>
 				{
 					ProjectManager manager = (ProjectManager)ServiceManager.ProjectManager;
-					ProjectHierarchy project = (ProjectHierarchy)manager.CreateProject(ServiceManager.Providers[0].Guid);
-					project.ProjectPath = projectPath;
-					Assert.True(manager.SaveProject(project, ProjectSaveMode.Save));
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdFileBlankProject, ConfigRes.GroupStandard));
+					IProject project = manager.CurrentProject;
 					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdNewSqlEditor, ConfigRes.GroupStandard));
 					document = ServiceManager.Documents.ActiveDocument;
-					((TextEditor)((SqlDocument)document).TextEditor).SelectedText = "SELECT 'moved';";
-					string file = Path.Combine(dir, document.FileName);
-
 					MenuStrip menu = (MenuStrip)FindControl(program.MainForm, c => c is MenuStrip);
 					ProgramFixture.MenuItems(menu.Items).ToList().First(i => i.OwnerItem != null && i.OwnerItem.Text == SR.MoveToProject && i.ToolTipText == project.Name).PerformClick();
-					// "Save changes to the project?" Yes
-					Assert.True(manager.SaveProject(project, ProjectSaveMode.SaveAll));
-					Assert.Equal("SELECT 'moved';", File.ReadAllText(file));
-					Assert.True(manager.CloseProject(project));
+					// the project's node, expanded while empty, shows the file
+					TreeView tree = (TreeView)FindControl((Control)((ProjectHierarchy)project).HierarchyWindow, c => c is TreeView);
+					TreeNode projectNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == project.Name);
+					string[] shown = projectNode.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
 
-					IProject reopened = manager.OpenProject(projectPath);
+					List<string> dialogs = new List<string>();
+					ProgramFixture.AnswerDialog(form =>
+					{
+						dialogs.Add(form.GetType().Name);
+						Control yes = FindControl(form, c => c is Button && c.Text == GlossaryRes.YesButton);
+						if (yes != null)
+							((Button)yes).PerformClick();
+						else if (form is SaveNewProjectForm)
+						{
+							FindControl(form, c => c.Name == "edName").Text = "Moved";
+							FindControl(form, c => c.Name == "edLocation").Text = dir;
+							((Button)form.AcceptButton).PerformClick();
+						}
+						else
+							form.Close();
+					}, () => Assert.True(manager.CloseProject(project)));
+					Assert.Equal(new[] { Path.GetFileName(document.FileName) }, shown);
+					Assert.Equal(new[] { "SaveNewProjectForm" }, dialogs.Skip(1));
+					string file = Path.Combine(dir, "Moved", document.FileName);
+					Assert.True(File.Exists(file));
+
+					IProject reopened = manager.OpenProject(Path.Combine(dir, "Moved", "Moved.mydev"));
 					Assert.NotNull(reopened.GetFileByMoniker(file, true));
 					Assert.True(manager.CloseProject(reopened));
 				});

@@ -436,6 +436,19 @@ namespace JallaRel.DbTools.Controls
 				treeNode.Nodes.Add(new TreeNode(DummyText));
 			if (expanded)
 				treeNode.Collapse();
+			else if (treeNode.IsExpanded)
+				LoadChildren(treeNode); // see AddDummy
+		}
+
+		/// <summary>
+		/// Marks the node's children as not loaded yet. Under Mono a node that was expanded while it
+		/// had no children shows a child added later at once, expanded: its children are loaded then.
+		/// </summary>
+		private void AddDummy(TreeNode treeNode)
+		{
+			treeNode.Nodes.Add(new TreeNode(DummyText));
+			if (treeNode.IsExpanded)
+				LoadChildren(treeNode);
 		}
 
 		#endregion
@@ -552,7 +565,7 @@ namespace JallaRel.DbTools.Controls
 				treeNode.Nodes.Clear();
 			}
 			else if (HasChildren(node) && treeNode.Nodes.Count == 0)
-				treeNode.Nodes.Add(new TreeNode(DummyText));
+				AddDummy(treeNode);
 			// The property browser shows the selected node's new state (a connection opened or
 			// closed).
 			if (tree.SelectedNode == treeNode)

@@ -78,7 +78,10 @@ namespace JallaRel.DbTools.Controls
 			{
 				if (layoutInfo != LayoutInfo.None)
 					RegUtils.LoadRegistryWindowInfo(LayoutKey, this, layoutInfo);
-				RegistryKey key = Registry.CurrentUser.OpenSubKey(LayoutKey);
+				// A dialog that writes settings of its own reads them from its key, made here when the
+				// dialog is first shown, as it is made when it closes.
+				RegistryKey key = SavesAdditionalInfo ? Registry.CurrentUser.CreateSubKey(LayoutKey) :
+					Registry.CurrentUser.OpenSubKey(LayoutKey);
 				try
 				{
 					LoadRegistryAdditionalInfo(key);
@@ -130,8 +133,8 @@ namespace JallaRel.DbTools.Controls
 		}
 
 		/// <summary>
-		/// Reads the dialog's own settings from its registry key, which is null when nothing
-		/// has been saved yet.
+		/// Reads the dialog's own settings from its registry key; for a dialog that does not write
+		/// settings of its own, the key is null when nothing has been saved yet.
 		/// </summary>
 		protected virtual void LoadRegistryAdditionalInfo(RegistryKey key)
 		{

@@ -258,8 +258,8 @@ namespace JallaRel.DbTools.Projects
 		}
 
 		/// <summary>
-		/// Saves the project file; SaveAll also saves the modified documents of the project's
-		/// files. A new project that is already open, and SaveAs, ask for the name and location
+		/// Saves the project file; SaveAll also saves the modified and the never saved documents of
+		/// the project's files. A new project that is already open, and SaveAs, ask for the name and location
 		/// first. A project that is not open yet (made by the project wizard) is opened after it
 		/// was saved. Returns false when the user cancelled.
 		/// </summary>
@@ -283,7 +283,7 @@ namespace JallaRel.DbTools.Projects
 					documents.Add(document);
 				foreach (IDocument document in documents)
 				{
-					if (document.Modified && document.Item is ProjectFile && ((ProjectFile)document.Item).ParentHierarchy == hierarchy)
+					if ((document.Modified || document.IsNew) && document.Item is ProjectFile && ((ProjectFile)document.Item).ParentHierarchy == hierarchy)
 					{
 						if (!ServiceManager.Documents.SaveDocument(document, false, null))
 							return false;

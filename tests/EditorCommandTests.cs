@@ -102,18 +102,8 @@ namespace Tests
 		/// </summary>
 		private static void InWindowsDialog(Action<Form, ListView> user)
 		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-			timer.Interval = 200;
-			timer.Tick += (s, e) =>
-			{
-				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is OpenWindowListForm);
-				if (form == null)
-					return;
-				timer.Stop();
-				user(form, AllControls(form).OfType<ListView>().Single());
-			};
-			timer.Start();
-			Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard));
+			ProgramFixture.AnswerDialog(form => user(form, AllControls(form).OfType<ListView>().Single()),
+				() => Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard)));
 		}
 
 		#endregion

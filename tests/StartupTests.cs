@@ -69,19 +69,11 @@ namespace MyDeveloper.Tests
 			{
 				program.Run(() =>
 				{
-					Timer user = new Timer();
-					user.Interval = 200;
-					user.Tick += (s, e) =>
+					ProgramFixture.AnswerDialog(dialog =>
 					{
-						Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-						if (dialog == null)
-							return;
-						user.Stop();
 						AllControls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
 						AllControls(dialog).OfType<Button>().First(b => Plain(b.Text) == "Open").PerformClick();
-					};
-					user.Start();
-					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdOpenFile, ConfigRes.GroupStandard));
+					}, () => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdOpenFile, ConfigRes.GroupStandard)));
 					Assert.True(ServiceManager.Documents.CloseDocument(ServiceManager.Documents.FindDocument(file), SaveChanges.No));
 
 					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();

@@ -257,17 +257,19 @@ namespace DevExpress.XtraExport
 				w.WriteAttributeString("Bold", ss, "1");
 				w.WriteEndElement();
 				w.WriteEndElement();
-				for (int c = -1; c < t.Captions.Count; c++)
+				Action<string, string> dateStyle = (id, format) =>
 				{
-					if (c >= 0 && DateStyle(t, c) == "Date")
-						continue;
 					w.WriteStartElement("Style", ss);
-					w.WriteAttributeString("ID", ss, c >= 0 ? DateStyle(t, c) : "Date");
+					w.WriteAttributeString("ID", ss, id);
 					w.WriteStartElement("NumberFormat", ss);
-					w.WriteAttributeString("Format", ss, c >= 0 ? t.Formats[c] : "General Date");
+					w.WriteAttributeString("Format", ss, format);
 					w.WriteEndElement();
 					w.WriteEndElement();
-				}
+				};
+				dateStyle("Date", "General Date");
+				for (int c = 0; c < t.Captions.Count; c++)
+					if (DateStyle(t, c) != "Date")
+						dateStyle(DateStyle(t, c), t.Formats[c]);
 				w.WriteEndElement();
 				w.WriteStartElement("Worksheet", ss);
 				string sheet = Path.GetFileNameWithoutExtension(FileName);

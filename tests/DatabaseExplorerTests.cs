@@ -503,6 +503,67 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void FindObjectFindsKeysAndLeavesOutJustTheUntickedTypes()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = null;
+			try
+			{
+				program.Run(() =>
+				{
+					connection = ProgramFixture.Connect(Database);
+					ArrayList items = new ArrayList();
+					connection.GetContextMenuItems(items);
+					foreach (MenuItem item in items)
+						if (item.Text == SR.FindObject)
+							item.PerformClick();
+					Control find = (Control)ServiceManager.Windows.FindToolWindow(ConfigRes.FindObjectWindowId).HostedControl;
+					Func<string, List<string>> search = text =>
+					{
+						ControlField<TextBox>(find, "edSearchText").Text = text;
+						ControlField<Button>(find, "btFind").PerformClick();
+						DateTime end = DateTime.Now.AddSeconds(30);
+						while (ControlField<object>(find, "provider") != null && ((DbObjectFindProvider)ControlField<object>(find, "provider")).IsRunning && DateTime.Now < end)
+							Application.DoEvents();
+						for (int i = 0; i < 20; i++, Thread.Sleep(10))
+							Application.DoEvents();
+						List<string> found = new List<string>();
+						foreach (ListViewItem item in ControlField<ListView>(FindObjectResultsControl.Instance, "lvResults").Items)
+							found.Add(item.Text + " " + item.SubItems[1].Text);
+						return found;
+					};
+
+					// every type is ticked: primary and foreign keys are found
+					CheckedListBox types = ControlField<CheckedListBox>(find, "lbObjectTypes");
+					Assert.Equal(types.Items.Count, types.CheckedItems.Count);
+					Assert.Contains(search("PRIMARY"), r => r.EndsWith(" Primary"));
+					Assert.Contains(search("ibfk"), r => r.EndsWith(" ForeignKey"));
+
+					// View unticked: the table is found, the view is not
+					types.SetItemChecked(types.Items.IndexOf(FindObjectType.View), false);
+					List<string> parents = search("parent");
+					Assert.Contains(parents, r => r.EndsWith(" Table"));
+					Assert.DoesNotContain(parents, r => r.EndsWith(" View"));
+				});
+			}
+			finally
+			{
+				if (connection != null)
+					program.Run(() =>
+					{
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					});
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		private static T ControlField<T>(Control control, string name)
+		{
+			return (T)control.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+		}
+
 		private void Invoke(string command)
 		{
 			Thread.Sleep(500);

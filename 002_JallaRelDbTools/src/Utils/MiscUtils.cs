@@ -120,16 +120,16 @@ namespace JallaRel.DbTools.Utils
 		#region Bits and timing
 
 		/// <summary>
-		/// Returns whether the bit with the given index is set in flags.
+		/// Returns whether the given bit (a flag value such as a <see cref="FindObjectType"/>) is set in flags.
 		/// </summary>
 		public static bool GetBit(int bit, int flags)
 		{
-			return ((flags >> bit) & 1) != 0;
+			return (flags & bit) != 0;
 		}
 
 		public static bool GetBit(int bit, long flags)
 		{
-			return ((flags >> bit) & 1L) != 0;
+			return (flags & bit) != 0;
 		}
 
 		/// <summary>

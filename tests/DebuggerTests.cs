@@ -451,5 +451,32 @@ namespace Tests
 				Finish(answering);
 			}
 		}
+
+		[Fact]
+		public void AProcedureResultSetIsShownInTheDataWindowWhenTheRunEnds()
+		{
+			parameterValues = new object[0];
+			System.Windows.Forms.Timer answering = Start();
+			try
+			{
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".order_total()\nBEGIN\n  DECLARE total INT DEFAULT 0;\n  SELECT COUNT(*) INTO total FROM orders;\n  SELECT total;\nEND");
+				program.Run(() =>
+				{
+					INode node = Routine("Procedures", "order_total");
+					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
+					ClickMenu(node, SR.DebugStepIntoCmdText);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				program.Run(() => Invoke(ConfigRes.CmdDebugRun));
+				WaitFor(() => !debugger.HasDebugSession);
+				System.Data.DataTable result = program.Run(() => ((DataViewService)ServiceManager.GetService(typeof(IDataViewService))).DataView.CurrentTable);
+				Assert.Equal("total", result.Columns[0].ColumnName);
+				Assert.Equal("2", Convert.ToString(result.Rows[0][0]));
+			}
+			finally
+			{
+				Finish(answering);
+			}
+		}
 	}
 }

@@ -572,13 +572,18 @@ namespace JallaRel.DbTools
 		}
 
 		/// <summary>
-		/// Shows result tables (from the debugger) in the data view.
+		/// Shows result tables (from the debugger) in the data view, or in the data window for a
+		/// document without one.
 		/// </summary>
 		public void ShowData(DataSet dataSet)
 		{
 			SqlResultsControl results = Results;
 			if (results == null)
+			{
+				if (ServiceManager.GetService(typeof(IDataViewService)) != null)
+					((IDataViewService)ServiceManager.GetService(typeof(IDataViewService))).ShowData(dataSet, connectionSupport, true);
 				return;
+			}
 			results.Clear();
 			results.AddData(dataSet, connectionSupport);
 			IDocumentView dataView = views[ConfigRes.Data];

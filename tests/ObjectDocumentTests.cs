@@ -270,6 +270,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ProcedureExecutedFromItsDocumentShowsItsResultInTheDataWindow()
+		{
+			WithConnection(hierarchy =>
+			{
+				ProgramFixture.Execute("INSERT INTO " + Database + ".item VALUES (1, 'a'), (2, 'b')");
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".count_items() SELECT COUNT(*) AS item_count FROM item");
+				Open(Child(hierarchy, Child(hierarchy, null, "Procedures"), "count_items"));
+				((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StoredCodeCommandBar.CmdExecute, StoredCodeCommandBar.GroupStoredCode));
+				DataViewService data = (DataViewService)ServiceManager.GetService(typeof(IDataViewService));
+				for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && (data.DataView == null || data.DataView.CurrentTable == null || data.DataView.CurrentTable.Columns[0].ColumnName != "item_count"); System.Threading.Thread.Sleep(50))
+					Application.DoEvents();
+				Assert.Equal("2", Convert.ToString(data.DataView.CurrentTable.Rows[0][0]));
+			});
+		}
+
+		[Fact]
 		public void DdlScriptRunsBackOnAnEmptyDatabase()
 		{
 			WithConnection(hierarchy =>

@@ -525,7 +525,12 @@ namespace JallaRel.DbTools
 		{
 			SqlResultsControl results = Results;
 			if (results == null)
+			{
+				// a routine's document: its results go to the data window
+				if (e.DataSet != null && e.DataSet.Tables.Count > 0)
+					ShowData(e.DataSet);
 				return;
+			}
 			if (e.Statement != null)
 				results.AddMessage(e.Statement.Text);
 			if (e.StatusText != null && e.StatusText.Length > 0)

@@ -380,6 +380,49 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LettersTypedWhileTheCompletionListIsOpenSelectTheNameTheyStart()
+		{
+			CreateDatabase();
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT)");
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument("SELECT * FROM ");
+				TextEditor editor = null;
+				System.Reflection.MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+				WaitFor(() =>
+				{
+					editor = (TextEditor)document.TextEditor;
+					editor.Select(editor.TextLength, 0);
+					keyDown.Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.Space) });
+					ListBox list = editor.Controls.OfType<ListBox>().FirstOrDefault(l => l.Visible);
+					return list != null && list.Items.Contains("orders") && (string)list.SelectedItem == "customers";
+				}, 30);
+				// the letters go into the editor as typed; Enter then puts in the name they start
+				program.Run(() =>
+				{
+					System.Reflection.MethodInfo wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+					foreach (char c in "or")
+						wndProc.Invoke(editor, new object[] { Message.Create(editor.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
+				});
+				program.Run(() =>
+				{
+					Assert.Equal("SELECT * FROM or", editor.Text);
+					keyDown.Invoke(editor, new object[] { new KeyEventArgs(Keys.Enter) });
+					Assert.Equal("SELECT * FROM orders", editor.Text);
+				});
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		[Fact]
 		public void TemplateIsFoundAndInserted()
 		{
 			SqlDocument document = NewSqlDocument("SELECT 1;\n");

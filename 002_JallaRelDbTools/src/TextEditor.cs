@@ -551,10 +551,12 @@ namespace JallaRel.DbTools
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			base.OnKeyPress(e);
-			// a list shown for a word goes when the word ends
+			// a list shown for a word goes when the word ends, and lists the names that fit it as it changes
 			if (completionList != null && completionList.Visible && !char.IsLetterOrDigit(e.KeyChar) &&
 				e.KeyChar != '_' && e.KeyChar != '$' && e.KeyChar != '\b')
 				HideCompletionList();
+			else if (completionList != null && completionList.Visible && templates == null)
+				BeginInvokeShow(new MethodInvoker(ShowCompletionList));
 			// as the IntelliSense options say: the call's parameters appear when its bracket is
 			// typed (and go when it is closed), the members of a name when its dot is typed
 			OptionService options = ServiceManager.Options as OptionService;

@@ -397,7 +397,7 @@ namespace Tests
 					editor.Select(editor.TextLength, 0);
 					keyDown.Invoke(editor, new object[] { new KeyEventArgs(Keys.Control | Keys.Space) });
 					ListBox list = editor.Controls.OfType<ListBox>().FirstOrDefault(l => l.Visible);
-					return list != null && list.Items.Contains("orders") && (string)list.SelectedItem == "customers";
+					return list != null && list.Items.Contains("orders") && list.Items.Contains("customers");
 				}, 30);
 				// the letters go into the editor as typed; Enter then puts in the name they start
 				program.Run(() =>

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.App;
@@ -143,6 +145,33 @@ namespace MyDeveloper.Tests
 				output.Visible = true;
 			});
 			File.Delete(file);
+		}
+
+		/// <summary>
+		/// View > Start Page shows the links of its Resources box: the text of each is on the screen.
+		/// </summary>
+		[Fact]
+		public void StartPageShowsTheLinksOfItsResourcesBox()
+		{
+			program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdViewStartPage, ConfigRes.GroupStandard)));
+			Thread.Sleep(500);
+			program.Run(() =>
+			{
+				Control resources = AllControls(program.MainForm).First(c => c.Name == "ResourcesControl");
+				List<LinkLabel> links = resources.Controls.OfType<LinkLabel>().ToList();
+				Assert.Equal(new[] { "Product Home", "Forum", "Support" }, links.Take(3).Select(l => l.Text));
+				foreach (LinkLabel link in links)
+				{
+					Rectangle area = link.RectangleToScreen(link.ClientRectangle);
+					using (Bitmap shot = new Bitmap(area.Width, area.Height))
+					{
+						using (Graphics g = Graphics.FromImage(shot))
+							g.CopyFromScreen(area.Location, Point.Empty, area.Size);
+						Assert.True(Enumerable.Range(0, area.Width * area.Height)
+							.Any(i => shot.GetPixel(i % area.Width, i / area.Width).ToArgb() == link.LinkColor.ToArgb()), link.Text);
+					}
+				}
+			});
 		}
 	}
 }

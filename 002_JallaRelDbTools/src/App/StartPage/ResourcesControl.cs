@@ -25,11 +25,15 @@ namespace JallaRel.DbTools.App.StartPage
 		}
 
 		#region Methods
+		/// <summary>
+		/// The height of the links: the control itself stretches with its frame, so Fill does not
+		/// size it (a height set while the frame is stretched left it none after the frame shrank).
+		/// </summary>
 		public Size MinimalSize
 		{
 			get
 			{
-				return this.Size;
+				return new Size(this.Width, Math.Max(Controls.Count, 1) * LineHeight);
 			}
 		}
 
@@ -50,7 +54,6 @@ namespace JallaRel.DbTools.App.StartPage
 				top = AddLink(SR.StartPageResource_Support, info.Email, top);
 				top = AddLink(SR.StartPageResource_JallaRel, SiteOf(info.WebAddress), top);
 			}
-			this.Height = Math.Max(top, LineHeight);
 		}
 
 		/// <summary>

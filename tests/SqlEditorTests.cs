@@ -161,6 +161,44 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A run with one result set shows the page of its grid, on the first run and on the next;
+		/// a run with two shows the second.
+		/// </summary>
+		[Fact]
+		public void SingleResultSetShowsItsGridPage()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument(string.Empty);
+				foreach (string sql in new[] { "SELECT id, name FROM customers;", "SELECT id, name FROM customers;", "SELECT id, name FROM customers;\nSELECT name FROM customers;" })
+				{
+					// each run is started from the script's page, as the user goes back to it
+					program.Run(() => { document.Sql = sql; document.Window.ActiveView = document.Views[ConfigRes.Text]; });
+					WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
+					program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
+					WaitFor(() => !document.IsExecuting, 30);
+					program.Run(() =>
+					{
+						TabPage shown = AllControls(document.Views[ConfigRes.Data].Control).OfType<TabPage>().Single(p => p.Visible);
+						bool two = sql.Contains("\n");
+						Assert.Equal(two ? "Result 2" : "Result 1", shown.Text);
+						Assert.Equal(two ? 1 : 2, AllControls(shown).OfType<DataGridView>().First().Columns.Count);
+					});
+				}
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
+		/// <summary>
 		/// A SELECT without tables after a failed statement adds nothing of its own to the Error
 		/// List, while a statement that raises a warning still shows it.
 		/// </summary>

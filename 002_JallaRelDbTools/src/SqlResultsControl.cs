@@ -110,6 +110,9 @@ namespace JallaRel.DbTools
 				page.Controls.Add(grid);
 			}
 			tabs.TabPages.Insert(tabs.TabPages.Count - 1, page);
+			// a page put in at the selected index (Messages', after Clear) stays hidden on Mono, which
+			// switches pages only on a change of index: to Messages, then to the page
+			tabs.SelectedTab = messagesPage;
 			tabs.SelectedTab = page;
 		}
 
@@ -170,6 +173,7 @@ namespace JallaRel.DbTools
 					TabPage page = new TabPage(string.Format("Result {0}", tabs.TabPages.Count));
 					page.Controls.Add(view);
 					tabs.TabPages.Insert(tabs.TabPages.Count - 1, page);
+					tabs.SelectedTab = messagesPage;
 					tabs.SelectedTab = page;
 					return;
 				}

@@ -210,6 +210,8 @@ namespace JallaRel.DbTools
 
 		public void ShowMessages()
 		{
+			// after Clear the index may already be Messages' while a removed page was shown
+			tabs.SelectedIndex = -1;
 			tabs.SelectedTab = messagesPage;
 		}
 

@@ -303,6 +303,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NewProcedureIsSavedWithTheTextTypedRightOfItsBeginLine()
+		{
+			WithConnection(hierarchy =>
+			{
+				ClickMenu(hierarchy, Child(hierarchy, null, "Procedures"), SR.NewProcedure);
+				DbObjectDocument document = (DbObjectDocument)ServiceManager.Documents.ActiveDocument;
+				TextEditor editor = (TextEditor)document.TextEditor;
+
+				// a click right of the end of the template's BEGIN line, then a new line typed there
+				System.Drawing.Point begin = editor.GetPositionFromCharIndex(editor.Text.IndexOf("BEGIN"));
+				MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, editor.ClientSize.Width - 10, begin.Y + 2, 0);
+				foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+					typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { click });
+				editor.SelectedText = "\n  SELECT 4 AS n; -- four";
+
+				Assert.True(Save(document));
+				Assert.Equal("BEGIN\n  SELECT 4 AS n; -- four\nEND", Scalar("SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = '" + Database + "'").Replace("\r\n", "\n"));
+			});
+		}
+
+		[Fact]
 		public void ViewIsDuplicatedThroughItsDdl()
 		{
 			WithConnection(hierarchy =>

@@ -281,7 +281,9 @@ namespace QWhale.Editor
         /// <summary>Colours every token of the text with its lexer style, then the line and range styles.</summary>
         public void Recolour()
         {
-            if (lexer == null || colouring || !IsHandleCreated && base.Text.Length == 0)
+            // formats given before the window exists are given again over all lines when it is
+            // made (see below); OnHandleCreated colours then
+            if (lexer == null || colouring || !IsHandleCreated)
                 return;
             string text = base.Text;
             if (text.Length > MaxColouredLength)
@@ -291,8 +293,6 @@ namespace QWhale.Editor
             try
             {
                 SelectAll();
-                SelectionColor = defaultForeColor;
-                SelectionFont = Font;
                 SelectionBackColor = BackColor;
                 int state = 0;
                 int offset = 0;
@@ -301,6 +301,12 @@ namespace QWhale.Editor
                 foreach (string line in text.Split('\n'))
                 {
                     string plain = line.TrimEnd('\r');
+                    // colour and font line by line, without the line ends: a format over a line end
+                    // leaves the text box an empty format behind it, where a click right of the line
+                    // puts the caret
+                    Select(offset, plain.Length);
+                    SelectionColor = defaultForeColor;
+                    SelectionFont = Font;
                     tokens.Clear();
                     state = lexer.ParseText(state, plain, tokens);
                     foreach (LexToken token in tokens)

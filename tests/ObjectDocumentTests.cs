@@ -341,6 +341,33 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NewObjectDialogOfTheDatabaseMenuOpensTheChosenObject()
+		{
+			WithConnection(hierarchy =>
+			{
+				((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
+				Func<Control, IEnumerable<Control>> all = null;
+				all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+				MenuStrip menu = all(program.MainForm).OfType<MenuStrip>().First();
+				ToolStripMenuItem item = ProgramFixture.MenuItems(menu.Items).OfType<ToolStripMenuItem>().First(i => i.Text == SR.NewObjectCmdText && !i.HasDropDownItems);
+				ProgramFixture.AnswerDialog(form =>
+				{
+					if (!(form is NewObjectForm))
+					{
+						form.Close();
+						return;
+					}
+					ListView types = form.Controls.OfType<ListView>().Single();
+					types.Items.Cast<ListViewItem>().Single(i => i.Text == GlossaryRes.Procedure).Selected = true;
+					((Button)form.AcceptButton).PerformClick();
+				}, () => item.PerformClick());
+				DbObjectDocument document = ServiceManager.Documents.ActiveDocument as DbObjectDocument;
+				Assert.NotNull(document);
+				Assert.Contains("CREATE PROCEDURE", document.Text);
+			});
+		}
+
+		[Fact]
 		public void ViewIsDuplicatedThroughItsDdl()
 		{
 			WithConnection(hierarchy =>

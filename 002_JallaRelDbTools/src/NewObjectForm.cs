@@ -346,13 +346,18 @@ namespace JallaRel.DbTools
 		#region Location tree
 
 		/// <summary>
-		/// The location tree; er() is its selected node.
+		/// The location tree; er() is its selected node, also after the dialog has closed (Mono's
+		/// tree gives none once its window is gone).
 		/// </summary>
 		protected internal class LocationTree : TreeView
 		{
+			private nj selected;
+
 			public nj er()
 			{
-				return SelectedNode as nj;
+				if (IsHandleCreated)
+					selected = SelectedNode as nj;
+				return selected;
 			}
 		}
 

@@ -313,6 +313,54 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void ACellTypedInATransactionIsWrittenOnceWhenItsEditEnds()
+		{
+			CreateSampleDatabase();
+			// a name long enough for the grid's editor over the cell; the server logs each UPDATE outside the transaction
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".updates (name VARCHAR(100)) ENGINE=MyISAM");
+			ProgramFixture.Execute("CREATE TRIGGER " + Database + ".item_updated AFTER UPDATE ON " + Database + ".item FOR EACH ROW INSERT INTO " + Database + ".updates VALUES (NEW.name)");
+			IDataConnection connection = Open();
+			try
+			{
+				Invoke(ConfigRes.CmdBeginTrans);
+				DataViewControl view = RetrieveData(connection, "item");
+				program.Run(() =>
+				{
+					view.Grid.InnerGrid.CurrentCell = view.Grid.InnerGrid.Rows[1].Cells["name"];
+					view.Grid.InnerGrid.BeginEdit(true);
+				});
+				// "abc" typed key by key into the grid's editor ("a" alone is the other row's name), then Enter
+				List<string> shown = new List<string>();
+				program.Run(() =>
+				{
+					TextBox editor = Find<DevExpress.XtraEditors.TextEdit>(view.Grid.InnerGrid).MaskBox;
+					AnswerDialogs(form =>
+					{
+						shown.Add(MessageText(form));
+						form.DialogResult = DialogResult.OK;
+					}, () =>
+					{
+						foreach (string typed in new[] { "a", "ab", "abc" })
+							editor.Text = typed;
+						Press(view, Keys.Enter);
+					});
+				});
+				object updates = Scalar("SELECT GROUP_CONCAT(name) FROM " + Database + ".updates");
+				Invoke(ConfigRes.CmdRollbackTrans);
+				Assert.Empty(shown);
+				Assert.Equal("abc", updates);
+				Assert.Equal("b", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
+				Invoke(DataViewCommands.CmdRefreshData, DataViewCommands.GroupData);
+				Assert.Equal("b", program.Run(() => view.CurrentTable.Rows[1]["name"]));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		/// <summary>Runs the call while a timer hands each modal window it opens to the answer (cancelled after 30 s).</summary>
 		private static void AnswerDialogs(Action<Form> answer, Action call)
 		{

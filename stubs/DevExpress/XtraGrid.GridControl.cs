@@ -281,6 +281,13 @@ namespace DevExpress.XtraGrid
 				try { return base.ProcessDataGridViewKey(e); }
 				catch (Exception ex) { RowCommitError(ex); return true; }
 			}
+			/// <summary>Enter in an editor over a cell reaches the grid first: the editor's value is written before the grid takes the key.</summary>
+			protected override bool ProcessDialogKey(Keys keyData)
+			{
+				GridControl owner = Parent as GridControl;
+				if (keyData == Keys.Enter && owner != null && owner.inplace != null) { owner.CloseInplace(true); Focus(); }
+				return base.ProcessDialogKey(keyData);
+			}
 			protected override void OnMouseDown(MouseEventArgs e)
 			{
 				try { base.OnMouseDown(e); }
@@ -724,10 +731,9 @@ namespace DevExpress.XtraGrid
 			edit.Bounds = new Rectangle(r.X, r.Y, Math.Max(r.Width, 60), Math.Max(r.Height, 20));
 			inplace = edit;
 			inplaceCell = cell;
-			edit.EditValueChanged += delegate { if (inplace == edit && edit.IsModified) WriteCell(cell, edit.EditValue); };
 			edit.KeyDown += delegate (object s, KeyEventArgs ke)
 			{
-				if (ke.KeyCode == Keys.Escape) { ke.Handled = true; WriteCell(cell, value); CloseInplace(false); grid.Focus(); }
+				if (ke.KeyCode == Keys.Escape) { ke.Handled = true; CloseInplace(false); grid.Focus(); }
 				else if (ke.KeyCode == Keys.Enter) { ke.Handled = true; CloseInplace(true); grid.Focus(); }
 			};
 			// Focus going to the editor's own drop-down does not end the edit.

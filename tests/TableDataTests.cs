@@ -326,23 +326,27 @@ namespace Tests
 			{
 				Invoke(ConfigRes.CmdBeginTrans);
 				DataViewControl view = RetrieveData(connection, "item");
-				program.Run(() =>
-				{
-					view.Grid.InnerGrid.CurrentCell = view.Grid.InnerGrid.Rows[1].Cells["name"];
-					view.Grid.InnerGrid.BeginEdit(true);
-				});
-				// "abc" typed key by key into the grid's editor ("a" alone is the other row's name), then Enter
+				// the first key, typed on the cell, opens the grid's editor with it; then "abc" key by key
+				// ("a" alone is the other row's name), then Enter
 				List<string> shown = new List<string>();
 				program.Run(() =>
 				{
-					TextBox editor = Find<DevExpress.XtraEditors.TextEdit>(view.Grid.InnerGrid).MaskBox;
 					AnswerDialogs(form =>
 					{
 						shown.Add(MessageText(form));
 						form.DialogResult = DialogResult.OK;
 					}, () =>
 					{
-						foreach (string typed in new[] { "a", "ab", "abc" })
+						DataGridView grid = view.Grid.InnerGrid;
+						grid.CurrentCell = grid.Rows[1].Cells["name"];
+						System.Reflection.MethodInfo wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.A, IntPtr.Zero) });
+						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x102, (IntPtr)'a', IntPtr.Zero) });
+						for (int i = 0; i < 20; i++)
+							Application.DoEvents();
+						TextBox editor = Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox;
+						Assert.Equal("a", editor.Text);
+						foreach (string typed in new[] { "ab", "abc" })
 							editor.Text = typed;
 						Press(view, Keys.Enter);
 					});

@@ -248,7 +248,13 @@ namespace DevExpress.XtraGrid
 			grid.ColumnWidthChanged += delegate { AdjustRowHeights(true); };
 			grid.KeyDown += OnGridKeyDown;
 			grid.PreviewKeyDown += delegate (object s, PreviewKeyDownEventArgs e) { searchKey = e.KeyCode != Keys.F2; };
-			grid.KeyPress += delegate (object s, KeyPressEventArgs e) { OnKeyPress(e); if (!e.Handled) IncrementalSearch(e); };
+			grid.KeyPress += delegate (object s, KeyPressEventArgs e)
+			{
+				OnKeyPress(e);
+				if (!e.Handled) IncrementalSearch(e);
+				// the key that opens a cell's own editor is typed into it
+				if (!e.Handled && opening && !char.IsControl(e.KeyChar)) { typedKey += e.KeyChar; e.Handled = true; }
+			};
 			grid.MouseDown += delegate (object s, MouseEventArgs e) { searchKey = false; OnMouseDown(e); };
 			grid.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
 			grid.DoubleClick += delegate { OnDoubleClick(EventArgs.Empty); };
@@ -714,12 +720,21 @@ namespace DevExpress.XtraGrid
 			GridColumn c = ColumnOf(grid, e.ColumnIndex);
 			if (c == null || c.ColumnEdit == null || e.RowIndex < 0) return;
 			e.Cancel = true;
+			// a typed key begins the edit on its key down and again on its character
+			if (opening) return;
 			DataGridViewCell cell = grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+			opening = true;
 			BeginInvoke((MethodInvoker)delegate { ShowInplace(cell, c); });
 		}
 
+		bool opening;
+		string typedKey = "";
+
 		void ShowInplace(DataGridViewCell cell, GridColumn c)
 		{
+			string typed = typedKey;
+			opening = false;
+			typedKey = "";
 			CloseInplace(true);
 			if (cell.DataGridView != grid || cell.RowIndex < 0) return;
 			BaseEdit edit = c.ColumnEdit.CreateEditor();
@@ -749,6 +764,12 @@ namespace DevExpress.XtraGrid
 			grid.Controls.Add(edit);
 			edit.BringToFront();
 			edit.Focus();
+			TextEdit text = edit as TextEdit;
+			if (typed.Length > 0 && text != null && text.MaskBox != null)
+			{
+				text.MaskBox.Text = typed;
+				text.MaskBox.SelectionStart = typed.Length;
+			}
 		}
 
 		void WriteCell(DataGridViewCell cell, object value)

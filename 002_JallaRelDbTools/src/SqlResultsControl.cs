@@ -109,6 +109,14 @@ namespace JallaRel.DbTools
 				grid.DataSource = table;
 				page.Controls.Add(grid);
 			}
+			ShowPage(page);
+		}
+
+		/// <summary>
+		/// Puts the page before Messages and shows it.
+		/// </summary>
+		private void ShowPage(TabPage page)
+		{
 			tabs.TabPages.Insert(tabs.TabPages.Count - 1, page);
 			// a page put in at the selected index (Messages', after Clear) stays hidden on Mono, which
 			// switches pages only on a change of index: to Messages, then to the page
@@ -172,9 +180,7 @@ namespace JallaRel.DbTools
 					view.ShowData(dataSet, connectionSupport);
 					TabPage page = new TabPage(string.Format("Result {0}", tabs.TabPages.Count));
 					page.Controls.Add(view);
-					tabs.TabPages.Insert(tabs.TabPages.Count - 1, page);
-					tabs.SelectedTab = messagesPage;
-					tabs.SelectedTab = page;
+					ShowPage(page);
 					return;
 				}
 				catch (Exception e)

@@ -493,13 +493,7 @@ namespace Tests
 			}
 			finally
 			{
-				if (connection != null)
-					program.Run(() =>
-					{
-						connection.Close();
-						ServiceManager.Connections.RemoveConnection(connection);
-					});
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+				Disconnect(connection);
 			}
 		}
 
@@ -549,14 +543,20 @@ namespace Tests
 			}
 			finally
 			{
-				if (connection != null)
-					program.Run(() =>
-					{
-						connection.Close();
-						ServiceManager.Connections.RemoveConnection(connection);
-					});
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+				Disconnect(connection);
 			}
+		}
+
+		/// <summary>Closes and removes the connection (if one was made) and drops the test database.</summary>
+		private void Disconnect(IDataConnection connection)
+		{
+			if (connection != null)
+				program.Run(() =>
+				{
+					connection.Close();
+					ServiceManager.Connections.RemoveConnection(connection);
+				});
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
 		}
 
 		private static T ControlField<T>(Control control, string name)

@@ -97,6 +97,14 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Runs the document's script by its Execute command, once enabled, and waits for the run's end.</summary>
+		private void Execute(SqlDocument document)
+		{
+			WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
+			program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
+			WaitFor(() => !document.IsExecuting, 30);
+		}
+
 		private static IEnumerable<Control> AllControls(Control parent)
 		{
 			foreach (Control child in parent.Controls)
@@ -122,9 +130,7 @@ namespace Tests
 					"INSERT INTO customers (name) VALUES ('Cy');\n" +
 					"SELEC wrong FROM customers;\n");
 				// the toolbar's Execute button comes on for a document with a connection, and runs it
-				WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
-				program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
-				WaitFor(() => !document.IsExecuting, 30);
+				Execute(document);
 
 				program.Run(() =>
 				{
@@ -177,9 +183,7 @@ namespace Tests
 				{
 					// each run is started from the script's page, as the user goes back to it
 					program.Run(() => { document.Sql = sql; document.Window.ActiveView = document.Views[ConfigRes.Text]; });
-					WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
-					program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
-					WaitFor(() => !document.IsExecuting, 30);
+					Execute(document);
 					program.Run(() =>
 					{
 						TabPage shown = AllControls(document.Views[ConfigRes.Data].Control).OfType<TabPage>().Single(p => p.Visible);
@@ -211,9 +215,7 @@ namespace Tests
 			try
 			{
 				document = NewSqlDocument("SELECT 1 FROM no_such_table;\nSELECT 'x';\nSELECT 1/0;\n");
-				WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
-				program.Run(() => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase)));
-				WaitFor(() => !document.IsExecuting, 30);
+				Execute(document);
 				program.Run(() =>
 				{
 					IToolWindow window = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);

@@ -214,6 +214,48 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void RefreshDataWithACellsEditorOpenShowsTheServersRows()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				// the grid's own editor (name) and the "..." editor over the cell (note), opened with F2 and typed into
+				foreach (string column in new[] { "name", "note" })
+				{
+					ProgramFixture.Execute("UPDATE " + Database + ".item SET name = '" + column + "' WHERE id = 1");
+					List<string> shown = new List<string>();
+					Thread.Sleep(500);
+					program.Run(() =>
+					{
+						DataGridView grid = view.Grid.InnerGrid;
+						grid.CurrentCell = grid.Rows[1].Cells[column];
+						typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero) });
+						(grid.EditingControl ?? Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox).Text = "typed";
+						// a message that keeps coming back cancels the edit at its third showing, so the refresh ends
+						AnswerDialogs(form =>
+						{
+							shown.Add(MessageText(form));
+							form.DialogResult = DialogResult.OK;
+							if (shown.Count > 2)
+								grid.CancelEdit();
+						}, () => ServiceManager.Commands.InvokeCommand(DataViewCommands.CmdRefreshData, DataViewCommands.GroupData));
+					});
+					// the edit is dropped without a message and the server's rows are shown
+					Assert.Empty(shown);
+					Assert.Equal(column, program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
+					Assert.Null(program.Run(() => Find<DevExpress.XtraEditors.TextEdit>(view.Grid.InnerGrid) ?? view.Grid.InnerGrid.EditingControl));
+					Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE id = 2 AND name = 'b' AND note IS NULL")));
+				}
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

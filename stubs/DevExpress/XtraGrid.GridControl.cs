@@ -294,6 +294,18 @@ namespace DevExpress.XtraGrid
 				if (keyData == Keys.Enter && owner != null && owner.inplace != null) { owner.CloseInplace(true); Focus(); }
 				return base.ProcessDialogKey(keyData);
 			}
+			/// <summary>
+			/// The list read again under a cell's edit (its row is gone) drops the edit, as the grid does on
+			/// a reset, before the current cell moves: ending it wrote into the gone row, was refused, and
+			/// the move was tried again and again.
+			/// </summary>
+			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+			{
+				GridControl owner = Parent as GridControl;
+				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+				if (owner != null && cm != null && CurrentCellAddress.Y >= cm.Count) { owner.CloseInplace(false); CancelEdit(); }
+				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+			}
 			protected override void OnMouseDown(MouseEventArgs e)
 			{
 				try { base.OnMouseDown(e); }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -507,23 +508,11 @@ namespace Tests
 				program.Run(() =>
 				{
 					connection = ProgramFixture.Connect(Database);
-					ArrayList items = new ArrayList();
-					connection.GetContextMenuItems(items);
-					foreach (MenuItem item in items)
-						if (item.Text == SR.FindObject)
-							item.PerformClick();
-					Control find = (Control)ServiceManager.Windows.FindToolWindow(ConfigRes.FindObjectWindowId).HostedControl;
+					Control find = ShowFindObject(connection);
 					Func<string, List<string>> search = text =>
 					{
-						ControlField<TextBox>(find, "edSearchText").Text = text;
-						ControlField<Button>(find, "btFind").PerformClick();
-						DateTime end = DateTime.Now.AddSeconds(30);
-						while (ControlField<object>(find, "provider") != null && ((DbObjectFindProvider)ControlField<object>(find, "provider")).IsRunning && DateTime.Now < end)
-							Application.DoEvents();
-						for (int i = 0; i < 20; i++, Thread.Sleep(10))
-							Application.DoEvents();
 						List<string> found = new List<string>();
-						foreach (ListViewItem item in ControlField<ListView>(FindObjectResultsControl.Instance, "lvResults").Items)
+						foreach (ListViewItem item in FindObjects(find, text))
 							found.Add(item.Text + " " + item.SubItems[1].Text);
 						return found;
 					};
@@ -545,6 +534,76 @@ namespace Tests
 			{
 				Disconnect(connection);
 			}
+		}
+
+		[Fact]
+		public void FindObjectOpensAndFindsKeysIndexesAndColumnsOfFoldersNotOpenedYet()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = null;
+			try
+			{
+				program.Run(() =>
+				{
+					// right after connecting: a foreign key, a table's column and index, a view's column, a unique key
+					connection = ProgramFixture.Connect(Database);
+					Control find = ShowFindObject(connection);
+					List<string> errors = new List<string>();
+					int tried = 0;
+					foreach (string text in new[] { "ibfk", "parent_id", "name" })
+						foreach (ListViewItem item in FindObjects(find, text))
+							AnswerDialogs(form =>
+							{
+								errors.Add(item.Text + ": " + MessageText(form));
+								Close(form, DialogResult.OK);
+							}, () =>
+							{
+								Result("OpenResult", item);
+								Assert.Empty(errors);
+								IDbObject opened = ((IDbObjectDocument)ServiceManager.Documents.ActiveDocument).DbObject;
+								Assert.Equal(item.Text, opened.FullName);
+								Result("FindInExplorer", item);
+								Assert.Empty(errors);
+								Assert.Same(opened, ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).GetSelectedNode().NodeObject);
+								tried++;
+							});
+					Assert.Equal(6, tried);
+				});
+			}
+			finally
+			{
+				Disconnect(connection);
+			}
+		}
+
+		/// <summary>Opens Find Object from the connection's menu.</summary>
+		private static Control ShowFindObject(IDataConnection connection)
+		{
+			ArrayList items = new ArrayList();
+			connection.GetContextMenuItems(items);
+			foreach (MenuItem item in items)
+				if (item.Text == SR.FindObject)
+					item.PerformClick();
+			return (Control)ServiceManager.Windows.FindToolWindow(ConfigRes.FindObjectWindowId).HostedControl;
+		}
+
+		/// <summary>Searches for the text and waits for the results.</summary>
+		private static List<ListViewItem> FindObjects(Control find, string text)
+		{
+			ControlField<TextBox>(find, "edSearchText").Text = text;
+			ControlField<Button>(find, "btFind").PerformClick();
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while (ControlField<object>(find, "provider") != null && ((DbObjectFindProvider)ControlField<object>(find, "provider")).IsRunning && DateTime.Now < end)
+				Application.DoEvents();
+			for (int i = 0; i < 20; i++, Thread.Sleep(10))
+				Application.DoEvents();
+			return new List<ListViewItem>(ControlField<ListView>(FindObjectResultsControl.Instance, "lvResults").Items.Cast<ListViewItem>());
+		}
+
+		/// <summary>Runs an item of the results' menu (Open, Find in Database Explorer) on the result.</summary>
+		private static void Result(string action, ListViewItem item)
+		{
+			typeof(FindObjectResultsControl).GetMethod(action, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(FindObjectResultsControl.Instance, new object[] { item.Tag });
 		}
 
 		/// <summary>Closes and removes the connection (if one was made) and drops the test database.</summary>

@@ -84,9 +84,12 @@ namespace JallaRel.DbTools.DbObjects
 			return string.Format("ALTER TABLE {0} ADD COLUMN {1}", ownerObject.FullName, GetDefinition());
 		}
 
+		/// <summary>
+		/// A table shows its columns in a Columns folder, a view right under its own node.
+		/// </summary>
 		protected override string GetCollectionName()
 		{
-			return "Columns";
+			return ownerObject is DbView ? string.Empty : "Columns";
 		}
 
 		public override string GetDropText(object options)

@@ -25,17 +25,32 @@ namespace JallaRel.DbTools.DbObjects
 
 		public DbObjectCollection Columns
 		{
-			get { return columns; }
+			get
+			{
+				if (!isNotCreated)
+					columns.CreateChildren(null, null, false, SchemaType.None, null);
+				return columns;
+			}
 		}
 
 		public DbObjectCollection Indexes
 		{
-			get { return indexes; }
+			get
+			{
+				if (!isNotCreated)
+					indexes.CreateChildren(null, null, false, SchemaType.None, null);
+				return indexes;
+			}
 		}
 
 		public DbObjectCollection Constraints
 		{
-			get { return constraints; }
+			get
+			{
+				if (!isNotCreated)
+					constraints.CreateChildren(null, null, false, SchemaType.None, null);
+				return constraints;
+			}
 		}
 
 		/// <summary>

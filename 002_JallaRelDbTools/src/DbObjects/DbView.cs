@@ -23,7 +23,12 @@ namespace JallaRel.DbTools.DbObjects
 
 		public DbObjectCollection Columns
 		{
-			get { return columns; }
+			get
+			{
+				if (!isNotCreated)
+					columns.CreateChildren(null, null, false, SchemaType.None, null);
+				return columns;
+			}
 		}
 
 		public override string Status

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -264,6 +266,76 @@ namespace Tests
 				Edit(manager, null, null, new string[0], new string[] { "GRANT OPTION" });
 				Assert.Empty(Save(manager));
 				Assert.DoesNotContain(Database, Grants("secuser"));
+			}
+			finally
+			{
+				TearDown(connection);
+			}
+		}
+
+		/// <summary>
+		/// The last privilege of the table's list, held, is drawn ticked as SELECT is, also after the
+		/// database was shown; a click on its box revokes it, one on an empty box grants.
+		/// </summary>
+		[Fact]
+		public void TheLastHeldPrivilegeIsDrawnTickedAndClicksOnTheBoxesRevokeAndGrant()
+		{
+			Setup();
+			ProgramFixture.Execute("CREATE USER 'secuser'@'localhost'");
+			ProgramFixture.Execute("GRANT SELECT, UPDATE ON " + Database + ".orders TO 'secuser'@'localhost'");
+			IDataConnection connection;
+			DbSecurityManager manager = OpenOnTable(out connection);
+			try
+			{
+				// the manager's zone dragged wide, so that the list is on the screen, and the user chosen
+				// after Users (opened beside another tab, the manager shows the editor only from a second choice)
+				Control zone = manager;
+				int width = program.Run(() =>
+				{
+					while (zone.Dock != DockStyle.Right)
+						zone = zone.Parent;
+					int old = zone.Width;
+					zone.Width = 800;
+					manager.SelectNodeByPath("Users");
+					manager.SelectNodeByPath("Users" + DbObject.PathSeparator + "secuser@localhost");
+					return old;
+				});
+				Thread.Sleep(500);
+				program.Run(() =>
+				{
+					Control editor = Field<Control>(manager, "currentEditor");
+					CheckedListBox privileges = Field<CheckedListBox>(editor, "lbPrivileges");
+					// the pixels of the item's box on the screen
+					Func<string, Rectangle> item = privilege => privileges.GetItemRectangle(privileges.Items.IndexOf(privilege));
+					Func<string, string> box = privilege =>
+					{
+						Rectangle area = privileges.RectangleToScreen(item(privilege));
+						using (Bitmap shot = new Bitmap(area.Height, area.Height))
+						{
+							using (Graphics g = Graphics.FromImage(shot))
+								g.CopyFromScreen(area.Location, Point.Empty, shot.Size);
+							return string.Join(",", Enumerable.Range(0, shot.Width * shot.Height).Select(i => shot.GetPixel(i % shot.Width, i / shot.Width).ToArgb()));
+						}
+					};
+					Assert.Equal("UPDATE", privileges.Items[privileges.Items.Count - 1]);
+					Assert.NotEqual(box("SELECT"), box("ALTER"));
+					Assert.Equal(box("SELECT"), box("UPDATE"));
+					JallaRel.DbTools.Controls.HierarchyControl objects = (JallaRel.DbTools.Controls.HierarchyControl)Field<Control>(editor, "hcObjects");
+					INode table = objects.FocusedNode;
+					objects.SelectNode(((HierarchyBase)Field<IHierarchy>(editor, "objectsHierarchy")).ExpandPath(Database, false, true), false);
+					objects.SelectNode(table, false);
+					Assert.Equal(box("SELECT"), box("UPDATE"));
+					foreach (string privilege in new[] { "UPDATE", "INSERT" })
+					{
+						Rectangle at = item(privilege);
+						MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, at.X + at.Height / 2, at.Y + at.Height / 2, 0);
+						foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+							typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(privileges, new object[] { click });
+					}
+					zone.Width = width;
+				});
+				Assert.Empty(Save(manager));
+				Assert.Contains("GRANT SELECT, INSERT ON `" + Database + "`.`orders` TO `secuser`@`localhost`", Grants("secuser"));
 			}
 			finally
 			{

@@ -336,6 +336,8 @@ namespace JallaRel.DbTools.Security.MySql
 			target = User == null ? null : GetTarget(nodeObject, out privileges);
 			targetObject = nodeObject;
 			showing = true;
+			// Mono paints the list as each item is added, before its tick is set: painted once when filled
+			lbPrivileges.BeginUpdate();
 			try
 			{
 				lbPrivileges.Items.Clear();
@@ -354,6 +356,7 @@ namespace JallaRel.DbTools.Security.MySql
 			}
 			finally
 			{
+				lbPrivileges.EndUpdate();
 				showing = false;
 			}
 		}

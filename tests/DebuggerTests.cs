@@ -453,6 +453,42 @@ namespace Tests
 		}
 
 		[Fact]
+		public void F9AfterAClickRightOfTheCurrentStatementsLineTogglesThatLine()
+		{
+			parameterValues = new object[0];
+			System.Windows.Forms.Timer answering = Start();
+			try
+			{
+				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".two_lines()\nBEGIN\n  SELECT 1\n    INTO @one;\nEND");
+				program.Run(() =>
+				{
+					INode node = Routine("Procedures", "two_lines");
+					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
+					ClickMenu(node, SR.DebugStepIntoCmdText);
+				});
+				WaitFor(() => debugger.InBreakMode);
+				int line = program.Run(() =>
+				{
+					// a click right of the end of the statement's first line, then F9
+					RichTextBox editor = (RichTextBox)((ConnectedDocument)ServiceManager.Documents.ActiveDocument).TextEditor;
+					MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, editor.ClientSize.Width - 10, editor.GetPositionFromCharIndex(editor.GetFirstCharIndexFromLine(2)).Y + 2, 0);
+					foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+						typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { click });
+					Invoke(ConfigRes.CmdDebugToggleBreakpoint);
+					Invoke(ConfigRes.CmdDebugStop);
+					return ((BreakpointRequest)debugger.BreakpointRequests[0]).Position.Y;
+				});
+				WaitFor(() => !debugger.HasDebugSession);
+				Assert.Equal(2, line);
+			}
+			finally
+			{
+				program.Run(() => debugger.DeleteAllBreakpoints());
+				Finish(answering);
+			}
+		}
+
+		[Fact]
 		public void AProcedureResultSetIsShownInTheDataWindowWhenTheRunEnds()
 		{
 			parameterValues = new object[0];

@@ -336,7 +336,25 @@ namespace Tests
 				editor.SelectedText = "\n  SELECT 4 AS n; -- four";
 
 				Assert.True(Save(document));
-				Assert.Equal("BEGIN\n  SELECT 4 AS n; -- four\nEND", Scalar("SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = '" + Database + "'").Replace("\r\n", "\n"));
+				Assert.Equal("BEGIN\n  SELECT 4 AS n; -- four\nEND", Scalar("SELECT ROUTINE_DEFINITION FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = '" + Database + "'"));
+			});
+		}
+
+		[Fact]
+		public void NewFunctionsTabLedLineIsDrawnWithItsWordsOneSpaceApart()
+		{
+			WithConnection(hierarchy =>
+			{
+				// a routine with a tab inside a line shown first
+				ProgramFixture.Execute("CREATE FUNCTION " + Database + ".one() RETURNS INT RETURN 1\t+ 0");
+				INode functions = Child(hierarchy, null, "Functions");
+				Open(Child(hierarchy, functions, "one"));
+				ClickMenu(hierarchy, functions, SR.NewFunction);
+				TextEditor editor = (TextEditor)((DbObjectDocument)ServiceManager.Documents.ActiveDocument).TextEditor;
+
+				// the template's "\tRETURN 0;": its 0 seven characters right of its R
+				int r = editor.Text.IndexOf("RETURN 0"), width = editor.GetPositionFromCharIndex(1).X - editor.GetPositionFromCharIndex(0).X;
+				Assert.Equal(editor.GetPositionFromCharIndex(r).X + 7 * width, editor.GetPositionFromCharIndex(r + 7).X);
 			});
 		}
 

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using QWhale.Syntax;
 
@@ -26,6 +27,49 @@ namespace QWhale.Editor
 
         /// <summary>Colouring of very large texts is skipped to keep the editor responsive.</summary>
         public const int MaxColouredLength = 200000;
+
+        /// <summary>Hash codes of the fonts the editor gives its text.</summary>
+        private static readonly Hashtable editorFonts = new Hashtable();
+
+        static SyntaxEdit()
+        {
+            // Mono's text box measures the lines of a font from the line start once one line in that
+            // font (any text box's) measured otherwise as a whole than character by character, as a
+            // tab inside a line does; there it counts every tab twice, and the words behind a tab's
+            // first word stand a tab width too far right. The editor's fonts are kept out of that.
+            FieldInfo kerning = typeof(TextBoxBase).Assembly.GetType("System.Windows.Forms.Line").GetField("kerning_fonts", BindingFlags.NonPublic | BindingFlags.Static);
+            kerning.SetValue(null, new KerningFonts((Hashtable)kerning.GetValue(null)));
+        }
+
+        private sealed class KerningFonts : Hashtable
+        {
+            public KerningFonts(Hashtable fonts) : base(fonts)
+            {
+            }
+
+            public override bool ContainsKey(object key)
+            {
+                return !editorFonts.ContainsKey(key) && base.ContainsKey(key);
+            }
+
+            public override void Add(object key, object value)
+            {
+                this[key] = value;
+            }
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            editorFonts[Font.GetHashCode()] = true;
+            base.OnFontChanged(e);
+        }
+
+        private Font EditorFont(FontStyle style)
+        {
+            Font font = new Font(Font, style);
+            editorFonts[font.GetHashCode()] = true;
+            return font;
+        }
 
         public SyntaxEdit()
         {
@@ -59,7 +103,8 @@ namespace QWhale.Editor
                 settingText = true;
                 try
                 {
-                    base.Text = value ?? string.Empty;
+                    // CR LF is one line end, kept as the LF that Enter puts
+                    base.Text = (value ?? string.Empty).Replace("\r\n", "\n");
                     lastText = base.Text;
                     undoStack.Clear();
                     redoStack.Clear();
@@ -187,7 +232,7 @@ namespace QWhale.Editor
             int e = PointToCharIndex(end);
             SelectionStart = Math.Min(s, e);
             SelectionLength = Math.Abs(e - s);
-            SelectedText = text ?? string.Empty;
+            SelectedText = (text ?? string.Empty).Replace("\r\n", "\n");
         }
 
         public new bool CanUndo { get { return undoStack.Count > 0; } }
@@ -317,7 +362,7 @@ namespace QWhale.Editor
                         Select(offset + token.Start, token.Length);
                         SelectionColor = style.ForeColor;
                         if (style.FontStyle != FontStyle.Regular)
-                            SelectionFont = new Font(Font, style.FontStyle);
+                            SelectionFont = EditorFont(style.FontStyle);
                     }
                     if (lineStyles[lineIndex] != null)
                     {
@@ -326,16 +371,19 @@ namespace QWhale.Editor
                         Select(offset, plain.Length);
                         SelectionBackColor = (Color)lineStyles[lineIndex];
                         SelectionColor = (Color)lineStyles[lineIndex];
-                        SelectionFont = new Font(Font, FontStyle.Bold);
+                        SelectionFont = EditorFont(FontStyle.Bold);
+                    }
+                    if (!rangeStyle.IsEmpty && lineIndex >= rangeStyle.Top && lineIndex <= rangeStyle.Bottom)
+                    {
+                        // the current statement line by line too, without the line ends (see above)
+                        int start = lineIndex == rangeStyle.Top ? Math.Min(rangeStyle.Left, plain.Length) : 0;
+                        int end = lineIndex == rangeStyle.Bottom ? Math.Min(rangeStyle.Right, plain.Length) : plain.Length;
+                        Select(offset + start, Math.Max(0, end - start));
+                        SelectionBackColor = rangeBackColor;
+                        SelectionFont = EditorFont(FontStyle.Bold | FontStyle.Underline);
                     }
                     offset += line.Length + 1;
                     lineIndex++;
-                }
-                if (!rangeStyle.IsEmpty)
-                {
-                    SelectionRect = rangeStyle;
-                    SelectionBackColor = rangeBackColor;
-                    SelectionFont = new Font(Font, FontStyle.Bold | FontStyle.Underline);
                 }
             }
             finally

@@ -193,6 +193,21 @@ namespace Tests
 			});
 		}
 
+		/// <summary>Creates the procedure without parameters, compiles it for debugging and steps into it.</summary>
+		private INode StepInto(string name, string body)
+		{
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + "." + name + "()" + body);
+			INode node = null;
+			program.Run(() =>
+			{
+				node = Routine("Procedures", name);
+				ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
+				ClickMenu(node, SR.DebugStepIntoCmdText);
+			});
+			WaitFor(() => debugger.InBreakMode);
+			return node;
+		}
+
 		private INode Routine(string folder, string name)
 		{
 			INode node = Child(hierarchy, Child(hierarchy, null, folder), name);
@@ -278,15 +293,7 @@ namespace Tests
 			System.Windows.Forms.Timer answering = Start();
 			try
 			{
-				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".slow_order()\nBEGIN\n  DO SLEEP(5);\n  INSERT INTO orders (customer_id) VALUES (9);\nEND");
-				INode node = null;
-				program.Run(() =>
-				{
-					node = Routine("Procedures", "slow_order");
-					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
-					ClickMenu(node, SR.DebugStepIntoCmdText);
-				});
-				WaitFor(() => debugger.InBreakMode);
+				INode node = StepInto("slow_order", "\nBEGIN\n  DO SLEEP(5);\n  INSERT INTO orders (customer_id) VALUES (9);\nEND");
 				// Stop while the routine sleeps ends the run by killing the debugger's connections
 				program.Run(() => Invoke(ConfigRes.CmdDebugStepOver));
 				program.Run(() => Invoke(ConfigRes.CmdDebugStop));
@@ -459,14 +466,7 @@ namespace Tests
 			System.Windows.Forms.Timer answering = Start();
 			try
 			{
-				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".two_lines()\nBEGIN\n  SELECT 1\n    INTO @one;\nEND");
-				program.Run(() =>
-				{
-					INode node = Routine("Procedures", "two_lines");
-					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
-					ClickMenu(node, SR.DebugStepIntoCmdText);
-				});
-				WaitFor(() => debugger.InBreakMode);
+				StepInto("two_lines", "\nBEGIN\n  SELECT 1\n    INTO @one;\nEND");
 				int line = program.Run(() =>
 				{
 					// a click right of the end of the statement's first line, then F9
@@ -495,14 +495,7 @@ namespace Tests
 			System.Windows.Forms.Timer answering = Start();
 			try
 			{
-				ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".order_total()\nBEGIN\n  DECLARE total INT DEFAULT 0;\n  SELECT COUNT(*) INTO total FROM orders;\n  SELECT total;\nEND");
-				program.Run(() =>
-				{
-					INode node = Routine("Procedures", "order_total");
-					ClickMenu(node, MySqlSR.MySqlDbObject_CompileDebugMenu);
-					ClickMenu(node, SR.DebugStepIntoCmdText);
-				});
-				WaitFor(() => debugger.InBreakMode);
+				StepInto("order_total", "\nBEGIN\n  DECLARE total INT DEFAULT 0;\n  SELECT COUNT(*) INTO total FROM orders;\n  SELECT total;\nEND");
 				program.Run(() => Invoke(ConfigRes.CmdDebugRun));
 				WaitFor(() => !debugger.HasDebugSession);
 				System.Data.DataTable result = program.Run(() => ((DataViewService)ServiceManager.GetService(typeof(IDataViewService))).DataView.CurrentTable);

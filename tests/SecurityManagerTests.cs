@@ -147,6 +147,18 @@ namespace Tests
 			return manager;
 		}
 
+		/// <summary>The pixels on the screen of the box of the privilege in the user editor's list.</summary>
+		private static string Box(CheckedListBox privileges, string privilege)
+		{
+			Rectangle area = privileges.RectangleToScreen(privileges.GetItemRectangle(privileges.Items.IndexOf(privilege)));
+			using (Bitmap shot = new Bitmap(area.Height, area.Height))
+			{
+				using (Graphics g = Graphics.FromImage(shot))
+					g.CopyFromScreen(area.Location, Point.Empty, shot.Size);
+				return string.Join(",", Enumerable.Range(0, shot.Width * shot.Height).Select(i => shot.GetPixel(i % shot.Width, i / shot.Width).ToArgb()));
+			}
+		}
+
 		private void Setup()
 		{
 			ProgramFixture.Execute("DROP USER IF EXISTS 'secuser'@'localhost', 'secuser_copy'@'localhost'");
@@ -287,8 +299,7 @@ namespace Tests
 			DbSecurityManager manager = OpenOnTable(out connection);
 			try
 			{
-				// the manager's zone dragged wide, so that the list is on the screen, and the user chosen
-				// after Users (opened beside another tab, the manager shows the editor only from a second choice)
+				// the manager's zone dragged wide, so that the list is on the screen
 				Control zone = manager;
 				int width = program.Run(() =>
 				{
@@ -296,7 +307,6 @@ namespace Tests
 						zone = zone.Parent;
 					int old = zone.Width;
 					zone.Width = 800;
-					manager.SelectNodeByPath("Users");
 					manager.SelectNodeByPath("Users" + DbObject.PathSeparator + "secuser@localhost");
 					return old;
 				});
@@ -305,18 +315,8 @@ namespace Tests
 				{
 					Control editor = Field<Control>(manager, "currentEditor");
 					CheckedListBox privileges = Field<CheckedListBox>(editor, "lbPrivileges");
-					// the pixels of the item's box on the screen
 					Func<string, Rectangle> item = privilege => privileges.GetItemRectangle(privileges.Items.IndexOf(privilege));
-					Func<string, string> box = privilege =>
-					{
-						Rectangle area = privileges.RectangleToScreen(item(privilege));
-						using (Bitmap shot = new Bitmap(area.Height, area.Height))
-						{
-							using (Graphics g = Graphics.FromImage(shot))
-								g.CopyFromScreen(area.Location, Point.Empty, shot.Size);
-							return string.Join(",", Enumerable.Range(0, shot.Width * shot.Height).Select(i => shot.GetPixel(i % shot.Width, i / shot.Width).ToArgb()));
-						}
-					};
+					Func<string, string> box = privilege => Box(privileges, privilege);
 					Assert.Equal("UPDATE", privileges.Items[privileges.Items.Count - 1]);
 					Assert.NotEqual(box("SELECT"), box("ALTER"));
 					Assert.Equal(box("SELECT"), box("UPDATE"));
@@ -339,6 +339,51 @@ namespace Tests
 			}
 			finally
 			{
+				TearDown(connection);
+			}
+		}
+
+		/// <summary>
+		/// Opened from the explorer beside the Data View, in its narrow zone, the manager shows the
+		/// user's editor, not an empty property grid over it, once the zone is dragged wide; and so
+		/// for the next user chosen.
+		/// </summary>
+		[Fact]
+		public void OpenedBesideTheDataViewTheManagerShowsTheUsersEditorAtOnce()
+		{
+			Setup();
+			ProgramFixture.Execute("CREATE USER 'secuser'@'localhost'");
+			ProgramFixture.Execute("GRANT SELECT ON " + Database + ".orders TO 'secuser'@'localhost'");
+			Control zone = null;
+			int width = program.Run(() =>
+			{
+				IToolWindow data = ((IDataViewService)ServiceManager.GetService(typeof(IDataViewService))).Window;
+				data.Activate();
+				// its zone as narrow as it first comes, and the user editor made anew as on the manager's first use
+				zone = data.HostedControl;
+				while (zone.Dock != DockStyle.Right)
+					zone = zone.Parent;
+				int old = zone.Width;
+				zone.Width = 200;
+				Field<System.Collections.Hashtable>(ServiceManager.Windows.FindToolWindow(DbSecurityNode.SecurityManagerId).HostedControl, "editors").Clear();
+				return old;
+			});
+			IDataConnection connection;
+			DbSecurityManager manager = OpenOnTable(out connection);
+			program.Run(() => zone.Width = 800);
+			Func<string, string> box = privilege => program.Run(() => Box(Field<CheckedListBox>(Field<Control>(manager, "currentEditor"), "lbPrivileges"), privilege));
+			try
+			{
+				// the login's user, then secuser with SELECT: their lists on the screen (the grid is blank)
+				Thread.Sleep(500);
+				Assert.True(box("ALTER").Split(',').Distinct().Count() > 1);
+				program.Run(() => manager.SelectNodeByPath("Users" + DbObject.PathSeparator + "secuser@localhost"));
+				Thread.Sleep(500);
+				Assert.NotEqual(box("ALTER"), box("SELECT"));
+			}
+			finally
+			{
+				program.Run(() => zone.Width = width);
 				TearDown(connection);
 			}
 		}

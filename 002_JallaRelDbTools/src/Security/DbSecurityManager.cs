@@ -381,6 +381,9 @@ namespace JallaRel.DbTools.Security
 					pnEditor.Controls.Add(editor);
 				}
 				editor.BringToFront();
+				// Mono keeps no stacking order for windows not yet on the screen (a panel of no
+				// width), so the grid is hidden rather than left to lie under the editor.
+				propertyGrid.Visible = editor == propertyGrid;
 				currentEditor = editor;
 			}
 		}

@@ -381,8 +381,8 @@ namespace JallaRel.DbTools.Security
 					pnEditor.Controls.Add(editor);
 				}
 				editor.BringToFront();
-				// Mono keeps no stacking order for windows not yet on the screen (a panel of no
-				// width), so the grid is hidden rather than left to lie under the editor.
+				// Mono does not restack windows that are off the screen (in a panel of no width, as
+				// beside a narrow tab), so an editor added there stayed under the grid: it is hidden.
 				propertyGrid.Visible = editor == propertyGrid;
 				currentEditor = editor;
 			}

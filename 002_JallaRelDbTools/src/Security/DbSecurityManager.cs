@@ -381,6 +381,9 @@ namespace JallaRel.DbTools.Security
 					pnEditor.Controls.Add(editor);
 				}
 				editor.BringToFront();
+				// Mono does not restack windows that are off the screen (in a panel of no width, as
+				// beside a narrow tab), so an editor added there stayed under the grid: it is hidden.
+				propertyGrid.Visible = editor == propertyGrid;
 				currentEditor = editor;
 			}
 		}

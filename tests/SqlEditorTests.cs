@@ -166,6 +166,21 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The keys typed after File > New SQL Editor go into its editor, not into its window's view tabs.</summary>
+		[Fact]
+		public void NewSqlEditorHasTheKeyboardFocus()
+		{
+			SqlDocument document = NewSqlDocument("");
+			try
+			{
+				program.Run(() => Assert.True(document.Window.ActiveView.Control.Focused));
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
 		/// <summary>
 		/// A run with one result set shows the page of its grid, on the first run and on the next;
 		/// a run with two shows the second.

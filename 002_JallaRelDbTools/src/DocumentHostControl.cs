@@ -26,6 +26,8 @@ namespace JallaRel.DbTools
 			tabs = new TabControl();
 			tabs.Dock = DockStyle.Fill;
 			tabs.Alignment = TabAlignment.Bottom;
+			// Activating the window gives the focus to the first tab stop on its page: the view, not this tab strip.
+			tabs.TabStop = false;
 			tabs.SelectedIndexChanged += new EventHandler(tabs_SelectedIndexChanged);
 			Controls.Add(tabs);
 		}

@@ -137,6 +137,34 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Ctrl+Z and Ctrl+Y in the editor undo and redo a typed key at a time, on the history Edit > Undo uses.</summary>
+		[Fact]
+		public void CtrlZAndCtrlYUndoAndRedoTheTypedKeys()
+		{
+			SqlDocument document = NewSqlDocument("", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+					foreach (char c in "ab")
+						typeof(Control).GetMethod("WndProc", flags).Invoke(editor, new object[] { Message.Create(editor.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
+					Func<Keys, object> key = keys => editor.GetType().GetMethod("ProcessCmdKey", flags).Invoke(editor, new object[] { new Message(), keys });
+					key(Keys.Control | Keys.Z);
+					Assert.Equal("a", editor.Text);
+					key(Keys.Control | Keys.Y);
+					Assert.Equal("ab", editor.Text);
+					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
+					Assert.Equal("a", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
 		[Fact]
 		public void WindowsDialogActivatesTheChosenDocument()
 		{

@@ -256,6 +256,18 @@ namespace QWhale.Editor
             RestoreState(state);
         }
 
+        /// <summary>Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the text box's.</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData == (Keys.Control | Keys.Z))
+                Undo();
+            else if (keyData == (Keys.Control | Keys.Y))
+                Redo();
+            else
+                return base.ProcessCmdKey(ref msg, keyData);
+            return true;
+        }
+
         private void RestoreState(object[] state)
         {
             settingText = true;

@@ -181,6 +181,40 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A script's statements are in the SQL log only while the Output options log SQL documents.</summary>
+		[Fact]
+		public void SqlLogHasTheScriptOnlyWhenTheOutputOptionsLogSqlDocuments()
+		{
+			CreateDatabase();
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument("SELECT 'logged' AS a;");
+				foreach (bool log in new[] { false, true })
+				{
+					program.Run(() =>
+					{
+						ServiceManager.Options.SetValue("SqlLogSqlDocument", log);
+						ServiceManager.Output.Clear("SQL Log");
+					});
+					Execute(document);
+					// the log is written in order: once a line written after the run is there, the run's are too
+					program.Run(() => ServiceManager.Output.OutputString("SQL Log", "-- run ended " + log));
+					WaitFor(() => ServiceManager.Output.GetPane("SQL Log").Text.ToString().Contains("-- run ended " + log), 10);
+					program.Run(() => Assert.Equal(log, ServiceManager.Output.GetPane("SQL Log").Text.ToString().Contains("'logged'")));
+				}
+			}
+			finally
+			{
+				program.Run(() => ServiceManager.Options.SetValue("SqlLogSqlDocument", false));
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
 		/// <summary>
 		/// A run with one result set shows the page of its grid, on the first run and on the next;
 		/// a run with two shows the second.

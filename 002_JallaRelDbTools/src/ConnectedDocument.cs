@@ -373,6 +373,8 @@ namespace JallaRel.DbTools
 			SqlExecutor.ScriptOrigin = origin;
 			SqlExecutor.IsFragmentaryExecute = fragment;
 			SqlExecutor.SqlType = SqlType.Sql;
+			// the script's statements go to the SQL log when the Output options log SQL documents
+			SqlExecutor.PutSqlToOutput = Convert.ToBoolean(ServiceManager.Options.GetValue("SqlLogSqlDocument"));
 			try
 			{
 				SqlExecutor.Invoke();

@@ -194,6 +194,36 @@ namespace Tests
 			});
 		}
 
+		[Fact]
+		public void NewUdfKeepsItsReturnTypeAfterTheSave()
+		{
+			WithConnection(hierarchy =>
+			{
+				try
+				{
+					ClickMenu(hierarchy, Child(hierarchy, null, "UDFs"), MySqlSR.NewUdf);
+					DbObjectDocument document = (DbObjectDocument)ServiceManager.Documents.ActiveDocument;
+					// the design view's grid takes the values as typed into it
+					GridItem root = Grid(document.Views[ConfigRes.Design].Control).SelectedGridItem;
+					while (root.Parent != null)
+						root = root.Parent;
+					foreach (string[] value in new[] { new[] { "Library", "ha_sphinx.so" }, new[] { "Name", "sphinx_snippets" } })
+					{
+						GridItem item = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).First(g => g.Label == value[0]);
+						item.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() }).Invoke(item, new object[] { value[1], null });
+					}
+					Assert.True(Save(document));
+					ProgramFixture.AnswerDialog(form => form.DialogResult = DialogResult.Yes, () => hierarchy.StartRefresh(Child(hierarchy, null, "UDFs")));
+					INode node = Child(hierarchy, Child(hierarchy, null, "UDFs"), "sphinx_snippets");
+					Assert.Contains("RETURNS STRING", ((DbObject)((Node)node).NodeObject).GetDdlText(null));
+				}
+				finally
+				{
+					ProgramFixture.Execute("DROP FUNCTION IF EXISTS sphinx_snippets");
+				}
+			});
+		}
+
 		/// <summary>
 		/// Saves the document as File > Save does, answering Yes to its question; a message
 		/// of a failed save is closed too.

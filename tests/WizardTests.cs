@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.Data;
 using JallaRel.DbTools.Data.MySql;
+using JallaRel.DbTools.Wizards;
 using MyDeveloper.Tests;
 using Xunit;
 
@@ -73,6 +76,80 @@ namespace Tests
 				File.Delete(file);
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_backup");
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_restore");
+			}
+		}
+
+		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		{
+			return hierarchy.GetChildren(parent).Cast<INode>().FirstOrDefault(n => n.Text == text);
+		}
+
+		/// <summary>
+		/// Database > DDL on a table of a database other than the connection's own: the wizard's
+		/// tree of all schemas finds and checks it, and Start puts its CREATE TABLE into a new editor.
+		/// </summary>
+		[Fact]
+		public void DdlOfATableOutsideTheConnectionsDatabaseGoesToAnEditor()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_ddl");
+			ProgramFixture.Execute("CREATE DATABASE wiz_ddl");
+			ProgramFixture.Execute("CREATE TABLE wiz_ddl.only_here (id INT PRIMARY KEY)");
+			IDataConnection connection = null;
+			string shown = null;
+			try
+			{
+				string script = program.Run(() =>
+				{
+					connection = ProgramFixture.Connect(null);
+					((DataConnection)connection).ShowAllObjects = true;
+					ServiceManager.Connections.CurrentConnection = connection;
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					ServiceManager.Explorer.HierarchyWindow.SelectNode(Child(hierarchy, Child(hierarchy, Child(hierarchy, null, "wiz_ddl"), "Tables"), "only_here"), false);
+					DateTime end = DateTime.Now.AddSeconds(20);
+					Timer timer = new Timer { Interval = 250 };
+					timer.Tick += delegate
+					{
+						Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+						Button start = top is WizardForm ? (Button)top.GetType().GetField("btNext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(top) : null;
+						if (top != null && !(top is WizardForm))
+						{
+							shown = top.Text;
+							top.Close();
+						}
+						else if (start != null && start.Enabled)
+							start.PerformClick();
+						else if (start != null && DateTime.Now > end)
+							top.Close();
+					};
+					timer.Start();
+					try
+					{
+						// Database > DDL
+						((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands();
+						Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+						all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+						MenuStrip menu = all(program.MainForm).OfType<MenuStrip>().First();
+						ProgramFixture.MenuItems(menu.Items).First(i => i.Text == SR.DatabaseDdlCmdText).PerformClick();
+					}
+					finally
+					{
+						timer.Dispose();
+					}
+					return ((ITextEditor)ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control).Text;
+				});
+				Assert.Null(shown);
+				Assert.Contains("CREATE TABLE `only_here`", script);
+			}
+			finally
+			{
+				if (connection != null)
+					program.Run(() =>
+					{
+						ServiceManager.Documents.CloseDocuments(new System.Collections.Generic.List<object>(ServiceManager.Documents.Cast<object>()), SaveChanges.No);
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					});
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_ddl");
 			}
 		}
 	}

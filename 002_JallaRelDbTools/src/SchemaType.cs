@@ -5,7 +5,8 @@ namespace JallaRel.DbTools
 	/// choice share a value: None/Default (only the connection's own schema); GroupedAll (all
 	/// schemata, grouped: the connection support turns it into AllObjects, as only Full keeps the
 	/// grouping); Full (one schema with its folders, where a new schema has no node);
-	/// AllObjects/Subset (all schemata listed, each with its folders).
+	/// AllObjects/Subset/SecondarySchema (all schemata listed, each with its folders: the DDL
+	/// wizard's "all schemas" tree).
 	/// </summary>
 	public enum SchemaType
 	{
@@ -15,6 +16,7 @@ namespace JallaRel.DbTools
 		Full = 2,
 		AllObjects = 3,
 		Subset = 3,
+		SecondarySchema = 3,
 		Owned = 4,
 		Own = 4,
 		CurrentSchema = 4,
@@ -22,7 +24,6 @@ namespace JallaRel.DbTools
 		All = 6,
 		AllSchemata = 6,
 		System = 7,
-		SecondarySchema = 8,
 		Collection = 9,
 		Relational = 10,
 		Simple = 11,

@@ -1,9 +1,12 @@
 using System;
+using System.Collections;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using JallaRel.DbTools;
 using JallaRel.DbTools.MySql;
+using JallaRel.DbTools.Utils;
 using MyDeveloper.Tests;
 using Xunit;
 
@@ -62,6 +65,44 @@ namespace Tests
 					connection.Close();
 					ServiceManager.Connections.RemoveConnection(connection);
 				});
+			}
+		}
+			/// <summary>
+		/// Maintenance on a table of a database other than the connection's own: the wizard's tree of
+		/// all databases shows the table checked, and Execute runs the operation on it.
+		/// </summary>
+		[Fact]
+		public void MaintenanceOfATableOutsideTheConnectionsDatabaseRunsOnIt()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_maint");
+			ProgramFixture.Execute("CREATE DATABASE wiz_maint");
+			ProgramFixture.Execute("CREATE TABLE wiz_maint.t1 (id INT PRIMARY KEY)");
+			IDataConnection connection = null;
+			try
+			{
+				string sql = program.Run(() =>
+				{
+					connection = ProgramFixture.Connect(null);
+					((DataConnection)connection).ShowAllObjects = true;
+					IHierarchy hierarchy = connection.GetNestedHierarchy();
+					INode table = WizardTests.Child(hierarchy, WizardTests.Child(hierarchy, WizardTests.Child(hierarchy, null, "wiz_maint"), "Tables"), "t1");
+					ArrayList items = new ArrayList();
+					table.GetContextMenuItems(items);
+					WizardTests.Drive(() => items.Cast<MenuItem>().First(i => i.Text == MySqlSR.MaintenanceCmdText).PerformClick());
+					return ((ITextEditor)ServiceManager.Documents.ActiveDocument.Views[ConfigRes.Text].Control).Text;
+				});
+				Assert.Contains("TABLE wiz_maint.t1", sql);
+			}
+			finally
+			{
+				if (connection != null)
+					program.Run(() =>
+					{
+						ServiceManager.Documents.CloseDocuments(new System.Collections.Generic.List<object>(ServiceManager.Documents.Cast<object>()), SaveChanges.No);
+						connection.Close();
+						ServiceManager.Connections.RemoveConnection(connection);
+					});
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_maint");
 			}
 		}
 	}

@@ -79,9 +79,44 @@ namespace Tests
 			}
 		}
 
-		private static INode Child(IHierarchy hierarchy, INode parent, string text)
+		internal static INode Child(IHierarchy hierarchy, INode parent, string text)
 		{
 			return hierarchy.GetChildren(parent).Cast<INode>().FirstOrDefault(n => n.Text == text);
+		}
+
+		/// <summary>
+		/// Runs the call that opens a wizard, pressing its Next (or Start) whenever it is enabled, and
+		/// closing it after 20 seconds; returns the text of a message box shown meanwhile, if any.
+		/// </summary>
+		internal static string Drive(Action open)
+		{
+			string shown = null;
+			DateTime end = DateTime.Now.AddSeconds(20);
+			Timer timer = new Timer { Interval = 250 };
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+				Button next = top is WizardForm ? (Button)top.GetType().GetField("btNext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(top) : null;
+				if (top != null && !(top is WizardForm))
+				{
+					shown = top.Text;
+					top.Close();
+				}
+				else if (next != null && next.Enabled)
+					top.BeginInvoke((Action)next.PerformClick); // after this tick, so a later one can answer a message
+				else if (next != null && DateTime.Now > end)
+					top.Close();
+			};
+			timer.Start();
+			try
+			{
+				open();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+			return shown;
 		}
 
 		/// <summary>
@@ -105,24 +140,7 @@ namespace Tests
 					ServiceManager.Connections.CurrentConnection = connection;
 					IHierarchy hierarchy = connection.GetNestedHierarchy();
 					ServiceManager.Explorer.HierarchyWindow.SelectNode(Child(hierarchy, Child(hierarchy, Child(hierarchy, null, "wiz_ddl"), "Tables"), "only_here"), false);
-					DateTime end = DateTime.Now.AddSeconds(20);
-					Timer timer = new Timer { Interval = 250 };
-					timer.Tick += delegate
-					{
-						Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-						Button start = top is WizardForm ? (Button)top.GetType().GetField("btNext", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(top) : null;
-						if (top != null && !(top is WizardForm))
-						{
-							shown = top.Text;
-							top.Close();
-						}
-						else if (start != null && start.Enabled)
-							start.PerformClick();
-						else if (start != null && DateTime.Now > end)
-							top.Close();
-					};
-					timer.Start();
-					try
+					shown = Drive(() =>
 					{
 						// Database > DDL
 						((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands();
@@ -130,11 +148,7 @@ namespace Tests
 						all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
 						MenuStrip menu = all(program.MainForm).OfType<MenuStrip>().First();
 						ProgramFixture.MenuItems(menu.Items).First(i => i.Text == SR.DatabaseDdlCmdText).PerformClick();
-					}
-					finally
-					{
-						timer.Dispose();
-					}
+					});
 					return ((ITextEditor)ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control).Text;
 				});
 				Assert.Null(shown);

@@ -5,8 +5,8 @@ namespace JallaRel.DbTools
 	/// choice share a value: None/Default (only the connection's own schema); GroupedAll (all
 	/// schemata, grouped: the connection support turns it into AllObjects, as only Full keeps the
 	/// grouping); Full (one schema with its folders, where a new schema has no node);
-	/// AllObjects/Subset/SecondarySchema (all schemata listed, each with its folders: the DDL
-	/// wizard's "all schemas" tree).
+	/// AllObjects/Subset/SecondarySchema/All/AllSchemata (all schemata listed, each with its
+	/// folders: also the DDL and maintenance wizards' "all schemas" trees).
 	/// </summary>
 	public enum SchemaType
 	{
@@ -17,12 +17,12 @@ namespace JallaRel.DbTools
 		AllObjects = 3,
 		Subset = 3,
 		SecondarySchema = 3,
+		All = 3,
+		AllSchemata = 3,
 		Owned = 4,
 		Own = 4,
 		CurrentSchema = 4,
 		Temporal = 5,
-		All = 6,
-		AllSchemata = 6,
 		System = 7,
 		Collection = 9,
 		Relational = 10,

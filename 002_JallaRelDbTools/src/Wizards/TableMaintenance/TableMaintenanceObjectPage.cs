@@ -153,6 +153,9 @@ namespace JallaRel.DbTools.Wizards.TableMaintenance
       _tablesHierarchy.RefreshStarted += _refreshStarted;
       _tablesHierarchy.Refreshed += _started;    
       _tablesHierarchy.AsyncError += _asyncError;
+      // The tree's first load above is synchronous and raises no Refreshed: finish it here, so the
+      // chosen table is checked.
+      ocTables_TreeRefreshed(_tablesHierarchy, EventArgs.Empty);
     }
     
     public void SaveState(IWizard wizard) 

@@ -44,17 +44,9 @@ namespace Tests
 			IDataConnection connection = null;
 			try
 			{
+				connection = Backup("wiz_backup", file);
 				string script = program.Run(() =>
 				{
-					connection = ProgramFixture.Connect("wiz_backup");
-
-					MySqlDump backup = new MySqlDump();
-					backup.ConnectionSupport = connection.ConnectionSupport;
-					backup.Database = "wiz_backup";
-					backup.ExportAll = true;
-					backup.Mode = DumpMode.All;
-					backup.Backup(file, null);
-
 					MySqlDump restore = new MySqlDump();
 					restore.ConnectionSupport = connection.ConnectionSupport;
 					restore.Database = "wiz_restore";
@@ -67,16 +59,61 @@ namespace Tests
 			}
 			finally
 			{
-				if (connection != null)
-					program.Run(() =>
-					{
-						connection.Close();
-						ServiceManager.Connections.RemoveConnection(connection);
-					});
+				Close(connection);
 				File.Delete(file);
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_backup");
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_restore");
 			}
+		}
+
+		/// <summary>A backup writes a UDF with the return type it has on the server.</summary>
+		[Fact]
+		public void SchemaExportWritesAUdfWithItsReturnType()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_backup");
+			ProgramFixture.Execute("CREATE DATABASE wiz_backup");
+			ProgramFixture.Execute("DROP FUNCTION IF EXISTS sphinx_snippets");
+			ProgramFixture.Execute("CREATE FUNCTION sphinx_snippets RETURNS STRING SONAME 'ha_sphinx.so'");
+			string file = Path.Combine(Path.GetTempPath(), "wiz_udf_" + Guid.NewGuid().ToString("N") + ".sql");
+			IDataConnection connection = null;
+			try
+			{
+				connection = Backup("wiz_backup", file);
+				Assert.Contains("CREATE FUNCTION sphinx_snippets RETURNS STRING SONAME", File.ReadAllText(file));
+			}
+			finally
+			{
+				Close(connection);
+				File.Delete(file);
+				ProgramFixture.Execute("DROP FUNCTION IF EXISTS sphinx_snippets");
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_backup");
+			}
+		}
+
+		/// <summary>Connects to the database and backs all of it up to the file; returns the connection.</summary>
+		private IDataConnection Backup(string database, string file)
+		{
+			return program.Run(() =>
+			{
+				IDataConnection connection = ProgramFixture.Connect(database);
+				MySqlDump backup = new MySqlDump();
+				backup.ConnectionSupport = connection.ConnectionSupport;
+				backup.Database = database;
+				backup.ExportAll = true;
+				backup.Mode = DumpMode.All;
+				backup.Backup(file, null);
+				return connection;
+			});
+		}
+
+		private void Close(IDataConnection connection)
+		{
+			if (connection != null)
+				program.Run(() =>
+				{
+					connection.Close();
+					ServiceManager.Connections.RemoveConnection(connection);
+				});
 		}
 
 		internal static INode Child(IHierarchy hierarchy, INode parent, string text)

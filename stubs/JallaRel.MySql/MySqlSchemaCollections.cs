@@ -38,9 +38,11 @@ namespace JallaRel.MySql
 						"WHERE EVENT_SCHEMA = @db AND EVENT_NAME LIKE @name ORDER BY EVENT_NAME";
 					break;
 				case "udfs":
-					// udfs take one restriction: the function name pattern.
-					name = Restriction(restrictions, 0);
-					sql = "SELECT name AS Name, type AS Type, ret AS Ret, dl AS Dl FROM mysql.func WHERE name LIKE @name ORDER BY name";
+					// udfs belong to no database: the name pattern is the only restriction, or the second
+					// beside a database, as the list of a database's objects asks. Ret is the return
+					// type's number (ret + 0: the driver reads the tinyint(1) column as a boolean).
+					name = Restriction(restrictions, restrictions == null || restrictions.Length < 2 ? 0 : 1);
+					sql = "SELECT name AS Name, type AS Type, ret + 0 AS Ret, dl AS Dl FROM mysql.func WHERE name LIKE @name ORDER BY name";
 					break;
 				default:
 					throw new ArgumentException("The requested collection (" + collection + ") is not defined.", "collectionName");

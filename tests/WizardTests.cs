@@ -157,8 +157,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Database > DDL on a table of a database other than the connection's own: the wizard's
-		/// tree of all schemas finds and checks it, and Start puts its CREATE TABLE into a new editor.
+		/// Database > DDL on a table of a database other than the connection's own, and on the
+		/// connection's own database: the wizard's tree of all schemas finds and checks the node (a
+		/// database with its objects), and Start puts the table's CREATE TABLE into a new editor.
 		/// </summary>
 		[Fact]
 		public void DdlOfATableOutsideTheConnectionsDatabaseGoesToAnEditor()
@@ -166,40 +167,46 @@ namespace Tests
 			ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_ddl");
 			ProgramFixture.Execute("CREATE DATABASE wiz_ddl");
 			ProgramFixture.Execute("CREATE TABLE wiz_ddl.only_here (id INT PRIMARY KEY)");
-			IDataConnection connection = null;
-			string shown = null;
 			try
 			{
-				string script = program.Run(() =>
+				foreach (string database in new[] { null, "wiz_ddl" })
 				{
-					connection = ProgramFixture.Connect(null);
-					((DataConnection)connection).ShowAllObjects = true;
-					ServiceManager.Connections.CurrentConnection = connection;
-					IHierarchy hierarchy = connection.GetNestedHierarchy();
-					ServiceManager.Explorer.HierarchyWindow.SelectNode(Child(hierarchy, Child(hierarchy, Child(hierarchy, null, "wiz_ddl"), "Tables"), "only_here"), false);
-					shown = Drive(() =>
+					IDataConnection connection = null;
+					string shown = null;
+					try
 					{
-						// Database > DDL
-						((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands();
-						Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
-						all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
-						MenuStrip menu = all(program.MainForm).OfType<MenuStrip>().First();
-						ProgramFixture.MenuItems(menu.Items).First(i => i.Text == SR.DatabaseDdlCmdText).PerformClick();
-					});
-					return ((ITextEditor)ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control).Text;
-				});
-				Assert.Null(shown);
-				Assert.Contains("CREATE TABLE `only_here`", script);
+						string script = program.Run(() =>
+						{
+							connection = ProgramFixture.Connect(database);
+							((DataConnection)connection).ShowAllObjects = true;
+							ServiceManager.Connections.CurrentConnection = connection;
+							IHierarchy hierarchy = connection.GetNestedHierarchy();
+							INode node = Child(hierarchy, null, "wiz_ddl");
+							ServiceManager.Explorer.HierarchyWindow.SelectNode(database == null ? Child(hierarchy, Child(hierarchy, node, "Tables"), "only_here") : node, false);
+							shown = Drive(() =>
+							{
+								// Database > DDL
+								((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands();
+								Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+								all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+								MenuStrip menu = all(program.MainForm).OfType<MenuStrip>().First();
+								ProgramFixture.MenuItems(menu.Items).First(i => i.Text == SR.DatabaseDdlCmdText).PerformClick();
+							});
+							return ((ITextEditor)ServiceManager.Documents.ActiveDocument.Window.ActiveView.Control).Text;
+						});
+						Assert.Null(shown);
+						Assert.Contains("CREATE TABLE `only_here`", script);
+					}
+					finally
+					{
+						if (connection != null)
+							program.Run(() => ServiceManager.Documents.CloseDocuments(new System.Collections.Generic.List<object>(ServiceManager.Documents.Cast<object>()), SaveChanges.No));
+						Close(connection);
+					}
+				}
 			}
 			finally
 			{
-				if (connection != null)
-					program.Run(() =>
-					{
-						ServiceManager.Documents.CloseDocuments(new System.Collections.Generic.List<object>(ServiceManager.Documents.Cast<object>()), SaveChanges.No);
-						connection.Close();
-						ServiceManager.Connections.RemoveConnection(connection);
-					});
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_ddl");
 			}
 		}

@@ -738,6 +738,10 @@ namespace JallaRel.DbTools.Controls
 		{
 			treeNode.Checked = isChecked;
 			TrackChecked(treeNode);
+			// A checked folder (or database) that was never expanded loads its children, so that
+			// they are checked with it, down to the objects (whose references are not followed).
+			if (recursiveCheck && isChecked && IsDummy(treeNode) && !((INode)treeNode.Tag).IsAlwaysLeaf)
+				LoadChildren(treeNode);
 			foreach (TreeNode child in treeNode.Nodes)
 				if (child.Tag != null)
 					SetCheckedRecursive(child, isChecked);
@@ -774,14 +778,8 @@ namespace JallaRel.DbTools.Controls
 			try
 			{
 				TrackChecked(e.Node);
-				// A checked folder that was never expanded loads its children, so that they are
-				// checked with it.
-				if (recursiveCheck && e.Node.Checked && IsDummy(e.Node))
-					LoadChildren(e.Node);
 				if (recursiveCheck)
-					foreach (TreeNode child in e.Node.Nodes)
-						if (child.Tag != null)
-							SetCheckedRecursive(child, e.Node.Checked);
+					SetCheckedRecursive(e.Node, e.Node.Checked);
 			}
 			finally
 			{

@@ -430,6 +430,47 @@ namespace Tests
 			});
 		}
 
+		/// <summary>
+		/// Duplicate with a DDL the server refuses (the name is taken): after the error the dialog
+		/// stays open, and OK on the mended DDL creates the copy.
+		/// </summary>
+		[Fact]
+		public void DuplicateStaysOpenWhenTheServerRefusesItsDdl()
+		{
+			WithConnection(hierarchy =>
+			{
+				List<string> dialogs = new List<string>();
+				ProgramFixture.AnswerDialog(form =>
+				{
+					dialogs.Add(form.GetType().Name);
+					if (!(form is DuplicateDdlForm))
+					{
+						form.Close();
+						return;
+					}
+					Control ddl = form.Controls.Cast<Control>().First(c => c.Name == "edDdlText");
+					string copy = ddl.Text;
+					ddl.Text = copy.Replace("`item_view_copy`", "`item_view`");
+					// OK from the dialog's own loop (the error is answered in its loop), then the
+					// mended DDL and OK again once the error is answered
+					form.BeginInvoke(new Action(() =>
+					{
+						((Button)form.AcceptButton).PerformClick();
+						form.BeginInvoke(new Action(() =>
+						{
+							if (form.Visible)
+							{
+								ddl.Text = copy;
+								((Button)form.AcceptButton).PerformClick();
+							}
+						}));
+					}));
+				}, () => ClickMenu(hierarchy, Child(hierarchy, Child(hierarchy, null, "Views"), "item_view"), SR.Duplicate));
+				Assert.Equal(new[] { "DuplicateDdlForm", "MessageBoxForm" }, dialogs);
+				Assert.Equal("1", Scalar("SELECT COUNT(*) FROM information_schema.VIEWS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'item_view_copy'"));
+			});
+		}
+
 		private static PropertyGrid Grid(Control parent)
 		{
 			return parent.Controls.OfType<PropertyGrid>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Grid).FirstOrDefault(g => g != null);

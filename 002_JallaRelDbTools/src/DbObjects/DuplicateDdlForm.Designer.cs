@@ -98,7 +98,6 @@ namespace JallaRel.DbTools.DbObjects
       // btOk
       // 
       btOk.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-      btOk.DialogResult = System.Windows.Forms.DialogResult.OK;
       btOk.FlatStyle = System.Windows.Forms.FlatStyle.System;
       btOk.Location = new System.Drawing.Point(256, 13);
       btOk.Name = "btOk";
@@ -175,11 +174,11 @@ namespace JallaRel.DbTools.DbObjects
 		try
 		{
           myCreateObject(edDdlText.Text);
+          DialogResult = DialogResult.OK;
         }
 		catch (Exception ex)
 		{
 		  ServiceManager.Messages.ShowError(this, ex);
-		  DialogResult = DialogResult.None;
 		}
     }
 

@@ -175,6 +175,68 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// File > Blank Project, then Save Project on its node with the name of an existing project
+		/// and "overwrite?" answered No: the dialog stays open, and OK on a new name saves there.
+		/// </summary>
+		[Fact]
+		public void SaveNewProjectStaysOpenWhenOverwriteIsDeclined()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "proj_" + Guid.NewGuid().ToString("N"));
+			string taken = Path.Combine(dir, "Taken", "Taken.mydev");
+			Directory.CreateDirectory(Path.GetDirectoryName(taken));
+			File.WriteAllText(taken, "kept");
+			try
+			{
+				program.Run(() =>
+				{
+					ProjectManager manager = (ProjectManager)ServiceManager.ProjectManager;
+					Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdFileBlankProject, ConfigRes.GroupStandard));
+					ProjectHierarchy project = (ProjectHierarchy)manager.CurrentProject;
+					ArrayList items = new ArrayList();
+					project.ProjectNode.GetContextMenuItems(items);
+					List<string> dialogs = new List<string>();
+					ProgramFixture.AnswerDialog(form =>
+					{
+						dialogs.Add(form.GetType().Name);
+						if (!(form is SaveNewProjectForm))
+						{
+							((Button)FindControl(form, c => c is Button && c.Text == GlossaryRes.NoButton)).PerformClick();
+							return;
+						}
+						Control name = FindControl(form, c => c.Name == "edName");
+						name.Text = "Taken";
+						FindControl(form, c => c.Name == "edLocation").Text = dir;
+						// OK from the dialog's own loop (the question is answered in its loop),
+						// then a new name and OK again once the question is answered
+						form.BeginInvoke(new Action(() =>
+						{
+							((Button)form.AcceptButton).PerformClick();
+							form.BeginInvoke(new Action(() =>
+							{
+								if (form.Visible)
+								{
+									name.Text = "Fresh";
+									((Button)form.AcceptButton).PerformClick();
+								}
+							}));
+						}));
+					}, () =>
+					{
+						items.Cast<ContextMenuItem>().Single(i => i.Text == string.Format(SR.SaveProject, project.Name)).PerformClick();
+						Assert.True(manager.CloseProject(project));
+					});
+					Assert.Equal(new[] { "SaveNewProjectForm", "MessageBoxForm" }, dialogs);
+					Assert.True(File.Exists(Path.Combine(dir, "Fresh", "Fresh.mydev")));
+					Assert.Equal("kept", File.ReadAllText(taken));
+				});
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
+
+		/// <summary>
 		/// Text Editor options saved through the options service show in the open SQL editor and
 		/// in a new one: line numbers beside the lines, the font and a token colour.
 		/// </summary>

@@ -110,7 +110,6 @@ namespace JallaRel.DbTools.Projects
 			// btOK
 			// 
 			this.btOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this.btOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btOK.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btOK.Location = new System.Drawing.Point(200, 167);
 			this.btOK.Name = "btOK";
@@ -171,22 +170,10 @@ namespace JallaRel.DbTools.Projects
 
 		private void btOK_Click(object sender, System.EventArgs e)
 		{
-			// OK carries DialogResult.OK, so this runs only when the form would close. Resetting
-			// the result to None keeps the dialog open when the user declines to overwrite.
-			if (this.DialogResult == DialogResult.OK)
-			{
-				try
-				{
-					if (!this.fSaveNewProjectControl.CheckPath())
-						this.DialogResult = DialogResult.None;
-				}
-				catch
-				{
-					// On an exception the dialog is kept open before the exception is passed on.
-					DialogResult = DialogResult.None;
-					throw;
-				}
-			}
+			// OK carries no DialogResult: the form closes with OK only when the path is accepted, and
+			// stays open when the user declines to overwrite or an exception is passed on.
+			if (this.fSaveNewProjectControl.CheckPath())
+				this.DialogResult = DialogResult.OK;
 		}
 
 		private void btHelp_Click(object sender, EventArgs e)

@@ -157,9 +157,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Database > DDL on a table of a database other than the connection's own, and on the
-		/// connection's own database: the wizard's tree of all schemas finds and checks the node (a
-		/// database with its objects), and Start puts the table's CREATE TABLE into a new editor.
+		/// Database > DDL on a table of a database other than the connection's own, on the
+		/// connection's own database, and on a database of a connection without one (""): the
+		/// wizard's tree of all schemas finds and checks the node (a database with its objects), and
+		/// Start puts the table's CREATE TABLE into a new editor.
 		/// </summary>
 		[Fact]
 		public void DdlOfATableOutsideTheConnectionsDatabaseGoesToAnEditor()
@@ -169,7 +170,7 @@ namespace Tests
 			ProgramFixture.Execute("CREATE TABLE wiz_ddl.only_here (id INT PRIMARY KEY)");
 			try
 			{
-				foreach (string database in new[] { null, "wiz_ddl" })
+				foreach (string database in new[] { null, "wiz_ddl", "" })
 				{
 					IDataConnection connection = null;
 					string shown = null;

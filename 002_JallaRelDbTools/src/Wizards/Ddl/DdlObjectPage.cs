@@ -185,10 +185,12 @@ namespace JallaRel.DbTools.Wizards.Ddl
 					{
 						IDbObject dbObject = singleNode.NodeObject as IDbObject;
 
-						// A single object owned by another schema still needs the other schemas
-						// shown, or it could not be found in the tree.
+						// A single object owned by another schema, or by none (a database, which
+						// the current schema's tree never shows, also on a connection without a
+						// database), still needs the other schemas shown, or it could not be
+						// found in the tree.
 						allowSelectSchema = 
-							(ddlWizard.ConnectionSupport.Database != dbObject.Owner);
+							(ddlWizard.ConnectionSupport.Database != dbObject.Owner || dbObject.Owner.Length == 0);
 					}
 				}
 

@@ -251,6 +251,37 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A value typed into a result column of a joined table is refused, not shown as written.</summary>
+		[Fact]
+		public void AResultValueOfAJoinedTableIsRefusedNotLost()
+		{
+			CreateDatabase();
+			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT PRIMARY KEY, customer_id INT)");
+			ProgramFixture.Execute("INSERT INTO " + Database + ".orders VALUES (1, 2)");
+			IDataConnection connection = Connect();
+			SqlDocument document = null;
+			try
+			{
+				document = NewSqlDocument("SELECT o.id, c.name FROM orders o JOIN customers c ON c.id = o.customer_id");
+				Execute(document);
+				Assert.ThrowsAny<Exception>(() => program.Run(() =>
+				{
+					DataRowView row = AllControls(document.Views[ConfigRes.Data].Control).OfType<DataViewControl>().First().CurrentTable.DefaultView[0];
+					row.BeginEdit();
+					row["name"] = "Robert";
+					row.EndEdit();
+				}));
+				Assert.Equal("Bob", ProgramFixture.Scalar("SELECT name FROM " + Database + ".customers WHERE id = 2"));
+			}
+			finally
+			{
+				if (document != null)
+					Close(document);
+				Disconnect(connection);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
 		/// <summary>
 		/// A SELECT without tables after a failed statement adds nothing of its own to the Error
 		/// List, while a statement that raises a warning still shows it.

@@ -205,12 +205,16 @@ namespace JallaRel.MySql
 			string baseTable = null;
 			string baseSchema = null;
 			List<ColumnSource> columns = new List<ColumnSource>();
+			List<DataColumn> others = new List<DataColumn>();
 			for (int i = 0; i < schema.Rows.Count && i < Columns.Count; i++)
 			{
 				DataRow s = schema.Rows[i];
 				string table = s["BaseTableName"] as string;
 				if (string.IsNullOrEmpty(table))
+				{
+					others.Add(Columns[i]);
 					continue;
+				}
 				if (baseTable == null)
 				{
 					baseTable = table;
@@ -218,6 +222,7 @@ namespace JallaRel.MySql
 				}
 				else if (!string.Equals(baseTable, table, StringComparison.OrdinalIgnoreCase))
 				{
+					others.Add(Columns[i]);
 					continue;
 				}
 				ColumnSource c = new ColumnSource();
@@ -229,6 +234,10 @@ namespace JallaRel.MySql
 			}
 			if (baseTable == null)
 				throw new InvalidOperationException("The rows do not come from a single table, so they cannot be written back.");
+			// a value given to a column of another table or of an expression would be lost unwritten
+			foreach (DataColumn o in others)
+				if (type == StatementType.Insert ? !(row[o, newValues] is DBNull) : type == StatementType.Update && !Equals(row[o, newValues], row[o, oldValues]))
+					throw new InvalidOperationException("Column '" + o.ColumnName + "' does not come from table " + baseTable + ", so its value cannot be written back.");
 
 			MySqlCommand cmd = new MySqlCommand(null, selectCommand.Connection);
 			StringBuilder sql = new StringBuilder();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -357,6 +358,34 @@ namespace Tests
 			{
 				program.Run(() => debugger.Watches.Clear());
 				Finish(answering);
+			}
+		}
+
+		[Fact]
+		public void ANameTypedRightAfterTheEnterOfAWatchIsAddedBesideIt()
+		{
+			DebuggerModule module = (DebuggerModule)ServiceManager.Debugger;
+			DataGridView grid = null;
+			try
+			{
+				program.Run(() =>
+				{
+					Invoke(ConfigRes.CmdDebugWatches);
+					grid = (DataGridView)ServiceManager.Windows.FindToolWindow(ConfigRes.WatchesWindowId).HostedControl.Controls[0];
+					TypeRow(grid, "a");
+				});
+				// the next name is typed where Enter left the grid
+				program.Run(() =>
+				{
+					grid.BeginEdit(true);
+					grid.EditingControl.Text = "b";
+					typeof(DataGridView).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Enter });
+				});
+				Assert.Equal("a b", program.Run(() => string.Join(" ", module.Watches.Cast<string>())));
+			}
+			finally
+			{
+				program.Run(() => module.Watches.Clear());
 			}
 		}
 

@@ -41,11 +41,15 @@ namespace JallaRel.DbTools.Debugging
 		private void FillWatches()
 		{
 			filling = true;
+			int row = grid.CurrentCell == null ? -1 : grid.CurrentCell.RowIndex;
 			try
 			{
 				grid.Rows.Clear();
 				foreach (string watch in debugger.Watches)
 					grid.Rows.Add(new object[] { watch, debugger.Evaluate(watch) });
+				// the current row stays (after a name typed into the new row, the next new row), so typing goes on there
+				if (row >= 0)
+					grid.CurrentCell = grid.Rows[Math.Min(row, grid.Rows.Count - 1)].Cells[0];
 			}
 			finally
 			{

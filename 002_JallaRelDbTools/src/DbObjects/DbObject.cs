@@ -111,6 +111,16 @@ namespace JallaRel.DbTools.DbObjects
 			return true;
 		}
 
+		/// <summary>
+		/// The collection of children, loaded on demand (a new object has none on the server yet).
+		/// </summary>
+		protected DbObjectCollection Loaded(DbObjectCollection children)
+		{
+			if (!isNotCreated)
+				children.CreateChildren(null, null, false, SchemaType.None, null);
+			return children;
+		}
+
 		public virtual string GetDdlText(object options)
 		{
 			return string.Empty;

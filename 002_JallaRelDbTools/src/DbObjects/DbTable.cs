@@ -25,32 +25,17 @@ namespace JallaRel.DbTools.DbObjects
 
 		public DbObjectCollection Columns
 		{
-			get
-			{
-				if (!isNotCreated)
-					columns.CreateChildren(null, null, false, SchemaType.None, null);
-				return columns;
-			}
+			get { return Loaded(columns); }
 		}
 
 		public DbObjectCollection Indexes
 		{
-			get
-			{
-				if (!isNotCreated)
-					indexes.CreateChildren(null, null, false, SchemaType.None, null);
-				return indexes;
-			}
+			get { return Loaded(indexes); }
 		}
 
 		public DbObjectCollection Constraints
 		{
-			get
-			{
-				if (!isNotCreated)
-					constraints.CreateChildren(null, null, false, SchemaType.None, null);
-				return constraints;
-			}
+			get { return Loaded(constraints); }
 		}
 
 		/// <summary>

@@ -23,12 +23,7 @@ namespace JallaRel.DbTools.DbObjects
 
 		public DbObjectCollection Columns
 		{
-			get
-			{
-				if (!isNotCreated)
-					columns.CreateChildren(null, null, false, SchemaType.None, null);
-				return columns;
-			}
+			get { return Loaded(columns); }
 		}
 
 		public override string Status

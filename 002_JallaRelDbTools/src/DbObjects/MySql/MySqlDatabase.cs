@@ -325,7 +325,7 @@ namespace JallaRel.DbTools.DbObjects.MySql
 
 		private void LoadUdfs(IList list, IDbCommandWrapper command, SchemaType schemaType, IAsyncOperation asyncOperation)
 		{
-			DataTable rows = MySqlObjectQuery.Select(connectionSupport, "SELECT name, ELT(ret + 1, 'STRING', 'REAL', 'INTEGER', 'ROW', 'DECIMAL'), dl, type FROM mysql.func ORDER BY name");
+			DataTable rows = MySqlObjectQuery.Select(connectionSupport, "SELECT name, " + MySqlUdf.ReturnsColumn + ", dl, type FROM mysql.func ORDER BY name");
 			foreach (DataRow row in rows.Rows)
 			{
 				string udfName = MySqlObjectQuery.Text(row, 0);

@@ -58,12 +58,16 @@ namespace JallaRel.DbTools.DbObjects.MySql
 			described = true;
 		}
 
-		// mysql.func.ret is a number (0 STRING, 1 REAL, 2 INTEGER, 4 DECIMAL) that the driver reads
-		// as a boolean, so the queries turn it into the type's name.
+		/// <summary>
+		/// mysql.func.ret is a number (0 STRING, 1 REAL, 2 INTEGER, 4 DECIMAL) that the driver reads
+		/// as a boolean, so the queries read the type's name through this expression.
+		/// </summary>
+		internal const string ReturnsColumn = "ELT(ret + 1, 'STRING', 'REAL', 'INTEGER', 'ROW', 'DECIMAL')";
+
 		protected override void DoDescribe()
 		{
 			DataTable rows = MySqlObjectQuery.Select(connectionSupport,
-				"SELECT ELT(ret + 1, 'STRING', 'REAL', 'INTEGER', 'ROW', 'DECIMAL'), dl, type FROM mysql.func WHERE name = @p0", Name);
+				"SELECT " + ReturnsColumn + ", dl, type FROM mysql.func WHERE name = @p0", Name);
 			if (rows.Rows.Count == 0)
 				throw new NotExistedException(FullName);
 			Initialize(MySqlObjectQuery.Text(rows.Rows[0], 0), MySqlObjectQuery.Text(rows.Rows[0], 1), MySqlObjectQuery.Text(rows.Rows[0], 2));

@@ -273,6 +273,7 @@ namespace Tests
 				// Compile puts the routine back as written
 				program.Run(() => ClickMenu(node, SR.DbObject_CompileMenu));
 				Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_definition LIKE '%cr_debug%'"));
+				Assert.Equal("BEGIN\n  INSERT INTO orders (customer_id, amount) VALUES (p_customer, p_amount);\nEND", ProgramFixture.Scalar("SELECT routine_definition FROM information_schema.routines WHERE routine_schema = '" + Database + "' AND routine_name = 'add_order'"));
 				// the questions and messages on the way: deploy the engine, compiled, the parameters (twice)
 				Assert.True(messages.Count == 5, string.Join(" | ", messages.ToArray()));
 				Assert.Equal("Form: " + MySqlSR.DeployDebugEngine, messages[0]);

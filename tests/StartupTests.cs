@@ -37,6 +37,25 @@ namespace MyDeveloper.Tests
 			return (text ?? string.Empty).Replace("&", string.Empty);
 		}
 
+		/// <summary>Opens the file with File > Open.</summary>
+		private static void OpenFile(string file)
+		{
+			ProgramFixture.AnswerDialog(dialog =>
+			{
+				AllControls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+				AllControls(dialog).OfType<Button>().First(b => Plain(b.Text) == "Open").PerformClick();
+			}, () => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdOpenFile, ConfigRes.GroupStandard)));
+		}
+
+		/// <summary>Closes the file's document, if open, and deletes the file.</summary>
+		private static void CloseFile(string file)
+		{
+			IDocument document = ServiceManager.Documents.FindDocument(file);
+			if (document != null)
+				ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+			File.Delete(file);
+		}
+
 		[Fact]
 		public void MainWindowHoldsTheRegisteredMenusAndTheDefaultLayoutsToolWindows()
 		{
@@ -71,11 +90,7 @@ namespace MyDeveloper.Tests
 			{
 				program.Run(() =>
 				{
-					ProgramFixture.AnswerDialog(dialog =>
-					{
-						AllControls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-						AllControls(dialog).OfType<Button>().First(b => Plain(b.Text) == "Open").PerformClick();
-					}, () => Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(ConfigRes.CmdOpenFile, ConfigRes.GroupStandard)));
+					OpenFile(file);
 					Assert.True(ServiceManager.Documents.CloseDocument(ServiceManager.Documents.FindDocument(file), SaveChanges.No));
 
 					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
@@ -85,13 +100,45 @@ namespace MyDeveloper.Tests
 			}
 			finally
 			{
+				program.Run(() => CloseFile(file));
+			}
+		}
+
+		/// <summary>
+		/// View > View Toolbars ticks the toolbars on screen, and only those, as the active document
+		/// changes them.
+		/// </summary>
+		[Fact]
+		public void ViewToolbarsTicksTheToolbarsThatAreShown()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "toolbars_" + System.Guid.NewGuid().ToString("N") + ".sql");
+			File.WriteAllText(file, "SELECT 1;");
+			try
+			{
 				program.Run(() =>
 				{
-					IDocument document = ServiceManager.Documents.FindDocument(file);
-					if (document != null)
-						ServiceManager.Documents.CloseDocument(document, SaveChanges.No);
+					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
+					for (int pass = 0; pass < 2; pass++)
+					{
+						Dictionary<string, bool> shown = AllControls(program.MainForm).OfType<ToolStrip>().Where(s => s.Tag != null && s != menu && !(s is StatusStrip)).ToDictionary(s => Plain(s.Text), s => s.Visible);
+						bool inToolbars = false;
+						List<string> ticks = new List<string>();
+						foreach (ToolStripItem item in ProgramFixture.MenuItems(menu.Items))
+						{
+							if (Plain(item.Text) == Plain(SR.ViewToolbarsBar_DisplayName))
+								inToolbars = true;
+							else if (inToolbars && item.OwnerItem != null && Plain(item.OwnerItem.Text) == Plain(SR.ViewToolbarsBar_DisplayName) && shown.ContainsKey(Plain(item.Text)))
+								ticks.Add(Plain(item.Text) + "=" + ((ToolStripMenuItem)item).Checked);
+						}
+						Assert.Equal(shown.Select(p => p.Key + "=" + p.Value).OrderBy(t => t), ticks.OrderBy(t => t));
+						Assert.Contains("=False", string.Join(" ", ticks));
+						OpenFile(file);
+					}
 				});
-				File.Delete(file);
+			}
+			finally
+			{
+				program.Run(() => CloseFile(file));
 			}
 		}
 

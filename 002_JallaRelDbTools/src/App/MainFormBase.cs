@@ -223,8 +223,8 @@ namespace JallaRel.DbTools.App
             AppMenuBar windowMenuBar = ServiceManager.CommandBars[ConfigRes.WindowMenuBar] as AppMenuBar;
             ((BarSubItem)windowMenuBar.NativeItem).Popup += new EventHandler(UpdateWindowCmdMenuItems);
 
-            AppMenuBar toolsMenuBar = ServiceManager.CommandBars[ConfigRes.ToolsMenuBar] as AppMenuBar;
-            ((BarSubItem)toolsMenuBar.NativeItem).Popup += new EventHandler(SetupToolWindowsMenu);
+            AppMenuBar toolbarsMenuBar = ServiceManager.CommandBars[ConfigRes.ViewToolbarsMenuBar] as AppMenuBar;
+            ((BarSubItem)toolbarsMenuBar.NativeItem).Popup += new EventHandler(SetupToolWindowsMenu);
 
             // Hidden bars and the main menu get no toggle entry in the toolbars menu.
             foreach (Bar toolbar in barManager.Bars)

@@ -268,7 +268,8 @@ namespace JallaRel.DbTools.MySql
                 // column. Here they are built from the End attribute value and position.
                 AddString(String.Format(trcStr, ept.Y, epp.Y, ept.X, epp.X), sb, ept, ref start);
 
-                source = sb.ToString();
+                // sb has the "\r\n" line breaks AddString measures with; the source's own are put back.
+                source = source.IndexOf("\r\n") < 0 ? sb.Replace("\r\n", "\n").ToString() : sb.ToString();
             }
             else
             {

@@ -214,6 +214,14 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Opens the cell's editor with F2, as the keyboard does, and types the text into it.</summary>
+		private static void TypeWithF2(DataGridView grid, int row, string column, string text)
+		{
+			grid.CurrentCell = grid.Rows[row].Cells[column];
+			typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero) });
+			(grid.EditingControl ?? Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox).Text = text;
+		}
+
 		[Fact]
 		public void RefreshDataWithACellsEditorOpenShowsTheServersRows()
 		{
@@ -231,9 +239,7 @@ namespace Tests
 					program.Run(() =>
 					{
 						DataGridView grid = view.Grid.InnerGrid;
-						grid.CurrentCell = grid.Rows[1].Cells[column];
-						typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero) });
-						(grid.EditingControl ?? Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox).Text = "typed";
+						TypeWithF2(grid, 1, column, "typed");
 						// a message that keeps coming back cancels the edit at its third showing, so the refresh ends
 						AnswerDialogs(form =>
 						{
@@ -248,6 +254,49 @@ namespace Tests
 					Assert.Equal(column, program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
 					Assert.Null(program.Run(() => Find<DevExpress.XtraEditors.TextEdit>(view.Grid.InnerGrid) ?? view.Grid.InnerGrid.EditingControl));
 					Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE id = 2 AND name = 'b' AND note IS NULL")));
+				}
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void ANewRowIsInsertedWithTheValueOfItsCellsEditor()
+		{
+			CreateSampleDatabase();
+			// a name long enough for the "..." editor over the cell, and one the server needs
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100) NOT NULL");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				// a new row ended by the navigator's check button, then one left for the first row
+				foreach (string name in new[] { "checked", "left" })
+				{
+					List<string> shown = new List<string>();
+					program.Run(() =>
+					{
+						DataGridView grid = view.Grid.InnerGrid;
+						view.View.AddNewRow();
+						TypeWithF2(grid, grid.Rows.Count - 1, "name", name);
+						AnswerDialogs(form =>
+						{
+							shown.Add(MessageText(form));
+							form.DialogResult = DialogResult.OK;
+						}, () =>
+						{
+							if (name == "left")
+								grid.CurrentCell = grid.Rows[0].Cells["name"];
+							else
+								foreach (ToolStripItem item in view.Grid.EmbeddedNavigator.Items)
+									if (item.ToolTipText == view.Grid.EmbeddedNavigator.Buttons.EndEdit.Hint)
+										item.PerformClick();
+						});
+					});
+					Assert.Empty(shown);
+					Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = '" + name + "' AND qty = 5")));
 				}
 			}
 			finally

@@ -297,13 +297,15 @@ namespace DevExpress.XtraGrid
 			/// <summary>
 			/// The list read again under a cell's edit (its row is gone) drops the edit, as the grid does on
 			/// a reset, before the current cell moves: ending it wrote into the gone row, was refused, and
-			/// the move was tried again and again.
+			/// the move was tried again and again. Otherwise the value of the editor over the cell is written
+			/// before the move, which ends the row's edit (a new row was inserted without it).
 			/// </summary>
 			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 			{
 				GridControl owner = Parent as GridControl;
 				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
 				if (owner != null && cm != null && CurrentCellAddress.Y >= cm.Count) { owner.CloseInplace(false); CancelEdit(); }
+				else if (owner != null && (columnIndex != CurrentCellAddress.X || rowIndex != CurrentCellAddress.Y)) owner.CloseInplace(true);
 				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
 			}
 			protected override void OnMouseDown(MouseEventArgs e)
@@ -795,7 +797,7 @@ namespace DevExpress.XtraGrid
 			}
 		}
 
-		void CloseInplace(bool save)
+		internal void CloseInplace(bool save)
 		{
 			BaseEdit edit = inplace;
 			if (edit == null) return;

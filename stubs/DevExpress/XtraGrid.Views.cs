@@ -312,6 +312,7 @@ namespace DevExpress.XtraGrid.Views.Base
 		public void ShowEditor() { if (grid != null) grid.BeginEdit(true); }
 		public bool UpdateCurrentRow()
 		{
+			if (grid != null) GridControl.CloseInplace(true);
 			if (grid != null && !grid.EndEdit()) return false;
 			object row = GetFocusedRow();
 			if (row is IEditableObject) ((IEditableObject)row).EndEdit();

@@ -426,6 +426,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NamesAreDrawnAsWideAsTheCaretStepsOverThem()
+		{
+			SqlDocument document = NewSqlDocument("SELECT five, customer_id, 'a;b'");
+			try
+			{
+				program.Run(() =>
+				{
+					// the text box draws a name's run whole (as the graphics measure it) and puts the
+					// caret letter by letter: no gap after the name that the text does not have
+					RichTextBox editor = (RichTextBox)document.TextEditor;
+					using (Graphics graphics = editor.CreateGraphics())
+						foreach (string name in new[] { "five", "customer_id" })
+						{
+							int start = editor.Text.IndexOf(name);
+							Assert.Equal(graphics.MeasureString(name, editor.Font, PointF.Empty, StringFormat.GenericTypographic).Width,
+								editor.GetPositionFromCharIndex(start + name.Length).X - editor.GetPositionFromCharIndex(start).X);
+						}
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		[Fact]
 		public void CompletionAfterFromOffersTheDatabasesTables()
 		{
 			CreateDatabase();

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using QWhale.Syntax;
 
@@ -39,7 +40,31 @@ namespace QWhale.Editor
             // first word stand a tab width too far right. The editor's fonts are kept out of that.
             FieldInfo kerning = typeof(TextBoxBase).Assembly.GetType("System.Windows.Forms.Line").GetField("kerning_fonts", BindingFlags.NonPublic | BindingFlags.Static);
             kerning.SetValue(null, new KerningFonts((Hashtable)kerning.GetValue(null)));
+            // It measures a letter alone with GenericTypographic's flags set anew, without its
+            // FitBlackBox: the ink of a letter past its step (an underscore, a bold W) was counted,
+            // and the run after it drawn that much too far right. And Pango draws a run with the
+            // font's ligatures and kerning (fi as one letter) where the text box steps letter by
+            // letter: they are turned off, as Windows draws the text.
+            Type renderer = typeof(TextBoxBase).Assembly.GetType("System.Windows.Forms.TextBoxTextRenderer");
+            ((StringFormat)renderer.GetField("sf_nonprinting", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).FormatFlags |= StringFormatFlags.FitBlackBox;
+            ((Hashtable)renderer.GetField("measure_cache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            FcConfigParseAndLoadFromMemory(FcConfigGetCurrent(), "<fontconfig><match target=\"font\"><edit name=\"fontfeatures\" mode=\"append\"><string>liga off</string><string>kern off</string></edit></match></fontconfig>", true);
+            IntPtr fonts;
+            GdipNewInstalledFontCollection(out fonts);
+            pango_fc_font_map_config_changed(Marshal.ReadIntPtr(fonts, 2 * IntPtr.Size)); // the fonts' Pango font map, made anew
         }
+
+        [DllImport("libfontconfig.so.1")]
+        private static extern IntPtr FcConfigGetCurrent();
+
+        [DllImport("libfontconfig.so.1")]
+        private static extern bool FcConfigParseAndLoadFromMemory(IntPtr config, string buffer, bool complain);
+
+        [DllImport("gdiplus")]
+        private static extern int GdipNewInstalledFontCollection(out IntPtr collection);
+
+        [DllImport("libpangoft2-1.0.so.0")]
+        private static extern void pango_fc_font_map_config_changed(IntPtr fontMap);
 
         private sealed class KerningFonts : Hashtable
         {

@@ -501,43 +501,64 @@ namespace Tests
 		[Fact]
 		public void FindObjectFindsKeysAndLeavesOutJustTheUntickedTypes()
 		{
-			CreateSampleDatabase();
-			IDataConnection connection = null;
-			try
+			WithFindObject(find =>
 			{
-				program.Run(() =>
+				Func<string, List<string>> search = text =>
 				{
-					connection = ProgramFixture.Connect(Database);
-					Control find = ShowFindObject(connection);
-					Func<string, List<string>> search = text =>
-					{
-						List<string> found = new List<string>();
-						foreach (ListViewItem item in FindObjects(find, text))
-							found.Add(item.Text + " " + item.SubItems[1].Text);
-						return found;
-					};
+					List<string> found = new List<string>();
+					foreach (ListViewItem item in FindObjects(find, text))
+						found.Add(item.Text + " " + item.SubItems[1].Text);
+					return found;
+				};
 
-					// every type is ticked: primary and foreign keys are found
-					CheckedListBox types = ControlField<CheckedListBox>(find, "lbObjectTypes");
-					Assert.Equal(types.Items.Count, types.CheckedItems.Count);
-					Assert.Contains(search("PRIMARY"), r => r.EndsWith(" Primary"));
-					Assert.Contains(search("ibfk"), r => r.EndsWith(" ForeignKey"));
+				// every type is ticked: primary and foreign keys are found
+				CheckedListBox types = ControlField<CheckedListBox>(find, "lbObjectTypes");
+				Assert.Equal(types.Items.Count, types.CheckedItems.Count);
+				Assert.Contains(search("PRIMARY"), r => r.EndsWith(" Primary"));
+				Assert.Contains(search("ibfk"), r => r.EndsWith(" ForeignKey"));
 
-					// View unticked: the table is found, the view is not
-					types.SetItemChecked(types.Items.IndexOf(FindObjectType.View), false);
-					List<string> parents = search("parent");
-					Assert.Contains(parents, r => r.EndsWith(" Table"));
-					Assert.DoesNotContain(parents, r => r.EndsWith(" View"));
-				});
-			}
-			finally
-			{
-				Disconnect(connection);
-			}
+				// View unticked: the table is found, the view is not
+				types.SetItemChecked(types.Items.IndexOf(FindObjectType.View), false);
+				List<string> parents = search("parent");
+				Assert.Contains(parents, r => r.EndsWith(" Table"));
+				Assert.DoesNotContain(parents, r => r.EndsWith(" View"));
+			});
 		}
 
 		[Fact]
 		public void FindObjectOpensAndFindsKeysIndexesAndColumnsOfFoldersNotOpenedYet()
+		{
+			WithFindObject(find =>
+			{
+				// right after connecting: a foreign key, a table's column and index, a view's column, a unique key
+				List<string> errors = new List<string>();
+				int tried = 0;
+				foreach (string text in new[] { "ibfk", "parent_id", "name" })
+					foreach (ListViewItem item in FindObjects(find, text))
+						AnswerDialogs(form =>
+						{
+							errors.Add(item.Text + ": " + MessageText(form));
+							Close(form, DialogResult.OK);
+						}, () =>
+						{
+							Result("OpenResult", item);
+							Assert.Empty(errors);
+							IDbObject opened = ((IDbObjectDocument)ServiceManager.Documents.ActiveDocument).DbObject;
+							Assert.Equal(item.Text, opened.FullName);
+							Result("FindInExplorer", item);
+							Assert.Empty(errors);
+							Assert.Same(opened, ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).GetSelectedNode().NodeObject);
+							tried++;
+						});
+				Assert.Equal(6, tried);
+			});
+		}
+
+		/// <summary>
+		/// Connects to the sample database, opens Find Object from the connection's menu and runs the
+		/// test on it on the UI thread; then disconnects.
+		/// </summary>
+		private void WithFindObject(Action<Control> test)
 		{
 			CreateSampleDatabase();
 			IDataConnection connection = null;
@@ -545,29 +566,8 @@ namespace Tests
 			{
 				program.Run(() =>
 				{
-					// right after connecting: a foreign key, a table's column and index, a view's column, a unique key
 					connection = ProgramFixture.Connect(Database);
-					Control find = ShowFindObject(connection);
-					List<string> errors = new List<string>();
-					int tried = 0;
-					foreach (string text in new[] { "ibfk", "parent_id", "name" })
-						foreach (ListViewItem item in FindObjects(find, text))
-							AnswerDialogs(form =>
-							{
-								errors.Add(item.Text + ": " + MessageText(form));
-								Close(form, DialogResult.OK);
-							}, () =>
-							{
-								Result("OpenResult", item);
-								Assert.Empty(errors);
-								IDbObject opened = ((IDbObjectDocument)ServiceManager.Documents.ActiveDocument).DbObject;
-								Assert.Equal(item.Text, opened.FullName);
-								Result("FindInExplorer", item);
-								Assert.Empty(errors);
-								Assert.Same(opened, ((HierarchyControl)ServiceManager.Explorer.HierarchyWindow).GetSelectedNode().NodeObject);
-								tried++;
-							});
-					Assert.Equal(6, tried);
+					test(ShowFindObject(connection));
 				});
 			}
 			finally

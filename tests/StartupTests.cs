@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Customization;
 using JallaRel.DbTools;
 using JallaRel.DbTools.App;
 using JallaRel.DbTools.Controls.Docking;
@@ -190,6 +192,68 @@ namespace MyDeveloper.Tests
 				Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, program.MainForm.barManager, file) >= 6);
 				Assert.False(output.Visible);
 				output.Visible = true;
+			});
+			File.Delete(file);
+		}
+
+		private static void Click(Control control, Point point)
+		{
+			MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0);
+			foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+				typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { click });
+		}
+
+		/// <summary>
+		/// View > View Toolbars > Customize: a click on the name Standard selects it and leaves its tick;
+		/// the command Output, listed without its '&amp;' and dragged onto the Standard toolbar, is a button
+		/// there that runs it, and it is there again after the layout is saved and loaded.
+		/// </summary>
+		[Fact]
+		public void ACommandDraggedOntoAToolbarInCustomizeIsAButtonThatRunsItAndComesBackWithTheLayout()
+		{
+			string file = Path.GetTempFileName();
+			program.Run(() =>
+			{
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
+				CustomizationForm form = Application.OpenForms.OfType<CustomizationForm>().Single();
+				Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
+				BarItem output = program.MainForm.barManager.Items[StandardCommandBar.CmdViewOutput];
+				try
+				{
+					CheckedListBox toolbars = form.LManager.toolbarsBox;
+					int index = toolbars.Items.IndexOf(standard);
+					Rectangle name = toolbars.GetItemRectangle(index);
+					Click(toolbars, new Point(name.X + 40, name.Y + name.Height / 2));
+					Assert.Equal(standard, toolbars.SelectedItem);
+					Assert.True(toolbars.GetItemChecked(index) && standard.Visible);
+
+					ListBox commands = form.LManager.lbCommands;
+					form.LManager.lbCategories.SelectedItem = program.MainForm.barManager.Categories[ConfigRes.CategoryView];
+					Assert.Equal("Output", commands.GetItemText(output));
+					ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
+					Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
+					Rectangle item = commands.GetItemRectangle(commands.Items.IndexOf(output));
+					Click(commands, new Point(item.X + 10, item.Y + item.Height / 2));
+					ToolStripItem button = strip.Items[strip.Items.Count - 1];
+					Assert.Equal("Output", Plain(button.Text));
+					IToolWindow window = ServiceManager.Windows.FindToolWindow(ConfigRes.OutputWindowId);
+					window.Visible = false;
+					button.PerformClick();
+					Assert.True(window.Visible);
+
+					AppDockingManager docking = (AppDockingManager)((AppWindowService)ServiceManager.Windows).DockingManager;
+					AppLayoutManager.SaveLayoutToFile(docking, program.MainForm.barManager, file, null);
+					standard.RemoveLink(standard.ItemLinks[standard.ItemLinks.Count - 1]);
+					Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, program.MainForm.barManager, file) >= 6);
+					Assert.Same(output, standard.ItemLinks[standard.ItemLinks.Count - 1].Item);
+				}
+				finally
+				{
+					foreach (BarItemLink link in output.Links)
+						if (standard.ItemLinks.IndexOf(link) >= 0)
+							standard.RemoveLink(link);
+					form.Close();
+				}
 			});
 			File.Delete(file);
 		}

@@ -199,7 +199,8 @@ namespace DevExpress.XtraBars.Customization
 		readonly UserLookAndFeel lookAndFeel = new UserLookAndFeel(null);
 		enum NameMode { None, New, Rename }
 		NameMode nameMode;
-		bool filling;
+		bool filling, clickOnName;
+		BarItem dragged;
 
 		public CustomizationForm() : this(BarLocalizer.Active.GetCustomizationControl(), UserLookAndFeel.Default) { }
 
@@ -266,11 +267,33 @@ namespace DevExpress.XtraBars.Customization
 			c.toolbarsBox.ItemCheck += delegate (object s, ItemCheckEventArgs e)
 			{
 				if (filling) return;
+				// The list ticks on every click (CheckOnClick); a click on a name only selects it, one on its box ticks it.
+				if (clickOnName) { e.NewValue = e.CurrentValue; return; }
 				Bar bar = c.toolbarsBox.Items[e.Index] as Bar;
 				if (bar != null) bar.Visible = e.NewValue == CheckState.Checked;
 			};
+			c.toolbarsBox.MouseDown += delegate (object s, MouseEventArgs e) { clickOnName = e.X > c.toolbarsBox.ItemHeight; };
+			c.toolbarsBox.MouseUp += delegate { clickOnName = false; };
 			c.toolbarsBox.SelectedIndexChanged += delegate { UpdateToolbarButtons(); };
 			c.lbCategories.SelectedIndexChanged += delegate { FillCommands(); };
+			c.lbCommands.FormattingEnabled = true;
+			c.lbCommands.Format += delegate (object s, ListControlConvertEventArgs e) { e.Value = ((BarItem)e.ListItem).Caption.Replace("&", ""); };
+			// A command dragged from the list (the list keeps the mouse until it is let go) onto a toolbar is added to it
+			// as a link, as the layout saves and loads them. The point is the screen's: left of the list Mono's event has a wrong Y.
+			c.lbCommands.MouseDown += delegate (object s, MouseEventArgs e)
+			{
+				int i = c.lbCommands.IndexFromPoint(e.Location);
+				dragged = i < 0 ? null : c.lbCommands.Items[i] as BarItem;
+			};
+			c.lbCommands.MouseUp += delegate
+			{
+				Point p = MousePosition;
+				if (dragged != null && !Bounds.Contains(p))
+					foreach (Bar bar in Manager.Bars)
+						if (!bar.IsMainMenu && !bar.IsStatusBar && bar.Strip.Visible && bar.Strip.RectangleToScreen(bar.Strip.ClientRectangle).Contains(p))
+							bar.ItemLinks.Add(dragged);
+				dragged = null;
+			};
 			c.lbCommands.SelectedIndexChanged += delegate
 			{
 				BarItem item = c.lbCommands.SelectedItem as BarItem;

@@ -106,6 +106,27 @@ namespace Tests
 				() => Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard)));
 		}
 
+		/// <summary>Sends the editor a window message, as the keyboard and the mouse do.</summary>
+		private static void Send(Control editor, int msg, int wParam, int lParam)
+		{
+			typeof(Control).GetMethod("WndProc", NonPublic).Invoke(editor, new object[] { Message.Create(editor.Handle, msg, (IntPtr)wParam, (IntPtr)lParam) });
+		}
+
+		/// <summary>Types the characters into the editor ('\r' for Enter).</summary>
+		private static void Type(Control editor, string chars)
+		{
+			foreach (char c in chars)
+				Send(editor, 0x102, c, 0);
+		}
+
+		/// <summary>Presses a command key (Ctrl+Z, Ctrl+V...) in the editor.</summary>
+		private static void Press(Control editor, Keys keys)
+		{
+			editor.GetType().GetMethod("ProcessCmdKey", NonPublic).Invoke(editor, new object[] { new Message(), keys });
+		}
+
+		private const System.Reflection.BindingFlags NonPublic = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
 		#endregion
 
 		[Fact]
@@ -147,16 +168,40 @@ namespace Tests
 				program.Run(() =>
 				{
 					TextEditor editor = (TextEditor)document.TextEditor;
-					System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-					foreach (char c in "ab")
-						typeof(Control).GetMethod("WndProc", flags).Invoke(editor, new object[] { Message.Create(editor.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
-					Func<Keys, object> key = keys => editor.GetType().GetMethod("ProcessCmdKey", flags).Invoke(editor, new object[] { new Message(), keys });
-					key(Keys.Control | Keys.Z);
+					Type(editor, "ab");
+					Press(editor, Keys.Control | Keys.Z);
 					Assert.Equal("a", editor.Text);
-					key(Keys.Control | Keys.Y);
+					Press(editor, Keys.Control | Keys.Y);
 					Assert.Equal("ab", editor.Text);
 					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
 					Assert.Equal("a", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		/// <summary>After Ctrl+Z the caret is where the undone key was, after Ctrl+Y just after the redone one.</summary>
+		[Fact]
+		public void TypingAfterUndoAndRedoGoesOnAtTheChange()
+		{
+			SqlDocument document = NewSqlDocument("five,", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(4, 0);
+					Type(editor, "12");
+					Press(editor, Keys.Control | Keys.Z);
+					Type(editor, "#");
+					Assert.Equal("five1#,", editor.Text);
+					Press(editor, Keys.Control | Keys.Z);
+					Press(editor, Keys.Control | Keys.Y);
+					Type(editor, "$");
+					Assert.Equal("five1#$,", editor.Text);
 				});
 			}
 			finally

@@ -267,18 +267,16 @@ namespace QWhale.Editor
         {
             if (undoStack.Count == 0)
                 return;
-            redoStack.Push(new object[] { base.Text, SelectionStart });
-            object[] state = (object[])undoStack.Pop();
-            RestoreState(state);
+            redoStack.Push(base.Text);
+            RestoreState((string)undoStack.Pop());
         }
 
         public new void Redo()
         {
             if (redoStack.Count == 0)
                 return;
-            undoStack.Push(new object[] { base.Text, SelectionStart });
-            object[] state = (object[])redoStack.Pop();
-            RestoreState(state);
+            undoStack.Push(base.Text);
+            RestoreState((string)redoStack.Pop());
         }
 
         /// <summary>Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the text box's.</summary>
@@ -293,14 +291,24 @@ namespace QWhale.Editor
             return true;
         }
 
-        private void RestoreState(object[] state)
+        /// <summary>
+        /// Gives the text back as it was before or after a change, the caret just after what changed:
+        /// where undone text was, after redone text.
+        /// </summary>
+        private void RestoreState(string text)
         {
+            string old = base.Text;
+            int start = 0, end = text.Length, shift = old.Length - text.Length;
+            while (start < text.Length && start < old.Length && text[start] == old[start])
+                start++;
+            while (end > start && end + shift > start && text[end - 1] == old[end - 1 + shift])
+                end--;
             settingText = true;
             try
             {
-                base.Text = (string)state[0];
+                base.Text = text;
                 lastText = base.Text;
-                SelectionStart = Math.Min((int)state[1], base.Text.Length);
+                SelectionStart = end;
             }
             finally
             {
@@ -319,7 +327,7 @@ namespace QWhale.Editor
             {
                 if (base.Text != lastText)
                 {
-                    undoStack.Push(new object[] { lastText, Math.Min(SelectionStart, lastText.Length) });
+                    undoStack.Push(lastText);
                     redoStack.Clear();
                     lastText = base.Text;
                     modified = true;

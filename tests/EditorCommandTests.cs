@@ -210,6 +210,35 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A word copied in the editor and pasted on a new last line is the word alone, for Edit > Undo and Ctrl+V too.</summary>
+		[Fact]
+		public void APasteAtTheEndOfTheTextAddsWhatIsShown()
+		{
+			SqlDocument document = NewSqlDocument("abc def", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(4, 3);
+					Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+					editor.Select(7, 0);
+					Type(editor, "\r");
+					Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
+					Type(editor, "Z");
+					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
+					Assert.Equal("abc def\ndef", editor.Text);
+					Press(editor, Keys.Control | Keys.Z);
+					Press(editor, Keys.Control | Keys.V);
+					Assert.Equal("abc def\ndef", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
 		[Fact]
 		public void WindowsDialogActivatesTheChosenDocument()
 		{

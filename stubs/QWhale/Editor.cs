@@ -279,13 +279,28 @@ namespace QWhale.Editor
             RestoreState((string)redoStack.Pop());
         }
 
-        /// <summary>Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the text box's.</summary>
+        /// <summary>
+        /// Pastes the clipboard's text. The text box pastes rather the RTF it puts on the clipboard with
+        /// a copied selection, and that RTF ends in a line end the selection had not: pasted, it stayed
+        /// in the text without being shown.
+        /// </summary>
+        public new void Paste()
+        {
+            Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
+        }
+
+        /// <summary>
+        /// Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the
+        /// text box's; Ctrl+V and Shift+Insert paste as Paste does.
+        /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (keyData == (Keys.Control | Keys.Z))
                 Undo();
             else if (keyData == (Keys.Control | Keys.Y))
                 Redo();
+            else if ((keyData == (Keys.Control | Keys.V) || keyData == (Keys.Shift | Keys.Insert)) && !ReadOnly)
+                Paste();
             else
                 return base.ProcessCmdKey(ref msg, keyData);
             return true;

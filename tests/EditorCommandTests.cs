@@ -239,6 +239,29 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A click exactly at the right end of a line before a line end, then a key: the letter ends that line.</summary>
+		[Fact]
+		public void AClickExactlyAtALinesEndTypesThere()
+		{
+			SqlDocument document = NewSqlDocument("BEGIN\nDECLARE x;", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					System.Drawing.Point end = editor.GetPositionFromCharIndex(5);
+					Send(editor, 0x201, 1, (end.Y + 3) << 16 | end.X);
+					Send(editor, 0x202, 0, (end.Y + 3) << 16 | end.X);
+					Type(editor, "S");
+					Assert.Equal("BEGINS\nDECLARE x;", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
 		[Fact]
 		public void WindowsDialogActivatesTheChosenDocument()
 		{

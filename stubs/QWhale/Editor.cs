@@ -453,6 +453,20 @@ namespace QWhale.Editor
             }
         }
 
+        /// <summary>
+        /// A click exactly at the right end of a line whose line end the colouring left in a format of
+        /// its own (its formats end before the line ends, see Recolour) has the text box put the caret
+        /// behind that line end, where typing failed or went into the next line: the caret goes back
+        /// to the end of the clicked line.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            int line = GetLineFromCharIndex(GetCharIndexFromPosition(new Point(0, e.Y)));
+            if (SelectionLength == 0 && GetLineFromCharIndex(SelectionStart) > line)
+                SelectionStart = PointToCharIndex(new Point(GetLine(line).Length, line));
+        }
+
         /// <summary>Selecting ranges to colour them is no caret move: no event then.</summary>
         protected override void OnSelectionChanged(EventArgs e)
         {

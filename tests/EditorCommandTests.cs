@@ -106,6 +106,27 @@ namespace Tests
 				() => Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard)));
 		}
 
+		/// <summary>Sends the editor a window message, as the keyboard and the mouse do.</summary>
+		private static void Send(Control editor, int msg, int wParam, int lParam)
+		{
+			typeof(Control).GetMethod("WndProc", NonPublic).Invoke(editor, new object[] { Message.Create(editor.Handle, msg, (IntPtr)wParam, (IntPtr)lParam) });
+		}
+
+		/// <summary>Types the characters into the editor ('\r' for Enter).</summary>
+		private static void Type(Control editor, string chars)
+		{
+			foreach (char c in chars)
+				Send(editor, 0x102, c, 0);
+		}
+
+		/// <summary>Presses a command key (Ctrl+Z, Ctrl+V...) in the editor.</summary>
+		private static void Press(Control editor, Keys keys)
+		{
+			editor.GetType().GetMethod("ProcessCmdKey", NonPublic).Invoke(editor, new object[] { new Message(), keys });
+		}
+
+		private const System.Reflection.BindingFlags NonPublic = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
 		#endregion
 
 		[Fact]
@@ -147,16 +168,92 @@ namespace Tests
 				program.Run(() =>
 				{
 					TextEditor editor = (TextEditor)document.TextEditor;
-					System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-					foreach (char c in "ab")
-						typeof(Control).GetMethod("WndProc", flags).Invoke(editor, new object[] { Message.Create(editor.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
-					Func<Keys, object> key = keys => editor.GetType().GetMethod("ProcessCmdKey", flags).Invoke(editor, new object[] { new Message(), keys });
-					key(Keys.Control | Keys.Z);
+					Type(editor, "ab");
+					Press(editor, Keys.Control | Keys.Z);
 					Assert.Equal("a", editor.Text);
-					key(Keys.Control | Keys.Y);
+					Press(editor, Keys.Control | Keys.Y);
 					Assert.Equal("ab", editor.Text);
 					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
 					Assert.Equal("a", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		/// <summary>After Ctrl+Z the caret is where the undone key was, after Ctrl+Y just after the redone one.</summary>
+		[Fact]
+		public void TypingAfterUndoAndRedoGoesOnAtTheChange()
+		{
+			SqlDocument document = NewSqlDocument("five,", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(4, 0);
+					Type(editor, "12");
+					Press(editor, Keys.Control | Keys.Z);
+					Type(editor, "#");
+					Assert.Equal("five1#,", editor.Text);
+					Press(editor, Keys.Control | Keys.Z);
+					Press(editor, Keys.Control | Keys.Y);
+					Type(editor, "$");
+					Assert.Equal("five1#$,", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		/// <summary>A word copied in the editor and pasted on a new last line is the word alone, for Edit > Undo and Ctrl+V too.</summary>
+		[Fact]
+		public void APasteAtTheEndOfTheTextAddsWhatIsShown()
+		{
+			SqlDocument document = NewSqlDocument("abc def", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					editor.Select(4, 3);
+					Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+					editor.Select(7, 0);
+					Type(editor, "\r");
+					Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
+					Type(editor, "Z");
+					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
+					Assert.Equal("abc def\ndef", editor.Text);
+					Press(editor, Keys.Control | Keys.Z);
+					Press(editor, Keys.Control | Keys.V);
+					Assert.Equal("abc def\ndef", editor.Text);
+				});
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		/// <summary>A click exactly at the right end of a line before a line end, then a key: the letter ends that line.</summary>
+		[Fact]
+		public void AClickExactlyAtALinesEndTypesThere()
+		{
+			SqlDocument document = NewSqlDocument("BEGIN\nDECLARE x;", false);
+			try
+			{
+				program.Run(() =>
+				{
+					TextEditor editor = (TextEditor)document.TextEditor;
+					System.Drawing.Point end = editor.GetPositionFromCharIndex(5);
+					Send(editor, 0x201, 1, (end.Y + 3) << 16 | end.X);
+					Send(editor, 0x202, 0, (end.Y + 3) << 16 | end.X);
+					Type(editor, "S");
+					Assert.Equal("BEGINS\nDECLARE x;", editor.Text);
 				});
 			}
 			finally

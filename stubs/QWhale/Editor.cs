@@ -267,40 +267,63 @@ namespace QWhale.Editor
         {
             if (undoStack.Count == 0)
                 return;
-            redoStack.Push(new object[] { base.Text, SelectionStart });
-            object[] state = (object[])undoStack.Pop();
-            RestoreState(state);
+            redoStack.Push(base.Text);
+            RestoreState((string)undoStack.Pop());
         }
 
         public new void Redo()
         {
             if (redoStack.Count == 0)
                 return;
-            undoStack.Push(new object[] { base.Text, SelectionStart });
-            object[] state = (object[])redoStack.Pop();
-            RestoreState(state);
+            undoStack.Push(base.Text);
+            RestoreState((string)redoStack.Pop());
         }
 
-        /// <summary>Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the text box's.</summary>
+        /// <summary>
+        /// Pastes the clipboard's text. The text box pastes rather the RTF it puts on the clipboard with
+        /// a copied selection, and that RTF ends in a line end the selection had not: pasted, it stayed
+        /// in the text without being shown.
+        /// </summary>
+        public new void Paste()
+        {
+            Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
+        }
+
+        /// <summary>
+        /// Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the
+        /// text box's; Ctrl+V and Shift+Insert paste as Paste does.
+        /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (keyData == (Keys.Control | Keys.Z))
                 Undo();
             else if (keyData == (Keys.Control | Keys.Y))
                 Redo();
+            else if ((keyData == (Keys.Control | Keys.V) || keyData == (Keys.Shift | Keys.Insert)) && !ReadOnly)
+                Paste();
             else
                 return base.ProcessCmdKey(ref msg, keyData);
             return true;
         }
 
-        private void RestoreState(object[] state)
+        /// <summary>
+        /// Gives the text back as it was before or after a change, the caret just after what changed:
+        /// where undone text was, after redone text.
+        /// </summary>
+        private void RestoreState(string text)
         {
+            string old = base.Text;
+            int start = 0, end = text.Length, shift = old.Length - text.Length;
+            while (start < text.Length && start < old.Length && text[start] == old[start])
+                start++;
+            while (end > start && end + shift > start && text[end - 1] == old[end - 1 + shift])
+                end--;
             settingText = true;
             try
             {
-                base.Text = (string)state[0];
+                base.Text = text;
                 lastText = base.Text;
-                SelectionStart = Math.Min((int)state[1], base.Text.Length);
+                SelectionStart = end;
             }
             finally
             {
@@ -319,7 +342,7 @@ namespace QWhale.Editor
             {
                 if (base.Text != lastText)
                 {
-                    undoStack.Push(new object[] { lastText, Math.Min(SelectionStart, lastText.Length) });
+                    undoStack.Push(lastText);
                     redoStack.Clear();
                     lastText = base.Text;
                     modified = true;
@@ -428,6 +451,20 @@ namespace QWhale.Editor
                 Select(selStart, selLength);
                 colouring = false;
             }
+        }
+
+        /// <summary>
+        /// A click exactly at the right end of a line whose line end the colouring left in a format of
+        /// its own (its formats end before the line ends, see Recolour) has the text box put the caret
+        /// behind that line end, where typing failed or went into the next line: the caret goes back
+        /// to the end of the clicked line.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            int line = GetLineFromCharIndex(GetCharIndexFromPosition(new Point(0, e.Y)));
+            if (SelectionLength == 0 && GetLineFromCharIndex(SelectionStart) > line)
+                SelectionStart = PointToCharIndex(new Point(GetLine(line).Length, line));
         }
 
         /// <summary>Selecting ranges to colour them is no caret move: no event then.</summary>

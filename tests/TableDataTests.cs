@@ -305,6 +305,48 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Runs the first steps, then clicks the navigator's button, answering each message box with OK; the messages shown.</summary>
+		private static List<string> ClickNavigator(DataViewControl view, DevExpress.XtraEditors.NavigatorButton button, Action first)
+		{
+			List<string> shown = new List<string>();
+			AnswerDialogs(form =>
+			{
+				shown.Add(MessageText(form));
+				form.DialogResult = DialogResult.OK;
+			}, () =>
+			{
+				first();
+				foreach (ToolStripItem item in view.Grid.EmbeddedNavigator.Items)
+					if (item.ToolTipText == button.Hint)
+						item.PerformClick();
+			});
+			return shown;
+		}
+
+		[Fact]
+		public void AppendWithACellsEditorOpenInsertsTheRowWithItsValue()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100) NOT NULL");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				List<string> shown = program.Run(() =>
+				{
+					view.View.AddNewRow();
+					return ClickNavigator(view, view.Grid.EmbeddedNavigator.Buttons.Append, () => TypeWithF2(view.Grid.InnerGrid, 2, "name", "appended"));
+				});
+				Assert.Empty(shown);
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'appended'")));
+				Assert.Equal(4, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

@@ -303,10 +303,11 @@ namespace DevExpress.XtraGrid.Views.Base
 			foreach (object o in objs)
 				if (o is DataRowView) ((DataRowView)o).Delete();
 		}
+		/// <summary>Ends the focused row as the check button does (with the value of a cell's editor), then adds a row.</summary>
 		public void AddNewRow()
 		{
 			IBindingList bl = DataController.ListSource as IBindingList;
-			if (bl != null && bl.AllowNew) { bl.AddNew(); FocusedRowHandle = RowCount - 1; }
+			if (bl != null && bl.AllowNew && UpdateCurrentRow()) { bl.AddNew(); FocusedRowHandle = RowCount - 1; }
 		}
 		public void HideEditor() { if (grid != null) grid.CancelEdit(); }
 		public void ShowEditor() { if (grid != null) grid.BeginEdit(true); }

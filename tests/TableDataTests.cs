@@ -347,6 +347,49 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void LettersTypedOverTheEditorOfATextCellDoNothing()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				List<PreProcessControlState> states = new List<PreProcessControlState>();
+				List<string> shown = program.Run(() =>
+				{
+					DataGridView grid = view.Grid.InnerGrid;
+					view.View.AddNewRow();
+					TypeWithF2(grid, 2, "name", "kept");
+					grid.CurrentCell = grid.Rows[2].Cells["note"];
+					return ClickNavigator(view, view.Grid.EmbeddedNavigator.Buttons.EndEdit, () =>
+					{
+						// the first letter, typed on the cell, opens the "..." editor; the next ones go to it, as the message loop hands them on
+						System.Reflection.MethodInfo wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.E, IntPtr.Zero) });
+						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x102, (IntPtr)'e', IntPtr.Zero) });
+						for (int i = 0; i < 20; i++)
+							Application.DoEvents();
+						Control editor = Find<DevExpress.XtraEditors.TextEdit>(grid);
+						foreach (char letter in "new")
+						{
+							Message m = Message.Create(editor.Handle, 0x102, (IntPtr)letter, IntPtr.Zero);
+							states.Add(editor.PreProcessControlMessage(ref m));
+							wndProc.Invoke(editor, new object[] { m });
+						}
+					});
+				});
+				// the letters are the editor's own (not the form's mnemonics), and the row keeps its values
+				Assert.All(states, state => Assert.Equal(PreProcessControlState.MessageNeeded, state));
+				Assert.Empty(shown);
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'kept' AND note IS NULL")));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

@@ -778,8 +778,9 @@ namespace DevExpress.XtraGrid
 			grid.Controls.Add(edit);
 			edit.BringToFront();
 			edit.Focus();
+			// a hidden text box takes no typed key (the text is edited through the editor's button)
 			TextEdit text = edit as TextEdit;
-			if (typed.Length > 0 && text != null && text.MaskBox != null)
+			if (typed.Length > 0 && text != null && text.MaskBox != null && !text.TextHidden)
 			{
 				text.MaskBox.Text = typed;
 				text.MaskBox.SelectionStart = typed.Length;

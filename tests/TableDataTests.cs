@@ -390,6 +390,33 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void TheEditorOfANullValueStartsEmpty()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
+			ProgramFixture.Execute("UPDATE " + Database + ".item SET name = NULL WHERE id = 2");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				program.Run(() =>
+				{
+					// F2 on the NULL name, a click after the editor's text, "zoe" typed
+					DataGridView grid = view.Grid.InnerGrid;
+					grid.CurrentCell = grid.Rows[1].Cells["name"];
+					typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero) });
+					Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox.AppendText("zoe");
+					Press(view, Keys.Enter);
+				});
+				Assert.Equal("zoe", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

@@ -417,6 +417,44 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void AClickOnAnotherRowAfterANewRowInASortedGridMovesThere()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				List<string> shown = new List<string>();
+				program.Run(() =>
+				{
+					DataGridView grid = view.Grid.InnerGrid;
+					grid.Sort(grid.Columns["qty"], System.ComponentModel.ListSortDirection.Descending);
+					view.View.AddNewRow();
+					TypeWithF2(grid, 2, "name", "c");
+					grid.CurrentCell = grid.Rows[2].Cells["qty"];
+					grid.BeginEdit(true);
+					grid.EditingControl.Text = "15";
+					// a click on the first row ("a"), which the new row goes before
+					System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns["name"].Index, 0, false);
+					AnswerDialogs(form =>
+					{
+						shown.Add(MessageText(form));
+						form.DialogResult = DialogResult.OK;
+					}, () => typeof(DataGridView).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) }));
+				});
+				Assert.Empty(shown);
+				Assert.Equal(15, Convert.ToInt32(Scalar("SELECT qty FROM " + Database + ".item WHERE name = 'c'")));
+				Assert.Equal("a", program.Run(() => view.Grid.InnerGrid.CurrentRow.Cells["name"].Value));
+				Assert.Equal("c", program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

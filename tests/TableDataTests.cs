@@ -305,6 +305,156 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Runs the first steps, then clicks the navigator's button, answering each message box with OK; the messages shown.</summary>
+		private static List<string> ClickNavigator(DataViewControl view, DevExpress.XtraEditors.NavigatorButton button, Action first)
+		{
+			List<string> shown = new List<string>();
+			AnswerDialogs(form =>
+			{
+				shown.Add(MessageText(form));
+				form.DialogResult = DialogResult.OK;
+			}, () =>
+			{
+				first();
+				foreach (ToolStripItem item in view.Grid.EmbeddedNavigator.Items)
+					if (item.ToolTipText == button.Hint)
+						item.PerformClick();
+			});
+			return shown;
+		}
+
+		[Fact]
+		public void AppendWithACellsEditorOpenInsertsTheRowWithItsValue()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100) NOT NULL");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				List<string> shown = program.Run(() =>
+				{
+					view.View.AddNewRow();
+					return ClickNavigator(view, view.Grid.EmbeddedNavigator.Buttons.Append, () => TypeWithF2(view.Grid.InnerGrid, 2, "name", "appended"));
+				});
+				Assert.Empty(shown);
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'appended'")));
+				Assert.Equal(4, program.Run(() => view.Grid.InnerGrid.Rows.Count));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void LettersTypedOverTheEditorOfATextCellDoNothing()
+		{
+			CreateSampleDatabase();
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				List<PreProcessControlState> states = new List<PreProcessControlState>();
+				List<string> shown = program.Run(() =>
+				{
+					DataGridView grid = view.Grid.InnerGrid;
+					view.View.AddNewRow();
+					TypeWithF2(grid, 2, "name", "kept");
+					grid.CurrentCell = grid.Rows[2].Cells["note"];
+					return ClickNavigator(view, view.Grid.EmbeddedNavigator.Buttons.EndEdit, () =>
+					{
+						// the first letter, typed on the cell, opens the "..." editor; the next ones go to it, as the message loop hands them on
+						System.Reflection.MethodInfo wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.E, IntPtr.Zero) });
+						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x102, (IntPtr)'e', IntPtr.Zero) });
+						for (int i = 0; i < 20; i++)
+							Application.DoEvents();
+						Control editor = Find<DevExpress.XtraEditors.TextEdit>(grid);
+						foreach (char letter in "new")
+						{
+							Message m = Message.Create(editor.Handle, 0x102, (IntPtr)letter, IntPtr.Zero);
+							states.Add(editor.PreProcessControlMessage(ref m));
+							wndProc.Invoke(editor, new object[] { m });
+						}
+					});
+				});
+				// the letters are the editor's own (not the form's mnemonics), and the row keeps its values
+				Assert.All(states, state => Assert.Equal(PreProcessControlState.MessageNeeded, state));
+				Assert.Empty(shown);
+				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'kept' AND note IS NULL")));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void TheEditorOfANullValueStartsEmpty()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
+			ProgramFixture.Execute("UPDATE " + Database + ".item SET name = NULL WHERE id = 2");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				program.Run(() =>
+				{
+					// F2 on the NULL name, a click after the editor's text, "zoe" typed
+					DataGridView grid = view.Grid.InnerGrid;
+					grid.CurrentCell = grid.Rows[1].Cells["name"];
+					typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.F2, IntPtr.Zero) });
+					Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox.AppendText("zoe");
+					Press(view, Keys.Enter);
+				});
+				Assert.Equal("zoe", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
+		[Fact]
+		public void AClickOnAnotherRowAfterANewRowInASortedGridMovesThere()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
+			IDataConnection connection = Open();
+			try
+			{
+				DataViewControl view = RetrieveData(connection, "item");
+				List<string> shown = new List<string>();
+				program.Run(() =>
+				{
+					DataGridView grid = view.Grid.InnerGrid;
+					grid.Sort(grid.Columns["qty"], System.ComponentModel.ListSortDirection.Descending);
+					view.View.AddNewRow();
+					TypeWithF2(grid, 2, "name", "c");
+					grid.CurrentCell = grid.Rows[2].Cells["qty"];
+					grid.BeginEdit(true);
+					grid.EditingControl.Text = "15";
+					// a click on the first row ("a"), which the new row goes before
+					System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns["name"].Index, 0, false);
+					AnswerDialogs(form =>
+					{
+						shown.Add(MessageText(form));
+						form.DialogResult = DialogResult.OK;
+					}, () => typeof(DataGridView).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) }));
+				});
+				Assert.Empty(shown);
+				Assert.Equal(15, Convert.ToInt32(Scalar("SELECT qty FROM " + Database + ".item WHERE name = 'c'")));
+				Assert.Equal("a", program.Run(() => view.Grid.InnerGrid.CurrentRow.Cells["name"].Value));
+				Assert.Equal("c", program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

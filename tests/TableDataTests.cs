@@ -152,19 +152,25 @@ namespace Tests
 		/// <summary>Types the value into the cell and presses Enter, as the user does; the messages shown.</summary>
 		private List<string> EnterValue(DataViewControl view, int row, string column, string value)
 		{
-			List<string> shown = new List<string>();
-			program.Run(() =>
+			return program.Run(() =>
 			{
 				DataGridView grid = view.Grid.InnerGrid;
 				grid.CurrentCell = grid.Rows[row].Cells[column];
 				grid.BeginEdit(true);
 				grid.EditingControl.Text = value;
-				AnswerDialogs(form =>
-				{
-					shown.Add(MessageText(form));
-					form.DialogResult = DialogResult.OK;
-				}, () => Press(view, Keys.Enter));
+				return MessagesShown(() => Press(view, Keys.Enter));
 			});
+		}
+
+		/// <summary>Runs the steps, answering each message box with OK; the messages shown.</summary>
+		private static List<string> MessagesShown(Action steps)
+		{
+			List<string> shown = new List<string>();
+			AnswerDialogs(form =>
+			{
+				shown.Add(MessageText(form));
+				form.DialogResult = DialogResult.OK;
+			}, steps);
 			return shown;
 		}
 
@@ -275,25 +281,14 @@ namespace Tests
 				// a new row ended by the navigator's check button, then one left for the first row
 				foreach (string name in new[] { "checked", "left" })
 				{
-					List<string> shown = new List<string>();
-					program.Run(() =>
+					List<string> shown = program.Run(() =>
 					{
 						DataGridView grid = view.Grid.InnerGrid;
 						view.View.AddNewRow();
 						TypeWithF2(grid, grid.Rows.Count - 1, "name", name);
-						AnswerDialogs(form =>
-						{
-							shown.Add(MessageText(form));
-							form.DialogResult = DialogResult.OK;
-						}, () =>
-						{
-							if (name == "left")
-								grid.CurrentCell = grid.Rows[0].Cells["name"];
-							else
-								foreach (ToolStripItem item in view.Grid.EmbeddedNavigator.Items)
-									if (item.ToolTipText == view.Grid.EmbeddedNavigator.Buttons.EndEdit.Hint)
-										item.PerformClick();
-						});
+						if (name == "left")
+							return MessagesShown(() => grid.CurrentCell = grid.Rows[0].Cells["name"]);
+						return ClickNavigator(view, view.Grid.EmbeddedNavigator.Buttons.EndEdit, () => { });
 					});
 					Assert.Empty(shown);
 					Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = '" + name + "' AND qty = 5")));
@@ -308,19 +303,13 @@ namespace Tests
 		/// <summary>Runs the first steps, then clicks the navigator's button, answering each message box with OK; the messages shown.</summary>
 		private static List<string> ClickNavigator(DataViewControl view, DevExpress.XtraEditors.NavigatorButton button, Action first)
 		{
-			List<string> shown = new List<string>();
-			AnswerDialogs(form =>
-			{
-				shown.Add(MessageText(form));
-				form.DialogResult = DialogResult.OK;
-			}, () =>
+			return MessagesShown(() =>
 			{
 				first();
 				foreach (ToolStripItem item in view.Grid.EmbeddedNavigator.Items)
 					if (item.ToolTipText == button.Hint)
 						item.PerformClick();
 			});
-			return shown;
 		}
 
 		[Fact]
@@ -426,8 +415,7 @@ namespace Tests
 			try
 			{
 				DataViewControl view = RetrieveData(connection, "item");
-				List<string> shown = new List<string>();
-				program.Run(() =>
+				List<string> shown = program.Run(() =>
 				{
 					DataGridView grid = view.Grid.InnerGrid;
 					grid.Sort(grid.Columns["qty"], System.ComponentModel.ListSortDirection.Descending);
@@ -438,11 +426,7 @@ namespace Tests
 					grid.EditingControl.Text = "15";
 					// a click on the first row ("a"), which the new row goes before
 					System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(grid.Columns["name"].Index, 0, false);
-					AnswerDialogs(form =>
-					{
-						shown.Add(MessageText(form));
-						form.DialogResult = DialogResult.OK;
-					}, () => typeof(DataGridView).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) }));
+					return MessagesShown(() => typeof(DataGridView).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0) }));
 				});
 				Assert.Empty(shown);
 				Assert.Equal(15, Convert.ToInt32(Scalar("SELECT qty FROM " + Database + ".item WHERE name = 'c'")));
@@ -569,29 +553,21 @@ namespace Tests
 				DataViewControl view = RetrieveData(connection, "item");
 				// the first key, typed on the cell, opens the grid's editor with it; then "abc" key by key
 				// ("a" alone is the other row's name), then Enter
-				List<string> shown = new List<string>();
-				program.Run(() =>
+				List<string> shown = program.Run(() => MessagesShown(() =>
 				{
-					AnswerDialogs(form =>
-					{
-						shown.Add(MessageText(form));
-						form.DialogResult = DialogResult.OK;
-					}, () =>
-					{
-						DataGridView grid = view.Grid.InnerGrid;
-						grid.CurrentCell = grid.Rows[1].Cells["name"];
-						System.Reflection.MethodInfo wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.A, IntPtr.Zero) });
-						wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x102, (IntPtr)'a', IntPtr.Zero) });
-						for (int i = 0; i < 20; i++)
-							Application.DoEvents();
-						TextBox editor = Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox;
-						Assert.Equal("a", editor.Text);
-						foreach (string typed in new[] { "ab", "abc" })
-							editor.Text = typed;
-						Press(view, Keys.Enter);
-					});
-				});
+					DataGridView grid = view.Grid.InnerGrid;
+					grid.CurrentCell = grid.Rows[1].Cells["name"];
+					System.Reflection.MethodInfo wndProc = typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+					wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x100, (IntPtr)Keys.A, IntPtr.Zero) });
+					wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, 0x102, (IntPtr)'a', IntPtr.Zero) });
+					for (int i = 0; i < 20; i++)
+						Application.DoEvents();
+					TextBox editor = Find<DevExpress.XtraEditors.TextEdit>(grid).MaskBox;
+					Assert.Equal("a", editor.Text);
+					foreach (string typed in new[] { "ab", "abc" })
+						editor.Text = typed;
+					Press(view, Keys.Enter);
+				}));
 				object updates = Scalar("SELECT GROUP_CONCAT(name) FROM " + Database + ".updates");
 				Invoke(ConfigRes.CmdRollbackTrans);
 				Assert.Empty(shown);

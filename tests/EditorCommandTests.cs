@@ -106,6 +106,20 @@ namespace Tests
 				() => Assert.True(Invoke(ConfigRes.CmdWindowWindows, ConfigRes.GroupStandard)));
 		}
 
+		/// <summary>A new SQL editor holding the text, with the user at work in it on the program's thread; closed after.</summary>
+		private void InNewSqlEditor(string text, Action<TextEditor> user)
+		{
+			SqlDocument document = NewSqlDocument(text, false);
+			try
+			{
+				program.Run(() => user((TextEditor)document.TextEditor));
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
 		/// <summary>Sends the editor a window message, as the keyboard and the mouse do.</summary>
 		private static void Send(Control editor, int msg, int wParam, int lParam)
 		{
@@ -132,134 +146,89 @@ namespace Tests
 		[Fact]
 		public void CutCopyAndPasteWorkOnTheEditorsSelection()
 		{
-			SqlDocument document = NewSqlDocument("SELECT 1;", false);
-			try
+			InNewSqlEditor("SELECT 1;", editor =>
 			{
-				program.Run(() =>
-				{
-					TextEditor editor = (TextEditor)document.TextEditor;
-					editor.Select(7, 1);
-					Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
-					Assert.Equal("1", Clipboard.GetText());
-					Assert.True(Invoke(StandardCommandBar.CmdCut, ConfigRes.GroupStandard));
-					Assert.Equal("SELECT ;", editor.Text);
+				editor.Select(7, 1);
+				Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+				Assert.Equal("1", Clipboard.GetText());
+				Assert.True(Invoke(StandardCommandBar.CmdCut, ConfigRes.GroupStandard));
+				Assert.Equal("SELECT ;", editor.Text);
 
-					// nothing selected: no cut or copy, but the clipboard's text can be pasted
-					Assert.False(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
-					Assert.False(Invoke(StandardCommandBar.CmdCut, ConfigRes.GroupStandard));
-					Clipboard.SetText("42");
-					Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
-					Assert.Equal("SELECT 42;", editor.Text);
-				});
-			}
-			finally
-			{
-				Close(document);
-			}
+				// nothing selected: no cut or copy, but the clipboard's text can be pasted
+				Assert.False(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+				Assert.False(Invoke(StandardCommandBar.CmdCut, ConfigRes.GroupStandard));
+				Clipboard.SetText("42");
+				Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
+				Assert.Equal("SELECT 42;", editor.Text);
+			});
 		}
 
 		/// <summary>Ctrl+Z and Ctrl+Y in the editor undo and redo a typed key at a time, on the history Edit > Undo uses.</summary>
 		[Fact]
 		public void CtrlZAndCtrlYUndoAndRedoTheTypedKeys()
 		{
-			SqlDocument document = NewSqlDocument("", false);
-			try
+			InNewSqlEditor("", editor =>
 			{
-				program.Run(() =>
-				{
-					TextEditor editor = (TextEditor)document.TextEditor;
-					Type(editor, "ab");
-					Press(editor, Keys.Control | Keys.Z);
-					Assert.Equal("a", editor.Text);
-					Press(editor, Keys.Control | Keys.Y);
-					Assert.Equal("ab", editor.Text);
-					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
-					Assert.Equal("a", editor.Text);
-				});
-			}
-			finally
-			{
-				Close(document);
-			}
+				Type(editor, "ab");
+				Press(editor, Keys.Control | Keys.Z);
+				Assert.Equal("a", editor.Text);
+				Press(editor, Keys.Control | Keys.Y);
+				Assert.Equal("ab", editor.Text);
+				Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
+				Assert.Equal("a", editor.Text);
+			});
 		}
 
 		/// <summary>After Ctrl+Z the caret is where the undone key was, after Ctrl+Y just after the redone one.</summary>
 		[Fact]
 		public void TypingAfterUndoAndRedoGoesOnAtTheChange()
 		{
-			SqlDocument document = NewSqlDocument("five,", false);
-			try
+			InNewSqlEditor("five,", editor =>
 			{
-				program.Run(() =>
-				{
-					TextEditor editor = (TextEditor)document.TextEditor;
-					editor.Select(4, 0);
-					Type(editor, "12");
-					Press(editor, Keys.Control | Keys.Z);
-					Type(editor, "#");
-					Assert.Equal("five1#,", editor.Text);
-					Press(editor, Keys.Control | Keys.Z);
-					Press(editor, Keys.Control | Keys.Y);
-					Type(editor, "$");
-					Assert.Equal("five1#$,", editor.Text);
-				});
-			}
-			finally
-			{
-				Close(document);
-			}
+				editor.Select(4, 0);
+				Type(editor, "12");
+				Press(editor, Keys.Control | Keys.Z);
+				Type(editor, "#");
+				Assert.Equal("five1#,", editor.Text);
+				Press(editor, Keys.Control | Keys.Z);
+				Press(editor, Keys.Control | Keys.Y);
+				Type(editor, "$");
+				Assert.Equal("five1#$,", editor.Text);
+			});
 		}
 
 		/// <summary>A word copied in the editor and pasted on a new last line is the word alone, for Edit > Undo and Ctrl+V too.</summary>
 		[Fact]
 		public void APasteAtTheEndOfTheTextAddsWhatIsShown()
 		{
-			SqlDocument document = NewSqlDocument("abc def", false);
-			try
+			InNewSqlEditor("abc def", editor =>
 			{
-				program.Run(() =>
-				{
-					TextEditor editor = (TextEditor)document.TextEditor;
-					editor.Select(4, 3);
-					Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
-					editor.Select(7, 0);
-					Type(editor, "\r");
-					Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
-					Type(editor, "Z");
-					Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
-					Assert.Equal("abc def\ndef", editor.Text);
-					Press(editor, Keys.Control | Keys.Z);
-					Press(editor, Keys.Control | Keys.V);
-					Assert.Equal("abc def\ndef", editor.Text);
-				});
-			}
-			finally
-			{
-				Close(document);
-			}
+				editor.Select(4, 3);
+				Assert.True(Invoke(StandardCommandBar.CmdCopy, ConfigRes.GroupStandard));
+				editor.Select(7, 0);
+				Type(editor, "\r");
+				Assert.True(Invoke(StandardCommandBar.CmdPaste, ConfigRes.GroupStandard));
+				Type(editor, "Z");
+				Assert.True(Invoke(StandardCommandBar.CmdUndo, ConfigRes.GroupStandard));
+				Assert.Equal("abc def\ndef", editor.Text);
+				Press(editor, Keys.Control | Keys.Z);
+				Press(editor, Keys.Control | Keys.V);
+				Assert.Equal("abc def\ndef", editor.Text);
+			});
 		}
 
 		/// <summary>A click exactly at the right end of a line before a line end, then a key: the letter ends that line.</summary>
 		[Fact]
 		public void AClickExactlyAtALinesEndTypesThere()
 		{
-			SqlDocument document = NewSqlDocument("BEGIN\nDECLARE x;", false);
-			try
+			InNewSqlEditor("BEGIN\nDECLARE x;", editor =>
 			{
-				program.Run(() =>
-				{
-					TextEditor editor = (TextEditor)document.TextEditor;
-					System.Drawing.Point end = editor.GetPositionFromCharIndex(5);
-					Send(editor, 0x201, 1, (end.Y + 3) << 16 | end.X);
-					Send(editor, 0x202, 0, (end.Y + 3) << 16 | end.X);
-					Type(editor, "S");
-					Assert.Equal("BEGINS\nDECLARE x;", editor.Text);
-				});
-			}
-			finally
-			{
-				Close(document);
-			}
+				System.Drawing.Point end = editor.GetPositionFromCharIndex(5);
+				Send(editor, 0x201, 1, (end.Y + 3) << 16 | end.X);
+				Send(editor, 0x202, 0, (end.Y + 3) << 16 | end.X);
+				Type(editor, "S");
+				Assert.Equal("BEGINS\nDECLARE x;", editor.Text);
+			});
 		}
 
 		[Fact]

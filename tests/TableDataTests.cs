@@ -92,6 +92,20 @@ namespace Tests
 			});
 		}
 
+		/// <summary>Retrieve Data on the sample database's item table, a connection opened for it; the steps on its data view, then all closed.</summary>
+		private void WithItemData(Action<DataViewControl> steps)
+		{
+			IDataConnection connection = Open();
+			try
+			{
+				steps(RetrieveData(connection, "item"));
+			}
+			finally
+			{
+				Close(connection);
+			}
+		}
+
 		/// <summary>Changes a value of a row of the view's table as the grid does when the row is left.</summary>
 		private void Edit(DataViewControl view, int index, string column, object value)
 		{
@@ -109,10 +123,8 @@ namespace Tests
 		public void RowsEditedInTheDataViewReachTheServer()
 		{
 			CreateSampleDatabase();
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				Assert.Equal(2, program.Run(() => view.CurrentTable.Rows.Count));
 				Edit(view, 0, "name", "changed");
 				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
@@ -136,11 +148,7 @@ namespace Tests
 				Exception error = Assert.ThrowsAny<Exception>(() => Edit(view, 0, "name", "added"));
 				Assert.Contains("Duplicate", (error.InnerException ?? error).Message);
 				Assert.Equal("changed", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		/// <summary>A key pressed in the data grid, as the keyboard hands it on.</summary>
@@ -178,10 +186,8 @@ namespace Tests
 		public void ADuplicateKeyCommittedByEnterIsShownAndTheProgramStaysUp()
 		{
 			CreateSampleDatabase();
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				// refused as the row is left (a unique name), and as the cell is written (the key)
 				Assert.Contains("Duplicate entry 'b'", Assert.Single(EnterValue(view, 0, "name", "b")));
 				Assert.Contains("Duplicate entry '1'", Assert.Single(EnterValue(view, 1, "id", "1")));
@@ -192,32 +198,22 @@ namespace Tests
 				Assert.Equal(2, program.Run(() => view.Grid.InnerGrid.Rows.Count));
 				program.Run(() => ServiceManager.Documents.CloseDocument(ServiceManager.Documents.ActiveDocument, SaveChanges.No));
 				Assert.True(program.Run(() => program.MainForm.Visible));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		[Fact]
 		public void RefreshDataShowsTheServersRows()
 		{
 			CreateSampleDatabase();
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				// changes made outside the program
 				ProgramFixture.Execute("UPDATE " + Database + ".item SET name = 'outside' WHERE id = 1");
 				ProgramFixture.Execute("INSERT INTO " + Database + ".item (name) VALUES ('c')");
 				Invoke(DataViewCommands.CmdRefreshData, DataViewCommands.GroupData);
 				Assert.Equal(3, program.Run(() => view.Grid.InnerGrid.Rows.Count));
 				Assert.Equal("outside", program.Run(() => view.CurrentTable.Rows[0]["name"]));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		/// <summary>Opens the cell's editor with F2, as the keyboard does, and types the text into it.</summary>
@@ -232,10 +228,8 @@ namespace Tests
 		public void RefreshDataWithACellsEditorOpenShowsTheServersRows()
 		{
 			CreateSampleDatabase();
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				// the grid's own editor (name) and the "..." editor over the cell (note), opened with F2 and typed into
 				foreach (string column in new[] { "name", "note" })
 				{
@@ -261,11 +255,7 @@ namespace Tests
 					Assert.Null(program.Run(() => Find<DevExpress.XtraEditors.TextEdit>(view.Grid.InnerGrid) ?? view.Grid.InnerGrid.EditingControl));
 					Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE id = 2 AND name = 'b' AND note IS NULL")));
 				}
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		[Fact]
@@ -274,10 +264,8 @@ namespace Tests
 			CreateSampleDatabase();
 			// a name long enough for the "..." editor over the cell, and one the server needs
 			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100) NOT NULL");
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				// a new row ended by the navigator's check button, then one left for the first row
 				foreach (string name in new[] { "checked", "left" })
 				{
@@ -293,11 +281,7 @@ namespace Tests
 					Assert.Empty(shown);
 					Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = '" + name + "' AND qty = 5")));
 				}
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		/// <summary>Runs the first steps, then clicks the navigator's button, answering each message box with OK; the messages shown.</summary>
@@ -317,10 +301,8 @@ namespace Tests
 		{
 			CreateSampleDatabase();
 			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100) NOT NULL");
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				List<string> shown = program.Run(() =>
 				{
 					view.View.AddNewRow();
@@ -329,21 +311,15 @@ namespace Tests
 				Assert.Empty(shown);
 				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'appended'")));
 				Assert.Equal(4, program.Run(() => view.Grid.InnerGrid.Rows.Count));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		[Fact]
 		public void LettersTypedOverTheEditorOfATextCellDoNothing()
 		{
 			CreateSampleDatabase();
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				List<PreProcessControlState> states = new List<PreProcessControlState>();
 				List<string> shown = program.Run(() =>
 				{
@@ -372,11 +348,7 @@ namespace Tests
 				Assert.All(states, state => Assert.Equal(PreProcessControlState.MessageNeeded, state));
 				Assert.Empty(shown);
 				Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM " + Database + ".item WHERE name = 'kept' AND note IS NULL")));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		[Fact]
@@ -385,10 +357,8 @@ namespace Tests
 			CreateSampleDatabase();
 			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
 			ProgramFixture.Execute("UPDATE " + Database + ".item SET name = NULL WHERE id = 2");
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				program.Run(() =>
 				{
 					// F2 on the NULL name, a click after the editor's text, "zoe" typed
@@ -399,11 +369,7 @@ namespace Tests
 					Press(view, Keys.Enter);
 				});
 				Assert.Equal("zoe", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		[Fact]
@@ -411,10 +377,8 @@ namespace Tests
 		{
 			CreateSampleDatabase();
 			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
-			IDataConnection connection = Open();
-			try
+			WithItemData(view =>
 			{
-				DataViewControl view = RetrieveData(connection, "item");
 				List<string> shown = program.Run(() =>
 				{
 					DataGridView grid = view.Grid.InnerGrid;
@@ -432,11 +396,7 @@ namespace Tests
 				Assert.Equal(15, Convert.ToInt32(Scalar("SELECT qty FROM " + Database + ".item WHERE name = 'c'")));
 				Assert.Equal("a", program.Run(() => view.Grid.InnerGrid.CurrentRow.Cells["name"].Value));
 				Assert.Equal("c", program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
-			}
-			finally
-			{
-				Close(connection);
-			}
+			});
 		}
 
 		private static T Field<T>(object target, string name)

@@ -86,6 +86,35 @@ namespace Tests
 			});
 		}
 
+		/// <summary>A new SQL document holding the text, the user's steps in it; closed after.</summary>
+		private void InNewSqlDocument(string text, Action<SqlDocument> steps)
+		{
+			SqlDocument document = NewSqlDocument(text);
+			try
+			{
+				steps(document);
+			}
+			finally
+			{
+				Close(document);
+			}
+		}
+
+		/// <summary>Connected to the test database, a new SQL document holding the text with the user's steps in it; all closed and the database dropped after.</summary>
+		private void InNewSqlDocumentOnTheDatabase(string text, Action<SqlDocument> steps)
+		{
+			IDataConnection connection = Connect();
+			try
+			{
+				InNewSqlDocument(text, steps);
+			}
+			finally
+			{
+				Disconnect(connection);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
+			}
+		}
+
 		/// <summary>Waits (off the UI thread) until the condition holds on the UI thread.</summary>
 		private void WaitFor(Func<bool> condition, int seconds)
 		{
@@ -121,14 +150,11 @@ namespace Tests
 		public void ScriptRunsIntoTheResultGridTheStatusAndTheErrorList()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase(
+				"SELECT id, name FROM customers ORDER BY id;\n" +
+				"INSERT INTO customers (name) VALUES ('Cy');\n" +
+				"SELEC wrong FROM customers;\n", document =>
 			{
-				document = NewSqlDocument(
-					"SELECT id, name FROM customers ORDER BY id;\n" +
-					"INSERT INTO customers (name) VALUES ('Cy');\n" +
-					"SELEC wrong FROM customers;\n");
 				// the toolbar's Execute button comes on for a document with a connection, and runs it
 				Execute(document);
 
@@ -156,29 +182,17 @@ namespace Tests
 					Assert.Contains("SQL syntax", item.SubItems[2].Text);
 				});
 				Assert.Equal(3L, Scalar("SELECT COUNT(*) FROM " + Database + ".customers"));
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		/// <summary>The keys typed after File > New SQL Editor go into its editor, not into its window's view tabs.</summary>
 		[Fact]
 		public void NewSqlEditorHasTheKeyboardFocus()
 		{
-			SqlDocument document = NewSqlDocument("");
-			try
+			InNewSqlDocument("", document =>
 			{
 				program.Run(() => Assert.True(document.Window.ActiveView.Control.Focused));
-			}
-			finally
-			{
-				Close(document);
-			}
+			});
 		}
 
 		/// <summary>A script's statements are in the SQL log only while the Output options log SQL documents.</summary>
@@ -186,33 +200,29 @@ namespace Tests
 		public void SqlLogHasTheScriptOnlyWhenTheOutputOptionsLogSqlDocuments()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase("SELECT 'logged' AS a;", document =>
 			{
-				document = NewSqlDocument("SELECT 'logged' AS a;");
-				foreach (bool log in new[] { false, true })
+				try
 				{
-					program.Run(() =>
+					foreach (bool log in new[] { false, true })
 					{
-						ServiceManager.Options.SetValue("SqlLogSqlDocument", log);
-						ServiceManager.Output.Clear("SQL Log");
-					});
-					Execute(document);
-					// the log is written in order: once a line written after the run is there, the run's are too
-					program.Run(() => ServiceManager.Output.OutputString("SQL Log", "-- run ended " + log));
-					WaitFor(() => ServiceManager.Output.GetPane("SQL Log").Text.ToString().Contains("-- run ended " + log), 10);
-					program.Run(() => Assert.Equal(log, ServiceManager.Output.GetPane("SQL Log").Text.ToString().Contains("'logged'")));
+						program.Run(() =>
+						{
+							ServiceManager.Options.SetValue("SqlLogSqlDocument", log);
+							ServiceManager.Output.Clear("SQL Log");
+						});
+						Execute(document);
+						// the log is written in order: once a line written after the run is there, the run's are too
+						program.Run(() => ServiceManager.Output.OutputString("SQL Log", "-- run ended " + log));
+						WaitFor(() => ServiceManager.Output.GetPane("SQL Log").Text.ToString().Contains("-- run ended " + log), 10);
+						program.Run(() => Assert.Equal(log, ServiceManager.Output.GetPane("SQL Log").Text.ToString().Contains("'logged'")));
+					}
 				}
-			}
-			finally
-			{
-				program.Run(() => ServiceManager.Options.SetValue("SqlLogSqlDocument", false));
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+				finally
+				{
+					program.Run(() => ServiceManager.Options.SetValue("SqlLogSqlDocument", false));
+				}
+			});
 		}
 
 		/// <summary>
@@ -223,11 +233,8 @@ namespace Tests
 		public void SingleResultSetShowsItsGridPage()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase(string.Empty, document =>
 			{
-				document = NewSqlDocument(string.Empty);
 				foreach (string sql in new[] { "SELECT id, name FROM customers;", "SELECT id, name FROM customers;", "SELECT id, name FROM customers;\nSELECT name FROM customers;" })
 				{
 					// each run is started from the script's page, as the user goes back to it
@@ -241,14 +248,7 @@ namespace Tests
 						Assert.Equal(two ? 1 : 2, AllControls(shown).OfType<DataGridView>().First().Columns.Count);
 					});
 				}
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		/// <summary>A value typed into a result column of a joined table is refused, not shown as written.</summary>
@@ -258,11 +258,8 @@ namespace Tests
 			CreateDatabase();
 			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT PRIMARY KEY, customer_id INT)");
 			ProgramFixture.Execute("INSERT INTO " + Database + ".orders VALUES (1, 2)");
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase("SELECT o.id, c.name FROM orders o JOIN customers c ON c.id = o.customer_id", document =>
 			{
-				document = NewSqlDocument("SELECT o.id, c.name FROM orders o JOIN customers c ON c.id = o.customer_id");
 				Execute(document);
 				Assert.ThrowsAny<Exception>(() => program.Run(() =>
 				{
@@ -272,14 +269,7 @@ namespace Tests
 					row.EndEdit();
 				}));
 				Assert.Equal("Bob", ProgramFixture.Scalar("SELECT name FROM " + Database + ".customers WHERE id = 2"));
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		/// <summary>
@@ -290,11 +280,8 @@ namespace Tests
 		public void FailedStatementsErrorIsNotShownAgainForTheNextSelect()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase("SELECT 1 FROM no_such_table;\nSELECT 'x';\nSELECT 1/0;\n", document =>
 			{
-				document = NewSqlDocument("SELECT 1 FROM no_such_table;\nSELECT 'x';\nSELECT 1/0;\n");
 				Execute(document);
 				program.Run(() =>
 				{
@@ -304,25 +291,15 @@ namespace Tests
 					Assert.Equal(ErrorCategory.Error, errors[0].Category);
 					Assert.Contains("Division by 0", errors[1].Description);
 				});
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		[Fact]
 		public void NamedParametersAreAskedInTheParametersEditor()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase("SELECT name, ':cid' AS text FROM customers WHERE id = :cid;\n", document =>
 			{
-				document = NewSqlDocument("SELECT name, ':cid' AS text FROM customers WHERE id = :cid;\n");
 				WaitFor(() => ServiceManager.Commands.FindCommand(SqlDocument.CmdExecute, ConfigRes.GroupDatabase).Enabled, 10);
 				List<string> asked = new List<string>();
 				program.Run(() =>
@@ -364,14 +341,7 @@ namespace Tests
 					Assert.Equal("Bob", Convert.ToString(grid.Rows[0].Cells[0].Value));
 					Assert.Equal(":cid", Convert.ToString(grid.Rows[0].Cells[1].Value));
 				});
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		[Fact]
@@ -379,8 +349,7 @@ namespace Tests
 		{
 			string script = "-- totals\nSELECT name, 'x' FROM customers;\n/* more */\nDELIMITER //\n" +
 				"CREATE PROCEDURE clean(IN p_id INT)\nBEGIN\n  DELETE FROM orders WHERE id = p_id;\nEND //\nDELIMITER ;\n";
-			SqlDocument document = NewSqlDocument(script);
-			try
+			InNewSqlDocument(script, document =>
 			{
 				program.Run(() =>
 				{
@@ -418,18 +387,13 @@ namespace Tests
 					editor.Select(editor.Text.IndexOf("DELETE"), 0);
 					Assert.Equal("clean", ((string)editor.NavigationBar.TypesCombo.SelectedItem).Split('(')[0]);
 				});
-			}
-			finally
-			{
-				Close(document);
-			}
+			});
 		}
 
 		[Fact]
 		public void NamesAreDrawnAsWideAsTheCaretStepsOverThem()
 		{
-			SqlDocument document = NewSqlDocument("SELECT five, customer_id, 'a;b'");
-			try
+			InNewSqlDocument("SELECT five, customer_id, 'a;b'", document =>
 			{
 				program.Run(() =>
 				{
@@ -444,22 +408,15 @@ namespace Tests
 								editor.GetPositionFromCharIndex(start + name.Length).X - editor.GetPositionFromCharIndex(start).X);
 						}
 				});
-			}
-			finally
-			{
-				Close(document);
-			}
+			});
 		}
 
 		[Fact]
 		public void CompletionAfterFromOffersTheDatabasesTables()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase("SELECT * FROM ", document =>
 			{
-				document = NewSqlDocument("SELECT * FROM ");
 				ListBox list = null;
 				WaitFor(() =>
 				{
@@ -478,27 +435,17 @@ namespace Tests
 					Assert.Contains(Database, items);
 					Assert.DoesNotContain("user", items);
 				});
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		[Fact]
 		public void CompletionAfterAnAliasOffersTheColumnsOfItsTable()
 		{
 			CreateDatabase();
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			// the alias "c" is declared after the caret's line: the contexts take the columns of
+			// the table it stands for from the connection
+			InNewSqlDocumentOnTheDatabase("SELECT c.\n  FROM customers c;", document =>
 			{
-				// the alias "c" is declared after the caret's line: the contexts take the columns of
-				// the table it stands for from the connection
-				document = NewSqlDocument("SELECT c.\n  FROM customers c;");
 				ListBox list = null;
 				WaitFor(() =>
 				{
@@ -515,14 +462,7 @@ namespace Tests
 					Assert.DoesNotContain("customers", items);
 					Assert.DoesNotContain("FROM", items);
 				});
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		[Fact]
@@ -530,11 +470,8 @@ namespace Tests
 		{
 			CreateDatabase();
 			ProgramFixture.Execute("CREATE TABLE " + Database + ".orders (id INT)");
-			IDataConnection connection = Connect();
-			SqlDocument document = null;
-			try
+			InNewSqlDocumentOnTheDatabase("SELECT * FROM ", document =>
 			{
-				document = NewSqlDocument("SELECT * FROM ");
 				TextEditor editor = null;
 				System.Reflection.MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 				WaitFor(() =>
@@ -558,14 +495,7 @@ namespace Tests
 					keyDown.Invoke(editor, new object[] { new KeyEventArgs(Keys.Enter) });
 					Assert.Equal("SELECT * FROM orders", editor.Text);
 				});
-			}
-			finally
-			{
-				if (document != null)
-					Close(document);
-				Disconnect(connection);
-				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + Database);
-			}
+			});
 		}
 
 		[Fact]
@@ -661,8 +591,7 @@ namespace Tests
 		[Fact]
 		public void CompleteWordCompletesTheOnlyMatchingName()
 		{
-			SqlDocument document = NewSqlDocument("SELECT 1;\nSELE");
-			try
+			InNewSqlDocument("SELECT 1;\nSELE", document =>
 			{
 				program.Run(() =>
 				{
@@ -681,11 +610,7 @@ namespace Tests
 					Assert.Contains("SELECT", list.Items.Cast<string>());
 					list.Visible = false;
 				});
-			}
-			finally
-			{
-				Close(document);
-			}
+			});
 		}
 	}
 }

@@ -81,6 +81,25 @@ namespace MyDeveloper.Tests
 		}
 
 		/// <summary>
+		/// The Explorer closed with the × on its caption is shown again, active, by View > Explorer.
+		/// </summary>
+		[Fact]
+		public void ViewExplorerShowsAndActivatesTheClosedExplorer()
+		{
+			program.Run(() =>
+			{
+				AppToolWindow explorer = (AppToolWindow)ServiceManager.Windows.FindToolWindow(ExplorerService.ExplorerWindowId);
+				((AppDockingManager)((AppWindowService)ServiceManager.Windows).DockingManager).HideContent(explorer.Content);
+				Assert.False(explorer.Visible);
+
+				MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
+				ProgramFixture.MenuItems(menu.Items).ToList().First(i => i.OwnerItem != null && Plain(i.OwnerItem.Text) == "View" && Plain(i.Text) == "Explorer").PerformClick();
+				Assert.True(explorer.Visible);
+				Assert.Same(explorer, ServiceManager.Windows.ActiveWindow);
+			});
+		}
+
+		/// <summary>
 		/// A file picked in File > Open is listed in File > Recent Files and opens again from there.
 		/// </summary>
 		[Fact]

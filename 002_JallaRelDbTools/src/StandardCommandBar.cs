@@ -31,6 +31,7 @@ namespace JallaRel.DbTools
 		public const string CmdCopy = "Copy";
 		public const string CmdPaste = "Paste";
 		public const string CmdViewCustomize = "ViewCustomize";
+		public const string CmdViewExplorer = "ViewExplorer";
 		public const string CmdViewOutput = "ViewOutput";
 		public const string CmdViewProperties = "ViewProperties";
 		public const string CmdViewOptions = "ViewOptions";
@@ -133,6 +134,8 @@ namespace JallaRel.DbTools
 			// View
 			cmd = Add(commandTarget, CmdViewCustomize, ConfigRes.CategoryView, SR.ViewCustomizeCmdText, SR.ViewCustomizeCmdTooltip, -1, new CommandHandler(Customize_Execute), null);
 			toolbarsMenu.AddControl(cmd, true);
+			cmd = Add(commandTarget, CmdViewExplorer, ConfigRes.CategoryView, SR.ViewExplorerCmdText, SR.ViewExplorerCmdToolTip, 113, new CommandHandler(ShowToolWindow_Execute), null);
+			viewMenu.AddControl(cmd, CommandBarControlType.Command, 1005);
 			cmd = Add(commandTarget, CmdViewOutput, ConfigRes.CategoryView, SR.ViewOutputCmdText, SR.ViewOutputCmdTooltip, 112, new CommandHandler(ShowToolWindow_Execute), null);
 			viewMenu.AddControl(cmd, CommandBarControlType.Command, 1010);
 			cmd = Add(commandTarget, CmdViewProperties, ConfigRes.CategoryView, SR.ViewPropertiesCmdText, SR.ViewPropertiesCmdTooltip, 113, new CommandHandler(ShowToolWindow_Execute), null);
@@ -304,8 +307,8 @@ namespace JallaRel.DbTools
 
 		private static void ShowToolWindow_Execute(ICommand command, ref CommandStatus status)
 		{
-			IWindow window = command.Name == CmdViewOutput ?
-				ServiceManager.Output.Window : ServiceManager.PropertyBrowser.Window;
+			IWindow window = command.Name == CmdViewOutput ? ServiceManager.Output.Window :
+				command.Name == CmdViewExplorer ? ServiceManager.Explorer.Window : ServiceManager.PropertyBrowser.Window;
 			if (window != null)
 				window.Activate();
 		}

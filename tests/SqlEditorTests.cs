@@ -391,6 +391,49 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DocOutlineShowsAFileAsSoonAsItIsOpenedOrActivated()
+		{
+			string[] files = new[] { "SELECT 1;\nSELECT 2;\nSELECT 3;\n", "SELECT 4;\n" }.Select(text =>
+			{
+				string file = Path.Combine(Path.GetTempPath(), "outline_" + Guid.NewGuid().ToString("N") + ".sql");
+				File.WriteAllText(file, text);
+				return file;
+			}).ToArray();
+			Func<string, int, bool> shows = (file, statements) =>
+			{
+				TreeView outline = AllControls(ServiceManager.Windows.FindToolWindow(ConfigRes.OutlineWindowId).HostedControl).OfType<SyntaxOutlineControl>().FirstOrDefault(c => c.Visible);
+				return outline != null && outline.Nodes.Count == 1 && outline.Nodes[0].Text == Path.GetFileName(file) && outline.Nodes[0].Nodes.Count == statements;
+			};
+			try
+			{
+				// View > Doc Outline shown, File > Open File of the two, one after the other
+				program.Run(() => ServiceManager.Commands.InvokeCommand(JallaRel.DbTools.Textual.UI.TextEditorUI.CmdViewDocOutline, ConfigRes.GroupStandard));
+				foreach (string file in files)
+					program.Run(() => ProgramFixture.AnswerDialog(dialog =>
+					{
+						AllControls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+						AllControls(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+					}, () => ServiceManager.Commands.InvokeCommand(ConfigRes.CmdOpenFile, ConfigRes.GroupStandard)));
+				WaitFor(() => shows(files[1], 1), 10);
+
+				// Window > Windows... > Activate of the first: its outline, with no edit
+				program.Run(() => ServiceManager.Documents.FindDocument(files[0]).Window.Activate());
+				WaitFor(() => shows(files[0], 3), 10);
+			}
+			finally
+			{
+				program.Run(() =>
+				{
+					foreach (string file in files)
+					{
+						ServiceManager.Documents.CloseDocument(ServiceManager.Documents.FindDocument(file), SaveChanges.No);
+						File.Delete(file);
+					}
+				});
+			}
+		}
+
+		[Fact]
 		public void NamesAreDrawnAsWideAsTheCaretStepsOverThem()
 		{
 			InNewSqlDocument("SELECT five, customer_id, 'a;b'", document =>

@@ -79,10 +79,11 @@ namespace JallaRel.DbTools.Textual.UI
 				outline.Dock = DockStyle.Fill;
 				outlines[editor] = outline;
 				Controls.Add(outline);
-				// the outline is built from the next parse of the text
+				// the outline is built at once from a new parse of the text
 				TextEditor textEditor = editor as TextEditor;
 				if (textEditor != null)
 					textEditor.Reparse();
+				outline.UpdateTree();
 			}
 			SetCurrent(outline);
 		}

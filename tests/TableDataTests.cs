@@ -399,6 +399,22 @@ namespace Tests
 			});
 		}
 
+		[Fact]
+		public void ANumberThatMovesItsRowInASortedGridIsWrittenIntoThatRowOnly()
+		{
+			CreateSampleDatabase();
+			ProgramFixture.Execute("INSERT INTO " + Database + ".item (name) VALUES ('c')");
+			ProgramFixture.Execute("UPDATE " + Database + ".item SET qty = id");
+			WithItemData(view =>
+			{
+				// sorted by qty descending ("c" 3, "b" 2, "a" 1); "b" typed over as 9 goes first
+				program.Run(() => view.Grid.InnerGrid.Sort(view.Grid.InnerGrid.Columns["qty"], System.ComponentModel.ListSortDirection.Descending));
+				Assert.Empty(EnterValue(view, 1, "qty", "9"));
+				Assert.Equal("1,9,3", Scalar("SELECT GROUP_CONCAT(qty ORDER BY id) FROM " + Database + ".item"));
+				Assert.Equal("b", program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
+			});
+		}
+
 		private static T Field<T>(object target, string name)
 		{
 			return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);

@@ -295,18 +295,20 @@ namespace DevExpress.XtraGrid
 				return base.ProcessDialogKey(keyData);
 			}
 			/// <summary>
-			/// The list read again under a cell's edit (its row is gone) drops the edit, as the grid does on
-			/// a reset, before the current cell moves: ending it wrote into the gone row, was refused, and
-			/// the move was tried again and again. Otherwise the value of the editor over the cell is written
-			/// before the move, which ends the row's edit (a new row was inserted without it). A row left
-			/// is ended before the move, and the row moved to found again: a sorted list moved the ended row
-			/// to its place inside the move, and the grid read a cell by the old indexes (Index was out of range).
+			/// The list read again under a cell's edit (its row is gone, or a sorted list moved the row its
+			/// value was just written into) drops the edit, as the grid does on a reset, before the current
+			/// cell moves: ending it wrote into the gone row, was refused, and the move was tried again and
+			/// again, or wrote the value again into the row now at the old index, which moved too, and so
+			/// on. Otherwise the value of the editor over the cell is written before the move, which ends
+			/// the row's edit (a new row was inserted without it). A row left is ended before the move, and
+			/// the row moved to found again: a sorted list moved the ended row to its place inside the move,
+			/// and the grid read a cell by the old indexes (Index was out of range).
 			/// </summary>
 			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 			{
 				GridControl owner = Parent as GridControl;
 				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
-				if (owner != null && cm != null && CurrentCellAddress.Y >= cm.Count) { owner.CloseInplace(false); CancelEdit(); }
+				if (owner != null && cm != null && (CurrentCellAddress.Y >= cm.Count || rowIndex < 0)) { owner.CloseInplace(false); CancelEdit(); }
 				else if (owner != null && (columnIndex != CurrentCellAddress.X || rowIndex != CurrentCellAddress.Y)) owner.CloseInplace(true);
 				if (cm != null && cm.Position == CurrentCellAddress.Y && rowIndex != CurrentCellAddress.Y && rowIndex >= 0 && rowIndex < cm.Count)
 				{

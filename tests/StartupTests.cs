@@ -284,5 +284,81 @@ namespace MyDeveloper.Tests
 				}
 			});
 		}
+
+		/// <summary>
+		/// Customize: the Edit menu dragged from (All Commands) onto the Standard toolbar drops down the
+		/// Edit commands there, and the main menu's Edit opened after it shows them too.
+		/// </summary>
+		[Fact]
+		public void AMenuDraggedOntoAToolbarInCustomizeShowsItsCommandsThereAndInTheMainMenu()
+		{
+			program.Run(() =>
+			{
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
+				CustomizationForm form = Application.OpenForms.OfType<CustomizationForm>().Single();
+				Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
+				BarItem edit = program.MainForm.barManager.Items[StandardCommandBar.EditMenuBar];
+				try
+				{
+					ListBox commands = form.LManager.lbCommands;
+					form.LManager.tabControl.SelectedTab = form.LManager.tpCommands;
+					commands.TopIndex = commands.Items.IndexOf(edit);
+					ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
+					Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
+					Rectangle item = commands.GetItemRectangle(commands.Items.IndexOf(edit));
+					Click(commands, new Point(item.X + 10, item.Y + item.Height / 2));
+					form.Close();
+
+					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
+					foreach (ToolStripDropDownItem dropDown in new[] { strip.Items[strip.Items.Count - 1], menu.Items.Cast<ToolStripItem>().First(i => Plain(i.Text) == "Edit") })
+					{
+						dropDown.ShowDropDown();
+						Assert.Equal("Undo", Plain(dropDown.DropDownItems[0].Text));
+						Assert.True(dropDown.DropDownItems.Cast<ToolStripItem>().All(i => i.Visible), dropDown.Owner.Text);
+						dropDown.HideDropDown();
+					}
+				}
+				finally
+				{
+					foreach (BarItemLink link in edit.Links)
+						if (standard.ItemLinks.IndexOf(link) >= 0)
+							standard.RemoveLink(link);
+					form.Close();
+				}
+			});
+		}
+
+		/// <summary>
+		/// Customize > Options: with "Show shortcut keys in ScreenTips" ticked the tip of the toolbar's
+		/// New SQL Editor ends with its keys; with "Show ScreenTips on toolbars" unticked it has none.
+		/// </summary>
+		[Fact]
+		public void TheScreenTipOptionsOfCustomizeAddTheShortcutToTheTipsAndHideThem()
+		{
+			program.Run(() =>
+			{
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
+				CustomizationControl options = Application.OpenForms.OfType<CustomizationForm>().Single().LManager;
+				bool tips = options.cbOptions_showTips.Checked, keys = options.cbOptions_ShowShortcutInTips.Checked;
+				Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
+				ToolStripItem button = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard)
+					.Items.Cast<ToolStripItem>().Single(i => Plain(i.Text) == "New SQL Editor");
+				try
+				{
+					options.cbOptions_ShowShortcutInTips.Checked = false;
+					string tip = button.ToolTipText;
+					options.cbOptions_ShowShortcutInTips.Checked = true;
+					Assert.Equal(tip + " (Ctrl+N)", button.ToolTipText);
+					options.cbOptions_showTips.Checked = false;
+					Assert.Equal("", button.ToolTipText);
+				}
+				finally
+				{
+					options.cbOptions_ShowShortcutInTips.Checked = keys;
+					options.cbOptions_showTips.Checked = tips;
+					options.FindForm().Close();
+				}
+			});
+		}
 	}
 }

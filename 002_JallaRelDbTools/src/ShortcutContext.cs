@@ -48,6 +48,9 @@ namespace JallaRel.DbTools
 				}
 				entries.Add(entry);
 			}
+			// The command items show the Global keys in their tips.
+			if (this == owner.Contexts[0])
+				((App.AppCommandBarsService)ServiceManager.CommandBars).UpdateShortcuts();
 		}
 
 		/// <summary>

@@ -421,7 +421,7 @@ namespace DevExpress.XtraBars
 		Control form;
 		Bar mainMenu, statusBar;
 		int initCount, maxItemId;
-		bool customizing;
+		bool customizing, showScreenTips, showShortcut;
 		DevExpress.XtraBars.Customization.CustomizationForm customizationForm;
 
 		public BarManager()
@@ -464,8 +464,11 @@ namespace DevExpress.XtraBars
 		public bool ShowFullMenus { get; set; }
 		public bool ShowFullMenusAfterDelay { get; set; }
 		public bool LargeIcons { get; set; }
-		public bool ShowScreenTipsInToolbars { get; set; }
-		public bool ShowShortcutInScreenTips { get; set; }
+		/// <summary>The tips of the items on toolbars; the items follow a change at once.</summary>
+		public bool ShowScreenTipsInToolbars { get { return showScreenTips; } set { showScreenTips = value; UpdateItems(); } }
+		/// <summary>The keys of an item's command after its tip.</summary>
+		public bool ShowShortcutInScreenTips { get { return showShortcut; } set { showShortcut = value; UpdateItems(); } }
+		void UpdateItems() { foreach (BarItem item in items) item.Update(); }
 		public bool IsCustomizing { get { return customizing; } }
 		public int MaxItemId { get { return maxItemId; } set { maxItemId = value; } }
 		public int GetNewItemId() { return maxItemId++; }

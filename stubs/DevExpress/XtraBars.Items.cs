@@ -18,6 +18,7 @@ namespace DevExpress.XtraBars
 		int imageIndex = -1;
 		BarItemVisibility visibility = BarItemVisibility.Always;
 		BarItemPaintStyle paintStyle = BarItemPaintStyle.Standard;
+		BarShortcut itemShortcut;
 		internal readonly List<BarItemLink> links = new List<BarItemLink>();
 		readonly DevExpress.Utils.AppearanceObject appearance = new DevExpress.Utils.AppearanceObject();
 
@@ -55,6 +56,8 @@ namespace DevExpress.XtraBars
 		public int ImageIndex { get { return imageIndex; } set { imageIndex = value; Update(); } }
 		public BarItemVisibility Visibility { get { return visibility; } set { visibility = value; Update(); } }
 		public BarItemPaintStyle PaintStyle { get { return paintStyle; } set { paintStyle = value; Update(); } }
+		/// <summary>The keys of the item's command, shown in its tips when the manager says so.</summary>
+		public BarShortcut ItemShortcut { get { return itemShortcut; } set { itemShortcut = value; Update(); } }
 
 		/// <summary>The links (places in bars and menus) that show this item.</summary>
 		public BarItemLinkCollection Links { get { return new BarItemLinkCollection(links); } }
@@ -113,7 +116,10 @@ namespace DevExpress.XtraBars
 			string text = link.UserCaption != null && link.UserCaption.Length > 0 ? link.UserCaption : caption;
 			if (si.Text != text) si.Text = text;
 			string tip = hint.Length > 0 ? hint : text.Replace("&", "");
+			if (manager != null && manager.ShowShortcutInScreenTips && itemShortcut != null) tip += " (" + itemShortcut.DisplayString + ")";
+			if (!inMenu && manager != null && !manager.ShowScreenTipsInToolbars) tip = "";
 			if (si.ToolTipText != tip) si.ToolTipText = tip;
+			if (si.AutoToolTip) si.AutoToolTip = false; // an empty tip shows nothing, not the text
 			if (si.Enabled != enabled) si.Enabled = enabled;
 			// Colours set by the appearance are marked in Tag so they can be given back to the strip.
 			bool coloured = "appearance".Equals(si.Tag);
@@ -158,6 +164,15 @@ namespace DevExpress.XtraBars
 		}
 
 		public override string ToString() { return caption; }
+	}
+
+	/// <summary>The key, or two-key chord, of an item's command; its tips show DisplayString.</summary>
+	public partial class BarShortcut
+	{
+		public BarShortcut(Keys key1, Keys key2) { Key = key1; SecondKey = key2; }
+		public Keys Key { get; private set; }
+		public Keys SecondKey { get; private set; }
+		public string DisplayString { get; set; }
 	}
 
 	/// <summary>A plain command button.</summary>
@@ -356,9 +371,11 @@ namespace DevExpress.XtraBars
 
 		void Changed() { if (Owner != null) Owner.LinksChanged(); }
 
-		internal ToolStripItem GetStripItem(bool inMenu)
+		/// <summary>The link's strip item for that collection; one shown in another strip (the links of a
+		/// sub-menu on a toolbar and in the main menu) is left there and a new one made.</summary>
+		internal ToolStripItem GetStripItem(ToolStripItemCollection items, bool inMenu)
 		{
-			if (stripItem == null || stripInMenu != inMenu || stripItem.IsDisposed)
+			if (stripItem == null || stripInMenu != inMenu || stripItem.IsDisposed || stripItem.Owner != null && stripItem.Owner.Items != items)
 			{
 				stripItem = Item.CreateStripItem(this, inMenu);
 				stripInMenu = inMenu;
@@ -562,7 +579,7 @@ namespace DevExpress.XtraBars
 				}
 				else
 					link.separator = null;
-				items.Add(link.GetStripItem(inMenu));
+				items.Add(link.GetStripItem(items, inMenu));
 				any = any || (link.Visible && link.Item.IsShown);
 			}
 		}

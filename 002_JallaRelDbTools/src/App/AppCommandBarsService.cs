@@ -136,6 +136,7 @@ namespace JallaRel.DbTools.App
 				item.ItemClick += new ItemClickEventHandler(CommandItem_ItemClick);
 				commandItems[command] = item;
 				UpdateItem(command, item);
+				UpdateShortcut(command, item);
 
 				Command cmd = command as Command;
 				if (cmd != null)
@@ -154,6 +155,29 @@ namespace JallaRel.DbTools.App
 				item.ButtonStyle = BarButtonStyle.Check;
 			if (item.ButtonStyle == BarButtonStyle.Check)
 				item.Down = command.Checked;
+		}
+
+		/// <summary>
+		/// Gives the command items the keys of their commands in the Global table of the active
+		/// scheme, which their tips show; the Global context calls this when it rebuilds its index.
+		/// </summary>
+		internal void UpdateShortcuts()
+		{
+			foreach (DictionaryEntry entry in commandItems)
+				UpdateShortcut((ICommand)entry.Key, (BarItem)entry.Value);
+		}
+
+		private void UpdateShortcut(ICommand command, BarItem item)
+		{
+			BarShortcut shortcut = null;
+			if (shortcutManager.ActiveScheme != null)
+				foreach (ShortcutTableEntry entry in shortcutManager.ActiveScheme.ShortcutTables[shortcutManager.Contexts[0].Name])
+					if (shortcut == null && entry.CommandName == command.Name && entry.GroupName == command.Group)
+					{
+						shortcut = new BarShortcut((Keys)entry.FirstKey, (Keys)entry.SecondKey);
+						shortcut.DisplayString = entry.ToString();
+					}
+			item.ItemShortcut = shortcut;
 		}
 
 		private void Command_Changed(object sender, EventArgs e)

@@ -231,6 +231,38 @@ namespace Tests
 			});
 		}
 
+		/// <summary>Up from a column as far right as the line above is long, then a key: the letter ends that line.</summary>
+		[Fact]
+		public void UpOntoALineAsLongAsTheColumnTypesAtItsEnd()
+		{
+			InNewSqlEditor("BEGIN\nDECLARE x;", editor =>
+			{
+				editor.Select(11, 0);
+				Send(editor, 0x100, (int)Keys.Up, 0);
+				Type(editor, "S");
+				Assert.Equal("BEGINS\nDECLARE x;", editor.Text);
+			});
+		}
+
+		/// <summary>Undo and Redo of a letter typed beside the same letter: the caret where it was, and after it.</summary>
+		[Fact]
+		public void UndoAndRedoBesideEqualLettersPutTheCaretAtTheChange()
+		{
+			InNewSqlEditor("hello", editor =>
+			{
+				editor.Select(3, 0);
+				Type(editor, "l");
+				Press(editor, Keys.Control | Keys.Z);
+				Press(editor, Keys.Control | Keys.Y);
+				Type(editor, "#");
+				Assert.Equal("hell#lo", editor.Text);
+				Press(editor, Keys.Control | Keys.Z);
+				Press(editor, Keys.Control | Keys.Z);
+				Type(editor, "#");
+				Assert.Equal("hel#lo", editor.Text);
+			});
+		}
+
 		[Fact]
 		public void WindowsDialogActivatesTheChosenDocument()
 		{

@@ -107,6 +107,8 @@ namespace QWhale.Editor
             colourTimer = new Timer();
             colourTimer.Interval = 300;
             colourTimer.Tick += new EventHandler(OnColourTimer);
+            object document = typeof(TextBoxBase).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this);
+            document.GetType().GetEvent("CaretMoved", BindingFlags.NonPublic | BindingFlags.Instance).GetAddMethod(true).Invoke(document, new object[] { new EventHandler(OnDocumentCaretMoved) });
         }
 
         /// <summary>The lexer whose tokens and styles colour the text.</summary>
@@ -267,16 +269,18 @@ namespace QWhale.Editor
         {
             if (undoStack.Count == 0)
                 return;
-            redoStack.Push(base.Text);
-            RestoreState((string)undoStack.Pop());
+            object[] state = (object[])undoStack.Pop();
+            redoStack.Push(new object[] { base.Text, state[2], state[1] });
+            RestoreState(state);
         }
 
         public new void Redo()
         {
             if (redoStack.Count == 0)
                 return;
-            undoStack.Push(base.Text);
-            RestoreState((string)redoStack.Pop());
+            object[] state = (object[])redoStack.Pop();
+            undoStack.Push(new object[] { base.Text, state[2], state[1] });
+            RestoreState(state);
         }
 
         /// <summary>
@@ -307,23 +311,18 @@ namespace QWhale.Editor
         }
 
         /// <summary>
-        /// Gives the text back as it was before or after a change, the caret just after what changed:
-        /// where undone text was, after redone text.
+        /// Gives the text back as it was before or after a change (a state: that text, the caret just
+        /// after what changed in it, the caret just after it in the other text): the caret where undone
+        /// text was, after redone text.
         /// </summary>
-        private void RestoreState(string text)
+        private void RestoreState(object[] state)
         {
-            string old = base.Text;
-            int start = 0, end = text.Length, shift = old.Length - text.Length;
-            while (start < text.Length && start < old.Length && text[start] == old[start])
-                start++;
-            while (end > start && end + shift > start && text[end - 1] == old[end - 1 + shift])
-                end--;
             settingText = true;
             try
             {
-                base.Text = text;
+                base.Text = (string)state[0];
                 lastText = base.Text;
-                SelectionStart = end;
+                SelectionStart = (int)state[1];
             }
             finally
             {
@@ -342,7 +341,9 @@ namespace QWhale.Editor
             {
                 if (base.Text != lastText)
                 {
-                    undoStack.Push(lastText);
+                    // the caret stands just after the change; in the text before, the change ended
+                    // as far from the text's end
+                    undoStack.Push(new object[] { lastText, SelectionStart - base.Text.Length + lastText.Length, SelectionStart });
                     redoStack.Clear();
                     lastText = base.Text;
                     modified = true;
@@ -454,17 +455,18 @@ namespace QWhale.Editor
         }
 
         /// <summary>
-        /// A click exactly at the right end of a line whose line end the colouring left in a format of
-        /// its own (its formats end before the line ends, see Recolour) has the text box put the caret
-        /// behind that line end, where typing failed or went into the next line: the caret goes back
-        /// to the end of the clicked line.
+        /// A caret put exactly at the right end of a line whose line end the colouring left in a format
+        /// of its own (its formats end before the line ends, see Recolour), by a click or by Up, Down,
+        /// Page Up or Down, the text box puts behind that line end, where typing failed or went into
+        /// the next line: it goes back to the end of the line, before the text box selects up to it.
         /// </summary>
-        protected override void OnMouseDown(MouseEventArgs e)
+        private void OnDocumentCaretMoved(object document, EventArgs e)
         {
-            base.OnMouseDown(e);
-            int line = GetLineFromCharIndex(GetCharIndexFromPosition(new Point(0, e.Y)));
-            if (SelectionLength == 0 && GetLineFromCharIndex(SelectionStart) > line)
-                SelectionStart = PointToCharIndex(new Point(GetLine(line).Length, line));
+            object caret = document.GetType().GetField("caret", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(document);
+            object line = caret.GetType().GetField("line", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(caret);
+            int end = (int)line.GetType().GetMethod("TextLengthWithoutEnding", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(line, null);
+            if ((int)caret.GetType().GetField("pos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(caret) > end)
+                document.GetType().GetMethod("PositionCaret", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { line.GetType(), typeof(int) }, null).Invoke(document, new object[] { line, end });
         }
 
         /// <summary>Selecting ranges to colour them is no caret move: no event then.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -253,6 +254,109 @@ namespace MyDeveloper.Tests
 						if (standard.ItemLinks.IndexOf(link) >= 0)
 							standard.RemoveLink(link);
 					form.Close();
+				}
+			});
+			File.Delete(file);
+		}
+
+		/// <summary>Runs the steps in the window of View > View Toolbars > Customize, closed after.</summary>
+		private void InCustomize(Action<CustomizationForm, BarManager> steps)
+		{
+			program.Run(() =>
+			{
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
+				CustomizationForm form = Application.OpenForms.OfType<CustomizationForm>().Single();
+				try
+				{
+					steps(form, program.MainForm.barManager);
+				}
+				finally
+				{
+					form.Close();
+				}
+			});
+		}
+
+		/// <summary>
+		/// Customize: Output dragged onto Standard, Standard's Reset... answered Yes gives it back the
+		/// buttons the program put on it.
+		/// </summary>
+		[Fact]
+		public void ResetTakesAButtonDraggedOntoAToolbarAwayAgain()
+		{
+			InCustomize((form, bars) =>
+			{
+				Bar standard = bars.Bars[StandardCommandBar.StandardToolBar];
+				BarItem output = bars.Items[StandardCommandBar.CmdViewOutput];
+				List<BarItem> before = standard.ItemLinks.Cast<BarItemLink>().Select(l => l.Item).ToList();
+				try
+				{
+					form.LManager.toolbarsBox.SelectedItem = standard;
+					ListBox commands = form.LManager.lbCommands;
+					form.LManager.lbCategories.SelectedItem = bars.Categories[ConfigRes.CategoryView];
+					ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
+					Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
+					Rectangle item = commands.GetItemRectangle(commands.Items.IndexOf(output));
+					Click(commands, new Point(item.X + 10, item.Y + item.Height / 2));
+					Assert.Same(output, standard.ItemLinks[standard.ItemLinks.Count - 1].Item);
+					ProgramFixture.AnswerDialog(question => question.DialogResult = DialogResult.Yes, () => form.LManager.btResetBar.PerformClick());
+					Assert.Equal(before, standard.ItemLinks.Cast<BarItemLink>().Select(l => l.Item));
+				}
+				finally
+				{
+					foreach (BarItemLink link in standard.ItemLinks)
+						if (link.Item == output)
+							standard.RemoveLink(link);
+				}
+			});
+		}
+
+		/// <summary>Customize: a click on the box of the main menu leaves its tick, and the menu.</summary>
+		[Fact]
+		public void TheMainMenuKeepsItsTickInCustomize()
+		{
+			InCustomize((form, bars) =>
+			{
+				CheckedListBox toolbars = form.LManager.toolbarsBox;
+				int index = toolbars.Items.IndexOf(bars.MainMenu);
+				Rectangle row = toolbars.GetItemRectangle(index);
+				Click(toolbars, new Point(row.X + 5, row.Y + row.Height / 2));
+				bool shown = bars.MainMenu.Visible;
+				bars.MainMenu.Visible = true;
+				Assert.True(toolbars.GetItemChecked(index) && shown);
+			});
+		}
+
+		/// <summary>
+		/// Customize: a toolbar made with New... and renamed with Rename... has its new name again after
+		/// the layout is saved and loaded by a start that does not have it.
+		/// </summary>
+		[Fact]
+		public void ARenamedUserToolbarKeepsItsNewNameAfterARestart()
+		{
+			string file = Path.GetTempFileName();
+			InCustomize((form, bars) =>
+			{
+				CustomizationControl c = form.LManager;
+				AppDockingManager docking = (AppDockingManager)((AppWindowService)ServiceManager.Windows).DockingManager;
+				try
+				{
+					c.btNewBar.PerformClick();
+					c.tbNBDlgName.Text = "ShellBar";
+					c.btNBDlgOk.PerformClick();
+					c.btRenameBar.PerformClick();
+					c.tbNBDlgName.Text = "ShellTools";
+					c.btNBDlgOk.PerformClick();
+					AppLayoutManager.SaveLayoutToFile(docking, bars, file, null);
+					((Bar)c.toolbarsBox.SelectedItem).Dispose();
+					Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, bars, file) >= 6);
+					Assert.Contains("ShellTools", bars.Bars.Cast<Bar>().Select(b => b.Text));
+				}
+				finally
+				{
+					foreach (Bar bar in bars.Bars)
+						if (bar.Text.StartsWith("Shell"))
+							bar.Dispose();
 				}
 			});
 			File.Delete(file);

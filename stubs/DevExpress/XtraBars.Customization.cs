@@ -50,6 +50,23 @@ namespace DevExpress.XtraBars.Localization
 	}
 }
 
+namespace DevExpress.XtraBars
+{
+	// The program puts links on its bars itself; the layout and the customization window add theirs from a
+	// LinkPersistInfo made first. A link made after its description is one of those, and Reset takes it away.
+	public partial class LinkPersistInfo
+	{
+		internal static int made;
+		internal readonly int number = ++made;
+	}
+
+	public partial class BarItemLink
+	{
+		readonly int describedBefore = LinkPersistInfo.made;
+		internal bool Added { get { return persistInfo != null && persistInfo.number <= describedBefore; } }
+	}
+}
+
 namespace DevExpress.XtraBars.Customization
 {
 	/// <summary>The panel of the customization window: tabs for toolbars, commands and options.</summary>
@@ -257,8 +274,11 @@ namespace DevExpress.XtraBars.Customization
 			c.btResetBar.Click += delegate
 			{
 				Bar bar = GetSelectedToolBar();
-				if (bar == null) return;
-				foreach (BarItemLink link in bar.ItemLinks) { link.Visible = true; link.UserCaption = ""; }
+				if (bar == null || MessageBox.Show(this, string.Format(BarLocalizer.Active.GetLocalizedString(BarString.ResetBarCaption), bar), Text,
+					MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
+				// The bar gets back the links the program put on it: those the layout or this window added go.
+				foreach (BarItemLink link in bar.ItemLinks)
+					if (link.Added) bar.RemoveLink(link); else { link.Visible = true; link.UserCaption = ""; }
 				bar.Visible = true;
 				InitToolbarsBox(bar);
 			};
@@ -268,8 +288,9 @@ namespace DevExpress.XtraBars.Customization
 			{
 				if (filling) return;
 				// The list ticks on every click (CheckOnClick); a click on a name only selects it, one on its box ticks it.
-				if (clickOnName) { e.NewValue = e.CurrentValue; return; }
+				// The main menu keeps its tick: it holds the menus (View Toolbars, Customize) that would bring it back.
 				Bar bar = c.toolbarsBox.Items[e.Index] as Bar;
+				if (clickOnName || bar.IsMainMenu) { e.NewValue = e.CurrentValue; return; }
 				if (bar != null) bar.Visible = e.NewValue == CheckState.Checked;
 			};
 			c.toolbarsBox.MouseDown += delegate (object s, MouseEventArgs e) { clickOnName = e.X > c.toolbarsBox.ItemHeight; };
@@ -291,7 +312,7 @@ namespace DevExpress.XtraBars.Customization
 				if (dragged != null && !Bounds.Contains(p))
 					foreach (Bar bar in Manager.Bars)
 						if (!bar.IsMainMenu && !bar.IsStatusBar && bar.Strip.Visible && bar.Strip.RectangleToScreen(bar.Strip.ClientRectangle).Contains(p))
-							bar.ItemLinks.Add(dragged);
+							bar.LinksPersistInfo.Add(new LinkPersistInfo(dragged));
 				dragged = null;
 			};
 			c.lbCommands.SelectedIndexChanged += delegate
@@ -349,7 +370,8 @@ namespace DevExpress.XtraBars.Customization
 			else if (nameMode == NameMode.Rename)
 			{
 				target = GetSelectedToolBar();
-				if (target != null) target.Text = name;
+				// The layout keeps a user toolbar by its BarName and makes it again from that name.
+				if (target != null) target.Text = target.BarName = name;
 			}
 			c.pnlNBDlg.Visible = false;
 			nameMode = NameMode.None;

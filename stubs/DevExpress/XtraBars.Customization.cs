@@ -50,23 +50,6 @@ namespace DevExpress.XtraBars.Localization
 	}
 }
 
-namespace DevExpress.XtraBars
-{
-	// The program puts links on its bars itself; the layout and the customization window add theirs from a
-	// LinkPersistInfo made first. A link made after its description is one of those, and Reset takes it away.
-	public partial class LinkPersistInfo
-	{
-		internal static int made;
-		internal readonly int number = ++made;
-	}
-
-	public partial class BarItemLink
-	{
-		readonly int describedBefore = LinkPersistInfo.made;
-		internal bool Added { get { return persistInfo != null && persistInfo.number <= describedBefore; } }
-	}
-}
-
 namespace DevExpress.XtraBars.Customization
 {
 	/// <summary>The panel of the customization window: tabs for toolbars, commands and options.</summary>
@@ -278,7 +261,7 @@ namespace DevExpress.XtraBars.Customization
 					MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
 				// The bar gets back the links the program put on it: those the layout or this window added go.
 				foreach (BarItemLink link in bar.ItemLinks)
-					if (link.Added) bar.RemoveLink(link); else { link.Visible = true; link.UserCaption = ""; }
+					if (link.added) bar.RemoveLink(link); else { link.Visible = true; link.UserCaption = ""; }
 				bar.Visible = true;
 				InitToolbarsBox(bar);
 			};

@@ -353,6 +353,8 @@ namespace DevExpress.XtraBars
 		internal ToolStripSeparator separator;
 		internal bool stripInMenu;
 		internal LinkPersistInfo persistInfo;
+		/// <summary>Put on its owner from a description (by the layout or Customize), not by the program.</summary>
+		internal bool added;
 
 		internal BarItemLink(IBarLinksOwner owner, BarItem item) { Owner = owner; Item = item; }
 
@@ -507,6 +509,7 @@ namespace DevExpress.XtraBars
 		{
 			Link = link;
 			link.persistInfo = this;
+			link.added = true;
 			if (beginGroup) link.BeginGroup = true;
 			if (!visible) link.Visible = false;
 			if (userCaption.Length > 0 && userCaption != link.Item.Caption) link.UserCaption = userCaption;

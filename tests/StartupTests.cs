@@ -232,28 +232,21 @@ namespace MyDeveloper.Tests
 		public void ACommandDraggedOntoAToolbarInCustomizeIsAButtonThatRunsItAndComesBackWithTheLayout()
 		{
 			string file = Path.GetTempFileName();
-			program.Run(() =>
+			InCustomize((form, bars) =>
 			{
-				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
-				CustomizationForm form = Application.OpenForms.OfType<CustomizationForm>().Single();
-				Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
-				BarItem output = program.MainForm.barManager.Items[StandardCommandBar.CmdViewOutput];
-				try
-				{
-					CheckedListBox toolbars = form.LManager.toolbarsBox;
-					int index = toolbars.Items.IndexOf(standard);
-					Rectangle name = toolbars.GetItemRectangle(index);
-					Click(toolbars, new Point(name.X + 40, name.Y + name.Height / 2));
-					Assert.Equal(standard, toolbars.SelectedItem);
-					Assert.True(toolbars.GetItemChecked(index) && standard.Visible);
+				Bar standard = bars.Bars[StandardCommandBar.StandardToolBar];
+				BarItem output = bars.Items[StandardCommandBar.CmdViewOutput];
+				CheckedListBox toolbars = form.LManager.toolbarsBox;
+				int index = toolbars.Items.IndexOf(standard);
+				Rectangle name = toolbars.GetItemRectangle(index);
+				Click(toolbars, new Point(name.X + 40, name.Y + name.Height / 2));
+				Assert.Equal(standard, toolbars.SelectedItem);
+				Assert.True(toolbars.GetItemChecked(index) && standard.Visible);
 
-					ListBox commands = form.LManager.lbCommands;
-					form.LManager.lbCategories.SelectedItem = program.MainForm.barManager.Categories[ConfigRes.CategoryView];
-					Assert.Equal("Output", commands.GetItemText(output));
-					ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
-					Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
-					Rectangle item = commands.GetItemRectangle(commands.Items.IndexOf(output));
-					Click(commands, new Point(item.X + 10, item.Y + item.Height / 2));
+				form.LManager.lbCategories.SelectedItem = bars.Categories[ConfigRes.CategoryView];
+				Assert.Equal("Output", form.LManager.lbCommands.GetItemText(output));
+				DragOntoStandard(form, output, strip =>
+				{
 					ToolStripItem button = strip.Items[strip.Items.Count - 1];
 					Assert.Equal("Output", Plain(button.Text));
 					IToolWindow window = ServiceManager.Windows.FindToolWindow(ConfigRes.OutputWindowId);
@@ -262,18 +255,11 @@ namespace MyDeveloper.Tests
 					Assert.True(window.Visible);
 
 					AppDockingManager docking = (AppDockingManager)((AppWindowService)ServiceManager.Windows).DockingManager;
-					AppLayoutManager.SaveLayoutToFile(docking, program.MainForm.barManager, file, null);
+					AppLayoutManager.SaveLayoutToFile(docking, bars, file, null);
 					standard.RemoveLink(standard.ItemLinks[standard.ItemLinks.Count - 1]);
-					Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, program.MainForm.barManager, file) >= 6);
+					Assert.True(AppLayoutManager.LoadLayoutFromFile(docking, bars, file) >= 6);
 					Assert.Same(output, standard.ItemLinks[standard.ItemLinks.Count - 1].Item);
-				}
-				finally
-				{
-					foreach (BarItemLink link in output.Links)
-						if (standard.ItemLinks.IndexOf(link) >= 0)
-							standard.RemoveLink(link);
-					form.Close();
-				}
+				});
 			});
 			File.Delete(file);
 		}
@@ -297,6 +283,30 @@ namespace MyDeveloper.Tests
 		}
 
 		/// <summary>
+		/// Drags the item from Customize's Commands list, where it is shown, onto the Standard toolbar and
+		/// runs the steps with that toolbar's strip; the item's links on it are taken off after.
+		/// </summary>
+		private void DragOntoStandard(CustomizationForm form, BarItem item, Action<ToolStrip> steps)
+		{
+			Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
+			ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
+			try
+			{
+				ListBox commands = form.LManager.lbCommands;
+				Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
+				Rectangle row = commands.GetItemRectangle(commands.Items.IndexOf(item));
+				Click(commands, new Point(row.X + 10, row.Y + row.Height / 2));
+				steps(strip);
+			}
+			finally
+			{
+				foreach (BarItemLink link in item.Links)
+					if (standard.ItemLinks.IndexOf(link) >= 0)
+						standard.RemoveLink(link);
+			}
+		}
+
+		/// <summary>
 		/// Customize: Output dragged onto Standard, Standard's Reset... answered Yes gives it back the
 		/// buttons the program put on it.
 		/// </summary>
@@ -308,25 +318,14 @@ namespace MyDeveloper.Tests
 				Bar standard = bars.Bars[StandardCommandBar.StandardToolBar];
 				BarItem output = bars.Items[StandardCommandBar.CmdViewOutput];
 				List<BarItem> before = standard.ItemLinks.Cast<BarItemLink>().Select(l => l.Item).ToList();
-				try
+				form.LManager.toolbarsBox.SelectedItem = standard;
+				form.LManager.lbCategories.SelectedItem = bars.Categories[ConfigRes.CategoryView];
+				DragOntoStandard(form, output, strip =>
 				{
-					form.LManager.toolbarsBox.SelectedItem = standard;
-					ListBox commands = form.LManager.lbCommands;
-					form.LManager.lbCategories.SelectedItem = bars.Categories[ConfigRes.CategoryView];
-					ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
-					Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
-					Rectangle item = commands.GetItemRectangle(commands.Items.IndexOf(output));
-					Click(commands, new Point(item.X + 10, item.Y + item.Height / 2));
 					Assert.Same(output, standard.ItemLinks[standard.ItemLinks.Count - 1].Item);
 					ProgramFixture.AnswerDialog(question => question.DialogResult = DialogResult.Yes, () => form.LManager.btResetBar.PerformClick());
 					Assert.Equal(before, standard.ItemLinks.Cast<BarItemLink>().Select(l => l.Item));
-				}
-				finally
-				{
-					foreach (BarItemLink link in standard.ItemLinks)
-						if (link.Item == output)
-							standard.RemoveLink(link);
-				}
+				});
 			});
 		}
 
@@ -415,23 +414,15 @@ namespace MyDeveloper.Tests
 		[Fact]
 		public void AMenuDraggedOntoAToolbarInCustomizeShowsItsCommandsThereAndInTheMainMenu()
 		{
-			program.Run(() =>
+			InCustomize((form, bars) =>
 			{
-				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
-				CustomizationForm form = Application.OpenForms.OfType<CustomizationForm>().Single();
-				Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
-				BarItem edit = program.MainForm.barManager.Items[StandardCommandBar.EditMenuBar];
-				try
+				BarItem edit = bars.Items[StandardCommandBar.EditMenuBar];
+				ListBox commands = form.LManager.lbCommands;
+				form.LManager.tabControl.SelectedTab = form.LManager.tpCommands;
+				commands.TopIndex = commands.Items.IndexOf(edit);
+				DragOntoStandard(form, edit, strip =>
 				{
-					ListBox commands = form.LManager.lbCommands;
-					form.LManager.tabControl.SelectedTab = form.LManager.tpCommands;
-					commands.TopIndex = commands.Items.IndexOf(edit);
-					ToolStrip strip = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard);
-					Cursor.Position = strip.PointToScreen(new Point(strip.Width - 5, strip.Height / 2));
-					Rectangle item = commands.GetItemRectangle(commands.Items.IndexOf(edit));
-					Click(commands, new Point(item.X + 10, item.Y + item.Height / 2));
 					form.Close();
-
 					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
 					foreach (ToolStripDropDownItem dropDown in new[] { strip.Items[strip.Items.Count - 1], menu.Items.Cast<ToolStripItem>().First(i => Plain(i.Text) == "Edit") })
 					{
@@ -440,14 +431,7 @@ namespace MyDeveloper.Tests
 						Assert.True(dropDown.DropDownItems.Cast<ToolStripItem>().All(i => i.Visible), dropDown.Owner.Text);
 						dropDown.HideDropDown();
 					}
-				}
-				finally
-				{
-					foreach (BarItemLink link in edit.Links)
-						if (standard.ItemLinks.IndexOf(link) >= 0)
-							standard.RemoveLink(link);
-					form.Close();
-				}
+				});
 			});
 		}
 
@@ -458,12 +442,11 @@ namespace MyDeveloper.Tests
 		[Fact]
 		public void TheScreenTipOptionsOfCustomizeAddTheShortcutToTheTipsAndHideThem()
 		{
-			program.Run(() =>
+			InCustomize((form, bars) =>
 			{
-				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdViewCustomize, ConfigRes.GroupStandard));
-				CustomizationControl options = Application.OpenForms.OfType<CustomizationForm>().Single().LManager;
+				CustomizationControl options = form.LManager;
 				bool tips = options.cbOptions_showTips.Checked, keys = options.cbOptions_ShowShortcutInTips.Checked;
-				Bar standard = program.MainForm.barManager.Bars[StandardCommandBar.StandardToolBar];
+				Bar standard = bars.Bars[StandardCommandBar.StandardToolBar];
 				ToolStripItem button = AllControls(program.MainForm).OfType<ToolStrip>().Single(s => s.Tag == standard)
 					.Items.Cast<ToolStripItem>().Single(i => Plain(i.Text) == "New SQL Editor");
 				try
@@ -479,7 +462,6 @@ namespace MyDeveloper.Tests
 				{
 					options.cbOptions_ShowShortcutInTips.Checked = keys;
 					options.cbOptions_showTips.Checked = tips;
-					options.FindForm().Close();
 				}
 			});
 		}

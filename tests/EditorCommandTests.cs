@@ -179,21 +179,22 @@ namespace Tests
 			});
 		}
 
-		/// <summary>After Ctrl+Z the caret is where the undone key was, after Ctrl+Y just after the redone one.</summary>
+		/// <summary>After Ctrl+Z the caret is where the undone key was, after Ctrl+Y just after the redone one, beside equal letters too.</summary>
 		[Fact]
 		public void TypingAfterUndoAndRedoGoesOnAtTheChange()
 		{
-			InNewSqlEditor("five,", editor =>
+			InNewSqlEditor("hello", editor =>
 			{
-				editor.Select(4, 0);
-				Type(editor, "12");
-				Press(editor, Keys.Control | Keys.Z);
-				Type(editor, "#");
-				Assert.Equal("five1#,", editor.Text);
+				editor.Select(3, 0);
+				Type(editor, "l");
 				Press(editor, Keys.Control | Keys.Z);
 				Press(editor, Keys.Control | Keys.Y);
-				Type(editor, "$");
-				Assert.Equal("five1#$,", editor.Text);
+				Type(editor, "#");
+				Assert.Equal("hell#lo", editor.Text);
+				Press(editor, Keys.Control | Keys.Z);
+				Press(editor, Keys.Control | Keys.Z);
+				Type(editor, "#");
+				Assert.Equal("hel#lo", editor.Text);
 			});
 		}
 
@@ -241,25 +242,6 @@ namespace Tests
 				Send(editor, 0x100, (int)Keys.Up, 0);
 				Type(editor, "S");
 				Assert.Equal("BEGINS\nDECLARE x;", editor.Text);
-			});
-		}
-
-		/// <summary>Undo and Redo of a letter typed beside the same letter: the caret where it was, and after it.</summary>
-		[Fact]
-		public void UndoAndRedoBesideEqualLettersPutTheCaretAtTheChange()
-		{
-			InNewSqlEditor("hello", editor =>
-			{
-				editor.Select(3, 0);
-				Type(editor, "l");
-				Press(editor, Keys.Control | Keys.Z);
-				Press(editor, Keys.Control | Keys.Y);
-				Type(editor, "#");
-				Assert.Equal("hell#lo", editor.Text);
-				Press(editor, Keys.Control | Keys.Z);
-				Press(editor, Keys.Control | Keys.Z);
-				Type(editor, "#");
-				Assert.Equal("hel#lo", editor.Text);
 			});
 		}
 

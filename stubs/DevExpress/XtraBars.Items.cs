@@ -169,10 +169,8 @@ namespace DevExpress.XtraBars
 	/// <summary>The key, or two-key chord, of an item's command; its tips show DisplayString.</summary>
 	public partial class BarShortcut
 	{
-		public BarShortcut(Keys key1, Keys key2) { Key = key1; SecondKey = key2; }
-		public Keys Key { get; private set; }
-		public Keys SecondKey { get; private set; }
-		public string DisplayString { get; set; }
+		public BarShortcut(string displayString) { DisplayString = displayString; }
+		public string DisplayString { get; private set; }
 	}
 
 	/// <summary>A plain command button.</summary>

@@ -173,10 +173,7 @@ namespace JallaRel.DbTools.App
 			if (shortcutManager.ActiveScheme != null)
 				foreach (ShortcutTableEntry entry in shortcutManager.ActiveScheme.ShortcutTables[shortcutManager.Contexts[0].Name])
 					if (shortcut == null && entry.CommandName == command.Name && entry.GroupName == command.Group)
-					{
-						shortcut = new BarShortcut((Keys)entry.FirstKey, (Keys)entry.SecondKey);
-						shortcut.DisplayString = entry.ToString();
-					}
+						shortcut = new BarShortcut(entry.ToString());
 			item.ItemShortcut = shortcut;
 		}
 

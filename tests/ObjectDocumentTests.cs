@@ -128,6 +128,25 @@ namespace Tests
 			});
 		}
 
+		[Fact]
+		public void FailedSaveOfAFunctionShowsTheServersErrorInTheErrorList()
+		{
+			WithConnection(hierarchy =>
+			{
+				ProgramFixture.Execute("CREATE FUNCTION " + Database + ".one() RETURNS INT BEGIN\n  RETURN 1;\nEND");
+				DbObjectDocument document = Open(Child(hierarchy, Child(hierarchy, null, "Functions"), "one"));
+				IToolWindow window = ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+				window.Visible = false;
+				document.TextEditor.Text = document.Text.Replace("RETURN 1;", "RETURN 1 +;");
+				((JallaRel.DbTools.App.AppCommandBarsService)ServiceManager.CommandBars).UpdateCommands(); // as on the program's idle
+				Assert.Equal(CommandStatus.Handled, ServiceManager.Commands.InvokeCommand(StandardCommandBar.CmdSaveFile, ConfigRes.GroupStandard));
+
+				Assert.True(window.Visible);
+				Assert.Contains(((ErrorListControl)window.HostedControl).List.Items.Cast<ListViewItem>(), i => i.SubItems[2].Text.Contains("SQL syntax"));
+				Assert.True(document.Modified);
+			});
+		}
+
 		/// <summary>
 		/// Stands for the property grid when it opens a "..." editor: the edited property and
 		/// the dialog, which the test answers.

@@ -801,13 +801,21 @@ namespace JallaRel.DbTools
 		}
 
 		/// <summary>
-		/// Shows the error list with a new entry; with allowStop the user may stop the rest of the
-		/// script.
+		/// Shows the error list with a new entry, on the target's thread; with allowStop the user
+		/// may stop the rest of the script.
 		/// </summary>
 		protected virtual void ShowErrorList(IError error, bool allowStop)
 		{
 			if (error == null)
 				return;
+			if (!syncInvoke && target != null && target.InvokeRequired)
+			{
+				target.Invoke(new ShowErrorListDelegate(ShowErrorList), new object[] { error, allowStop });
+				return;
+			}
+			IToolWindow errorList = ServiceManager.Windows == null ? null : ServiceManager.Windows.FindToolWindow(ErrorListControl.ErrorListWindowId);
+			if (errorList != null)
+				errorList.ShowNoActivate();
 			if (allowStop && !syncInvoke && ServiceManager.Messages != null &&
 				ServiceManager.Messages.AskQuestion(null, error.Description + Environment.NewLine + SR.SqlExecutor_CanContinue) == false)
 				cancelRequested = true;
@@ -857,7 +865,7 @@ namespace JallaRel.DbTools
 				catch (Exception e)
 				{
 					fatal = connectionSupport.IsFatalError(e);
-					AddError(ErrorCategory.Error, e.Message, 1, 1);
+					ShowErrorList(AddError(ErrorCategory.Error, e.Message, 1, 1), false);
 					throw;
 				}
 				finally

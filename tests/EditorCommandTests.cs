@@ -245,6 +245,23 @@ namespace Tests
 			});
 		}
 
+		/// <summary>Page Down drops the selection and the letter goes on the last line; Shift+Page Up selects up to line 1 and the letter replaces all of it.</summary>
+		[Fact]
+		public void PageDownDropsTheSelectionAndShiftPageUpExtendsIt()
+		{
+			InNewSqlEditor("BEGIN\nDECLARE x;\nEND;\nSELECT 1;", editor =>
+			{
+				editor.Select(0, 3);
+				Press(editor, Keys.PageDown);
+				Type(editor, "Q");
+				Assert.Equal("BEGIN\nDECLARE x;\nEND;\nSELQECT 1;", editor.Text);
+				editor.Select(editor.TextLength, 0);
+				Press(editor, Keys.Shift | Keys.PageUp);
+				Type(editor, "W");
+				Assert.Equal("BEGIW", editor.Text);
+			});
+		}
+
 		[Fact]
 		public void WindowsDialogActivatesTheChosenDocument()
 		{

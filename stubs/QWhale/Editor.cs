@@ -25,6 +25,7 @@ namespace QWhale.Editor
         private readonly Hashtable lineStyles = new Hashtable();
         private Rectangle rangeStyle = Rectangle.Empty;
         private Color rangeBackColor;
+        private readonly object document;
 
         /// <summary>Colouring of very large texts is skipped to keep the editor responsive.</summary>
         public const int MaxColouredLength = 200000;
@@ -107,7 +108,7 @@ namespace QWhale.Editor
             colourTimer = new Timer();
             colourTimer.Interval = 300;
             colourTimer.Tick += new EventHandler(OnColourTimer);
-            object document = typeof(TextBoxBase).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this);
+            document = typeof(TextBoxBase).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this);
             document.GetType().GetEvent("CaretMoved", BindingFlags.NonPublic | BindingFlags.Instance).GetAddMethod(true).Invoke(document, new object[] { new EventHandler(OnDocumentCaretMoved) });
         }
 
@@ -295,7 +296,10 @@ namespace QWhale.Editor
 
         /// <summary>
         /// Ctrl+Z and Ctrl+Y undo and redo on the editor's own stacks, as Undo and Redo do, not the
-        /// text box's; Ctrl+V and Shift+Insert paste as Paste does.
+        /// text box's; Ctrl+V and Shift+Insert paste as Paste does. Page Up and Page Down move the caret
+        /// up or down as many lines as the view shows, as Up and Down move it one line, and put the
+        /// selection at the caret or, with Shift, extend it there: the text box moved the caret only as
+        /// far as it could scroll (in a short text not at all) and kept the selection.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
@@ -305,6 +309,13 @@ namespace QWhale.Editor
                 Redo();
             else if ((keyData == (Keys.Control | Keys.V) || keyData == (Keys.Shift | Keys.Insert)) && !ReadOnly)
                 Paste();
+            else if ((keyData & ~Keys.Shift) == Keys.PageUp || (keyData & ~Keys.Shift) == Keys.PageDown)
+            {
+                for (int line = ClientSize.Height / Font.Height; line > 0; line--)
+                    document.GetType().GetMethod("MoveCaret", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { (keyData & ~Keys.Shift) == Keys.PageUp ? 2 : 3 });
+                document.GetType().GetMethod("SetSelectionToCaret", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { (keyData & Keys.Shift) == 0 });
+                typeof(TextBoxBase).GetMethod("CaretMoved", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, new object[] { this, null });
+            }
             else
                 return base.ProcessCmdKey(ref msg, keyData);
             return true;

@@ -157,8 +157,8 @@ namespace Tests
 			typeof(DataGridView).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view.Grid.InnerGrid, new object[] { key });
 		}
 
-		/// <summary>Types the value into the cell and presses Enter, as the user does; the messages shown.</summary>
-		private List<string> EnterValue(DataViewControl view, int row, string column, string value)
+		/// <summary>Types the value into the cell and presses Enter (or the key given), as the user does; the messages shown.</summary>
+		private List<string> EnterValue(DataViewControl view, int row, string column, string value, Keys key = Keys.Enter)
 		{
 			return program.Run(() =>
 			{
@@ -166,7 +166,7 @@ namespace Tests
 				grid.CurrentCell = grid.Rows[row].Cells[column];
 				grid.BeginEdit(true);
 				grid.EditingControl.Text = value;
-				return MessagesShown(() => Press(view, Keys.Enter));
+				return MessagesShown(() => Press(view, key));
 			});
 		}
 
@@ -369,6 +369,13 @@ namespace Tests
 					Press(view, Keys.Enter);
 				});
 				Assert.Equal("zoe", Scalar("SELECT name FROM " + Database + ".item WHERE id = 2"));
+				// "a" typed over in its editor, then a click on the id header: the name is written before the sort
+				program.Run(() =>
+				{
+					TypeWithF2(view.Grid.InnerGrid, 0, "name", "ann");
+					view.Grid.InnerGrid.Sort(view.Grid.InnerGrid.Columns["id"], System.ComponentModel.ListSortDirection.Descending);
+				});
+				Assert.Equal("ann", Scalar("SELECT name FROM " + Database + ".item WHERE id = 1"));
 			});
 		}
 
@@ -412,6 +419,20 @@ namespace Tests
 				Assert.Empty(EnterValue(view, 1, "qty", "9"));
 				Assert.Equal("1,9,3", Scalar("SELECT GROUP_CONCAT(qty ORDER BY id) FROM " + Database + ".item"));
 				Assert.Equal("b", program.Run(() => view.Grid.InnerGrid.Rows[0].Cells["name"].Value));
+			});
+		}
+
+		[Fact]
+		public void TabAfterANameThatMovesItsRowInASortedGridMovesOnInThatRow()
+		{
+			CreateSampleDatabase();
+			WithItemData(view =>
+			{
+				// sorted by name ("a", "b"); "b" typed over as "0" goes first, and Tab goes on to its note
+				program.Run(() => view.Grid.InnerGrid.Sort(view.Grid.InnerGrid.Columns["name"], System.ComponentModel.ListSortDirection.Ascending));
+				Assert.Empty(EnterValue(view, 1, "name", "0", Keys.Tab));
+				Assert.Equal("a,0", Scalar("SELECT GROUP_CONCAT(name ORDER BY id) FROM " + Database + ".item"));
+				Assert.Equal(new System.Drawing.Point(2, 0), program.Run(() => view.Grid.InnerGrid.CurrentCellAddress));
 			});
 		}
 

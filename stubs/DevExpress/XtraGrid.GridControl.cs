@@ -300,9 +300,9 @@ namespace DevExpress.XtraGrid
 			/// cell moves: ending it wrote into the gone row, was refused, and the move was tried again and
 			/// again, or wrote the value again into the row now at the old index, which moved too, and so
 			/// on. Otherwise the value of the editor over the cell is written before the move, which ends
-			/// the row's edit (a new row was inserted without it). A row left is ended before the move, and
-			/// the row moved to found again: a sorted list moved the ended row to its place inside the move,
-			/// and the grid read a cell by the old indexes (Index was out of range).
+			/// the row's edit (a new row was inserted without it). A cell left (and a row left) is ended
+			/// before the move, and the row moved to found again: a sorted list moved the ended row to its
+			/// place inside the move, and the grid read a cell by the old indexes (Index was out of range).
 			/// </summary>
 			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 			{
@@ -310,14 +310,22 @@ namespace DevExpress.XtraGrid
 				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
 				if (owner != null && cm != null && (CurrentCellAddress.Y >= cm.Count || rowIndex < 0)) { owner.CloseInplace(false); CancelEdit(); }
 				else if (owner != null && (columnIndex != CurrentCellAddress.X || rowIndex != CurrentCellAddress.Y)) owner.CloseInplace(true);
-				if (cm != null && cm.Position == CurrentCellAddress.Y && rowIndex != CurrentCellAddress.Y && rowIndex >= 0 && rowIndex < cm.Count)
+				bool rowLeft = rowIndex != CurrentCellAddress.Y;
+				if (cm != null && cm.Position == CurrentCellAddress.Y && (rowLeft || columnIndex != CurrentCellAddress.X) && rowIndex >= 0 && rowIndex < cm.Count)
 				{
 					object row = cm.List[rowIndex];
 					if (!EndEdit()) return false;
-					cm.EndCurrentEdit();
+					if (rowLeft) cm.EndCurrentEdit();
 					rowIndex = cm.List.IndexOf(row);
 				}
 				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+			}
+			/// <summary>The value of the editor over a cell is written before the rows are sorted, as the grid's own edit is ended there.</summary>
+			public override void Sort(DataGridViewColumn dataGridViewColumn, ListSortDirection direction)
+			{
+				GridControl owner = Parent as GridControl;
+				if (owner != null) owner.CloseInplace(true);
+				base.Sort(dataGridViewColumn, direction);
 			}
 			protected override void OnMouseDown(MouseEventArgs e)
 			{

@@ -433,6 +433,7 @@ namespace Tests
 				Assert.Empty(EnterValue(view, 1, "name", "0", Keys.Tab));
 				Assert.Equal("a,0", Scalar("SELECT GROUP_CONCAT(name ORDER BY id) FROM " + Database + ".item"));
 				Assert.Equal(new System.Drawing.Point(2, 0), program.Run(() => view.Grid.InnerGrid.CurrentCellAddress));
+				Assert.True(program.Run(() => view.Grid.InnerGrid.SelectedRows.Count == 1 && view.Grid.InnerGrid.Rows[0].Selected));
 			});
 		}
 

@@ -308,6 +308,7 @@ namespace DevExpress.XtraGrid
 			{
 				GridControl owner = Parent as GridControl;
 				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+				if (!moving) movedFrom = -1;
 				if (owner != null && cm != null && (CurrentCellAddress.Y >= cm.Count || rowIndex < 0)) { owner.CloseInplace(false); CancelEdit(); }
 				else if (owner != null && (columnIndex != CurrentCellAddress.X || rowIndex != CurrentCellAddress.Y)) owner.CloseInplace(true);
 				bool rowLeft = rowIndex != CurrentCellAddress.Y;
@@ -316,9 +317,20 @@ namespace DevExpress.XtraGrid
 					object row = cm.List[rowIndex];
 					if (!EndEdit()) return false;
 					if (rowLeft) cm.EndCurrentEdit();
-					rowIndex = cm.List.IndexOf(row);
+					movedFrom = rowIndex;
+					rowIndex = movedTo = cm.List.IndexOf(row);
 				}
-				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+				moving = true;
+				try { return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick); }
+				finally { moving = false; }
+			}
+			bool moving;
+			int movedFrom = -1, movedTo;
+			/// <summary>After a move the grid selects the row by the index it asked for; a row found again elsewhere is selected where it is.</summary>
+			protected override void SetSelectedRowCore(int rowIndex, bool selected)
+			{
+				if (selected && rowIndex == movedFrom) { rowIndex = movedTo; movedFrom = -1; }
+				base.SetSelectedRowCore(rowIndex, selected);
 			}
 			/// <summary>The value of the editor over a cell is written before the rows are sorted, as the grid's own edit is ended there.</summary>
 			public override void Sort(DataGridViewColumn dataGridViewColumn, ListSortDirection direction)

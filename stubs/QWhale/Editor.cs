@@ -311,8 +311,10 @@ namespace QWhale.Editor
                 Paste();
             else if ((keyData & ~Keys.Shift) == Keys.PageUp || (keyData & ~Keys.Shift) == Keys.PageDown)
             {
+                MethodInfo moveCaret = document.GetType().GetMethod("MoveCaret", BindingFlags.NonPublic | BindingFlags.Instance);
+                object[] lineStep = { Enum.Parse(moveCaret.GetParameters()[0].ParameterType, (keyData & ~Keys.Shift) == Keys.PageUp ? "LineUp" : "LineDown") };
                 for (int line = ClientSize.Height / Font.Height; line > 0; line--)
-                    document.GetType().GetMethod("MoveCaret", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { (keyData & ~Keys.Shift) == Keys.PageUp ? 2 : 3 });
+                    moveCaret.Invoke(document, lineStep);
                 document.GetType().GetMethod("SetSelectionToCaret", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { (keyData & Keys.Shift) == 0 });
                 typeof(TextBoxBase).GetMethod("CaretMoved", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, new object[] { this, null });
             }

@@ -509,6 +509,43 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CompletionListsProceduresAfterCallAndFunctionsAfterTheDatabaseAfterTheirFoldersAreRefreshed()
+		{
+			CreateDatabase();
+			ProgramFixture.Execute("CREATE PROCEDURE " + Database + ".add_order(IN n INT) SELECT n");
+			ProgramFixture.Execute("CREATE FUNCTION " + Database + ".order_count(n INT) RETURNS INT RETURN n");
+			InNewSqlDocumentOnTheDatabase("CALL ", document =>
+			{
+				TextEditor editor = (TextEditor)document.TextEditor;
+				Func<string, List<string>> listed = text =>
+				{
+					document.Sql = text;
+					editor.Select(editor.TextLength, 0);
+					editor.ShowCompletionList();
+					ListBox list = editor.Controls.OfType<ListBox>().FirstOrDefault(l => l.Visible);
+					return list == null ? new List<string>() : list.Items.Cast<string>().ToList();
+				};
+				WaitFor(() => listed("CALL ").Contains("add_order"), 30);
+				// the Explorer's refresh of the routines' folders, as after a routine is saved
+				program.Run(() =>
+				{
+					IHierarchy hierarchy = ServiceManager.Connections.CurrentConnection.GetNestedHierarchy();
+					foreach (string folder in new[] { "Procedures", "Functions" })
+						hierarchy.StartRefresh(hierarchy.GetChildren(null).Cast<INode>().First(node => node.Text == folder));
+				});
+				program.Run(() =>
+				{
+					List<string> call = listed("CALL ");
+					List<string> schema = listed("SELECT " + Database + ".");
+					Assert.Contains("add_order", call);
+					Assert.DoesNotContain("order_count", call);
+					Assert.Contains("order_count", schema);
+					Assert.DoesNotContain("add_order", schema);
+				});
+			});
+		}
+
+		[Fact]
 		public void LettersTypedWhileTheCompletionListIsOpenSelectTheNameTheyStart()
 		{
 			CreateDatabase();

@@ -426,11 +426,16 @@ namespace Tests
 		public void TabAfterANameThatMovesItsRowInASortedGridMovesOnInThatRow()
 		{
 			CreateSampleDatabase();
+			ProgramFixture.Execute("ALTER TABLE " + Database + ".item MODIFY name VARCHAR(100)");
 			WithItemData(view =>
 			{
-				// sorted by name ("a", "b"); "b" typed over as "0" goes first, and Tab goes on to its note
+				// sorted by name ("a", "b"); "b" typed over as "0" in the "..." editor goes first, and Tab goes on to its note
 				program.Run(() => view.Grid.InnerGrid.Sort(view.Grid.InnerGrid.Columns["name"], System.ComponentModel.ListSortDirection.Ascending));
-				Assert.Empty(EnterValue(view, 1, "name", "0", Keys.Tab));
+				Assert.Empty(program.Run(() =>
+				{
+					TypeWithF2(view.Grid.InnerGrid, 1, "name", "0");
+					return MessagesShown(() => Press(view, Keys.Tab));
+				}));
 				Assert.Equal("a,0", Scalar("SELECT GROUP_CONCAT(name ORDER BY id) FROM " + Database + ".item"));
 				Assert.Equal(new System.Drawing.Point(2, 0), program.Run(() => view.Grid.InnerGrid.CurrentCellAddress));
 				Assert.True(program.Run(() => view.Grid.InnerGrid.SelectedRows.Count == 1 && view.Grid.InnerGrid.Rows[0].Selected));

@@ -309,12 +309,13 @@ namespace DevExpress.XtraGrid
 				GridControl owner = Parent as GridControl;
 				CurrencyManager cm = DataSource == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
 				if (!moving) movedFrom = -1;
+				// taken before the editor's value is written: that can move the row in a sorted list
+				object row = cm != null && rowIndex >= 0 && rowIndex < cm.Count ? cm.List[rowIndex] : null;
 				if (owner != null && cm != null && (CurrentCellAddress.Y >= cm.Count || rowIndex < 0)) { owner.CloseInplace(false); CancelEdit(); }
 				else if (owner != null && (columnIndex != CurrentCellAddress.X || rowIndex != CurrentCellAddress.Y)) owner.CloseInplace(true);
 				bool rowLeft = rowIndex != CurrentCellAddress.Y;
 				if (cm != null && cm.Position == CurrentCellAddress.Y && (rowLeft || columnIndex != CurrentCellAddress.X) && rowIndex >= 0 && rowIndex < cm.Count)
 				{
-					object row = cm.List[rowIndex];
 					if (!EndEdit()) return false;
 					if (rowLeft) cm.EndCurrentEdit();
 					movedFrom = rowIndex;
@@ -729,6 +730,7 @@ namespace DevExpress.XtraGrid
 						NavigatorExceptionEventArgs ne = new NavigatorExceptionEventArgs(ex.Message, ex);
 						navigator.RaiseException(ne);
 					}
+					navigator.UpdatePosition();
 				}
 				return;
 			}

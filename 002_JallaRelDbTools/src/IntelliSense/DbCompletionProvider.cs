@@ -318,9 +318,9 @@ namespace JallaRel.DbTools.IntelliSense
         case "View":
           return 256L;
         case "Procedure":
-          return 2048L;
-        case "Function":
           return 1024L;
+        case "Function":
+          return 2048L;
         default:
           return 0;
       }

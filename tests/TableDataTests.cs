@@ -439,6 +439,14 @@ namespace Tests
 				Assert.Equal("a,0", Scalar("SELECT GROUP_CONCAT(name ORDER BY id) FROM " + Database + ".item"));
 				Assert.Equal(new System.Drawing.Point(2, 0), program.Run(() => view.Grid.InnerGrid.CurrentCellAddress));
 				Assert.True(program.Run(() => view.Grid.InnerGrid.SelectedRows.Count == 1 && view.Grid.InnerGrid.Rows[0].Selected));
+				// "0" typed over as "z" goes last, and Shift+Tab goes back to its id
+				Assert.Empty(program.Run(() =>
+				{
+					TypeWithF2(view.Grid.InnerGrid, 0, "name", "z");
+					return MessagesShown(() => Press(view, Keys.Shift | Keys.Tab));
+				}));
+				Assert.Equal("a,z", Scalar("SELECT GROUP_CONCAT(name ORDER BY id) FROM " + Database + ".item"));
+				Assert.Equal(new System.Drawing.Point(0, 1), program.Run(() => view.Grid.InnerGrid.CurrentCellAddress));
 			});
 		}
 

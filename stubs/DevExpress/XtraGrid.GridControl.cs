@@ -163,7 +163,7 @@ namespace DevExpress.XtraEditors
 					case NavigatorButtonType.Last: v.MoveLast(); break;
 					case NavigatorButtonType.PrevPage: v.FocusedRowHandle = Math.Max(0, v.FocusedRowHandle - page); break;
 					case NavigatorButtonType.NextPage: v.FocusedRowHandle = Math.Min(v.RowCount - 1, v.FocusedRowHandle + page); break;
-					case NavigatorButtonType.Append: v.AddNewRow(); break;
+					case NavigatorButtonType.Append: v.AddNewRow(); if (a.Grid != null) a.Grid.Focus(); break;
 					case NavigatorButtonType.Remove:
 						if (MessageBox.Show(FindForm(), "Delete record?", "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 							v.DeleteRow(v.FocusedRowHandle);
@@ -300,9 +300,10 @@ namespace DevExpress.XtraGrid
 			/// cell moves: ending it wrote into the gone row, was refused, and the move was tried again and
 			/// again, or wrote the value again into the row now at the old index, which moved too, and so
 			/// on. Otherwise the value of the editor over the cell is written before the move, which ends
-			/// the row's edit (a new row was inserted without it). A cell left (and a row left) is ended
-			/// before the move, and the row moved to found again: a sorted list moved the ended row to its
-			/// place inside the move, and the grid read a cell by the old indexes (Index was out of range).
+			/// the row's edit (a new row was inserted without it). A cell left (the one current before the
+			/// value was written: the list read again makes its row's first cell current) is ended before
+			/// the move, and the row moved to found again: a sorted list moved the ended row to its place
+			/// inside the move, and the grid read a cell by the old indexes (Index was out of range).
 			/// </summary>
 			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 			{
@@ -311,10 +312,11 @@ namespace DevExpress.XtraGrid
 				if (!moving) movedFrom = -1;
 				// taken before the editor's value is written: that can move the row in a sorted list
 				object row = cm != null && rowIndex >= 0 && rowIndex < cm.Count ? cm.List[rowIndex] : null;
+				int column = CurrentCellAddress.X;
 				if (owner != null && cm != null && (CurrentCellAddress.Y >= cm.Count || rowIndex < 0)) { owner.CloseInplace(false); CancelEdit(); }
 				else if (owner != null && (columnIndex != CurrentCellAddress.X || rowIndex != CurrentCellAddress.Y)) owner.CloseInplace(true);
 				bool rowLeft = rowIndex != CurrentCellAddress.Y;
-				if (cm != null && cm.Position == CurrentCellAddress.Y && (rowLeft || columnIndex != CurrentCellAddress.X) && rowIndex >= 0 && rowIndex < cm.Count)
+				if (cm != null && cm.Position == CurrentCellAddress.Y && (rowLeft || columnIndex != column) && rowIndex >= 0 && rowIndex < cm.Count)
 				{
 					if (!EndEdit()) return false;
 					if (rowLeft) cm.EndCurrentEdit();

@@ -572,6 +572,11 @@ namespace JallaRel.DbTools.App
 			IOleCommandTarget target = CurrentInstance.axWebBrowser.Document as 
 				IOleCommandTarget;
 
+			if (target == null)
+			{
+				return;
+			}
+
 			try
 			{
 				target.Exec(ref highlightWordGuid, (uint) 1, 0, ref nullObject, ref nullObject);

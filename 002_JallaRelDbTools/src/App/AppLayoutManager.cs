@@ -632,19 +632,19 @@ namespace JallaRel.DbTools.App
         }
         else
         {
-          // Skip() moves past the whole element and its children. The following Read() then brings
-          // the reader onto the next sibling, so the docking section is found where it would be
-          // after LoadCommands and LoadCommandContexts.
+          // Skip() moves past the whole element and its children and leaves the reader on the
+          // next sibling, so the docking section is found where it would be after LoadCommands
+          // and LoadCommandContexts.
           if (xmlReader.Name == "ToolbarConfig")
           {
             xmlReader.Skip();
-            xmlReader.Read();
+            xmlReader.MoveToContent();
           }
           loadedCount++;
           if (xmlReader.Name == "Contexts")
           {
             xmlReader.Skip();
-            xmlReader.Read();
+            xmlReader.MoveToContent();
           }
           loadedCount++;
         }
@@ -1080,13 +1080,17 @@ namespace JallaRel.DbTools.App
             string name = xmlReader.GetAttribute("Name");
 
             // A toolbar saved by name but absent from the manager is recreated as a user toolbar.
-            // The test bar named by ConfigRes.ToolTestBar is never recreated. Note that continue
-            // in a do-while goes to the EOF test without reading further.
+            // The test bar named by ConfigRes.ToolTestBar is never recreated; its element is read
+            // to its end tag, so the next Read reaches the following toolbar.
             Bar bar = barManager.Bars[name];
             if (bar == null)
             {
               if (name == ConfigRes.ToolTestBar)
+              {
+                int depth = xmlReader.Depth;
+                while (xmlReader.Read() && !(xmlReader.NodeType == XmlNodeType.EndElement && xmlReader.Depth == depth)) ;
                 continue;
+              }
               bar = barManager.Bars[barManager.Bars.Add(new Bar(barManager, name))];
               bar.OptionsBar.AllowDelete = true;
             }

@@ -598,7 +598,7 @@ namespace JallaRel.DbTools.App
             // When the last window leaves the stack, any leftover top-level windows with these
             // captions are destroyed. The shadow window is only looked for if the first one was
             // found.
-            if (windowStack.Count == 0)
+            if (windowStack != null && windowStack.Count == 0)
             {
                 IntPtr handlePopupBase, handleWindow;
                 handlePopupBase = UnsafeNativeMethods.FindWindowW(null, "PopupBase");

@@ -243,6 +243,8 @@ namespace JallaRel.DbTools.App
 		{
 			int errorLine = OutputText(paneName, text);
 			Pane pane = (Pane)paneHash[paneName];
+			if (pane == null)
+				return;
 			
 			// Key is the last line returned by OutputText; Hashtable.Add throws if that line is
 			// already linked.

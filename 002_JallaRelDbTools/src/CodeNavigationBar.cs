@@ -190,6 +190,7 @@ namespace JallaRel.DbTools
           node = (SqlSyntaxNode)node.Parent;
         }
         // The loop stops with node non-null here, since it only steps to a parent that exists.
+        members = null;
         if (node.Completion != null)
         {
           typeIndex = types.IndexOf(node.Completion);

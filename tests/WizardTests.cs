@@ -90,8 +90,35 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Connects to the database and backs all of it up to the file; returns the connection.</summary>
-		private IDataConnection Backup(string database, string file)
+		/// <summary>A backup of the users with no object chosen writes the users and every object.</summary>
+		[Fact]
+		public void SchemaExportOfTheUsersWithNoObjectChosenWritesTheTablesToo()
+		{
+			ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_backup");
+			ProgramFixture.Execute("CREATE DATABASE wiz_backup");
+			ProgramFixture.Execute("CREATE TABLE wiz_backup.items (id INT PRIMARY KEY)");
+			string file = Path.Combine(Path.GetTempPath(), "wiz_users_" + Guid.NewGuid().ToString("N") + ".sql");
+			IDataConnection connection = null;
+			try
+			{
+				connection = Backup("wiz_backup", file, false);
+				string script = File.ReadAllText(file);
+				Assert.Contains("GRANT ", script);
+				Assert.Contains("CREATE TABLE `items`", script);
+			}
+			finally
+			{
+				Close(connection);
+				File.Delete(file);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS wiz_backup");
+			}
+		}
+
+		/// <summary>
+		/// Connects to the database and backs all of it up to the file, or with exportAll false its
+		/// users and the objects chosen (none); returns the connection.
+		/// </summary>
+		private IDataConnection Backup(string database, string file, bool exportAll = true)
 		{
 			return program.Run(() =>
 			{
@@ -99,7 +126,12 @@ namespace Tests
 				MySqlDump backup = new MySqlDump();
 				backup.ConnectionSupport = connection.ConnectionSupport;
 				backup.Database = database;
-				backup.ExportAll = true;
+				backup.ExportAll = exportAll;
+				backup.IncludeUsers = !exportAll;
+				// with the users, their errors are ignored, as Yes in the dump's question does
+				// (MariaDB's role PUBLIC has no grants to show)
+				if (!exportAll)
+					backup.Error += delegate { };
 				backup.Mode = DumpMode.All;
 				backup.Backup(file, null);
 				return connection;

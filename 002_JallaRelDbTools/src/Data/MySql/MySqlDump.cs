@@ -270,7 +270,7 @@ namespace JallaRel.DbTools.Data.MySql
 
 			try
 			{
-				ChangeDatabase(lockDbConnection, Database, !skipErrors);
+				ChangeDatabase(lockDbConnection, Database, skipErrors);
 			}
 			catch (Exception e)
 			{
@@ -531,7 +531,7 @@ namespace JallaRel.DbTools.Data.MySql
 
 				// When everything is exported, or the caller selected nothing, the filter list is
 				// rebuilt from the server. This replaces any partial selection.
-				if (ExportAll || objectsActualCount == 0)
+				if (ExportAll || objectsActualCount == ((includeUsers && BackupMetadata) ? users.Count : 0))
 				{
 					objectsCollection.Clear();
 

@@ -579,7 +579,7 @@ namespace JallaRel.DbTools
 					string providerName = ServiceManager.Providers[Provider].DisplayName;
 					if (providerName == String.Empty)
 						providerName = SR.UnknownProviderName;
-					return String.Format(Name + " ({0})", providerName);
+					return String.Format("{0} ({1})", Name, providerName);
 				}
 				return Name;
 			}

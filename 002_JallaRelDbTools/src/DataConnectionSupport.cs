@@ -324,6 +324,11 @@ namespace JallaRel.DbTools
                     if (!entry.IsLocked)
                     {
                         entry.IsLocked = true;
+                        // Connections in the pool may be closed while the pool is open, for
+                        // example after a partial open, so they are opened on demand.
+                        if (state == ConnectionState.Open && entry.Connection.State == ConnectionState.Closed)
+                            entry.Connection.Open();
+
                         // The first connection locked after BeginTransaction starts the real
                         // transaction and becomes exclusive.
                         if (inTransaction)
@@ -331,11 +336,6 @@ namespace JallaRel.DbTools
                             transaction = entry.Connection.BeginTransaction();
                             exclusiveEntry = entry;
                         }
-
-                        // Connections in the pool may be closed while the pool is open, for
-                        // example after a partial open, so they are opened on demand.
-                        if (state == ConnectionState.Open && entry.Connection.State == ConnectionState.Closed)
-                            entry.Connection.Open();
 
                         return entry.Connection;
                     }
@@ -1008,8 +1008,8 @@ namespace JallaRel.DbTools
             if (dbObjectManager != null)
                 dbObjectManager.Dispose();
 
-            // completionProvider is dereferenced without a null check here.
-            completionProvider.ReleaseProvider();
+            if (completionProvider != null)
+                completionProvider.ReleaseProvider();
         }
 
         public abstract IDbObject CreateObjectByType(string fullName, bool describe, bool throwError, 

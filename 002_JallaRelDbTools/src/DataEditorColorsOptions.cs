@@ -117,13 +117,16 @@ public class DataEditorColorsOptions : BaseOptionsControl
 	/// </summary>
 	private void ChangeStyle()
 	{
-		// Items are appended each time, so every call to LoadToControls adds another set of six.
-		this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_EvenRows);
-		this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_FocusedCell);
-		this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_FocusedRow);
-		this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_InactiveSelectedRow);
-		this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_OddRows);
-		this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_SelectedRow);
+		// Items are added only once, so repeated calls to LoadToControls keep a single set of six.
+		if (this.edStyle.Properties.Items.Count == 0)
+		{
+			this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_EvenRows);
+			this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_FocusedCell);
+			this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_FocusedRow);
+			this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_InactiveSelectedRow);
+			this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_OddRows);
+			this.edStyle.Properties.Items.Add(SR.DataEditorColorsOptions_SelectedRow);
+		}
 
 		// Index 0 (even rows) is always selected, so the editors never start on the -1 index that
 		// would make the slot arithmetic negative.

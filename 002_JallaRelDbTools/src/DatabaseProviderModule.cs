@@ -195,7 +195,7 @@ namespace JallaRel.DbTools
                 wnd.Activate();
                 // A window tied to another provider is disconnected instead of being handed a
                 // connection it cannot use; Guid.Empty means no provider is bound yet.
-                if (conn.Provider == Guid.Empty || conn.Provider == connSupport.Provider)
+                if (conn.Provider == Guid.Empty || (connSupport != null && conn.Provider == connSupport.Provider))
                     conn.ConnectionSupport = connSupport;
                 else
                     conn.ConnectionSupport = null;

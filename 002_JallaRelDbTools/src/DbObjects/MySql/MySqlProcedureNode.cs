@@ -125,10 +125,12 @@ namespace JallaRel.DbTools.DbObjects.MySql {
 
             // A new object is saved with no existing object, so the save creates it instead of
             // replacing it.
-            executor.SaveSourceObject(sourceText, dbObject.IsNotCreated ? null : dbObject);
-
-            if (strictMode != string.Empty) {
-                connection.ExecuteNonQuery(string.Format("SET SESSION sql_mode='{0}'", strictMode.Replace("'", "''")));
+            try {
+                executor.SaveSourceObject(sourceText, dbObject.IsNotCreated ? null : dbObject);
+            } finally {
+                if (strictMode != string.Empty) {
+                    connection.ExecuteNonQuery(string.Format("SET SESSION sql_mode='{0}'", strictMode.Replace("'", "''")));
+                }
             }
 
             // Re-describing refreshes ContainsDebugInfo and other metadata that the menus read.

@@ -29,12 +29,13 @@ namespace JallaRel.DbTools.DbObjects.MySql {
             }
             // A list that starts with a collection node means database-level children. They are
             // attached to the connection's named database, or to the first database when none is
-            // named. With no name match, or an empty database list, databaseNode stays null or
-            // indexing fails.
+            // named. With no name match, or an empty database list, the children stay on the
+            // connection node.
             set {
                 if (value != null && value.Count > 0 && value[0] is DbCollectionNode) {
                     MySqlDataConnectionSupport root = ((MySqlDataConnectionSupport)NodeObject);
                     ArrayList dbList = new ArrayList();
+                    databaseNode = null;
 
                     try{
                         root.Databases.CreateChildren(dbList, null, false, root.SchemaType, null);
@@ -47,7 +48,7 @@ namespace JallaRel.DbTools.DbObjects.MySql {
                                 }
                             }
                         }
-                        else {
+                        else if (dbList.Count > 0) {
                             databaseNode = new MySqlDatabaseNode((MySqlDatabase)dbList[0]);
                         }                       
                     }
@@ -57,7 +58,12 @@ namespace JallaRel.DbTools.DbObjects.MySql {
                         dbList.Clear();
                     }
                     
-                    databaseNode.Nodes = value;
+                    if (databaseNode != null) {
+                        databaseNode.Nodes = value;
+                    }
+                    else {
+                        base.Nodes = value;
+                    }
                 }
                 else {
                     databaseNode = null;

@@ -270,8 +270,8 @@ namespace JallaRel.DbTools.Debugging.MySql
                 return;
 			}
 
-			// SetTimeout multiplies by 1000, giving 100000; Synchronize adds 10 per poll and stops
-			// when count / 10 reaches this value, so at most 100000 polls of roughly 10 ms each.
+			// SetTimeout multiplies by 1000, giving 100000; Synchronize adds 10 per poll of roughly
+			// 10 ms and stops when the count reaches this value, so it waits about 100 seconds.
 			session.SetTimeout(100);
 
 			breakMode = true;

@@ -182,10 +182,9 @@ namespace JallaRel.DbTools.Debugging.MySql
 					
 					//Timeout
 					count += 10;
-					// count grows by 10 per poll and is divided by 10, so this is really a count
-					// of polls compared with connectionTimeout. A zero timeout stops after the
-					// first poll.
-					if (count / 10 >= connectionTimeout)
+					// count grows by 10 per poll, so it holds the milliseconds waited and is
+					// compared with connectionTimeout. A zero timeout stops after the first poll.
+					if (count >= connectionTimeout)
 					{
 						throw new DebugException(MySqlSR.DebugTimeout);
 					}

@@ -461,6 +461,8 @@ namespace Tests
 					Invoke(ConfigRes.CmdDebugRun);
 				});
 				WaitFor(() => !debugger.HasDebugSession);
+				// the end of the run shows the value of the OUT parameter p_count
+				WaitFor(() => messages.Count(m => m.StartsWith("ParametersForm")) == 2);
 
 				// without the breakpoint, Run to Cursor stops at the caret's line
 				program.Run(() =>
@@ -482,6 +484,7 @@ namespace Tests
 					Invoke(ConfigRes.CmdDebugRun);
 				});
 				WaitFor(() => !debugger.HasDebugSession);
+				WaitFor(() => messages.Count(m => m.StartsWith("ParametersForm")) == 4);
 			}
 			finally
 			{

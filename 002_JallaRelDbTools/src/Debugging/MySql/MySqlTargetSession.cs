@@ -241,6 +241,7 @@ namespace JallaRel.DbTools.Debugging.MySql
       Monitor.Enter(this);
 
       System.Data.DataSet sds = null;
+      MySqlDataReader mdr = null;
 
       try
       {
@@ -250,7 +251,7 @@ namespace JallaRel.DbTools.Debugging.MySql
           throw new Exception(MySqlSR.TargetSession_EmptyCommand);
         }
 
-        MySqlDataReader mdr = this.command.ExecuteReader();
+        mdr = this.command.ExecuteReader();
 
         if (mdr != null && mdr.FieldCount > 0)
         {
@@ -282,6 +283,15 @@ namespace JallaRel.DbTools.Debugging.MySql
       {
         // The lock is released before ExecutionFinished, so handlers see IsExecuting as false.
         // ExecutionFinished is raised even after a failure, with no data set in that case.
+        try
+        {
+          if (mdr != null && !mdr.IsClosed)
+            mdr.Close();
+        }
+        catch (Exception ex)
+        {
+          this.executionFailed.Invoke(this, new TargetEventArgs(ex, this.command, null, false));
+        }
         Monitor.Exit(this);
 
         this.executionFinished.Invoke(this, new TargetEventArgs(null, this.command, sds, true));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
@@ -462,6 +463,30 @@ namespace MyDeveloper.Tests
 				{
 					options.cbOptions_ShowShortcutInTips.Checked = keys;
 					options.cbOptions_showTips.Checked = tips;
+				}
+			});
+		}
+
+		/// <summary>
+		/// Tools > Options > Keyboard: Ctrl and a letter pressed in the keys box is the first key of a
+		/// new shortcut; Shift and a letter, a capital letter, is not.
+		/// </summary>
+		[Fact]
+		public void TheKeyboardOptionsTakeCtrlAndALetterAsAShortcutButNotShiftAndALetter()
+		{
+			program.Run(() =>
+			{
+				using (Form form = new Form())
+				{
+					EnvShortcutOptions page = new EnvShortcutOptions();
+					form.Controls.Add(page);
+					form.Show();
+					TextBox box = (TextBox)typeof(EnvShortcutOptions).GetField("edKeys", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+					MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+					keyDown.Invoke(box, new object[] { new KeyEventArgs(Keys.Shift | Keys.K) });
+					Assert.Equal("", box.Text);
+					keyDown.Invoke(box, new object[] { new KeyEventArgs(Keys.Control | Keys.K) });
+					Assert.Equal("Ctrl+K", box.Text);
 				}
 			});
 		}

@@ -644,10 +644,10 @@ namespace JallaRel.DbTools
 			// Key has to be between 0 and 9, or A and Z
 			if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.Z)
 			{
-				// a first key needs a modifier other than Ctrl alone
+				// a first key needs a modifier other than Shift alone
 				if (c_key1 == 0)
 					if (e.Modifiers == Keys.None ||
-						((int)e.Modifiers & (int)(Keys.Shift | Keys.Control | Keys.Alt)) == (int)Keys.Control)
+						((int)e.Modifiers & (int)(Keys.Shift | Keys.Control | Keys.Alt)) == (int)Keys.Shift)
 						return false;
 				return true;
 			}

@@ -545,6 +545,8 @@ namespace JallaRel.DbTools.IntelliSense
 			}
 
 			DbListMemberCollection ownerCollection = null;
+			lock (objectsSet.SyncRoot)
+			{
 			foreach (long cmpType in objectsSet.Keys)
 			{
 				if (!(types == CompletionType.AllObjects ||
@@ -567,6 +569,7 @@ namespace JallaRel.DbTools.IntelliSense
                     if (ownerCollection.Count > 0)
                         owners.AddRange(ownerCollection);
                 }
+			}
 			}
 			return owners;
 		}

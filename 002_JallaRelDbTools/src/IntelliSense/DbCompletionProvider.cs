@@ -51,7 +51,6 @@ namespace JallaRel.DbTools.IntelliSense
 		private Hashtable              nodesForAdding            = new Hashtable();
 		private Hashtable              nodesForRemoval           = new Hashtable();
 		private Hashtable              changedNodes              = new Hashtable();
-		private DbListMemberCollection listMembersToResort       = null;
 
     #region Constructors
 
@@ -248,9 +247,8 @@ namespace JallaRel.DbTools.IntelliSense
 			int index = completions.IndexOf(
 					nameConverter.Validate(name , ValidateOptions.RemoveDuplicateQuotes),
 					nameConverter.Validate(owner, ValidateOptions.RemoveDuplicateQuotes), mType);
-			// IndexOf results of 0 and below are both skipped, so the entry at index 0 is never
-			// removed here.
-			if (index > 0)
+			// A negative IndexOf result means the entry was not found.
+			if (index >= 0)
 			{
 				// user type objects are here
         completions.RemoveAt(index);
@@ -266,9 +264,9 @@ namespace JallaRel.DbTools.IntelliSense
 			int index = completions.IndexOf(
 					nameConverter.Validate(name , ValidateOptions.RemoveDuplicateQuotes),
 					nameConverter.Validate(owner, ValidateOptions.RemoveDuplicateQuotes), mType);
-			// The same check as in drop applies, so the entry at index 0 is never reset. A null
-			// Members list makes the member schema reload later.
-			if (index > 0)
+			// The same check as in drop applies. A null Members list makes the member schema
+			// reload later.
+			if (index >= 0)
 			{
 				// user type objects are here
 				CodeCompletion cc = (CodeCompletion)completions[index];
@@ -283,24 +281,11 @@ namespace JallaRel.DbTools.IntelliSense
     /// <param name="completions"></param>
     private void RenewListMemberSort(DbListMemberCollection completions)
     {
-      // Only the last collection passed is kept, so two quick calls can sort the same collection
-      // twice.
-      this.listMembersToResort = completions;
-      Thread sortThread = new Thread(new ThreadStart(ResortListMember));
+      // Each thread sorts the collection it was started for.
+      Thread sortThread = new Thread(new ThreadStart(completions.Sort));
       sortThread.CurrentCulture = ServiceManager.CultureInfo;
       sortThread.CurrentUICulture = ServiceManager.CultureInfo;
       sortThread.Start();
-    }
-
-    /// <summary>
-    /// See <see cref="RenewListMemberSort"/>
-    /// </summary>
-    private void ResortListMember()
-    {
-      lock (listMembersToResort)
-      {
-        listMembersToResort.Sort();
-      }
     }
 
 		#endregion
@@ -496,13 +481,14 @@ namespace JallaRel.DbTools.IntelliSense
 					{
 						IComparer comparer = col.Comparer;
             col.Sort(comparer);
+            completions.Sort(comparer);
 						lock (col.SyncRoot)
 						{
 							foreach (CodeCompletion completion in completions)
 							{
-								// The removal list is not sorted, so the scan carries on forward
-								// and resets to 0 after a miss; an entry that sorts before the
-								// previous one is logged as not found.
+								// The removal list is sorted with the same comparer, so the scan
+								// carries on forward and resets to 0 after a miss; an entry that
+								// is absent is logged as not found.
 								for(; index < col.Count && comparer.Compare(completion, col[index]) != 0; index++);
                 if (index < col.Count)
                 {
@@ -533,6 +519,7 @@ namespace JallaRel.DbTools.IntelliSense
 					{	
             IComparer comparer = col.Comparer;
             col.Sort(comparer);
+            completions.Sort(comparer);
             foreach (CodeCompletion completion in completions)
 						{
 							// Insertion position moves forward only, so items later in the list
@@ -596,6 +583,8 @@ namespace JallaRel.DbTools.IntelliSense
 				int     indexActual = 0;
         IComparer comparer = col.Comparer;
         actualOrder.Sort(comparer);
+        if (children != null)
+          children.Sort(comparer);
         for (;;)
 				{
 					ICodeCompletion ccList   = (indexList   < col.Count)

@@ -321,7 +321,7 @@ namespace JallaRel.DbTools.IntelliSense
 			// item examined.
 			int tmpIndex = Math.Abs(index);
 			int fIndex = tmpIndex;
-			for (; tmpIndex > 0 && tmpIndex < base.Count && String.Compare((base[tmpIndex - 1] as CodeCompletion).DisplayText, 0, pattern, 0, searchLen) == 0; tmpIndex--) ;
+			for (; tmpIndex > 0 && tmpIndex <= base.Count && String.Compare((base[tmpIndex - 1] as CodeCompletion).DisplayText, 0, pattern, 0, searchLen) == 0; tmpIndex--) ;
 			return fIndex != tmpIndex ? tmpIndex : -fIndex;
 		}
 

@@ -126,7 +126,7 @@ namespace JallaRel.DbTools
 						tmp = c.ConvertFrom(tmp);
 					else
 						if (initialValueType == typeof(string) && tmp.GetType() == typeof(byte[]))
-						tmp = Encoding.ASCII.GetString((byte[])tmp);
+						tmp = currentEncoding.GetString((byte[])tmp);
 				}
 				content = tmp;
 			}
@@ -259,6 +259,7 @@ namespace JallaRel.DbTools
 				// kept open while the image is in use, and it stays open until Dispose.
 				imageStream.SetLength(0);
 				imageStream.Write(buf, 0, buf.Length);
+				imageStream.Position = 0;
 			}
 			else
 			{
@@ -588,6 +589,8 @@ namespace JallaRel.DbTools
 				byte[] buf = (byte[])o;
 				stream.Write(buf, 0, buf.Length);
 			}
+
+			OnSaved();
 		}
 
 		/// <summary>

@@ -287,8 +287,8 @@ namespace JallaRel.DbTools
 
 		protected virtual bool NeedDrawIcon(BaseEditViewInfo vi)
 		{
-			// The icon is drawn only in place of text that was blanked for being long.
-			return LobEditInfo.IsLongString(vi.DisplayText);
+			// The icon is drawn only in place of text that the view info blanked for a long value.
+			return string.IsNullOrEmpty(vi.DisplayText) && !string.IsNullOrEmpty(Convert.ToString(vi.EditValue));
 		}
 
 		protected override void DrawContent(ControlGraphicsInfoArgs info)

@@ -508,6 +508,7 @@ namespace JallaRel.DbTools.MySql
       }
       finally
       {
+        FMyConnection.Close();
         ServiceManager.Wait.Stop();
       }
     }
@@ -587,7 +588,7 @@ namespace JallaRel.DbTools.MySql
       {
         cbHost.Text = "";
       }
-      else
+      else if (!FDiscardNotify)
       {
         cbHost.Text = BeforeHost;
       }
@@ -597,7 +598,8 @@ namespace JallaRel.DbTools.MySql
 
       // Embedded mode clears and disables the secure link. Host and port are disabled too, and
       // ControlToPageParam drops them.
-      chkUseSecure.Checked = false;
+      if (_checked)
+        chkUseSecure.Checked = false;
       chkUseSecure.Enabled = !_checked;
 
       chkUseIniFile.Enabled = _checked;

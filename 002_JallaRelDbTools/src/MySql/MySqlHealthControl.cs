@@ -89,6 +89,13 @@ namespace JallaRel.DbTools.MySql
 		{
 			if( disposing )
 			{
+                JallaRel.DbTools.ServiceManager.Windows.WindowActivated -= 
+                    new WindowEventHandler(Windows_WindowActivated);
+
+                if (connectionSupport != null)
+                    ((DataConnectionSupport)connectionSupport).SecurityHierarchy.SecurityObject.LoginChange -=
+                        securityHierarchy_OnLoginChange;
+
                 // The bar manager is not in the components container, so it is disposed separately
                 // here.
                 if (this.barManager != null)

@@ -47,7 +47,7 @@ namespace JallaRel.DbTools.MySql
         protected override void GetPlanItems(IDataReader reader)
         {
             // Only the first three characters of the server version are kept, e.g. "5.7.31"
-            // becomes "5.7", and compared as strings by plan items.
+            // becomes "5.7" and "10.11.6" "10."; plan items read the major and minor numbers.
             string version = ((MySqlDataConnectionSupport)ConnectionSupport).ServerVersion.Substring(0, 3);
 
             items.Clear();

@@ -154,7 +154,7 @@ namespace JallaRel.DbTools.MySql
         {
             // Before 4.1, a plan with a single column carries only a comment, which is shown as
             // the extra text.
-            if ((version.CompareTo("4.1") < 0) && (reader.FieldCount == 1))
+            if (IsBefore41() && (reader.FieldCount == 1))
                 extra = reader.GetString(reader.GetOrdinal("Comment"));
             else
             {
@@ -169,7 +169,7 @@ namespace JallaRel.DbTools.MySql
             }
 
             // Servers before 4.1 report no select type, so every row is treated as SIMPLE.
-            if (version.CompareTo("4.1") < 0)
+            if (IsBefore41())
                 selectType = "SIMPLE";
             else
                 selectType = reader.GetString(reader.GetOrdinal("select_type"));
@@ -181,9 +181,19 @@ namespace JallaRel.DbTools.MySql
                 content = string.Format("{0} {1} from \"{2}\"", selectType, name, table);
         }
 
+        private bool IsBefore41()
+        {
+            // The version holds three characters, such as "5.7" or "10.".
+            string[] parts = version.Split('.');
+            int major, minor;
+            int.TryParse(parts[0], out major);
+            int.TryParse(parts.Length > 1 ? parts[1] : "", out minor);
+            return major < 4 || (major == 4 && minor < 1);
+        }
+
         private void SetDescription()
         {
-            if (version.CompareTo("4.1") < 0)
+            if (IsBefore41())
                 description = MySqlPlanSR.SimpleSelect;
             else
                 description = ExecutionPlan.GetDescriptionString(new string[] {

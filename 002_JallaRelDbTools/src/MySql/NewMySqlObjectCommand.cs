@@ -17,9 +17,15 @@ namespace JallaRel.DbTools.MySql
             MySqlDataConnectionSupport connectionSupport = (MySqlDataConnectionSupport)ServiceManager.Connections.CurrentConnection.ConnectionSupport;
             connectionSupport.Open();
             if (e.Item.Caption == MySqlSR.NewDatabaseCmdText)
+            {
                 connectionSupport.CreateDatabase();
+                return;
+            }
             else if (e.Item.Caption == SR.NewObjectCmdText)
+            {
                 ExecuteDialog(sender, e);
+                return;
+            }
             else
             {
                 // Menu items are matched by caption text, so a caption that changes in resources
@@ -36,8 +42,8 @@ namespace JallaRel.DbTools.MySql
                 if (e.Item.Caption == GlossaryRes.Function && !connectionSupport.IsSupported("SupportsStoredProcs"))
                     throw new DbToolsException(String.Format(SR.DatabaseNotSupport, GlossaryRes.Function));
             }
-            // Every branch but a thrown error reaches this call, including after the database or
-            // dialog paths, with the caption as object type and the item tag as the last argument.
+            // Only the object-type branch reaches this call when no error is thrown,
+            // with the caption as object type and the item tag as the last argument.
             MySqlDatabaseNode.CreateObject(String.Empty, e.Item.Caption, (string)e.Item.Tag, ServiceManager.Connections.CurrentConnection.ConnectionSupport);
         }
 

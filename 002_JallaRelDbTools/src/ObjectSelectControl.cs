@@ -895,7 +895,8 @@ namespace JallaRel.DbTools
 
 		private void hcObjectsListBox_DoubleClick(object sender, System.EventArgs e)
 		{
-			hcObjects.SetNodeChecked((INode)lbxDbObjects.SelectedValue, false);
+			if(lbxDbObjects.SelectedIndex > -1)
+				hcObjects.SetNodeChecked((INode)lbxDbObjects.SelectedValue, false);
 		}
 
 		private void listViewObjects_DrawItem(object sender, DevExpress.XtraEditors.ListBoxDrawItemEventArgs e)

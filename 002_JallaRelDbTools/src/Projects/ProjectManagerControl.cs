@@ -27,18 +27,20 @@ namespace JallaRel.DbTools.Projects
 			VisualStyle styleParams = ServiceManager.Windows.Style;
 			this.projectManager = ServiceManager.ProjectManager as ProjectManager;
 
+			// Kept in a field so the same delegate instance can be detached in ProjectRemoved; a
+			// fresh delegate there would not remove this one.
+			this.nodeChangedHandler = new NodeEventHandler(this.project_NodeChanged);
+
 			// Projects already open when the panel is built are added here; later ones arrive
 			// through ProjectAdded.
 			foreach (IProject project in this.projectManager.Projects)
 			{
+				((IHierarchy)project).NodeChanged += this.nodeChangedHandler;
                 this.hierarchyControl.AddHierarchy((IHierarchy)project);
 			}
 
 			this.projectManager.ProjectAdded +=new EventHandler(projectManager_ProjectAdded);
 			this.projectManager.ProjectRemoved +=new EventHandler(projectManager_ProjectRemoved);
-			// Kept in a field so the same delegate instance can be detached in ProjectRemoved; a
-			// fresh delegate there would not remove this one.
-			this.nodeChangedHandler = new NodeEventHandler(this.project_NodeChanged);
 
 
             // Runs after all existing hierarchies are added so the tree is set up with its full

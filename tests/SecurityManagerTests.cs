@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using JallaRel.DbTools;
+using JallaRel.DbTools.Controls;
 using JallaRel.DbTools.DbObjects;
 using JallaRel.DbTools.MySql;
 using JallaRel.DbTools.Security;
@@ -186,6 +187,8 @@ namespace Tests
 			DbSecurityManager manager = OpenOnTable(out connection);
 			try
 			{
+				// the login's user is selected, at its host 'localhost' rather than any other
+				Assert.Equal("root@localhost", program.Run(() => Field<HierarchyControl>(manager, "hierarchyControl").GetSelectedNode().Text));
 				// New Object in the manager's toolbar; the privileges shown are those on the table
 				program.Run(() => Click(manager, SR.NewObject));
 				Edit(manager, "secuser", "pw1", new string[] { "SELECT", "INSERT" }, new string[0]);

@@ -81,11 +81,11 @@ namespace JallaRel.DbTools.Security.MySql
 				new MySqlConnectionStringBuilder(ConnectionSupport.ConnectionString);
 			userName = builder.UserId;
 
-			// Servers above 40021 get one row per user via a derived table; older servers list all
+			// Servers above 40021 get one row per user via LIMIT; older servers list all
 			// hosts sorted. Either way the first row is preferred in the order '%', 'localhost',
 			// others.
 			string query = (ConnectionSupport.ServerVersionNumber > 40021) ?
-				"SELECT host, MIN(host_type) FROM (SELECT user, host, CASE host WHEN '%' THEN 1 WHEN 'localhost' THEN 2 ELSE 3 END AS host_type FROM mysql.user WHERE LOWER(user) = LOWER('{0}') ORDER BY host_type) AS hosts GROUP BY user" :
+				"SELECT host, CASE host WHEN '%' THEN 1 WHEN 'localhost' THEN 2 ELSE 3 END AS host_type FROM mysql.user WHERE LOWER(user) = LOWER('{0}') ORDER BY host_type LIMIT 1" :
 				"SELECT host, CASE host WHEN '%' THEN 1 WHEN 'localhost' THEN 2 ELSE 3 END AS host_type FROM mysql.user WHERE LOWER(user) = LOWER('{0}') ORDER BY host_type";
 
 			// The user name goes into a quoted SQL literal, so backslashes are doubled first and

@@ -306,7 +306,7 @@ namespace JallaRel.DbTools
 					modifierKey = true;
 					break;
 				default:
-					modifierKey = keyCode == Keys.Alt;
+					modifierKey = keyCode == Keys.Menu;
 					break;
 			}
 			

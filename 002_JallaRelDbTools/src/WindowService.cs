@@ -928,7 +928,7 @@ namespace JallaRel.DbTools
 
 		/// <summary>
 		/// Refreshes the status bar for the given window. For a document window the active view is
-		/// used and must not be null.
+		/// used when there is one, otherwise the document.
 		/// </summary>
 		private void DataInfo(IWindow window)
 		{
@@ -937,7 +937,7 @@ namespace JallaRel.DbTools
             IStatusBarUser statusBarUser = null;
 			if (window is IDocumentWindow)
 			{
-				statusBarUser = ((IDocumentWindow) window).ActiveView.Control as IStatusBarUser;
+				statusBarUser = ((IDocumentWindow) window).ActiveView != null ? ((IDocumentWindow) window).ActiveView.Control as IStatusBarUser : null;
 
 				if(statusBarUser == null)
 				{

@@ -28,6 +28,8 @@ namespace JallaRel.DbTools.Wizards.DataExport
     protected System.Windows.Forms.ComboBox edStyles;
 
     protected ExportStyles styles = null;
+    // Set while UpdateStyle loads the editors, so their change events do not write back into the style.
+    private bool updatingStyle = false;
     //--------------------------------------------------------------------------
     public ExportOptionsControl()
     {
@@ -39,6 +41,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
     // Обновляет содержимое страницы, согласно свойствам текущего стиля.
     protected void UpdateStyle()
     {
+      updatingStyle = true;
       // An empty colour means the style sets none, so the editor shows the window default instead.
       Color styleColor = CurrentStyle.BackColor;
       if (styleColor == Color.Empty)
@@ -59,6 +62,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
         DevExpress.Utils.HorzAlignment.Near) ||
         (CurrentStyle.HorzAlignment ==
         DevExpress.Utils.HorzAlignment.Default));
+      updatingStyle = false;
 
       lbFontProps.Text = CurrentStyle.FontOptions;
       lbFontSample.Font = CurrentStyle.Font;
@@ -96,13 +100,15 @@ namespace JallaRel.DbTools.Wizards.DataExport
       // treated as the text colour.
       if (sender == edBkColor)
       {
-        CurrentStyle.BackColor = edBkColor.Color;
-        lbFontSample.BackColor = CurrentStyle.BackColor;
+        if (!updatingStyle)
+          CurrentStyle.BackColor = edBkColor.Color;
+        lbFontSample.BackColor = edBkColor.Color;
       }
       else
       {
-        CurrentStyle.ForeColor = edTextColor.Color;
-        lbFontSample.ForeColor = CurrentStyle.ForeColor;
+        if (!updatingStyle)
+          CurrentStyle.ForeColor = edTextColor.Color;
+        lbFontSample.ForeColor = edTextColor.Color;
       }
     }
     //--------------------------------------------------------------------------
@@ -129,7 +135,7 @@ namespace JallaRel.DbTools.Wizards.DataExport
     {
       // Checking the buttons while a style loads raises this event, so it must not run before a
       // style is available.
-      if (CurrentStyle == null)
+      if (updatingStyle || CurrentStyle == null)
         return;
 
       // Each switch fires for the button being unchecked too; only the newly checked one sets the

@@ -242,8 +242,8 @@ namespace JallaRel.DbTools.Wizards.DataExport
 				btExcel.Checked = true;
 			else
 				btHtml.Checked = true;
-			canRewrite = v_wizard.Options.CanRewrite;
 			edDestFile.Text = v_wizard.Options.FileName;
+			canRewrite = v_wizard.Options.CanRewrite;
 			v_wizard.ChangeSequence = true;
 		}
 

@@ -67,6 +67,11 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
     private bool exportWizard;
 
+    /// <summary>
+    /// Connection name the wizard's cached trees and chosen objects belong to.
+    /// </summary>
+    private string lastConnectionName;
+
     public ConnectionPage()
     {
       InitializeComponent();
@@ -162,6 +167,8 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
         else if (cbConnection.Properties.Items.Count > 0)
           expWizard.ConnectionName = cbConnection.Properties.Items[0].ToString();
 
+        lastConnectionName = expWizard.ConnectionName;
+
         if (expWizard.DatabaseName == string.Empty)
           expWizard.DatabaseName = GetConnectionDatabase();
 
@@ -213,7 +220,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
         // A different connection or database invalidates the cached object and table trees and the
         // chosen objects.
-        if (expWizard.ConnectionName != cbConnection.Text ||
+        if (lastConnectionName != cbConnection.Text ||
           expWizard.DatabaseName != cbDatabase.Text)
         {
           expWizard.UpdateObjectTree = true;
@@ -222,6 +229,7 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
         }
 
         expWizard.ConnectionName = cbConnection.Text;
+        lastConnectionName = cbConnection.Text;
         expWizard.DatabaseName = cbDatabase.Text;
         expWizard.FileName = edFileName.Text;
       }

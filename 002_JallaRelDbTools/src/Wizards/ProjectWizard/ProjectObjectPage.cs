@@ -135,6 +135,8 @@ namespace JallaRel.DbTools.Wizards.ProjectWizard
 			projectWizard.WaitAsyncOperation = false;
 			OnImmediateChanges(EventArgs.Empty);
 
+			// Types that are no longer selected are dropped from the collection.
+			projectWizard.ObjectsCollection.Clear();
 			foreach (DictionaryEntry item in ocSelect.SelectedObjects) 
 			{
 				SortedList selected = (SortedList)item.Value;

@@ -194,8 +194,9 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 			ObjectFilter filter;
 
 			// SelectedObjects maps an object type to a SortedList keyed by object name. Each
-			// type's name array is replaced, not merged. Types that are no longer selected keep
-			// their earlier filter.
+			// type's name array is replaced, not merged. Types that are no longer selected are
+			// dropped from the collection.
+			expWizard.ObjectsCollection.Clear();
 			foreach (DictionaryEntry de in ocSelect.SelectedObjects)
 			{
 				SortedList currentList = (SortedList)de.Value;

@@ -133,9 +133,8 @@ namespace JallaRel.DbTools.Wizards.SchemaExport
 
 		public void RestoreProgress(WizardProgressEventArgs e)
 		{
-			// The message is passed as the format string itself, so braces in it throw
-			// FormatException.
-			this.lbOperations.Text = string.Format(e.Message);
+			// The message is shown as is.
+			this.lbOperations.Text = e.Message;
 			this.pbOperations.Position = e.Position;
 		}
 

@@ -273,6 +273,11 @@ namespace JallaRel.DbTools.Wizards
 
             _skipPage = (sequenceState.Step & UISequenceStep.Skip) == UISequenceStep.Skip;
 
+            if ((newActPage != _activePage) && _skipPage && (_activePage is ScalableControl))
+            {
+                Controls.Remove(_activePage as ScalableControl);
+            }
+
             // The page control is swapped only on a real change and when the page is not being
             // skipped. Each page must be a ScalableControl, or the cast yields null and the next
             // access fails.

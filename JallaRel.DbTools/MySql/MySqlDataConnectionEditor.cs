@@ -4,7 +4,11 @@ using System.Data.Common;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
+using System.IO;
+
 using JallaRel.MySql;
+using JallaRel.MySql.Configuration;
+
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors;
@@ -19,723 +23,685 @@ using JallaRel.DbTools.Utils;
 
 namespace JallaRel.DbTools.MySql
 {
-  partial class MySqlDataConnectionEditor : UserControl, IDataConnectionEditor
+  partial class MySqlDataConnectionEditor
   {
-    private IContainer components = null;
+    private IDataConnection FDataConnection;
+    private MySqlConnectionStringBuilder FConnStr = new MySqlConnectionStringBuilder();
+    private MySqlConnection FMyConnection = new MySqlConnection();
+    private bool FNeedRebuildDbList = true;
+    private bool FAutoName;
+    private bool FDiscardNotify = false;
+    private bool FModified = false;
+    private string BeforeHost = String.Empty;
+    private MruList MhHost = new MruList();
 
-    /// <summary>
-    /// Disposes designer components only when called from Dispose, not from a finalizer.
-    /// </summary>
-    protected override void Dispose(bool disposing)
+    public event EventHandler Change;
+
+    public MySqlDataConnectionEditor()
     {
-      if (disposing && (components != null))
+      InitializeComponent();
+      this.SetLocalizedText();
+      // Puts the name label behind the overlapping controls.
+      lbConnectionName.SendToBack();
+      if (!ServiceManager.DesignMode)
       {
-        components.Dispose();
+        WinUtils.SetDevExpressControlsStyle(this, ServiceManager.Windows.Style);
+        tabControl1.Style = (VisualStyle)WinUtils.GetDotNetMagicStyle(ServiceManager.Windows.Style);
+        tcConfProtocol.Style = tabControl1.Style;
       }
-      base.Dispose(disposing);
+      // Folder paths are limited to 512 characters.
+      edBaseDir.Properties.MaxLength = 512;
+      edDataDir.Properties.MaxLength = 512;
+
+      Font = WinUtils.FontTahoma;
+    }
+
+    protected override void OnHelpRequested(HelpEventArgs e)
+    {
+      ServiceManager.Help.ShowHelpFromF1Keyword(HelpKeywords.ConnectionEditor);
+      e.Handled = true;
+      base.OnHelpRequested(e);
+    }
+
+    private void SetLocalizedText()
+    {
+      tpGeneral.ToolTip = MySqlRes.MySqlDataConnectionEditor_tpGeneralToolTip;
+      tabPageAdvanced.ToolTip = MySqlRes.MySqlDataConnectionEditor_tpAdvancedToolTip;
+      tpSecure.ToolTip = MySqlRes.MySqlDataConnectionEditor_tpSecureToolTip;
+      tpConfSSH.ToolTip = MySqlRes.MySqlDataConnectionEditor_tpConfSSHToolTip;
+      tpConfSSL.ToolTip = MySqlRes.MySqlDataConnectionEditor_tpConfSSLToolTip;
+      lbHost.Text = MySqlRes.MySqlDataConnectionEditor_lbHostText;
+      lbPort.Text = MySqlRes.MySqlDataConnectionEditor_lbPortText;
+      lbDatabase.Text = MySqlRes.MySqlDataConnectionEditor_lbDatabaseText; 
+      lbPassword.Text = MySqlRes.MySqlDataConnectionEditor_lbPasswordText;
+      lbUser.Text = MySqlRes.MySqlDataConnectionEditor_lbUserText;
+      lbCaption.Text = MySqlRes.MySqlDataConnectionEditor_lbCaptionText;
+      chkSavePassword.Text = MySqlRes.MySqlDataConnectionEditor_chkSavePasswordText;
+      lbConnectionName.Text = MySqlRes.MySqlDataConnectionEditor_lbConnectionNameText;
+      chkShowAllDatabases.Text = MySqlRes.MySqlDataConnectionEditor_chkShowAllDatabasesText;
+      tpGeneral.Title = MySqlRes.MySqlDataConnectionEditor_tpGeneralTitle;
+      tabPageAdvanced.Title = MySqlRes.MySqlDataConnectionEditor_tpAdvancedTitle;
+      chkEmbedded.Text = MySqlRes.MySqlDataConnectionEditor_chkEmbeddedText;
+      chkUseIniFile.Text = MySqlRes.MySqlDataConnectionEditor_chkUseIniFileText;
+      chkUnicode.Text = MySqlRes.MySqlDataConnectionEditor_chkUnicodeText;
+      lbDataDir.Text = MySqlRes.MySqlDataConnectionEditor_lbDataDirText;
+      lbBaseDir.Text = MySqlRes.MySqlDataConnectionEditor_lbBaseDirText;
+      tpSecure.Title = MySqlRes.MySqlDataConnectionEditor_tpSecureTitle;
+      btUseSSL.Text = MySqlRes.MySqlDataConnectionEditor_btUseSSLText;
+      btUseSSH.Text = MySqlRes.MySqlDataConnectionEditor_btUseSSHText;
+      chkUseSecure.Text = MySqlRes.MySqlDataConnectionEditor_chkUseSecureText;
+      tpConfSSH.Title = MySqlRes.MySqlDataConnectionEditor_tpConfSSHTitle;
+      lbPasswordSSH.Text = MySqlRes.MySqlDataConnectionEditor_lbPasswordSSHText;
+      lbUserSSH.Text = MySqlRes.MySqlDataConnectionEditor_lbUserSSHText;
+      lbPortSSH.Text = MySqlRes.MySqlDataConnectionEditor_lbPortSSHText;
+      lbHostSSH.Text = MySqlRes.MySqlDataConnectionEditor_lbHostSSHText;
+      tpConfSSL.Title = MySqlRes.MySqlDataConnectionEditor_tpConfSSLTitle;
+      lbAuthority.Text = MySqlRes.MySqlDataConnectionEditor_lbAuthorityText;
+      lbClientCert.Text = MySqlRes.MySqlDataConnectionEditor_lbClientCertText;
+      lbKey.Text = MySqlRes.MySqlDataConnectionEditor_lbKeyText;
+      lbCipher.Text = MySqlRes.MySqlDataConnectionEditor_lbCipherText;
+      lbExecSeconds.Text = MySqlRes.MySqlDataConnectionEditor_lbExecSecondsText;
+      lbConnectSeconds.Text = MySqlRes.MySqlDataConnectionEditor_lbConnectSecondsText;
+      lbExecTimeout.Text = MySqlRes.MySqlDataConnectionEditor_lbExecTimeoutText;
+      lbConnectTimeout.Text = MySqlRes.MySqlDataConnectionEditor_lbConnectTimeoutText;
+    }
+
+    private void UpdatePage(object sender, System.EventArgs e)
+    {
+      RegistryKey productKeyMRU;
+
+      // The key may be missing on first run; then only localhost is offered.
+      productKeyMRU = Registry.CurrentUser.OpenSubKey(
+        (string)ServiceManager.Globals[ConfigRes.ProductKey] + "MRU Lists\\");
+
+      MhHost.MaxCount = 10;
+      MhHost.ItemName = "Host";
+
+      if (productKeyMRU != null)
+      {
+        MhHost.LoadFromRegistry(productKeyMRU, "Recent Hosts");
+
+        if (MhHost.ItemList.Count == 0)
+        {
+          cbHost.Properties.Items.Add("localhost");
+        }
+        else
+        {
+          foreach (string item in MhHost.ItemList)
+          {
+            cbHost.Properties.Items.Add(item);
+          }
+        }
+        productKeyMRU.Close();
+      }
+      else
+      {
+        if (MhHost.ItemList.Count == 0)
+        {
+           cbHost.Properties.Items.Add("localhost");
+        }
+      }
+    }
+
+    public MruList MruHost
+    {
+      get
+      {
+        return MhHost;
+      }
+    }
+
+    public object ConnectionString
+    {
+      get
+      {
+        // Rebuilds the builder from the controls on every read, so it can throw
+        // DirectoryNotFoundException in embedded mode.
+        ControlToPageParam();
+        return FConnStr;
+      }
     }
 
     /// <summary>
-    /// Tab pages: General (host, port, login, database, name), Advanced (timeouts, Unicode,
-    /// embedded server folders) and Secure (SSL or SSH pages in a tab control whose tabs stay
-    /// hidden and which is switched by the radio buttons).
+    /// Always reports true; the string is not validated here.
     /// </summary>
-    private void InitializeComponent()
+    public bool IsConnectionStringUsable
     {
-      this.lbHost = new System.Windows.Forms.Label();
-      this.lbPort = new System.Windows.Forms.Label();
-      this.lbDatabase = new System.Windows.Forms.Label();
-      this.edPassword = new System.Windows.Forms.TextBox();
-      this.lbPassword = new System.Windows.Forms.Label();
-      this.edUser = new System.Windows.Forms.TextBox();
-      this.lbUser = new System.Windows.Forms.Label();
-      this.lbCaption = new System.Windows.Forms.Label();
-      this.chkSavePassword = new System.Windows.Forms.CheckBox();
-      this.lbConnectionName = new System.Windows.Forms.Label();
-      this.edConnectionName = new System.Windows.Forms.TextBox();
-      this.chkShowAllDatabases = new System.Windows.Forms.CheckBox();
-      this.tabControl1 = new Crownwood.DotNetMagic.Controls.TabControl();
-      this.tabPageAdvanced = new Crownwood.DotNetMagic.Controls.TabPage();
-      this.chkEmbedded = new System.Windows.Forms.CheckBox();
-      this.chkUseIniFile = new System.Windows.Forms.CheckBox();
-      this.chkUnicode = new System.Windows.Forms.CheckBox();
-      this.edDataDir = new DevExpress.XtraEditors.ButtonEdit();
-      this.edBaseDir = new DevExpress.XtraEditors.ButtonEdit();
-      this.lbDataDir = new System.Windows.Forms.Label();
-      this.lbBaseDir = new System.Windows.Forms.Label();
-      this.tpGeneral = new Crownwood.DotNetMagic.Controls.TabPage();
-      this.cbDatabase = new DevExpress.XtraEditors.ComboBoxEdit();
-      this.edPort = new DevExpress.XtraEditors.SpinEdit();
-      this.cbHost = new DevExpress.XtraEditors.ComboBoxEdit();
-      this.tpSecure = new Crownwood.DotNetMagic.Controls.TabPage();
-      this.btUseSSL = new System.Windows.Forms.RadioButton();
-      this.btUseSSH = new System.Windows.Forms.RadioButton();
-      this.chkUseSecure = new System.Windows.Forms.CheckBox();
-      this.tcConfProtocol = new Crownwood.DotNetMagic.Controls.TabControl();
-      this.tpConfSSL = new Crownwood.DotNetMagic.Controls.TabPage();
-      this.edCertPath = new DevExpress.XtraEditors.ButtonEdit();
-      this.edAutorityPath = new DevExpress.XtraEditors.ButtonEdit();
-      this.edKeyPath = new DevExpress.XtraEditors.ButtonEdit();
-      this.lbAuthority = new System.Windows.Forms.Label();
-      this.lbClientCert = new System.Windows.Forms.Label();
-      this.lbKey = new System.Windows.Forms.Label();
-      this.edCipher = new System.Windows.Forms.TextBox();
-      this.lbCipher = new System.Windows.Forms.Label();
-      this.tpConfSSH = new Crownwood.DotNetMagic.Controls.TabPage();
-      this.edPasswordSSH = new System.Windows.Forms.TextBox();
-      this.edUserSSH = new System.Windows.Forms.TextBox();
-      this.edPortSSH = new DevExpress.XtraEditors.SpinEdit();
-      this.edHostSSH = new System.Windows.Forms.TextBox();
-      this.lbPasswordSSH = new System.Windows.Forms.Label();
-      this.lbUserSSH = new System.Windows.Forms.Label();
-      this.lbPortSSH = new System.Windows.Forms.Label();
-      this.lbHostSSH = new System.Windows.Forms.Label();
-      this.udExecTimeout = new DevExpress.XtraEditors.SpinEdit();
-      this.udConnectTimeout = new DevExpress.XtraEditors.SpinEdit();
-      this.lbExecSeconds = new System.Windows.Forms.Label();
-      this.lbConnectSeconds = new System.Windows.Forms.Label();
-      this.lbExecTimeout = new System.Windows.Forms.Label();
-      this.lbConnectTimeout = new System.Windows.Forms.Label();
-      this.tabControl1.SuspendLayout();
-      this.tabPageAdvanced.SuspendLayout();
-      this.edDataDir.Properties.BeginInit();
-      this.edBaseDir.Properties.BeginInit();
-      this.tpGeneral.SuspendLayout();
-      this.cbDatabase.Properties.BeginInit();
-      this.edPort.Properties.BeginInit();
-      this.cbHost.Properties.BeginInit();
-      this.tpSecure.SuspendLayout();
-      this.tcConfProtocol.SuspendLayout();
-      this.tpConfSSL.SuspendLayout();
-      this.edCertPath.Properties.BeginInit();
-      this.edAutorityPath.Properties.BeginInit();
-      this.edKeyPath.Properties.BeginInit();
-      this.tpConfSSH.SuspendLayout();
-      this.edPortSSH.Properties.BeginInit();
-      this.udExecTimeout.Properties.BeginInit();
-      this.udConnectTimeout.Properties.BeginInit();
-      this.SuspendLayout();
-
-      this.lbHost.AutoSize = true;
-      this.lbHost.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbHost.Location = new System.Drawing.Point(16,36);
-      this.lbHost.Name = "lbHost";
-      this.lbHost.Size = new System.Drawing.Size(31,17);
-      this.lbHost.TabIndex = 1;
-
-      this.lbPort.AutoSize = true;
-      this.lbPort.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbPort.Location = new System.Drawing.Point(16,68);
-      this.lbPort.Name = "lbPort";
-      this.lbPort.Size = new System.Drawing.Size(28,17);
-      this.lbPort.TabIndex = 3;
-
-      this.lbDatabase.AutoSize = true;
-      this.lbDatabase.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbDatabase.Location = new System.Drawing.Point(16,184);
-      this.lbDatabase.Name = "lbDatabase";
-      this.lbDatabase.Size = new System.Drawing.Size(55,17);
-      this.lbDatabase.TabIndex = 10;
-
-      this.edPassword.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edPassword.Location = new System.Drawing.Point(88,128);
-      this.edPassword.Name = "edPassword";
-      this.edPassword.PasswordChar = '*';
-      this.edPassword.Size = new System.Drawing.Size(192,21);
-      this.edPassword.TabIndex = 8;
-      this.edPassword.Text = "";
-      this.edPassword.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-
-      this.lbPassword.AutoSize = true;
-      this.lbPassword.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbPassword.Location = new System.Drawing.Point(16,132);
-      this.lbPassword.Name = "lbPassword";
-      this.lbPassword.Size = new System.Drawing.Size(55,17);
-      this.lbPassword.TabIndex = 7;
-
-      this.edUser.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edUser.Location = new System.Drawing.Point(88,96);
-      this.edUser.Name = "edUser";
-      this.edUser.Size = new System.Drawing.Size(192,21);
-      this.edUser.TabIndex = 6;
-      this.edUser.Text = "";
-      this.edUser.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-
-      this.lbUser.AutoSize = true;
-      this.lbUser.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbUser.Location = new System.Drawing.Point(16,100);
-      this.lbUser.Name = "lbUser";
-      this.lbUser.Size = new System.Drawing.Size(31,17);
-      this.lbUser.TabIndex = 5;
-
-      this.lbCaption.AutoSize = true;
-      this.lbCaption.Location = new System.Drawing.Point(8,8);
-      this.lbCaption.Name = "lbCaption";
-      this.lbCaption.Size = new System.Drawing.Size(234,17);
-      this.lbCaption.TabIndex = 0;
-
-      this.chkSavePassword.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.chkSavePassword.Location = new System.Drawing.Point(88,156);
-      this.chkSavePassword.Name = "chkSavePassword";
-      this.chkSavePassword.Size = new System.Drawing.Size(220,16);
-      this.chkSavePassword.TabIndex = 9;
-
-      this.lbConnectionName.AutoSize = true;
-      this.lbConnectionName.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbConnectionName.Location = new System.Drawing.Point(8,240);
-      this.lbConnectionName.Name = "lbConnectionName";
-      this.lbConnectionName.Size = new System.Drawing.Size(124,17);
-      this.lbConnectionName.TabIndex = 13;
-
-      this.edConnectionName.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edConnectionName.Location = new System.Drawing.Point(8,258);
-      this.edConnectionName.Name = "edConnectionName";
-      this.edConnectionName.Size = new System.Drawing.Size(272,21);
-      this.edConnectionName.TabIndex = 14;
-      this.edConnectionName.Text = "";
-      this.edConnectionName.TextChanged += new System.EventHandler(this.edNameProps_TextChanged);
-
-      this.chkShowAllDatabases.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.chkShowAllDatabases.Location = new System.Drawing.Point(88,210);
-      this.chkShowAllDatabases.Name = "chkShowAllDatabases";
-      this.chkShowAllDatabases.Size = new System.Drawing.Size(192,16);
-      this.chkShowAllDatabases.TabIndex = 12;
-
-      this.tabControl1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.tabControl1.IDE2005HeaderBorder = true;
-      this.tabControl1.IDE2005PixelBorder = false;
-      this.tabControl1.IDEPixelArea = false;
-      this.tabControl1.Location = new System.Drawing.Point(0,0);
-      this.tabControl1.Name = "tcConnectionProps";
-      this.tabControl1.OfficeDockSides = false;
-      this.tabControl1.OfficePixelBorder = false;
-      this.tabControl1.PositionTop = true;
-      this.tabControl1.SelectedIndex = 0;
-      this.tabControl1.ShowDropSelect = false;
-      this.tabControl1.Size = new System.Drawing.Size(288,320);
-      this.tabControl1.Style = VisualStyle.IDE2005;
-      this.tabControl1.TabIndex = 0;
-      this.tabControl1.TabPages.AddRange(new Crownwood.DotNetMagic.Controls.TabPage[] {this.tpGeneral,this.tabPageAdvanced,this.tpSecure});
-      this.tabControl1.TabStop = true;
-      this.tabControl1.TextTips = true;
-
-      this.chkEmbedded.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.chkEmbedded.Location = new System.Drawing.Point(8,96);
-      this.chkEmbedded.Name = "chkEmbedded";
-      this.chkEmbedded.Size = new System.Drawing.Size(216,24);
-      this.chkEmbedded.TabIndex = 7;
-      this.chkEmbedded.Validated += new System.EventHandler(this.edParams_Validated);
-      this.chkEmbedded.CheckedChanged += new System.EventHandler(this.DoEmbeddedChecked);
-
-      this.chkUseIniFile.Checked = true;
-      this.chkUseIniFile.CheckState = System.Windows.Forms.CheckState.Checked;
-      this.chkUseIniFile.Enabled = false;
-      this.chkUseIniFile.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.chkUseIniFile.Location = new System.Drawing.Point(24,128);
-      this.chkUseIniFile.Name = "chkUseIniFile";
-      this.chkUseIniFile.Size = new System.Drawing.Size(155,24);
-      this.chkUseIniFile.TabIndex = 8;
-      this.chkUseIniFile.CheckedChanged += new System.EventHandler(this.DoUseIniFileChecked);
-
-      this.chkUnicode.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.chkUnicode.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.chkUnicode.Location = new System.Drawing.Point(8,72);
-      this.chkUnicode.Name = "chkUnicode";
-      this.chkUnicode.Size = new System.Drawing.Size(150,24);
-      this.chkUnicode.TabIndex = 6;
-
-      this.edDataDir.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edDataDir.EditValue = "";
-      this.edDataDir.Location = new System.Drawing.Point(8,224);
-      this.edDataDir.Name = "edDataDir";
-      this.edDataDir.Enabled = false;
-      this.edDataDir.Properties.Appearance.Options.UseFont = true;
-      this.edDataDir.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edDataDir.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edDataDir.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edDataDir.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edDataDir.Size = new System.Drawing.Size(272,22);
-      this.edDataDir.TabIndex = 12;
-      this.edDataDir.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.DoBrowseDir);
-      this.edDataDir.TextChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.edBaseDir.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edBaseDir.EditValue = "";
-      this.edBaseDir.Location = new System.Drawing.Point(8,176);
-      this.edBaseDir.Name = "edBaseDir";
-      this.edBaseDir.Enabled = false;
-      this.edBaseDir.Properties.Appearance.Options.UseFont = true;
-      this.edBaseDir.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edBaseDir.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edBaseDir.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edBaseDir.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edBaseDir.Size = new System.Drawing.Size(272,22);
-      this.edBaseDir.TabIndex = 10;
-      this.edBaseDir.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.DoBrowseDir);
-      this.edBaseDir.TextChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.lbDataDir.AutoSize = true;
-      this.lbDataDir.Enabled = false;
-      this.lbDataDir.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbDataDir.Location = new System.Drawing.Point(8,208);
-      this.lbDataDir.Name = "lbDataDir";
-      this.lbDataDir.Size = new System.Drawing.Size(79,17);
-      this.lbDataDir.TabIndex = 11;
-
-      this.lbBaseDir.AutoSize = true;
-      this.lbBaseDir.Enabled = false;
-      this.lbBaseDir.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbBaseDir.Location = new System.Drawing.Point(8,160);
-      this.lbBaseDir.Name = "lbBaseDir";
-      this.lbBaseDir.Size = new System.Drawing.Size(79,17);
-      this.lbBaseDir.TabIndex = 9;
-
-      this.tpGeneral.Controls.Add(this.lbCaption);
-      this.tpGeneral.Controls.Add(this.cbDatabase);
-      this.tpGeneral.Controls.Add(this.lbHost);
-      this.tpGeneral.Controls.Add(this.lbConnectionName);
-      this.tpGeneral.Controls.Add(this.lbDatabase);
-      this.tpGeneral.Controls.Add(this.lbPassword);
-      this.tpGeneral.Controls.Add(this.chkSavePassword);
-      this.tpGeneral.Controls.Add(this.chkShowAllDatabases);
-      this.tpGeneral.Controls.Add(this.lbPort);
-      this.tpGeneral.Controls.Add(this.lbUser);
-      this.tpGeneral.Controls.Add(this.cbHost);
-      this.tpGeneral.Controls.Add(this.edPort);
-      this.tpGeneral.Controls.Add(this.edPassword);
-      this.tpGeneral.Controls.Add(this.edUser);
-      this.tpGeneral.Controls.Add(this.edConnectionName);
-      this.tpGeneral.Location = new System.Drawing.Point(0,24);
-      this.tpGeneral.Name = "tpGeneral";
-      this.tpGeneral.Size = new System.Drawing.Size(288,296);
-      this.tpGeneral.TabIndex = 0;
-      this.tpGeneral.TabStop = true;
-
-      this.cbDatabase.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.cbDatabase.EditValue = "";
-      this.cbDatabase.Location = new System.Drawing.Point(88,180);
-      this.cbDatabase.Name = "cbDatabase";
-      this.cbDatabase.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.cbDatabase.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
-      this.cbDatabase.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.cbDatabase.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.cbDatabase.Size = new System.Drawing.Size(192,22);
-      this.cbDatabase.TabIndex = 11;
-      this.cbDatabase.TextChanged += new EventHandler(this.edDatabase_TextChanged);
-      this.cbDatabase.QueryPopUp += new System.ComponentModel.CancelEventHandler(this.cbDatabase_QueryPopUp);
-      this.cbDatabase.Validated += new EventHandler(this.edParams_Validated);
-
-      this.edPort.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edPort.EditValue = new decimal(new int[] { 3306,0,0,0});
-      this.edPort.Location = new System.Drawing.Point(88,64);
-      this.edPort.Name = "edPort";
-      this.edPort.Properties.Appearance.Options.UseTextOptions = true;
-      this.edPort.Properties.Appearance.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
-      this.edPort.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edPort.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edPort.Properties.IsFloatValue = false;
-      this.edPort.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edPort.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edPort.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.RegEx;
-      this.edPort.Properties.Mask.EditMask = "\\d{1,5}";
-      this.edPort.Properties.MaxValue = new decimal(new int[] { 65535,0,0,0});
-      this.edPort.Properties.MinValue = new decimal(new int[] { 1,0,0,0});
-      this.edPort.Size = new System.Drawing.Size(192,22);
-      this.edPort.TabIndex = 4;
-      this.edPort.EditValueChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.cbHost.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.cbHost.EditValue = "";
-      this.cbHost.Location = new System.Drawing.Point(88,32);
-      this.cbHost.Name = "cbHost";
-      this.cbHost.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.cbHost.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
-      this.cbHost.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.cbHost.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.cbHost.Size = new System.Drawing.Size(192,22);
-      this.cbHost.TabIndex = 2;
-      this.cbHost.EditValueChanging += new DevExpress.XtraEditors.Controls.ChangingEventHandler(this.cbHost_EditValueChanging);
-      this.cbHost.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-      this.cbHost.Validated += new EventHandler(this.edParams_Validated);
-
-      this.tpSecure.Controls.Add(this.btUseSSL);
-      this.tpSecure.Controls.Add(this.btUseSSH);
-      this.tpSecure.Controls.Add(this.chkUseSecure);
-      this.tpSecure.Controls.Add(this.tcConfProtocol);
-      this.tpSecure.Location = new System.Drawing.Point(0,24);
-      this.tpSecure.Name = "tpSecure";
-      this.tpSecure.Selected = false;
-      this.tpSecure.Size = new System.Drawing.Size(288,296);
-      this.tpSecure.TabIndex = 0;
-      this.tpSecure.TabStop = true;
-
-      this.btUseSSL.Checked = true;
-      this.btUseSSL.Enabled = false;
-      this.btUseSSL.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.btUseSSL.Location = new System.Drawing.Point(16,40);
-      this.btUseSSL.Name = "btUseSSL";
-      this.btUseSSL.Size = new System.Drawing.Size(120,24);
-      this.btUseSSL.TabIndex = 1;
-      this.btUseSSL.TabStop = true;
-      this.btUseSSL.CheckedChanged += new System.EventHandler(this.btUse_CheckedChanged);
-
-      this.btUseSSH.Enabled = false;
-      this.btUseSSH.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.btUseSSH.Location = new System.Drawing.Point(16,64);
-      this.btUseSSH.Name = "btUseSSH";
-      this.btUseSSH.Size = new System.Drawing.Size(120,24);
-      this.btUseSSH.TabIndex = 2;
-      this.btUseSSH.CheckedChanged += new System.EventHandler(this.btUse_CheckedChanged);
-
-      this.chkUseSecure.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.chkUseSecure.Location = new System.Drawing.Point(8,12);
-      this.chkUseSecure.Name = "chkUseSecure";
-      this.chkUseSecure.Size = new System.Drawing.Size(220,24);
-      this.chkUseSecure.TabIndex = 0;
-      this.chkUseSecure.CheckedChanged += new System.EventHandler(this.DoUseSecureChecked);
-
-      this.tcConfProtocol.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-      this.tcConfProtocol.Enabled = false;
-      this.tcConfProtocol.HideTabsMode = Crownwood.DotNetMagic.Controls.TabControl.HideTabsModes.HideAlways;
-      this.tcConfProtocol.IDE2005PixelBorder = false;
-      this.tcConfProtocol.Location = new System.Drawing.Point(8,88);
-      this.tcConfProtocol.Name = "tcConfProtocol";
-      this.tcConfProtocol.OfficeDockSides = false;
-      this.tcConfProtocol.OfficePixelBorder = false;
-      this.tcConfProtocol.SelectedIndex = 0;
-      this.tcConfProtocol.ShowDropSelect = false;
-      this.tcConfProtocol.Size = new System.Drawing.Size(272,201);
-      this.tcConfProtocol.Style = VisualStyle.IDE2005;
-      this.tcConfProtocol.TabIndex = 3;
-      this.tcConfProtocol.TabPages.AddRange(new Crownwood.DotNetMagic.Controls.TabPage[] {this.tpConfSSL,this.tpConfSSH});
-      this.tcConfProtocol.TextTips = true;
-
-      this.tpConfSSL.Controls.Add(this.edCertPath);
-      this.tpConfSSL.Controls.Add(this.edAutorityPath);
-      this.tpConfSSL.Controls.Add(this.edKeyPath);
-      this.tpConfSSL.Controls.Add(this.lbAuthority);
-      this.tpConfSSL.Controls.Add(this.lbClientCert);
-      this.tpConfSSL.Controls.Add(this.lbKey);
-      this.tpConfSSL.Controls.Add(this.edCipher);
-      this.tpConfSSL.Controls.Add(this.lbCipher);
-      this.tpConfSSL.Location = new System.Drawing.Point(0,0);
-      this.tpConfSSL.Name = "tpConfSSL";
-      this.tpConfSSL.Size = new System.Drawing.Size(272,201);
-      this.tpConfSSL.TabIndex = 3;
-      this.tpConfSSL.TabStop = true;
-
-      this.edCertPath.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edCertPath.Location = new System.Drawing.Point(0,72);
-      this.edCertPath.EditValue = "";
-      this.edCertPath.Name = "edCertPath";
-      this.edCertPath.Properties.Appearance.Options.UseFont = true;
-      this.edCertPath.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edCertPath.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edCertPath.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edCertPath.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edCertPath.Size = new System.Drawing.Size(272,22);
-      this.edCertPath.TabIndex = 3;
-      this.edCertPath.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.EditFile_Click);
-      this.edCertPath.EditValueChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.edAutorityPath.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edAutorityPath.Location = new System.Drawing.Point(0,120);
-      this.edAutorityPath.EditValue = "";
-      this.edAutorityPath.Name = "edAutorityPath";
-      this.edAutorityPath.Properties.Appearance.Options.UseFont = true;
-      this.edAutorityPath.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edAutorityPath.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edAutorityPath.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edAutorityPath.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edAutorityPath.Size = new System.Drawing.Size(272,22);
-      this.edAutorityPath.TabIndex = 5;
-      this.edAutorityPath.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.EditFile_Click);
-      this.edAutorityPath.EditValueChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.edKeyPath.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edKeyPath.Location = new System.Drawing.Point(0,24);
-      this.edKeyPath.EditValue = "";
-      this.edKeyPath.Name = "edKeyPath";
-      this.edKeyPath.Properties.Appearance.Options.UseFont = true;
-      this.edKeyPath.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edKeyPath.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edKeyPath.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edKeyPath.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edKeyPath.Size = new System.Drawing.Size(272,22);
-      this.edKeyPath.TabIndex = 1;
-      this.edKeyPath.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.EditFile_Click);
-      this.edKeyPath.TextChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.lbAuthority.AutoSize = true;
-      this.lbAuthority.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbAuthority.Location = new System.Drawing.Point(0,104);
-      this.lbAuthority.Name = "lbAuthority";
-      this.lbAuthority.Size = new System.Drawing.Size(106,17);
-      this.lbAuthority.TabIndex = 4;
-
-      this.lbClientCert.AutoSize = true;
-      this.lbClientCert.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbClientCert.Location = new System.Drawing.Point(0,56);
-      this.lbClientCert.Name = "lbClientCert";
-      this.lbClientCert.Size = new System.Drawing.Size(89,17);
-      this.lbClientCert.TabIndex = 2;
-
-      this.lbKey.AutoSize = true;
-      this.lbKey.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbKey.Location = new System.Drawing.Point(0,8);
-      this.lbKey.Name = "lbKey";
-      this.lbKey.Size = new System.Drawing.Size(57,17);
-      this.lbKey.TabIndex = 0;
-
-      this.edCipher.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edCipher.Location = new System.Drawing.Point(0,168);
-      this.edCipher.Name = "edCipher";
-      this.edCipher.Size = new System.Drawing.Size(272,21);
-      this.edCipher.TabIndex = 7;
-      this.edCipher.Text = "";
-      this.edCipher.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-
-      this.lbCipher.AutoSize = true;
-      this.lbCipher.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbCipher.Location = new System.Drawing.Point(0,152);
-      this.lbCipher.Name = "lbCipher";
-      this.lbCipher.Size = new System.Drawing.Size(40,17);
-      this.lbCipher.TabIndex = 6;
-
-      this.tpConfSSH.Controls.Add(this.edPasswordSSH);
-      this.tpConfSSH.Controls.Add(this.edUserSSH);
-      this.tpConfSSH.Controls.Add(this.edPortSSH);
-      this.tpConfSSH.Controls.Add(this.edHostSSH);
-      this.tpConfSSH.Controls.Add(this.lbPasswordSSH);
-      this.tpConfSSH.Controls.Add(this.lbUserSSH);
-      this.tpConfSSH.Controls.Add(this.lbPortSSH);
-      this.tpConfSSH.Controls.Add(this.lbHostSSH);
-      this.tpConfSSH.Location = new System.Drawing.Point(0,0);
-      this.tpConfSSH.Name = "tpConfSSH";
-      this.tpConfSSH.Selected = false;
-      this.tpConfSSH.Size = new System.Drawing.Size(272,201);
-      this.tpConfSSH.TabIndex = 0;
-      this.tpConfSSH.TabStop = true;
-
-      this.edPasswordSSH.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edPasswordSSH.Location = new System.Drawing.Point(0,168);
-      this.edPasswordSSH.Name = "edPasswordSSH";
-      this.edPasswordSSH.PasswordChar = '*';
-      this.edPasswordSSH.Size = new System.Drawing.Size(272,21);
-      this.edPasswordSSH.TabIndex = 7;
-      this.edPasswordSSH.Text = "";
-      this.edPasswordSSH.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-
-      this.edUserSSH.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edUserSSH.Location = new System.Drawing.Point(0,120);
-      this.edUserSSH.Name = "edUserSSH";
-      this.edUserSSH.Size = new System.Drawing.Size(272,21);
-      this.edUserSSH.TabIndex = 5;
-      this.edUserSSH.Text = "";
-      this.edUserSSH.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-
-      this.edPortSSH.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edPortSSH.EditValue = new decimal(new int[] { 22,0,0,0});
-      this.edPortSSH.Location = new System.Drawing.Point(0,72);
-      this.edPortSSH.Name = "edPortSSH";
-      this.edPortSSH.Properties.Appearance.Options.UseFont = true;
-      this.edPortSSH.Properties.Appearance.Options.UseTextOptions = true;
-      this.edPortSSH.Properties.Appearance.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Near;
-      this.edPortSSH.Properties.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;
-      this.edPortSSH.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {new DevExpress.XtraEditors.Controls.EditorButton()});
-      this.edPortSSH.Properties.IsFloatValue = false;
-      this.edPortSSH.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.edPortSSH.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.edPortSSH.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.RegEx;
-      this.edPortSSH.Properties.Mask.EditMask = "\\d{1,5}";
-      this.edPortSSH.Properties.MaxValue = new decimal(new int[] { 65535,0,0,0});
-      this.edPortSSH.Properties.MinValue = new decimal(new int[] { 1,0,0,0});
-      this.edPortSSH.Size = new System.Drawing.Size(272,22);
-      this.edPortSSH.TabIndex = 3;
-      this.edPortSSH.EditValueChanged += new EventHandler(this.edParams_TextChanged);
-
-      this.edHostSSH.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-      this.edHostSSH.Location = new System.Drawing.Point(0,24);
-      this.edHostSSH.Name = "edHostSSH";
-      this.edHostSSH.Size = new System.Drawing.Size(272,21);
-      this.edHostSSH.TabIndex = 1;
-      this.edHostSSH.Text = "";
-      this.edHostSSH.TextChanged += new System.EventHandler(this.edParams_TextChanged);
-
-      this.lbPasswordSSH.AutoSize = true;
-      this.lbPasswordSSH.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbPasswordSSH.Location = new System.Drawing.Point(0,152);
-      this.lbPasswordSSH.Name = "lbPasswordSSH";
-      this.lbPasswordSSH.Size = new System.Drawing.Size(55,17);
-      this.lbPasswordSSH.TabIndex = 6;
-
-      this.lbUserSSH.AutoSize = true;
-      this.lbUserSSH.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbUserSSH.Location = new System.Drawing.Point(0,104);
-      this.lbUserSSH.Name = "lbUserSSH";
-      this.lbUserSSH.Size = new System.Drawing.Size(31,17);
-      this.lbUserSSH.TabIndex = 4;
-
-      this.lbPortSSH.AutoSize = true;
-      this.lbPortSSH.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbPortSSH.Location = new System.Drawing.Point(0,56);
-      this.lbPortSSH.Name = "lbPortSSH";
-      this.lbPortSSH.Size = new System.Drawing.Size(28,17);
-      this.lbPortSSH.TabIndex = 2;
-
-      this.lbHostSSH.AutoSize = true;
-      this.lbHostSSH.FlatStyle = System.Windows.Forms.FlatStyle.System;
-      this.lbHostSSH.Location = new System.Drawing.Point(0,8);
-      this.lbHostSSH.Name = "lbHostSSH";
-      this.lbHostSSH.Size = new System.Drawing.Size(31,17);
-      this.lbHostSSH.TabIndex = 0;
-      this.udExecTimeout.EditValue = new decimal(new int[] { 0,0,0,0});
-      this.udExecTimeout.Location = new System.Drawing.Point(152,40);
-      this.udExecTimeout.Name = "udExecTimeout";
-      this.udExecTimeout.Properties.IsFloatValue = false;
-      this.udExecTimeout.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.udExecTimeout.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.udExecTimeout.Properties.Mask.EditMask = "d";
-      this.udExecTimeout.Properties.MaxValue = new decimal(new int[] { 7200,0,0,0});
-      this.udExecTimeout.Size = new System.Drawing.Size(40,22);
-      this.udExecTimeout.TabIndex = 4;
-
-      this.udConnectTimeout.EditValue = new decimal(new int[] { 0,0,0,0});
-      this.udConnectTimeout.Location = new System.Drawing.Point(152,8);
-      this.udConnectTimeout.Name = "udConnectTimeout";
-      this.udConnectTimeout.Properties.IsFloatValue = false;
-      this.udConnectTimeout.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-      this.udConnectTimeout.Properties.LookAndFeel.UseDefaultLookAndFeel = false;
-      this.udConnectTimeout.Properties.Mask.EditMask = "d";
-      this.udConnectTimeout.Properties.MaxValue = new decimal(new int[] { 7200,0,0,0});
-      this.udConnectTimeout.EditValueChanged += new EventHandler(this.udConnectTimeout_EditValueChanged);
-      this.udConnectTimeout.Size = new System.Drawing.Size(40,22);
-      this.udConnectTimeout.TabIndex = 1;
-
-      this.lbExecSeconds.AutoSize = true;
-      this.lbExecSeconds.FlatStyle = FlatStyle.System;
-      this.lbExecSeconds.Location = new System.Drawing.Point(200,44);
-      this.lbExecSeconds.Name = "lbExecSeconds";
-      this.lbExecSeconds.Size = new System.Drawing.Size(44,17);
-      this.lbExecSeconds.TabIndex = 5;
-
-      this.lbConnectSeconds.AutoSize = true;
-      this.lbConnectSeconds.FlatStyle = FlatStyle.System;
-      this.lbConnectSeconds.Location = new System.Drawing.Point(200,12);
-      this.lbConnectSeconds.Name = "lbConnectSeconds";
-      this.lbConnectSeconds.Size = new System.Drawing.Size(44,17);
-      this.lbConnectSeconds.TabIndex = 2;
-
-      this.lbExecTimeout.AutoSize = true;
-      this.lbExecTimeout.FlatStyle = FlatStyle.System;
-      this.lbExecTimeout.Location = new System.Drawing.Point(8,44);
-      this.lbExecTimeout.Name = "lbExecTimeout";
-      this.lbExecTimeout.Size = new System.Drawing.Size(89,17);
-      this.lbExecTimeout.TabIndex = 3;
-
-      this.lbConnectTimeout.AutoSize = true;
-      this.lbConnectTimeout.FlatStyle = FlatStyle.System;
-      this.lbConnectTimeout.Location = new System.Drawing.Point(8,12);
-      this.lbConnectTimeout.Name = "lbConnectTimeout";
-      this.lbConnectTimeout.Size = new System.Drawing.Size(105,17);
-      this.lbConnectTimeout.TabIndex = 0;
-      this.tabPageAdvanced.Controls.Add(this.udExecTimeout);
-      this.tabPageAdvanced.Controls.Add(this.udConnectTimeout);
-      this.tabPageAdvanced.Controls.Add(this.lbExecSeconds);
-      this.tabPageAdvanced.Controls.Add(this.lbConnectSeconds);
-      this.tabPageAdvanced.Controls.Add(this.lbExecTimeout);
-      this.tabPageAdvanced.Controls.Add(this.lbConnectTimeout);
-      this.tabPageAdvanced.Controls.Add(this.chkEmbedded);
-      this.tabPageAdvanced.Controls.Add(this.chkUseIniFile);
-      this.tabPageAdvanced.Controls.Add(this.chkUnicode);
-      this.tabPageAdvanced.Controls.Add(this.edDataDir);
-      this.tabPageAdvanced.Controls.Add(this.edBaseDir);
-      this.tabPageAdvanced.Controls.Add(this.lbDataDir);
-      this.tabPageAdvanced.Controls.Add(this.lbBaseDir);
-      this.tabPageAdvanced.Location = new System.Drawing.Point(0,24);
-      this.tabPageAdvanced.Name = "tpAdvanced";
-      this.tabPageAdvanced.Selected = false;
-      this.tabPageAdvanced.Size = new System.Drawing.Size(288,296);
-      this.tabPageAdvanced.TabIndex = 0;
-      this.tabPageAdvanced.TabStop = true;
-      this.Controls.Add(this.tabControl1);
-      this.Name = "MySqlDataConnectionEditor";
-      this.Size = new System.Drawing.Size(288,320);
-      this.Load += new System.EventHandler(this.UpdatePage);
-      this.tabControl1.ResumeLayout(false);
-      this.tabPageAdvanced.ResumeLayout(false);
-      this.edDataDir.Properties.EndInit();
-      this.edBaseDir.Properties.EndInit();
-      this.tpGeneral.ResumeLayout(false);
-      this.cbDatabase.Properties.EndInit();
-      this.edPort.Properties.EndInit();
-      this.cbHost.Properties.EndInit();
-      this.tpSecure.ResumeLayout(false);
-      this.tcConfProtocol.ResumeLayout(false);
-      this.tpConfSSL.ResumeLayout(false);
-      this.edCertPath.Properties.EndInit();
-      this.edAutorityPath.Properties.EndInit();
-      this.edKeyPath.Properties.EndInit();
-      this.tpConfSSH.ResumeLayout(false);
-      this.edPortSSH.Properties.EndInit();
-      this.udExecTimeout.Properties.EndInit();
-      this.udConnectTimeout.Properties.EndInit();
-      this.ResumeLayout(false);
+      get
+      {
+        return true;
+      }
     }
-    
-    private System.Windows.Forms.Label lbHost;
-    private System.Windows.Forms.Label lbPort;
-    private System.Windows.Forms.Label lbDatabase;
-    private System.Windows.Forms.TextBox edPassword;
-    private System.Windows.Forms.Label lbPassword;
-    private System.Windows.Forms.TextBox edUser;
-    private System.Windows.Forms.Label lbUser;
-    private System.Windows.Forms.Label lbCaption;
-    private System.Windows.Forms.CheckBox chkSavePassword;
-    private System.Windows.Forms.Label lbConnectionName;
-    private System.Windows.Forms.TextBox edConnectionName;
-    private System.Windows.Forms.CheckBox chkShowAllDatabases;
-    private Crownwood.DotNetMagic.Controls.TabControl tabControl1;
-    private Crownwood.DotNetMagic.Controls.TabPage tpGeneral;
-    private Crownwood.DotNetMagic.Controls.TabPage tabPageAdvanced;
-    private Crownwood.DotNetMagic.Controls.TabPage tpSecure;
-    private ComboBoxEdit cbHost;
-    private SpinEdit edPort;
-    private ComboBoxEdit cbDatabase;
-    private System.Windows.Forms.CheckBox chkUnicode;
-    private System.Windows.Forms.CheckBox chkEmbedded;
-    private System.Windows.Forms.CheckBox chkUseIniFile;
-    private ButtonEdit edDataDir;
-    private ButtonEdit edBaseDir;
-    private System.Windows.Forms.Label lbDataDir;
-    private System.Windows.Forms.Label lbBaseDir;
-    private System.Windows.Forms.RadioButton btUseSSL;
-    private System.Windows.Forms.RadioButton btUseSSH;
-    private System.Windows.Forms.CheckBox chkUseSecure;
-    private Crownwood.DotNetMagic.Controls.TabControl tcConfProtocol;
-    private Crownwood.DotNetMagic.Controls.TabPage tpConfSSL;
-    private ButtonEdit edCertPath;
-    private ButtonEdit edAutorityPath;
-    private ButtonEdit edKeyPath;
-    private System.Windows.Forms.Label lbAuthority;
-    private System.Windows.Forms.Label lbClientCert;
-    private System.Windows.Forms.Label lbKey;
-    private System.Windows.Forms.TextBox edCipher;
-    private System.Windows.Forms.Label lbCipher;
-    private Crownwood.DotNetMagic.Controls.TabPage tpConfSSH;
-    private System.Windows.Forms.TextBox edPasswordSSH;
-    private System.Windows.Forms.TextBox edUserSSH;
-    private SpinEdit edPortSSH;
-    private System.Windows.Forms.TextBox edHostSSH;
-    private System.Windows.Forms.Label lbPasswordSSH;
-    private System.Windows.Forms.Label lbUserSSH;
-    private System.Windows.Forms.Label lbPortSSH;
-    private System.Windows.Forms.Label lbHostSSH;
-    private SpinEdit udExecTimeout;
-    private SpinEdit udConnectTimeout;
-    private System.Windows.Forms.Label lbExecSeconds;
-    private System.Windows.Forms.Label lbConnectSeconds;
-    private System.Windows.Forms.Label lbExecTimeout;
-    private System.Windows.Forms.Label lbConnectTimeout;
+
+    public void LoadProperties(IDataConnection connection)
+    {
+      if (connection == null)
+        throw new ArgumentException(SR.DataConnectionEditor_ConnectionNull);
+
+      FDataConnection = connection;
+      FModified = false;
+      // Suppresses change notifications while controls are filled from the connection, so loading
+      // neither marks the editor modified nor raises Change.
+      FDiscardNotify = true;
+
+      // The full string, password included, is only used when the password is saved; otherwise the
+      // display string is loaded.
+      if (connection.SavePassword)
+        FConnStr.ConnectionString = connection.ConnectionSupport.ConnectionString;
+      else
+        FConnStr.ConnectionString = connection.DisplayConnectionString;
+
+      PageParamToControl();
+      chkSavePassword.Checked = connection.SavePassword;
+      FAutoName = (FDataConnection.ConnectionSupport as DataConnectionSupport).IsNameAutoGenerated(connection.Name);
+      udExecTimeout.Value = ((DataConnectionSupport)FDataConnection.ConnectionSupport).ExecutionTimeout;
+      edConnectionName.Text = connection.Name;
+      // An empty database forces "show all", and the checkbox stays disabled until a database is
+      // named.
+      chkShowAllDatabases.Checked = connection.ShowAllObjects || cbDatabase.Text == string.Empty;
+      chkShowAllDatabases.Enabled = cbDatabase.Text != string.Empty;
+
+      FDiscardNotify = false;
+    }
+
+    public void SaveProperties(IDataConnection connection)
+    {
+      ControlToPageParam();
+      inferConnectionName();
+
+      string _str = FConnStr.ToString();
+
+      // An empty builder would store an empty string, so a bare localhost host is written instead.
+      if (_str == "")
+        _str = "Host=localhost;";
+
+      connection.DisplayConnectionString = _str;
+      connection.SavePassword = chkSavePassword.Checked;
+
+      string _name = edConnectionName.Text;
+      // The connection may reject or alter the name; if it did not keep the text, focus returns to
+      // the name box and the save is aborted.
+      connection.Name = _name;
+      if (connection.Name != _name)
+      {
+        edConnectionName.Focus();
+        throw new OperationAbortedException();
+      }
+
+      // A disabled checkbox (no database) always means all objects are shown.
+      connection.ShowAllObjects = !chkShowAllDatabases.Enabled || chkShowAllDatabases.Checked;
+      ((DataConnectionSupport)connection.ConnectionSupport).ExecutionTimeout = (int)udExecTimeout.Value;
+
+      // Only an edited connection with no database asks for confirmation; button index 1 is Cancel
+      // and aborts the save.
+      if (FModified && connection.ConnectionSupport.Database == string.Empty)
+      {
+        string[] _buttons = new string[] { SR.OkButton, SR.CancelButton };
+        if (ServiceManager.Messages.ShowCustomMessage(this, SR.DatabaseIsEmpty,
+          ServiceManager.Messages.DefaultCaption, HelpKeywords.ConnectionEditorGeneral,
+          _buttons, 0, 1, MessageBoxIcon.Warning) == 1)
+          throw new OperationAbortedException();
+      }
+
+      // The host enters the recent list, capped at 10 entries by UpdatePage, only when it is not
+      // empty.
+      if (!MiscUtils.IsEmpty(cbHost.Text))
+      {
+        MruHost.AddItem(cbHost.Text);
+        RegistryKey productKeyMRU = Registry.CurrentUser.CreateSubKey(
+          (string)ServiceManager.Globals[ConfigRes.ProductKey] + "MRU Lists\\");
+        if (productKeyMRU != null)
+        {
+          MruHost.SaveToRegistry(productKeyMRU, "Recent Hosts");
+          productKeyMRU.Close();
+        }
+      }
+    }
+
+    public void OnConnectionStringChanged()
+    {
+      FDiscardNotify = true;
+      PageParamToControl();
+      FDiscardNotify = false;
+      inferConnectionName();
+    }
+
+    private void PageParamToControl()
+    {
+      cbHost.Text = FConnStr.Host;
+      edPort.Value = FConnStr.Port;
+      edUser.Text = FConnStr.UserId;
+      edPassword.Text = FConnStr.Password;
+      cbDatabase.Text = FConnStr.Database;
+      chkUnicode.Checked = FConnStr.Unicode;
+
+      // Without an explicit timeout key the editor shows 60, the value
+      // udConnectTimeout_EditValueChanged treats as default.
+      if (FConnStr.ShouldSerialize(ConfigRes.ConnectionTimeout))
+      {
+        udConnectTimeout.Value = FConnStr.ConnectionTimeout;
+      }
+      else
+      {
+        udConnectTimeout.Value = 60;
+      }
+
+      PageSecureToControl();
+      PageConfigToControl();
+    }
+
+    private void PageConfigToControl()
+    {
+      if (FConnStr.Embedded)
+      {
+        chkEmbedded.Checked = true;
+        string basedir, datadir;
+        MySqlServerInformation.GetEmbeddedParameters(FConnStr.ServerParameters, out basedir, out datadir);
+        edBaseDir.Text = basedir;
+        edDataDir.Text = datadir;
+
+        // An empty base folder means the ini file is used. When the checkbox already has the
+        // wanted value its event would not fire, so the enable logic is run directly.
+        bool _useIniFile = MiscUtils.IsEmpty(edBaseDir.Text);
+        if (_useIniFile != chkUseIniFile.Checked)
+          chkUseIniFile.Checked = _useIniFile;
+        else
+          DoUseIniFileChecked(chkUseIniFile, null);
+      }
+      else
+      {
+        if (chkEmbedded.Checked)
+          chkEmbedded.Checked = false;
+      }
+    }
+
+    private void PageSecureToControl()
+    {
+      // Socket means no secure link; any protocol other than Socket and SSL is shown as SSH.
+      if (FConnStr.Protocol == MySqlProtocol.Socket)
+      {
+        chkUseSecure.Checked = false;
+        return;
+      }
+
+      chkUseSecure.Checked = true;
+
+      if (FConnStr.Protocol == MySqlProtocol.SSL)
+      {
+        btUseSSL.Checked = true;
+        btUseSSH.Checked = false;
+
+        edAutorityPath.Text = FilePath(FConnStr.SslCACert);
+        edCertPath.Text = FilePath(FConnStr.SslCert);
+        edKeyPath.Text = FilePath(FConnStr.SslKey);
+        edCipher.Text = FConnStr.SslCipherList;
+        return;
+      }
+      else
+      {
+        btUseSSL.Checked = false;
+        btUseSSH.Checked = true;
+
+        edHostSSH.Text = FConnStr.SshHost;
+        edUserSSH.Text = FConnStr.SshUser;
+        edPasswordSSH.Text = FConnStr.SshPassword;
+        edPortSSH.Value = FConnStr.SshPort;
+      }
+    }
+
+    private void ControlToPageParam()
+    {
+      if (cbHost.Text == "" || chkEmbedded.Checked)
+        FConnStr.Remove("Host");
+      else
+        FConnStr.Host = cbHost.Text;
+
+      // Port 3306 and embedded mode both leave the key out, so the string only carries a port that
+      // differs from the spin editor's default.
+      if (edPort.Value == 3306 || chkEmbedded.Checked)
+        FConnStr.Remove("Port");
+      else
+        FConnStr.Port = (int)edPort.Value;
+
+      if (edUser.Text == "")
+        FConnStr.Remove("User Id");
+      else
+        FConnStr.UserId = edUser.Text;
+
+      if (edPassword.Text == "")
+        FConnStr.Remove("Password");
+      else
+        FConnStr.Password = edPassword.Text;
+
+      if (cbDatabase.Text == "")
+        FConnStr.Remove("Database");
+      else
+        FConnStr.Database = cbDatabase.Text;
+
+      if (chkUnicode.Checked)
+        FConnStr.Unicode = true;
+      else
+        FConnStr.Remove("Unicode");
+
+      if (chkEmbedded.Checked)
+      {
+        // With the ini file option the server parameters are emptied; otherwise both folders must
+        // exist or a DirectoryNotFoundException is thrown, which edParams_Validated swallows but
+        // SaveProperties and the ConnectionString getter pass on.
+        if (chkUseIniFile.Checked)
+          FConnStr.ServerParameters = string.Empty;
+        else if (Directory.Exists(edDataDir.Text) && Directory.Exists(edBaseDir.Text))
+          FConnStr.ServerParameters = String.Format("--basedir={0};--datadir={1}",
+            edBaseDir.Text.Replace('\\', '/'), edDataDir.Text.Replace('\\', '/'));
+        else
+          throw new DirectoryNotFoundException(MySqlSR.MySqlDataConnectionEditor_DirectoryNotFound);
+
+        FConnStr.Embedded = true;
+      }
+      else
+      {
+        FConnStr.Remove("Embedded");
+        FConnStr.Remove("Server Parameters");
+      }
+
+      PageControlToSecure();
+    }
+
+    private void PageControlToSecure()
+    {
+      if (chkUseSecure.Checked)
+      {
+        // The keys of the protocol not chosen are removed first, so switching between SSH and SSL
+        // never leaves stale keys of the other one in the string.
+        if (btUseSSH.Checked)
+        {
+          FConnStr.Remove("SSL CA Cert");
+          FConnStr.Remove("SSL Cert");
+          FConnStr.Remove("SSL Key");
+          FConnStr.Remove("SSL Cipher List");
+
+          FConnStr.Protocol = MySqlProtocol.SSH;
+          FConnStr.SshHost = edHostSSH.Text;
+          FConnStr.SshUser = edUserSSH.Text;
+          FConnStr.SshPassword = edPasswordSSH.Text;
+          FConnStr.SshPort = (int)edPortSSH.Value;
+        }
+        if (btUseSSL.Checked)
+        {
+          FConnStr.Remove("SSH Host");
+          FConnStr.Remove("SSH User");
+          FConnStr.Remove("SSH Password");
+          FConnStr.Remove("SSH Port");
+
+          FConnStr.Protocol = MySqlProtocol.SSL;
+          FConnStr.SslCACert = @"file://" + edAutorityPath.Text;
+          FConnStr.SslCert = @"file://" + edCertPath.Text;
+          FConnStr.SslKey = @"file://" + edKeyPath.Text;
+          FConnStr.SslCipherList = edCipher.Text;
+        }
+      }
+      else
+      {
+        FConnStr.Remove("Protocol");
+      }
+    }
+
+    private void PageNotifyPropertiesChanged()
+    {
+      FModified = true;
+      if (Change != null)
+        Change(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// Runs only while the name is automatic, i.e. empty or generated. A temporary support object
+    /// derives the default name, made unique among existing connections; notifications are muted so
+    /// this does not clear FAutoName.
+    /// </summary>
+    private void inferConnectionName()
+    {
+      if (!FAutoName)
+        return;
+
+      FDiscardNotify = true;
+      MySqlDataConnectionSupport _tmpSuport =
+        new MySqlDataConnectionSupport(FDataConnection.ConnectionSupport.Factory);
+      _tmpSuport.ConnectionString = FConnStr.ToString();
+      string _name = _tmpSuport.GetDefaultName();
+      if (_name != "")
+        edConnectionName.Text = MiscUtils.MakeUniqueName(FDataConnection, _name);
+      FDiscardNotify = false;
+    }
+
+    private void doRebuildDatabaseList()
+    {
+      ServiceManager.Wait.Start();
+      try
+      {
+        cbDatabase.Properties.Items.Clear();
+
+        // Builds the string from the current controls so the list matches what the user typed. On
+        // any failure the error is shown and FNeedRebuildDbList stays true, so the next popup
+        // tries again.
+        ControlToPageParam();
+
+        FMyConnection.ConnectionString = FConnStr.ToString();
+        FMyConnection.ServerInfo.ResetAll();
+        // ServerInfo is reset before opening so details cached from an earlier server are not
+        // reused.
+        FMyConnection.Open();
+
+        MySqlCommand _cmd = new MySqlCommand("SHOW DATABASES", FMyConnection);
+        MySqlDataReader _rd = _cmd.ExecuteReader();
+
+        while (_rd.Read())
+        {
+          cbDatabase.Properties.Items.Add(_rd.GetString(0));
+        }
+        _rd.Close();
+        FNeedRebuildDbList = false;
+      }
+      catch (Exception e)
+      {
+        Tracer.WriteException(e);
+        ServiceManager.Messages.ShowError(this, e);
+      }
+      finally
+      {
+        FMyConnection.Close();
+        ServiceManager.Wait.Stop();
+      }
+    }
+
+    private void edDatabase_TextChanged(object sender, System.EventArgs e)
+    {
+      if (FDiscardNotify)
+        return;
+
+      chkShowAllDatabases.Enabled = cbDatabase.Text != "";
+      if (!chkShowAllDatabases.Enabled)
+        chkShowAllDatabases.Checked = true;
+
+      PageNotifyPropertiesChanged();
+    }
+
+    private void cbDatabase_QueryPopUp(object sender, System.ComponentModel.CancelEventArgs e)
+    {
+      if (FNeedRebuildDbList)
+        doRebuildDatabaseList();
+    }
+
+    private void DoBrowseDir(Object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
+    {
+      // Both folder buttons start browsing from the base folder, or from the data folder when the
+      // base folder is empty.
+      string _folder = edBaseDir.Text;
+      if (MiscUtils.IsEmpty(_folder))
+        _folder = edDataDir.Text;
+
+      FolderBrowserDialog _dlg = new FolderBrowserDialog();
+
+      if (sender == edDataDir)
+        _dlg.Description = MySqlSR.BrowseDataFolder;
+      else
+        _dlg.Description = MySqlSR.BrowseInstallationFolder;
+
+      if (!MiscUtils.IsEmpty(_folder))
+        _dlg.SelectedPath = _folder;
+      if (_dlg.ShowDialog() == DialogResult.OK)
+        (sender as ButtonEdit).Text = _dlg.SelectedPath;
+    }
+
+    private void edNameProps_TextChanged(object sender, System.EventArgs e)
+    {
+      if (FDiscardNotify)
+        return;
+
+      // Typing a name turns auto-naming off, and clearing the box turns it back on.
+      FAutoName = edConnectionName.Text == "";
+      PageNotifyPropertiesChanged();
+    }
+
+    private void DoUseSecureChecked(object sender, System.EventArgs e)
+    {
+      btUseSSH.Enabled = chkUseSecure.Checked;
+      btUseSSL.Enabled = chkUseSecure.Checked;
+      tcConfProtocol.Enabled = chkUseSecure.Checked;
+      // Re-selects the settings page of whichever protocol button is checked, with SSL when
+      // neither is.
+      btUse_CheckedChanged(btUseSSH.Checked ? btUseSSH : btUseSSL, EventArgs.Empty);
+    }
+
+    private void btUse_CheckedChanged(object sender, EventArgs e)
+    {
+      tpConfSSH.Selected = btUseSSH.Checked;
+      tpConfSSL.Selected = btUseSSL.Checked;
+    }
+
+    private void DoEmbeddedChecked(object sender, System.EventArgs e)
+    {
+      bool _checked = chkEmbedded.Checked;
+
+      lbHost.Enabled = !_checked;
+      cbHost.Enabled = !_checked;
+      if (_checked)
+      {
+        cbHost.Text = "";
+      }
+      else if (!FDiscardNotify)
+      {
+        cbHost.Text = BeforeHost;
+      }
+
+      lbPort.Enabled = !_checked;
+      edPort.Enabled = !_checked;
+
+      // Embedded mode clears and disables the secure link. Host and port are disabled too, and
+      // ControlToPageParam drops them.
+      if (_checked)
+        chkUseSecure.Checked = false;
+      chkUseSecure.Enabled = !_checked;
+
+      chkUseIniFile.Enabled = _checked;
+      DoUseIniFileChecked(chkUseIniFile, null);
+    }
+
+    private void DoUseIniFileChecked(object sender, System.EventArgs e)
+    {
+      lbBaseDir.Enabled = !chkUseIniFile.Checked && chkUseIniFile.Enabled;
+      edBaseDir.Enabled = lbBaseDir.Enabled;
+      lbDataDir.Enabled = lbBaseDir.Enabled;
+      edDataDir.Enabled = lbBaseDir.Enabled;
+    }
+
+    private void EditFile_Click(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
+    {
+      OpenFileDialog _ofd = new OpenFileDialog();
+
+      _ofd.Filter = GlossaryRes.AnyFileFilter;
+      _ofd.FilterIndex = 1;
+
+      FileSetDialogInitialDirectory(_ofd, (sender as ButtonEdit).Text);
+
+      if (_ofd.ShowDialog() == DialogResult.OK)
+      {
+        if (sender == edKeyPath)
+          edKeyPath.Text = _ofd.FileName;
+        else if (sender == edCertPath)
+          edCertPath.Text = _ofd.FileName;
+        else if (sender == edAutorityPath)
+          edAutorityPath.Text = _ofd.FileName;
+      }
+    }
+
+    private void FileSetDialogInitialDirectory(FileDialog _dialog, string _str)
+    {
+      string _tmp = "";
+      if (!MiscUtils.IsEmpty(_str))
+      {
+        // A bare root such as C:\ is used as it is, since it has no parent folder to take.
+        if (Path.GetPathRoot(_str).ToUpper() == _str.ToUpper())
+          _tmp = _str;
+        else _tmp = Path.GetDirectoryName(_str);
+      }  
+      // Only an existing folder becomes the start folder; otherwise the dialog keeps its default.
+      if (_dialog.InitialDirectory.Equals(_tmp) == false && Directory.Exists(_tmp))
+        _dialog.InitialDirectory = _tmp;
+    } 
+
+    private string FilePath(string _url)
+    {
+      int _index = _url.IndexOf("file://");
+      if (_index != -1)
+        return _url.Substring(_index + 7);
+      else
+        return _url;
+    }
+
+    private void edParams_TextChanged(object sender, System.EventArgs e)
+    {
+      if (FDiscardNotify)
+        return;
+
+      // Any connection parameter edit makes the database list stale; it is refetched on the next
+      // dropdown.
+      FNeedRebuildDbList = true;
+      PageNotifyPropertiesChanged();
+    }
+
+    private void edParams_Validated(object sender, System.EventArgs e)
+    {
+      try
+      {
+        ControlToPageParam();
+        inferConnectionName();
+      }
+      catch (DirectoryNotFoundException)
+      {
+      }
+    }
+
+    private void cbHost_EditValueChanging(object sender, DevExpress.XtraEditors.Controls.ChangingEventArgs e)
+    {
+      // Remembers the host typed before the current edit, so unchecking Embedded can restore it
+      // after DoEmbeddedChecked blanked the box.
+      BeforeHost = e.OldValue.ToString();
+    }
+
+    private void udConnectTimeout_EditValueChanged(object sender, System.EventArgs e)
+    {
+      if (FDiscardNotify)
+        return;
+
+      // A value of 60 is treated as the default and dropped from the string, so reloading with no
+      // timeout key restores 60 in PageParamToControl; changing one of the two sides alone would
+      // make 60 round-trip differently.
+      if (udConnectTimeout.Value == 60)
+        FConnStr.Remove(ConfigRes.ConnectionTimeout);
+      else
+        FConnStr.ConnectionTimeout = (int)udConnectTimeout.Value;
+
+      PageNotifyPropertiesChanged();
+    }
   }
 }

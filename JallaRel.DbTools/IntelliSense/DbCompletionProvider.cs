@@ -56,7 +56,7 @@ namespace JallaRel.DbTools.IntelliSense
 
     public DbCompletionProvider() : base()
     {
-			updateOp = new UpdateCacheOperation(new UpdateCacheDelegate(Provide_UpdateCacheDelete));
+			updateOp = new UpdateCacheOperation(new UpdateCacheDelegate(Provide_UpdateCache));
 
       updateOp.Completed += new AsyncOperationEventHandler(Provide_UpdateCacheCompleted);
       updateOp.Failed    += new AsyncExceptionEventHandler(Provide_UpdateCacheFailed);
@@ -370,7 +370,7 @@ namespace JallaRel.DbTools.IntelliSense
 		/// This is the body of the background load. If a connection is still held, it is released
 		/// and marked shared, so the Done handler leaves the new lock to the load.
 		/// </summary>
-		private void Provide_UpdateCacheDelete()
+		private void Provide_UpdateCache()
 		{
 			if (connection != null)
 			{

@@ -610,7 +610,7 @@ namespace JallaRel.DbTools
 		private bool IsValidShortcut(KeyEventArgs e)
 		{
 			// Function keys F1..F24 are always accepted
-			if ((int)e.KeyCode >= 112 && (int)e.KeyCode <= 135)
+			if (e.KeyCode >= Keys.F1 && e.KeyCode <= Keys.F24)
 				return true;
 
 			// Handling of Tab: only accepted with Shift

@@ -204,9 +204,11 @@ namespace Tests
 				while (program.Run(() => document.IsExecuting || !ServiceManager.Commands.FindCommand(DataViewCommands.CmdExportData, DataViewCommands.GroupData).Enabled) && DateTime.Now < end)
 					Thread.Sleep(100);
 
-				// Export Data on the results: Text into the file, columns not padded, every other
-				// page as it comes.
+				// Export Data on the results: Text into the file, columns not padded, ';' typed as
+				// the other separator, then Back to the format page and on again; every other page
+				// as it comes.
 				string formats = null;
+				int stage = 0;
 				program.Run(() =>
 				{
 					System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -223,11 +225,17 @@ namespace Tests
 						{
 							if (page.GetType().Name == "FileFormatPage" && page.Visible)
 							{
+								stage = stage == 1 ? 2 : stage;
 								((RadioButton)Field(page, "btText")).Checked = true;
 								((TextBox)Field(page, "edDestFile")).Text = file;
 							}
-							if (page.GetType().Name == "TextOptionsPage" && page.Visible)
+							if (page.GetType().Name == "TextOptionsPage" && page.Visible && stage == 0)
+							{
 								((CheckBox)Field(page, "chkAlignColumns")).Checked = false;
+								((RadioButton)Field(page, "btOther")).Checked = true;
+								((TextBox)Field(page, "edSeparator")).Text = ";";
+								stage = 1;
+							}
 							// the Formats tab shows the formats the page set up
 							if (page.GetType().Name == "DataFormatsPage" && page.Visible && ((TextBox)Field(page, "edInteger")).Visible)
 								formats = ((TextBox)Field(page, "edInteger")).Text;
@@ -235,6 +243,8 @@ namespace Tests
 						Button next = (Button)Field(wizard, "btNext");
 						if (DateTime.Now > end)
 							wizard.Close();
+						else if (stage == 1)
+							((Button)Field(wizard, "btBack")).PerformClick();
 						else if (next.Enabled)
 							next.PerformClick();
 					};
@@ -244,7 +254,7 @@ namespace Tests
 				});
 				Assert.Equal("#,##0", formats);
 				string[] lines = System.IO.File.ReadAllLines(file);
-				Assert.Equal("1\t1,234,567\t20.5", lines[lines.Length - 1]);
+				Assert.Equal("1;1,234,567;20.5", lines[lines.Length - 1]);
 			}
 			finally
 			{

@@ -139,8 +139,9 @@ namespace JallaRel.DbTools.Wizards.DataExport
             }
             else
             {
-                this.btOther.Checked = true;
+                // The text goes in first: checking the button copies the box into the options.
                 this.edSeparator.Text = this.wizard.Options.Separator;
+                this.btOther.Checked = true;
             }
             this.chkAlignColumns.Checked = this.wizard.Options.AlignColumnWidth;
             this.chkQuote.Checked = this.wizard.Options.QuoteData;

@@ -103,17 +103,37 @@ namespace MyDeveloper.Tests
 
 		/// <summary>
 		/// A file picked in File > Open is listed in File > Recent Files and opens again from there.
+		/// The Open File button's list, given its first recent file, keeps the recent projects.
 		/// </summary>
 		[Fact]
 		public void OpenedFileIsListedInRecentFilesAndReopensFromThere()
 		{
 			string file = Path.Combine(Path.GetTempPath(), "recent_" + System.Guid.NewGuid().ToString("N") + ".sql");
+			string project = Path.ChangeExtension(file, ".mydev");
 			File.WriteAllText(file, "SELECT 'recent';");
 			try
 			{
 				program.Run(() =>
 				{
+					JallaRel.DbTools.Projects.ProjectManager manager = (JallaRel.DbTools.Projects.ProjectManager)ServiceManager.ProjectManager;
+					JallaRel.DbTools.Projects.ProjectHierarchy saved = (JallaRel.DbTools.Projects.ProjectHierarchy)manager.CreateProject(ServiceManager.Providers[0].Guid);
+					saved.ProjectPath = project;
+					Assert.True(manager.SaveProject(saved, JallaRel.DbTools.Projects.ProjectSaveMode.Save));
+					Assert.True(manager.CloseProject(saved));
+					foreach (string recent in program.MainForm.RecentFiles.ItemList.ToList())
+						program.MainForm.RecentFiles.RemoveItem(recent);
 					OpenFile(file);
+					bool shown = false;
+					foreach (ToolStripSplitButton button in AllControls(program.MainForm).OfType<ToolStrip>().SelectMany(s => s.Items.OfType<ToolStripSplitButton>()).ToList())
+					{
+						button.ShowDropDown();
+						List<string> listed = button.DropDownItems.Cast<ToolStripItem>().Select(i => i.ToolTipText).ToList();
+						button.HideDropDown();
+						if (listed.Contains(file))
+							Assert.Contains(project, listed);
+						shown |= listed.Contains(file);
+					}
+					Assert.True(shown);
 					Assert.True(ServiceManager.Documents.CloseDocument(ServiceManager.Documents.FindDocument(file), SaveChanges.No));
 
 					MenuStrip menu = AllControls(program.MainForm).OfType<MenuStrip>().First();
@@ -124,6 +144,7 @@ namespace MyDeveloper.Tests
 			finally
 			{
 				program.Run(() => CloseFile(file));
+				File.Delete(project);
 			}
 		}
 

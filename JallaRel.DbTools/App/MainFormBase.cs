@@ -787,7 +787,9 @@ namespace JallaRel.DbTools.App
             if (list == recentFilesList)
             {
                 cmd1 = (ServiceManager.CommandBars[ConfigRes.FileRecentFilesMenuBar] as AppMenuBar).NativeItem as BarSubItem;
-                for (int i = popupMenu.ItemLinks.Count - 1; i >= 0; i--)
+                // With no recent files listed there is no group link, and the popup holds only
+                // recent projects.
+                for (int i = popupMenu.ItemLinks.Count - 1; i >= 0 && cmd1.ItemLinks.Count > 0; i--)
                 {
                     barItemLink = popupMenu.ItemLinks[i];
 

@@ -429,6 +429,16 @@ namespace Tests
 						Assert.Contains(name, Texts(hierarchy, null));
 						hierarchy.StartRefresh(null);
 						Assert.Contains(name, Texts(hierarchy, null));
+
+						// one made elsewhere and shown, then made again elsewhere while the names were
+						// listed (as Find Object does), is dropped from the tree, answered Yes
+						ProgramFixture.Execute("CREATE DATABASE " + name + "_elsewhere");
+						hierarchy.StartRefresh(null);
+						ProgramFixture.Execute("DROP DATABASE " + name + "_elsewhere");
+						support.GetDatabaseNames(false);
+						ProgramFixture.Execute("CREATE DATABASE " + name + "_elsewhere");
+						AnswerDialogs(form => Close(form, DialogResult.Yes), () => Assert.True(hierarchy.RemoveNode(Child(hierarchy, null, name + "_elsewhere"))));
+						Assert.Equal(0L, Count("SELECT COUNT(*) FROM information_schema.schemata WHERE schema_name = '" + name + "_elsewhere'"));
 					}
 					finally
 					{
@@ -440,6 +450,7 @@ namespace Tests
 			finally
 			{
 				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name);
+				ProgramFixture.Execute("DROP DATABASE IF EXISTS " + name + "_elsewhere");
 			}
 		}
 

@@ -34,7 +34,7 @@ namespace JallaRel.DbTools.MySql
 		#region Constants
 
 		private const int CR_SERVER_LOST                            = 2013;
-		private const int CR_SERVER_GONE_ERROR                      = 2046;
+		private const int CR_SERVER_GONE_ERROR                      = 2006;
 		private const int CR_CONNECTION_ERROR                       = 2003;
 		private const int CR_SERVER_GONE_ERROR_PHP                  = 2007;
 		private const int ER_NET_PACKETS_OUT_OF_ORDER               = 1156;
@@ -1135,10 +1135,9 @@ namespace JallaRel.DbTools.MySql
 				// The comparer built with false is also used in CreateDatabase, so insertion and
 				// removal match names under the same rules.
 				MySqlDatabaseNameComparer nameComparer = new MySqlDatabaseNameComparer( false );
-				// This assumes the deleted name is present in the cache exactly once. If it is
-				// absent the new array is one slot too short and the copy loop overruns it; if the
-				// cache holds one name, the array length is zero.
-				string[] newNames = new string[ _databaseNames.Length - 1 ]; 
+				// A name that the cache does not hold (a database created elsewhere) leaves the
+				// cache as it was.
+				string[] newNames = new string[ _databaseNames.Length ]; 
 				int index = 0;
 				for( int i = 0; i < _databaseNames.Length; i++ )
 					if( nameComparer.Compare( _databaseNames[i], dbObject.Name ) != 0 )
@@ -1146,6 +1145,7 @@ namespace JallaRel.DbTools.MySql
 						newNames[index] = _databaseNames[i];
 						index ++;
 					}
+				Array.Resize( ref newNames, index );
 			
 				_databaseNames = newNames;
 			}

@@ -218,7 +218,8 @@ namespace JallaRel.DbTools.MySql
             try
             {
                 // The help tables live in the mysql system database; when the account cannot see
-                // it there is nothing to load, and false is returned.
+                // it there is nothing to load: the cache is dropped, as on a failure below, and
+                // false is returned.
                 string[] databases = connectionSupport.GetDatabaseNames(true);
                 foreach (string dbName in databases)
                 {
@@ -230,7 +231,10 @@ namespace JallaRel.DbTools.MySql
                 }
 
                 if (!isExistMySqlDatabase)
+                {
+                    m_databaseHelp = null;
                     return false;
+                }
 
                 // The shared connection is locked for all four queries and always released in
                 // finally, with the fatal-error flag deciding how it is returned.

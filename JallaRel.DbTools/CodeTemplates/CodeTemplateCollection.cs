@@ -212,9 +212,10 @@ namespace JallaRel.DbTools.CodeTemplates
         {
             reader.Read(); //"DirPath";
             if (reader.Name != "DirPath") throw new Exception("Invalid XML file data");
+            // The cached path is relative to the hierarchy's root folder (the root's is empty).
             // Trailing separators are trimmed before GetFullPath so GetFileName returns the folder
             // name rather than an empty string.
-            this.Path = System.IO.Path.GetFullPath(reader.ReadString().TrimEnd(new char[2] { '\\', '/' }));
+            this.Path = System.IO.Path.GetFullPath(System.IO.Path.Combine(((CodeTemplateHierarchy)ParentHierarchy).RootFolder, reader.ReadString()).TrimEnd(new char[2] { '\\', '/' }));
             this.Name = System.IO.Path.GetFileName(this.Path);
             this.CanEditText = true;
             this.CanDeleteNode = true;

@@ -317,9 +317,9 @@ namespace JallaRel.DbTools.CodeTemplates
         {
             reader.Read(); //"FilePath"
             if (reader.Name != "FilePath") throw new Exception("Invalid XML file data");
-            // Paths in the cache are stored relative to the hierarchy and are expanded to full
-            // paths here.
-            Path = System.IO.Path.GetFullPath(reader.ReadString());
+            // Paths in the cache are stored relative to the hierarchy's root folder and are
+            // expanded to full paths here.
+            Path = System.IO.Path.GetFullPath(System.IO.Path.Combine(((CodeTemplateHierarchy)ParentHierarchy).RootFolder, reader.ReadString()));
             Name = System.IO.Path.GetFileName(Path);
             reader.Read(); //"Title";
             if (reader.Name != "Title") throw new Exception("Invalid XML file data");
